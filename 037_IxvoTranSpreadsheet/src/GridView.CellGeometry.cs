@@ -377,12 +377,12 @@ namespace IxvoTran.Spreadsheet
                 button.Bounds = new Rectangle(bounds.Right - side, bounds.Bottom - side, side, side);
                 button.Visible = true;
 
-                // Hides buttons on unfrozen columns or rows scrolled out of view. bwj is taken
+                // Hides buttons on unfrozen columns or rows scrolled out of view. cachedFirstRow is taken
                 // here as the first visible row.
                 if ((column >= this.worksheet.FrozenColumnCount) && (column < this.FirstColumn))
                     button.Visible = false;
 
-                if ((row >= this.worksheet.FrozenRowCount) && (row < this.bwj))
+                if ((row >= this.worksheet.FrozenRowCount) && (row < this.cachedFirstRow))
                     button.Visible = false;
 
                 if (!filter.ShowButton)
@@ -1088,15 +1088,15 @@ namespace IxvoTran.Spreadsheet
 
         private void ClearIntCache()
         {
-            this.bwi = null;
-            this.bwj = null;
-            this.bwk = null;
-            this.bwl = null;
-            this.bwm = null;
-            this.bxg = null;
-            this.bxh = null;
-            this.bxi = null;
-            this.bxj = null;
+            this.cachedFirstColumn = null;
+            this.cachedFirstRow = null;
+            this.cachedVisibleColumns = null;
+            this.cachedVisibleRows = null;
+            this.cachedEffectiveRowHeaderWidth = null;
+            this.cachedGroupRowHeaderWidth = null;
+            this.cachedGroupColumnHeaderHeight = null;
+            this.cachedMaxRowOutlineLevel = null;
+            this.cachedMaxColumnOutlineLevel = null;
         }
 
         /// <summary>

@@ -731,7 +731,7 @@ namespace IxvoTran.Spreadsheet
 			#region Vertical
 			if ( row.HasValue && worksheet.FrozenRowCount <= 0 || row >= worksheet.FrozenRowCount )
 			{
-				if ( row < FirstRow || bwl <= 1 )
+				if ( row < FirstRow || cachedVisibleRows <= 1 )
 					SetFirstVisibleRow( GetScrollFromRow( row.Value ) );
 				else if ( row >= FirstRow + VisibleRows - 1 )
 				{
@@ -783,8 +783,8 @@ namespace IxvoTran.Spreadsheet
 			SelectionInteraction selectionInteraction = HitTestSelection( p );
 
 			// Within the header strips the selection wins over objects, autofill and move handles.
-			if ( p.X <= EffectiveRowHeaderWidth && p.X >= bxg || // left corner (row  selection)
-				p.Y <= EffectiveColumnHeaderHeight && p.Y >= bxh ) // top corner (column  selection)
+			if ( p.X <= EffectiveRowHeaderWidth && p.X >= cachedGroupRowHeaderWidth || // left corner (row  selection)
+				p.Y <= EffectiveColumnHeaderHeight && p.Y >= cachedGroupColumnHeaderHeight ) // top corner (column  selection)
 			{
 				// selection gets preference when hit above columns
 				return selectionInteraction;
@@ -884,8 +884,8 @@ namespace IxvoTran.Spreadsheet
 
 		SelectionInteraction HitTestSelection( Point p )
 		{
-			// Points left of bxg or above bxh never start a selection.
-			if ( p.X < bxg || p.Y < bxh )
+			// Points left of cachedGroupRowHeaderWidth or above cachedGroupColumnHeaderHeight never start a selection.
+			if ( p.X < cachedGroupRowHeaderWidth || p.Y < cachedGroupColumnHeaderHeight )
 				return null;
 
 			Cell hit = GetNearestCellAt( p );
@@ -898,7 +898,7 @@ namespace IxvoTran.Spreadsheet
 
 		InplaceRangeSelectionInteraction HitTestInplaceRangeSelection(Point p)
 		{
-			if (p.X < bxg || p.Y < bxh)
+			if (p.X < cachedGroupRowHeaderWidth || p.Y < cachedGroupColumnHeaderHeight)
 				return null;
 
 			Cell hit = GetNearestCellAt(p);

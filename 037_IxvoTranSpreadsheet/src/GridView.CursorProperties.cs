@@ -89,7 +89,7 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Width of the row header column, zero when headers are hidden. With no worksheet it falls
 		/// back to the default width. An explicit RowHeaderWidth wins and only the outline band is
-		/// added to it. Otherwise the width is measured from the visible rows and cached in bwm
+		/// added to it. Otherwise the width is measured from the visible rows and cached in cachedEffectiveRowHeaderWidth
 		/// until that field is cleared.
 		/// </summary>
 		internal int EffectiveRowHeaderWidth
@@ -107,7 +107,7 @@ namespace IxvoTran.Spreadsheet
 				if (this.rowHeaderWidth != 0)
 					return this.rowHeaderWidth + groupWidth;
 
-				if (this.bwm == null)
+				if (this.cachedEffectiveRowHeaderWidth == null)
 				{
 					// The measured range runs from the first visible row to one past the last
 					// fully visible row, so a partly shown row at the bottom is counted too.
@@ -136,10 +136,10 @@ namespace IxvoTran.Spreadsheet
 
 					// The result is never narrower than the default width. For example, a measured
 					// 30 pixels with a default of 40 and an outline band of 32 gives 72.
-					this.bwm = Math.Max(max, Constants.DefaultRowHeaderWidth) + groupWidth;
+					this.cachedEffectiveRowHeaderWidth = Math.Max(max, Constants.DefaultRowHeaderWidth) + groupWidth;
 				}
 
-				return (int)this.bwm;
+				return (int)this.cachedEffectiveRowHeaderWidth;
 			}
 		}
 
@@ -182,7 +182,7 @@ namespace IxvoTran.Spreadsheet
 		}
 
 		/// <summary>
-		/// Width of the outline band beside the row headers, cached in bxg until that field is
+		/// Width of the outline band beside the row headers, cached in cachedGroupRowHeaderWidth until that field is
 		/// cleared. With the default lane size of 13 and padding of 2, a level of 3 gives 3 * 13 +
 		/// 2 * 2 = 43. A level of zero gives no band and no padding.
 		/// </summary>
@@ -196,22 +196,22 @@ namespace IxvoTran.Spreadsheet
 				if (this.worksheet == null)
 					return 0;
 
-				if (this.bxg == null)
+				if (this.cachedGroupRowHeaderWidth == null)
 				{
 					int max = this.MaxRowOutlineLevel;
 
 					if (max > 0)
-						this.bxg = max * this.outlineLaneSize + this.outlinePadding * 2;
+						this.cachedGroupRowHeaderWidth = max * this.outlineLaneSize + this.outlinePadding * 2;
 					else
-						this.bxg = 0;
+						this.cachedGroupRowHeaderWidth = 0;
 				}
-				return (int)this.bxg;
+				return (int)this.cachedGroupRowHeaderWidth;
 			}
 		}
 
 		/// <summary>
 		/// Height of the outline band above the column headers, worked out the same way as the row
-		/// band and cached in bxh.
+		/// band and cached in cachedGroupColumnHeaderHeight.
 		/// </summary>
 		internal int GroupColumnHeaderHeight
 		{
@@ -223,21 +223,21 @@ namespace IxvoTran.Spreadsheet
 				if (this.worksheet == null)
 					return 0;
 
-				if (this.bxh == null)
+				if (this.cachedGroupColumnHeaderHeight == null)
 				{
 					int max = this.MaxColumnOutlineLevel;
 
 					if (max > 0)
-						this.bxh = max * this.outlineLaneSize + this.outlinePadding * 2;
+						this.cachedGroupColumnHeaderHeight = max * this.outlineLaneSize + this.outlinePadding * 2;
 					else
-						this.bxh = 0;
+						this.cachedGroupColumnHeaderHeight = 0;
 				}
-				return (int)this.bxh;
+				return (int)this.cachedGroupColumnHeaderHeight;
 			}
 		}
 
 		/// <summary>
-		/// Highest outline level among the row style regions, cached in bxi. DefaultIfEmpty makes
+		/// Highest outline level among the row style regions, cached in cachedMaxRowOutlineLevel. DefaultIfEmpty makes
 		/// Max see one null element when there are no regions, so the lambda yields 0 for it
 		/// instead of Max throwing on an empty sequence. A region with no outline level counts as
 		/// 0.
@@ -252,9 +252,9 @@ namespace IxvoTran.Spreadsheet
 				if (this.worksheet == null)
 					return 0;
 
-				if (this.bxi == null)
+				if (this.cachedMaxRowOutlineLevel == null)
 				{
-					this.bxi = this.worksheet.Styles.GetRowRegions().DefaultIfEmpty().Max(r =>
+					this.cachedMaxRowOutlineLevel = this.worksheet.Styles.GetRowRegions().DefaultIfEmpty().Max(r =>
 						{
 							if (r == null)
 								return 0;
@@ -265,16 +265,16 @@ namespace IxvoTran.Spreadsheet
 
 					// Any nonzero result is raised by one so the band gets one more lane than the
 					// deepest level. A level of 2 needs 3 lanes.
-					if (this.bxi > 0)
-						this.bxi += 1;
+					if (this.cachedMaxRowOutlineLevel > 0)
+						this.cachedMaxRowOutlineLevel += 1;
 				}
 
-				return (int)this.bxi;
+				return (int)this.cachedMaxRowOutlineLevel;
 			}
 		}
 
 		/// <summary>
-		/// Column counterpart of MaxRowOutlineLevel, cached in bxj, with the same empty-sequence
+		/// Column counterpart of MaxRowOutlineLevel, cached in cachedMaxColumnOutlineLevel, with the same empty-sequence
 		/// handling and the same extra lane.
 		/// </summary>
 		internal int MaxColumnOutlineLevel
@@ -287,9 +287,9 @@ namespace IxvoTran.Spreadsheet
 				if (this.worksheet == null)
 					return 0;
 
-				if (this.bxj == null)
+				if (this.cachedMaxColumnOutlineLevel == null)
 				{
-					this.bxj = this.worksheet.Styles.GetColumnRegions().DefaultIfEmpty().Max(r =>
+					this.cachedMaxColumnOutlineLevel = this.worksheet.Styles.GetColumnRegions().DefaultIfEmpty().Max(r =>
 						{
 							if (r == null)
 								return 0;
@@ -298,11 +298,11 @@ namespace IxvoTran.Spreadsheet
 							return colStyle.OutlineLevel.HasValue ? colStyle.OutlineLevel.Value : 0;
 						});
 
-					if (this.bxj > 0)
-						this.bxj += 1;
+					if (this.cachedMaxColumnOutlineLevel > 0)
+						this.cachedMaxColumnOutlineLevel += 1;
 				}
 
-				return (int)this.bxj;
+				return (int)this.cachedMaxColumnOutlineLevel;
 			}
 		}
 

@@ -1184,9 +1184,9 @@ namespace IxvoTran.Spreadsheet
 			{
 				// The value is computed lazily from scrollX and cached. InvalidateCaches must
 				// clear it whenever the scroll position or the layout changes.
-				if (bwi == null)
-					bwi = GetColumnFromScroll(scrollX);
-				return bwi.Value;
+				if (cachedFirstColumn == null)
+					cachedFirstColumn = GetColumnFromScroll(scrollX);
+				return cachedFirstColumn.Value;
 			}
 		}
 
@@ -1198,9 +1198,9 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (bwj == null)
-					bwj = GetRowFromScroll(scrollY);
-				return bwj.Value;
+				if (cachedFirstRow == null)
+					cachedFirstRow = GetRowFromScroll(scrollY);
+				return cachedFirstRow.Value;
 			}
 		}
 
@@ -1208,17 +1208,17 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (bwk == null)
+				if (cachedVisibleColumns == null)
 				{
 					// GetColumnAt returning -1 is taken to mean the sheet ends before the right
 					// edge, so every remaining column counts as visible.
 					int lastColumnIndex = GetColumnAt(ClientRectangle.Right);
 					if (lastColumnIndex == -1 && worksheet != null)
-						bwk = worksheet.Columns.Count - FirstColumn;
+						cachedVisibleColumns = worksheet.Columns.Count - FirstColumn;
 					else
-						bwk = (lastColumnIndex - FirstColumn) + 1;
+						cachedVisibleColumns = (lastColumnIndex - FirstColumn) + 1;
 				}
-				return bwk.Value;
+				return cachedVisibleColumns.Value;
 			}
 		}
 
@@ -1226,17 +1226,17 @@ namespace IxvoTran.Spreadsheet
 		{
 			get
 			{
-				if (bwl == null)
+				if (cachedVisibleRows == null)
 				{
 					// A result of -1 means the rows run out before the bottom edge. In that case
 					// the count becomes all rows from FirstRow onward.
 					int lastRowIndex = GetRowAt(ClientRectangle.Bottom);
 					if (lastRowIndex == -1 && worksheet != null)
-						bwl = worksheet.Rows.Count - FirstRow;
+						cachedVisibleRows = worksheet.Rows.Count - FirstRow;
 					else
-						bwl = (lastRowIndex - FirstRow) + 1;
+						cachedVisibleRows = (lastRowIndex - FirstRow) + 1;
 				}
-				return bwl.Value;
+				return cachedVisibleRows.Value;
 			}
 		}
 
