@@ -26,8 +26,8 @@ namespace IxvoTran.Spreadsheet
 			if (currentInteraction != null && currentInteraction.IsInteracting)
 				return;
 
-			bya = e.Clicks;
-			byb = e.Location;
+			mouseDownClicks = e.Clicks;
+			mouseDownLocation = e.Location;
 			currentInteraction = HitTest(e.Location);
 			if (currentInteraction != null)
 			{
@@ -73,14 +73,14 @@ namespace IxvoTran.Spreadsheet
 
 		private void RaiseClickEvents(MouseEventArgs e)
 		{
-			if (Math.Abs(e.X - byb.X) > 2 || Math.Abs(e.Y - byb.Y) > 2)
+			if (Math.Abs(e.X - mouseDownLocation.X) > 2 || Math.Abs(e.Y - mouseDownLocation.Y) > 2)
 				return;
 
 			if (e.X <= EffectiveRowHeaderWidth && e.Y > EffectiveColumnHeaderHeight)
 			{
 				int row = RowFromPoint(e.Y);
 				if (row != -1)
-					OnRowClicked(new IndexMouseEventArgs(row, e.Button, e.X, e.Y, bya));
+					OnRowClicked(new IndexMouseEventArgs(row, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
@@ -88,20 +88,20 @@ namespace IxvoTran.Spreadsheet
 			{
 				int column = ColumnFromPoint(e.X);
 				if (column != -1)
-					OnColumnClicked(new IndexMouseEventArgs(column, e.Button, e.X, e.Y, bya));
+					OnColumnClicked(new IndexMouseEventArgs(column, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
 			InteractiveObject obj = GetObjectAt(e.X, e.Y);
 			if (obj != null)
 			{
-				OnObjectClicked(new GenericMouseEventArgs<InteractiveObject>(obj, e.Button, e.X, e.Y, bya));
+				OnObjectClicked(new GenericMouseEventArgs<InteractiveObject>(obj, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
 			Cell cell = GetCellAt(e.Location);
 			if (cell != null)
-				OnCellClicked(new GenericMouseEventArgs<Cell>(cell, e.Button, e.X, e.Y, bya));
+				OnCellClicked(new GenericMouseEventArgs<Cell>(cell, e.Button, e.X, e.Y, mouseDownClicks));
 		}
 
 		protected override void OnMouseDoubleClick(MouseEventArgs e)

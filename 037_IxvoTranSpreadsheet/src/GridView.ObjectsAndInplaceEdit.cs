@@ -768,7 +768,7 @@ namespace IxvoTran.Spreadsheet
 				return null;
 			}
 
-			if (bxa)
+			if (isEndingEdit)
 				return null;
 
 			// commit pending edit
@@ -872,9 +872,9 @@ namespace IxvoTran.Spreadsheet
 		/// <param name="acceptChanges">True to apply inplace edit changes, false to discard inplace edit changes.</param>
 		public void EndEdit(bool acceptChanges)
 		{
-			// bxa guards against re-entry. Focus loss, message boxes and the ended event can all
+			// isEndingEdit guards against re-entry. Focus loss, message boxes and the ended event can all
 			// call EndEdit again while it is still running.
-			if (!isEditing || bxa)
+			if (!isEditing || isEndingEdit)
 				return;
 
 			if (acceptChanges)
@@ -888,7 +888,7 @@ namespace IxvoTran.Spreadsheet
 				}
 			}
 
-			bxa = true;
+			isEndingEdit = true;
 
 			if (!acceptChanges)
 			{
@@ -1050,8 +1050,8 @@ namespace IxvoTran.Spreadsheet
 
 			OnInplaceEditEnded(new InplaceEditValidationEventArgs(
 				editedProxy, null, acceptChanges));
-			// bxa is not cleared if anything above throws, and later edits are then refused.
-			bxa = false;
+			// isEndingEdit is not cleared if anything above throws, and later edits are then refused.
+			isEndingEdit = false;
 		}
 
 		private void OnInputControlKeyDown(object sender, KeyEventArgs e)
@@ -1253,23 +1253,23 @@ namespace IxvoTran.Spreadsheet
 				ftb.SuspendRepaint();
 
 			// The first pick saves the caret position as the insertion point. Later picks reselect
-			// the text inserted before (bwx, bwy) and replace it, so each arrow press swaps the
+			// the text inserted before (insertedRangeStart, insertedRangeLength) and replace it, so each arrow press swaps the
 			// reference instead of adding another.
 			if (inplaceRangeOriginCell == null)
 			{
 				// this is the first target selection
-				bwx = inputTextBox.SelectionStart;
+				insertedRangeStart = inputTextBox.SelectionStart;
 			}
 			else
 			{
-				inputTextBox.SelectionStart = bwx;
-				inputTextBox.SelectionLength = bwy;
+				inputTextBox.SelectionStart = insertedRangeStart;
+				inputTextBox.SelectionLength = insertedRangeLength;
 			}
 
 			string rangeText = newRange.ToString();
 
 			inputTextBox.SelectedText = rangeText;
-			bwy = rangeText.Length;
+			insertedRangeLength = rangeText.Length;
 
 			inplaceRangeOriginCell = newActiveCell;
 			inplaceRangeCurrent = newRange;

@@ -74,10 +74,10 @@ namespace IxvoTran.Spreadsheet
 		Panel editPanel;
 		Cell inplaceRangeOriginCell;
 		CellRef inplaceRangeCurrent;
-		int bwx;
-		int bwy;
+		int insertedRangeStart;
+		int insertedRangeLength;
 		bool isEditing;
-		bool bxa;
+		bool isEndingEdit;
 		bool bxb;
 		bool showHeaders;
 		bool showHiddenHeaderIndicators;
@@ -103,8 +103,8 @@ namespace IxvoTran.Spreadsheet
 		string resizeRowToolTipFormat;
 		bool bxy;
 		Interaction currentInteraction;
-		int bya;
-		Point byb;
+		int mouseDownClicks;
+		Point mouseDownLocation;
 		Worksheet byc;
 		Cursor pointerCursor;
 		Cursor disallowCursor;
