@@ -541,7 +541,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void Invalidate(RectangleF rect)
 		{
-			var handler = dog;
+			var handler = repaintHandler;
 			if (handler != null)
 				handler(this, new RepaintEventArgs(rect));
 		}

@@ -134,7 +134,7 @@ namespace IxvoTran.Diagramming
 
 		internal void OnSerializeTag(SerializeTagEventArgs e)
 		{
-			var handler = don;
+			var handler = serializeTagHandler;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -147,7 +147,7 @@ namespace IxvoTran.Diagramming
 
 		internal void OnJsonSerializeTag(JsonSerializeTagEventArgs e)
 		{
-			var handler = doo;
+			var handler = jsonSerializeTagHandler;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -262,7 +262,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal void RaiseNodeTextEdited(DiagramNode node, string oldText, string newText, NodeLabel label)
 		{
-			var handler = doc;
+			var handler = nodeTextEditedHandler;
 			if (handler != null)
 				handler(this, new EditNodeTextEventArgs(node, oldText, newText));
 		}
@@ -305,7 +305,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void RaiseModified(DiagramNode node, PointF mousePosition, AdjustmentHandles handle)
 		{
-			var handler = dns;
+			var handler = nodeModifiedHandler;
 			if (handler != null)
 				handler(this, new NodeEventArgs(node, mousePosition, handle));
 			dirtyByChange();
@@ -328,7 +328,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public bool RaiseNodeModifying(NodeValidationEventArgs e)
 		{
-			var handler = dnu;
+			var handler = nodeModifyingHandler;
 			if (handler != null)
 				handler(this, e);
 			return !e.Cancel;

@@ -54,31 +54,31 @@ namespace IxvoTran.Diagramming
 		internal EventHandler<NodeValidationEventArgs> nodeDeletingHandler; // NodeDeleting
 		internal EventHandler<NodeEventArgs> nodeDeselectedHandler; // NodeDeselected
 		internal EventHandler<NodeEventArgs> nodeDoubleClickedHandler; // NodeDoubleClicked
-		internal EventHandler<NodeEventArgs> dns; // NodeModified
-		internal EventHandler<NodeEventArgs> dnt; // NodeModifyCancelled
-		internal EventHandler<NodeValidationEventArgs> dnu; // NodeModifying
-		internal EventHandler<NodeEventArgs> dnv; // NodePasted
-		internal EventHandler<NodeEventArgs> dnw; // NodePointerEnter
-		internal EventHandler<NodeEventArgs> dnx; // NodePointerLeave
-		internal EventHandler<NodeEventArgs> dny; // NodeHovered
-		internal EventHandler<NodeEventArgs> dnz; // NodeSelected
-		internal EventHandler<NodeValidationEventArgs> doa; // NodeSelecting
-		internal EventHandler<NodeValidationEventArgs> dob; // NodeStartModifying
-		internal EventHandler<EditNodeTextEventArgs> doc; // NodeTextEdited
-		internal EventHandler<NodeValidationEventArgs> dod; // NodeTextEditing
-		internal EventHandler<AnchorPointEventArgs> doe; // OriginAnchorChanged
+		internal EventHandler<NodeEventArgs> nodeModifiedHandler; // NodeModified
+		internal EventHandler<NodeEventArgs> nodeModifyCancelledHandler; // NodeModifyCancelled
+		internal EventHandler<NodeValidationEventArgs> nodeModifyingHandler; // NodeModifying
+		internal EventHandler<NodeEventArgs> nodePastedHandler; // NodePasted
+		internal EventHandler<NodeEventArgs> nodePointerEnterHandler; // NodePointerEnter
+		internal EventHandler<NodeEventArgs> nodePointerLeaveHandler; // NodePointerLeave
+		internal EventHandler<NodeEventArgs> nodeHoveredHandler; // NodeHovered
+		internal EventHandler<NodeEventArgs> nodeSelectedHandler; // NodeSelected
+		internal EventHandler<NodeValidationEventArgs> nodeSelectingHandler; // NodeSelecting
+		internal EventHandler<NodeValidationEventArgs> nodeStartModifyingHandler; // NodeStartModifying
+		internal EventHandler<EditNodeTextEventArgs> nodeTextEditedHandler; // NodeTextEdited
+		internal EventHandler<NodeValidationEventArgs> nodeTextEditingHandler; // NodeTextEditing
+		internal EventHandler<AnchorPointEventArgs> originAnchorChangedHandler; // OriginAnchorChanged
 #if !XAMARIN
-		internal PropertyChangedEventHandler dof; // PropertyChanged
+		internal PropertyChangedEventHandler propertyChangedHandler; // PropertyChanged
 #endif
-		internal EventHandler<RepaintEventArgs> dog; // Repaint
-		internal EventHandler<ClipboardEventArgs> doh; // RequestClipboard
-		internal EventHandler<TimerEventArgs> doi; // RequestTimer
-		internal EventHandler<DiagramEventArgs> doj; // RequestDrawInteractions
-		internal EventHandler dok; // SelectionChanged
-		internal EventHandler<SelectionEventArgs> dol; // SelectionModified
-		internal EventHandler<SelectionValidationEventArgs> dom; // SelectionModifying
-		internal EventHandler<SerializeTagEventArgs> don; // SerializeTag
-		internal EventHandler<JsonSerializeTagEventArgs> doo; // JsonSerializeTag
+		internal EventHandler<RepaintEventArgs> repaintHandler; // Repaint
+		internal EventHandler<ClipboardEventArgs> requestClipboardHandler; // RequestClipboard
+		internal EventHandler<TimerEventArgs> requestTimerHandler; // RequestTimer
+		internal EventHandler<DiagramEventArgs> requestDrawInteractionsHandler; // RequestDrawInteractions
+		internal EventHandler selectionChangedHandler; // SelectionChanged
+		internal EventHandler<SelectionEventArgs> selectionModifiedHandler; // SelectionModified
+		internal EventHandler<SelectionValidationEventArgs> selectionModifyingHandler; // SelectionModifying
+		internal EventHandler<SerializeTagEventArgs> serializeTagHandler; // SerializeTag
+		internal EventHandler<JsonSerializeTagEventArgs> jsonSerializeTagHandler; // JsonSerializeTag
 	}
 }
 

@@ -20,10 +20,10 @@ namespace IxvoTran.Diagramming
 			// accessors, so raising code must read that field, not the event. Combining with +=
 			// keeps duplicates: a handler added twice runs twice. Adding null leaves the list
 			// unchanged.
-			add { dns += value; }
+			add { nodeModifiedHandler += value; }
 			// -= removes only the last matching occurrence of the handler. Removing a handler that
 			// was never added does nothing and does not throw.
-			remove { dns -= value; }
+			remove { nodeModifiedHandler -= value; }
 		}
 
 		/// <summary>
@@ -35,8 +35,8 @@ namespace IxvoTran.Diagramming
 		{
 			// This field is separate from NodeModified's, so a cancelled move or resize reaches
 			// only these handlers.
-			add { dnt += value; }
-			remove { dnt -= value; }
+			add { nodeModifyCancelledHandler += value; }
+			remove { nodeModifyCancelledHandler -= value; }
 		}
 
 		/// <summary>
@@ -49,8 +49,8 @@ namespace IxvoTran.Diagramming
 			// NodeModifying, NodeSelecting, NodeStartModifying and NodeTextEditing take
 			// NodeValidationEventArgs, while the matching after-the-fact events take
 			// NodeEventArgs. Approval or rejection belongs in the validation handler.
-			add { dnu += value; }
-			remove { dnu -= value; }
+			add { nodeModifyingHandler += value; }
+			remove { nodeModifyingHandler -= value; }
 		}
 
 		/// <summary>
@@ -60,8 +60,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when a node has been pasted from the clipboard.")]
 		public event EventHandler<NodeEventArgs> NodePasted
 		{
-			add { dnv += value; }
-			remove { dnv -= value; }
+			add { nodePastedHandler += value; }
+			remove { nodePastedHandler -= value; }
 		}
 
 		/// <summary>
@@ -71,8 +71,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the mouse pointer enters the boundaries of a node.")]
 		public event EventHandler<NodeEventArgs> NodePointerEnter
 		{
-			add { dnw += value; }
-			remove { dnw -= value; }
+			add { nodePointerEnterHandler += value; }
+			remove { nodePointerEnterHandler -= value; }
 		}
 
 		/// <summary>
@@ -82,8 +82,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the mouse pointer leaves the boundaries of a node.")]
 		public event EventHandler<NodeEventArgs> NodePointerLeave
 		{
-			add { dnx += value; }
-			remove { dnx -= value; }
+			add { nodePointerLeaveHandler += value; }
+			remove { nodePointerLeaveHandler -= value; }
 		}
 
 		/// <summary>
@@ -93,8 +93,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the mouse pointer hovers over a node.")]
 		public event EventHandler<NodeEventArgs> NodeHovered
 		{
-			add { dny += value; }
-			remove { dny -= value; }
+			add { nodeHoveredHandler += value; }
+			remove { nodeHoveredHandler -= value; }
 		}
 
 		/// <summary>
@@ -104,8 +104,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when a node is selected, either programmatically or by the user.")]
 		public event EventHandler<NodeEventArgs> NodeSelected
 		{
-			add { dnz += value; }
-			remove { dnz -= value; }
+			add { nodeSelectedHandler += value; }
+			remove { nodeSelectedHandler -= value; }
 		}
 
 		/// <summary>
@@ -117,8 +117,8 @@ namespace IxvoTran.Diagramming
 		{
 			// Every selection attempt by the user passes through this field's handlers.
 			// NodeSelected keeps a separate list in another field.
-			add { doa += value; }
-			remove { doa -= value; }
+			add { nodeSelectingHandler += value; }
+			remove { nodeSelectingHandler -= value; }
 		}
 
 		/// <summary>
@@ -128,8 +128,8 @@ namespace IxvoTran.Diagramming
 		[Description("A validation event raised when the user starts modifying a node.")]
 		public event EventHandler<NodeValidationEventArgs> NodeStartModifying
 		{
-			add { dob += value; }
-			remove { dob -= value; }
+			add { nodeStartModifyingHandler += value; }
+			remove { nodeStartModifyingHandler -= value; }
 		}
 
 		/// <summary>
@@ -139,8 +139,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the user edits the text of a node.")]
 		public event EventHandler<EditNodeTextEventArgs> NodeTextEdited
 		{
-			add { doc += value; }
-			remove { doc -= value; }
+			add { nodeTextEditedHandler += value; }
+			remove { nodeTextEditedHandler -= value; }
 		}
 
 		/// <summary>
@@ -150,8 +150,8 @@ namespace IxvoTran.Diagramming
 		[Description("A validation event that lets you approve or reject changes made to the text of a node.")]
 		public event EventHandler<NodeValidationEventArgs> NodeTextEditing
 		{
-			add { dod += value; }
-			remove { dod -= value; }
+			add { nodeTextEditingHandler += value; }
+			remove { nodeTextEditingHandler -= value; }
 		}
 
 		/// <summary>
@@ -161,8 +161,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the OriginAnchor property value of a link has changed.")]
 		public event EventHandler<AnchorPointEventArgs> OriginAnchorChanged
 		{
-			add { doe += value; }
-			remove { doe -= value; }
+			add { originAnchorChangedHandler += value; }
+			remove { originAnchorChangedHandler -= value; }
 		}
 
 		/// <summary>
@@ -173,8 +173,8 @@ namespace IxvoTran.Diagramming
 #if !XAMARIN
 		public event PropertyChangedEventHandler PropertyChanged
 		{
-			add { dof += value; }
-			remove { dof -= value; }
+			add { propertyChangedHandler += value; }
+			remove { propertyChangedHandler -= value; }
 		}
 #endif
 
@@ -187,8 +187,8 @@ namespace IxvoTran.Diagramming
 		{
 			// Several views can share one diagram, so one Repaint handler list serves all of them.
 			// The diagram raises the event, and the host redraws.
-			add { dog += value; }
-			remove { dog -= value; }
+			add { repaintHandler += value; }
+			remove { repaintHandler -= value; }
 		}
 
 		/// <summary>
@@ -200,8 +200,8 @@ namespace IxvoTran.Diagramming
 		{
 			// The diagram requests clipboard access through this event, so the host decides how
 			// copy and paste reach the system clipboard.
-			add { doh += value; }
-			remove { doh -= value; }
+			add { requestClipboardHandler += value; }
+			remove { requestClipboardHandler -= value; }
 		}
 
 		/// <summary>
@@ -213,8 +213,8 @@ namespace IxvoTran.Diagramming
 		{
 			// Timer start and stop requests go to the host through this event, so the host owns
 			// any real timer.
-			add { doi += value; }
-			remove { doi -= value; }
+			add { requestTimerHandler += value; }
+			remove { requestTimerHandler -= value; }
 		}
 
 		/// <summary>
@@ -224,8 +224,8 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public event EventHandler<DiagramEventArgs> RequestDrawInteractions
 		{
-			add { doj += value; }
-			remove { doj -= value; }
+			add { requestDrawInteractionsHandler += value; }
+			remove { requestDrawInteractionsHandler -= value; }
 		}
 
 		/// <summary>
@@ -237,8 +237,8 @@ namespace IxvoTran.Diagramming
 		{
 			// The plain EventHandler signature carries no details about which item changed.
 			// Handlers must read the current selection themselves.
-			add { dok += value; }
-			remove { dok -= value; }
+			add { selectionChangedHandler += value; }
+			remove { selectionChangedHandler -= value; }
 		}
 
 		/// <summary>
@@ -248,8 +248,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the user moves multiple selected items.")]
 		public event EventHandler<SelectionEventArgs> SelectionModified
 		{
-			add { dol += value; }
-			remove { dol -= value; }
+			add { selectionModifiedHandler += value; }
+			remove { selectionModifiedHandler -= value; }
 		}
 
 		/// <summary>
@@ -261,8 +261,8 @@ namespace IxvoTran.Diagramming
 		{
 			// SelectionModifying uses SelectionValidationEventArgs, while SelectionModified uses
 			// SelectionEventArgs. Each keeps its own handler field.
-			add { dom += value; }
-			remove { dom -= value; }
+			add { selectionModifyingHandler += value; }
+			remove { selectionModifyingHandler -= value; }
 		}
 
 		/// <summary>
@@ -274,8 +274,8 @@ namespace IxvoTran.Diagramming
 		{
 			// Handlers here control how an item's Tag appears in XML. JsonSerializeTag is a
 			// separate list, so supporting both formats needs two subscriptions.
-			add { don += value; }
-			remove { don -= value; }
+			add { serializeTagHandler += value; }
+			remove { serializeTagHandler -= value; }
 		}
 
 		/// <summary>
@@ -285,8 +285,8 @@ namespace IxvoTran.Diagramming
 		[Description("Raised when the Tag of a diagram item must be serialized to Json.")]
 		public event EventHandler<JsonSerializeTagEventArgs> JsonSerializeTag
 		{
-			add { doo += value; }
-			remove { doo -= value; }
+			add { jsonSerializeTagHandler += value; }
+			remove { jsonSerializeTagHandler -= value; }
 		}
 	}
 }

@@ -85,7 +85,7 @@ namespace IxvoTran.Diagramming
 #if XAMARIN
 			OnPropertyChanged(propertyName);
 #else
-			PropertyChangedEventHandler handler = dof;
+			PropertyChangedEventHandler handler = propertyChangedHandler;
 			if (handler != null)
 				handler(this, new PropertyChangedEventArgs(propertyName));
 #endif
