@@ -152,7 +152,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Replaces the origin end, moving the link from the old origin node to the new one.
 		/// </summary>
-		internal void egf(ConnectionPoint connection)
+		internal void ReplaceOriginConnection(ConnectionPoint connection)
 		{
 			SetOriginConnection(connection);
 		}
@@ -161,7 +161,7 @@ namespace IxvoTran.Diagramming
 		/// Replaces the destination end, moving the link from the old destination node to the new
 		/// one.
 		/// </summary>
-		internal void egg(ConnectionPoint connection)
+		internal void ReplaceDestinationConnection(ConnectionPoint connection)
 		{
 			SetDestinationConnection(connection);
 		}

@@ -194,8 +194,8 @@ namespace IxvoTran.Diagramming
             // UpdateFromPoints, so the stored relative offsets match the new positions.
             if (doConnect)
             {
-                link.egf(oConnPoint);
-                link.egg(dConnPoint);
+                link.ReplaceOriginConnection(oConnPoint);
+                link.ReplaceDestinationConnection(dConnPoint);
                 link.StartPoint = oPoint;
                 link.EndPoint = dPoint;
 

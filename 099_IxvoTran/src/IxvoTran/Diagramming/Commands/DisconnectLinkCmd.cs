@@ -28,9 +28,9 @@ namespace IxvoTran.Diagramming.Commands
 			// The new fixed point is placed at the link's current start or end point, so the
 			// detached end does not move.
 			if (disconnectOrigin)
-				link.egf(new FixedConnectionPoint(link, false, link.StartPoint));
+				link.ReplaceOriginConnection(new FixedConnectionPoint(link, false, link.StartPoint));
 			else
-				link.egg(new FixedConnectionPoint(link, true, link.EndPoint));
+				link.ReplaceDestinationConnection(new FixedConnectionPoint(link, true, link.EndPoint));
 
 			foreach (Command subCmd in SubCommands)
 				subCmd.Execute(undoEnabled);
@@ -44,9 +44,9 @@ namespace IxvoTran.Diagramming.Commands
 				SubCommands[i].Undo();
 
 			if (disconnectOrigin)
-				link.egf(oldConnection);
+				link.ReplaceOriginConnection(oldConnection);
 			else
-				link.egg(oldConnection);
+				link.ReplaceDestinationConnection(oldConnection);
 
 			link.Parent.cyw(this);
 		}
@@ -54,9 +54,9 @@ namespace IxvoTran.Diagramming.Commands
 		protected internal override void Redo()
 		{
 			if (disconnectOrigin)
-				link.egf(new FixedConnectionPoint(link, false, link.StartPoint));
+				link.ReplaceOriginConnection(new FixedConnectionPoint(link, false, link.StartPoint));
 			else
-				link.egg(new FixedConnectionPoint(link, true, link.EndPoint));
+				link.ReplaceDestinationConnection(new FixedConnectionPoint(link, true, link.EndPoint));
 			
 			foreach (Command subCmd in SubCommands)
 				subCmd.Redo();
