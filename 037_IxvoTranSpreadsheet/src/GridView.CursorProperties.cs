@@ -723,17 +723,17 @@ namespace IxvoTran.Spreadsheet
 		}
 		
 		/// <summary>
-		/// The brush is serialized only when it differs from the default in byq, and a reset puts
+		/// The brush is serialized only when it differs from the default in defaultAdjustmentHandleBrush, and a reset puts
 		/// that default back through the property setter.
 		/// </summary>
 		private bool HasCustomAdjustmentHandleBrush()
 		{
-			return !object.Equals(this.adjustmentHandleBrush, GridView.byq);
+			return !object.Equals(this.adjustmentHandleBrush, GridView.defaultAdjustmentHandleBrush);
 		}
 
 		private void RestoreDefaultAdjustmentHandleBrush()
 		{
-			this.AdjustmentHandleBrush = GridView.byq;
+			this.AdjustmentHandleBrush = GridView.defaultAdjustmentHandleBrush;
 		}
 
 		[Category("Appearance"), DefaultValue(typeof(Color), "Black"),

@@ -974,14 +974,14 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		private static IxvoTran.Drawing.Brush byq = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
+		private static IxvoTran.Drawing.Brush defaultAdjustmentHandleBrush = new IxvoTran.Drawing.SolidBrush(System.Drawing.Color.White);
 
-		private void cfn()
+		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
 		}
 
-		void cfr(object sender, KeyEventArgs e)
+		void OnDropDownListKeyDown(object sender, KeyEventArgs e)
 		{
 			// Escape and unmodified F4 call CloseDropDown(false). Enter calls CloseDropDown(true). The checks are
 			// independent, so only the matching key acts.
@@ -1001,9 +1001,9 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		void cfo(object sender, EventArgs e)
+		void OnDropDownButtonStateChanged(object sender, EventArgs e)
 		{
-			// Depends on dropDownButton.Selected: when it is set, cbl runs; otherwise CloseDropDown(false) is called.
+			// Depends on dropDownButton.Selected: when it is set, OpenItemListBox runs; otherwise CloseDropDown(false) is called.
 			if (dropDownButton.Selected)
 			{
 				OpenItemListBox();
@@ -1014,12 +1014,12 @@ namespace IxvoTran.Spreadsheet
 			}
 		}
 
-		void cfq(object sender, MouseEventArgs e)
+		void OnDropDownListMouseUp(object sender, MouseEventArgs e)
 		{
 			CloseDropDown(true);
 		}
 
-		void cfp(object sender, EventArgs e)
+		void OnDropDownListLostFocus(object sender, EventArgs e)
 		{
 			CloseDropDown(false);
 		}
@@ -1029,7 +1029,7 @@ namespace IxvoTran.Spreadsheet
 		/// 2) adds 4 to each size, and the lines below add 4 more. The header sizes are then added,
 		/// because the header's rectangle is offset by them.
 		/// </summary>
-		void cfs(object sender, EventArgs e)
+		void OnRepaintQueueCompleted(object sender, EventArgs e)
 		{
 			Rectangle invalid = repaintQueue.RepaintRect;
 			invalid.Inflate(2, 2);
@@ -1045,7 +1045,7 @@ namespace IxvoTran.Spreadsheet
 		/// <summary>
 		/// Runs after a selection change. It does nothing until a worksheet (worksheet) is attached.
 		/// </summary>
-		void cft(object sender, SelectionChangedEventArgs e)
+		void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			if (worksheet == null)
 			{
@@ -1093,7 +1093,7 @@ namespace IxvoTran.Spreadsheet
 		/// Widens the pending range before it is applied, so a selection never cuts through a
 		/// merged area.
 		/// </summary>
-		void cfu(object sender, SelectionUpdatingEventArgs e)
+		void OnSelectionUpdating(object sender, SelectionUpdatingEventArgs e)
 		{
 			if (worksheet == null)
 			{

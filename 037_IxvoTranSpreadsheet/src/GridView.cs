@@ -166,7 +166,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public GridView()
 		{
-			cfn();
+			InitializeComponent();
 
 			// The DesignMode property cannot be relied on inside a constructor because no site has
 			// been assigned yet, so design time is detected through LicenseManager instead.
@@ -191,7 +191,7 @@ namespace IxvoTran.Spreadsheet
 			// rebuilt.
 			dropDownButton = new StateButton();
 			dropDownButton.Visible = false;
-			dropDownButton.StateChanged += cfo;
+			dropDownButton.StateChanged += OnDropDownButtonStateChanged;
 			Controls.Add(dropDownButton);
 
 			autoFilterButtons = new List<AutoFilterButton>();
@@ -199,9 +199,9 @@ namespace IxvoTran.Spreadsheet
 			dropDownList.Visible = false;
 			// The filter list reacts to losing focus, mouse release and keys, which covers every
 			// way a user can leave or pick from the drop-down.
-			dropDownList.LostFocus += cfp;
-			dropDownList.MouseUp += cfq;
-			dropDownList.KeyDown += cfr;
+			dropDownList.LostFocus += OnDropDownListLostFocus;
+			dropDownList.MouseUp += OnDropDownListMouseUp;
+			dropDownList.KeyDown += OnDropDownListKeyDown;
 			Controls.Add(dropDownList);
 
 			showToolTips = true;
@@ -247,7 +247,7 @@ namespace IxvoTran.Spreadsheet
 			// apply default appearance attributes
 
 			this.adjustmentHandlesSize = 7;
-			this.adjustmentHandleBrush = GridView.byq;
+			this.adjustmentHandleBrush = GridView.defaultAdjustmentHandleBrush;
 			this.adjustmentHandleLineColor = Color.Black;
 			this.outlineLaneSize = 13;
 			this.outlinePadding = 2;
@@ -274,14 +274,14 @@ namespace IxvoTran.Spreadsheet
 			this.drawFilledCellBorders = false;
 
 			this.repaintQueue = new RepaintQueue(this);
-			this.repaintQueue.Completed += cfs;
+			this.repaintQueue.Completed += OnRepaintQueueCompleted;
 			this.drawingLayerPainter = new DrawingLayerPainter(this);
 
 			// Assigning through the Selection property happens before the handlers are attached,
 			// so creating the buk raises no Changed or Updating callbacks here.
 			this.Selection = new Selection(this);
-			Selection.Changed += cft;
-			Selection.Updating += cfu;
+			Selection.Changed += OnSelectionChanged;
+			Selection.Updating += OnSelectionUpdating;
 		}
 
 		protected override void Dispose(bool disposing)
