@@ -36,7 +36,7 @@ internal class TableRowToggleManipulator : Manipulator
         // The parent diagram is told only when the node belongs to one; otherwise the flag still
         // flips.
         if (tableNode.Parent != null)
-            tableNode.Parent.cyh(tableNode, rowIndex, row.Expanded);
+            tableNode.Parent.RaiseTableSectionToggled(tableNode, rowIndex, row.Expanded);
     }
 
     public override bool HitTest(PointF location)

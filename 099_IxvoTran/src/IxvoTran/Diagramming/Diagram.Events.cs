@@ -10,8 +10,8 @@ namespace IxvoTran.Diagramming
 	/// The events of Diagram that DiagramBase does not declare, and the methods the items, the
 	/// commands, the manipulators and the view call to raise events and report undo and redo.
 	/// Written from those callers (Diagram.cs's handlers of the layer, lane and effect
-	/// collections; ContainerNode, TableNode, TreeViewNode; the Cmd classes' cyw and cyx;
-	/// TableRowToggleManipulator's cyh; ColumnResizeManipulator; the async save and load
+	/// collections; ContainerNode, TableNode, TreeViewNode; the Cmd classes' RaiseActionUndone and RaiseActionRedone;
+	/// TableRowToggleManipulator's RaiseTableSectionToggled; ColumnResizeManipulator; the async save and load
 	/// workers of Diagram.WorkersAndEnumerators.cs).
 	/// </summary>
 	public partial class Diagram
@@ -224,7 +224,7 @@ namespace IxvoTran.Diagramming
 		/// Reports that the header row of a table was expanded or collapsed
 		/// (TableRowToggleManipulator).
 		/// </summary>
-		internal void cyh(TableNode table, int row, bool expanded)
+		internal void RaiseTableSectionToggled(TableNode table, int row, bool expanded)
 		{
 			EventHandler<RowEventArgs> handler = expanded ? TableSectionExpanded : TableSectionCollapsed;
 			if (handler != null)
@@ -342,7 +342,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reports that a command was undone (the Cmd classes call it from Undo).
 		/// </summary>
-		internal void cyw(Commands.Command command)
+		internal void RaiseActionUndone(Commands.Command command)
 		{
 			modified = true;
 			Invalidate();
@@ -353,7 +353,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reports that a command was redone (the Cmd classes call it from Redo).
 		/// </summary>
-		internal void cyx(Commands.Command command)
+		internal void RaiseActionRedone(Commands.Command command)
 		{
 			modified = true;
 			Invalidate();

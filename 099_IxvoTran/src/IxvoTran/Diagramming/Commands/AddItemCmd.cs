@@ -22,7 +22,7 @@ namespace IxvoTran.Diagramming.Commands
 			if (diagram != null)
 			{
 				diagram.InternalRemove(item, true);
-				diagram.cyw(this);
+				diagram.RaiseActionUndone(this);
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace IxvoTran.Diagramming.Commands
 			if (diagram != null)
 			{
 				diagram.InnerAddNoActionDiag(item, true);
-				diagram.cyx(this);
+				diagram.RaiseActionRedone(this);
 			}
 
 			foreach (Command cmd in SubCommands)

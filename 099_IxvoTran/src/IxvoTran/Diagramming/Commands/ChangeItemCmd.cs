@@ -58,7 +58,7 @@ namespace IxvoTran.Diagramming.Commands
 
             item.RestoreProperties(props);
             if (item.Parent != null)
-                item.Parent.cyw(this);
+                item.Parent.RaiseActionUndone(this);
         }
 
         internal protected override void Redo()
@@ -69,7 +69,7 @@ namespace IxvoTran.Diagramming.Commands
             foreach (Command cmd in SubCommands)
                 cmd.Redo();
             if (item.Parent != null)
-                item.Parent.cyx(this);
+                item.Parent.RaiseActionRedone(this);
         }
 
         internal override void __ncddd8936d481b7f8c57809be()

@@ -45,7 +45,7 @@ namespace IxvoTran.Diagramming.Commands
             for (int i = SubCommands.Count - 1; i >= 0; i--)
                 SubCommands[i].Undo();
 
-            Context.Document.cyw(this);
+            Context.Document.RaiseActionUndone(this);
         }
 
         internal protected override void Redo()
@@ -55,7 +55,7 @@ namespace IxvoTran.Diagramming.Commands
             foreach (Command cmd in SubCommands)
                 cmd.Redo();
 
-            Context.Document.cyx(this);
+            Context.Document.RaiseActionRedone(this);
         }
     }
 }

@@ -48,7 +48,7 @@ namespace IxvoTran.Diagramming.Commands
 			else
 				link.ReplaceDestinationConnection(oldConnection);
 
-			link.Parent.cyw(this);
+			link.Parent.RaiseActionUndone(this);
 		}
 
 		protected internal override void Redo()
@@ -61,7 +61,7 @@ namespace IxvoTran.Diagramming.Commands
 			foreach (Command subCmd in SubCommands)
 				subCmd.Redo();
 
-			link.Parent.cyx(this);
+			link.Parent.RaiseActionRedone(this);
 		}
 
 		/// <summary>

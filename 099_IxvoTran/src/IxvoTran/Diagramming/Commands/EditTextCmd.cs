@@ -30,7 +30,7 @@ namespace IxvoTran.Diagramming.Commands
 
 			item.SetEditedText(oldText);
 			if (Context != null)
-				Context.Document.cyw(this);
+				Context.Document.RaiseActionUndone(this);
 		}
 
 		protected internal override void Redo()
@@ -40,7 +40,7 @@ namespace IxvoTran.Diagramming.Commands
 			foreach (Command cmd in SubCommands)
 				cmd.Redo();
 			if (Context != null)
-				Context.Document.cyx(this);
+				Context.Document.RaiseActionRedone(this);
 		}
 
 		internal override DiagramItem __n061561183fa6cbfe57e03444()

@@ -31,7 +31,7 @@ namespace IxvoTran.Diagramming.Commands
 			for (int i=SubCommands.Count-1; i>=0; i--)
 				SubCommands[i].Undo();
 
-			Context.Document.cyw(this);
+			Context.Document.RaiseActionUndone(this);
 		}
 
 
@@ -42,7 +42,7 @@ namespace IxvoTran.Diagramming.Commands
 			foreach (Command subCmd in SubCommands)
 				subCmd.Redo();
 
-			Context.Document.cyx(this);
+			Context.Document.RaiseActionRedone(this);
 		}
 	
 		PagedContainerNode container;

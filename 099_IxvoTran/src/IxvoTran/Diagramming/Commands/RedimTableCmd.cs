@@ -48,7 +48,7 @@ namespace IxvoTran.Diagramming.Commands
 			for (int i = SubCommands.Count-1; i>=0; i--)
 				SubCommands[i].Undo();
 			
-			Context.Document.cyw(this);
+			Context.Document.RaiseActionUndone(this);
 		}
 
 
@@ -73,7 +73,7 @@ namespace IxvoTran.Diagramming.Commands
 					subCmd.Redo();
 				}
 			}
-			Context.Document.cyx(this);
+			Context.Document.RaiseActionRedone(this);
 		}
 		
 		internal override DiagramItem __n061561183fa6cbfe57e03444()

@@ -45,7 +45,7 @@ namespace IxvoTran.Diagramming.Commands
 						if (link.Parent != diagram)
 							diagram.InnerAddNoActionDiag(link, true);
 				}
-				diagram.cyw(this);
+				diagram.RaiseActionUndone(this);
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace IxvoTran.Diagramming.Commands
 			if (diagram != null && item.Parent == diagram)
 			{
 				diagram.InternalRemove(item, true);
-				diagram.cyx(this);
+				diagram.RaiseActionRedone(this);
 			}
 
 			foreach (Command cmd in SubCommands)

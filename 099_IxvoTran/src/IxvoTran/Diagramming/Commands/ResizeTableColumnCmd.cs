@@ -47,7 +47,7 @@ namespace IxvoTran.Diagramming.Commands
 			column.ColumnStyle = oldStyle;
 			tableNode.SetBounds(oldBounds, true, true);
 			if (Context != null)
-				Context.Document.cyw(this);
+				Context.Document.RaiseActionUndone(this);
 		}
 
 		protected internal override void Redo()
@@ -59,7 +59,7 @@ namespace IxvoTran.Diagramming.Commands
 			foreach (Command cmd in SubCommands)
 				cmd.Redo();
 			if (Context != null)
-				Context.Document.cyx(this);
+				Context.Document.RaiseActionRedone(this);
 		}
 
 		internal override DiagramItem __n061561183fa6cbfe57e03444()

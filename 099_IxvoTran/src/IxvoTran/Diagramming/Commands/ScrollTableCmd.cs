@@ -29,7 +29,7 @@ namespace IxvoTran.Diagramming.Commands
 
 			tableNode.CurrentScrollRow = oldRow;
 			if (Context != null)
-				Context.Document.cyw(this);
+				Context.Document.RaiseActionUndone(this);
 		}
 
 		protected internal override void Redo()
@@ -39,7 +39,7 @@ namespace IxvoTran.Diagramming.Commands
 			foreach (Command cmd in SubCommands)
 				cmd.Redo();
 			if (Context != null)
-				Context.Document.cyx(this);
+				Context.Document.RaiseActionRedone(this);
 		}
 
 		internal override DiagramItem __n061561183fa6cbfe57e03444()
