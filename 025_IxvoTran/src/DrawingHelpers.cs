@@ -26,10 +26,10 @@ using DrawColor = System.Windows.Media.Color;
 		{
 			var geometry = new StreamGeometry();
 
-			var context2 = geometry.Open();
-			context2.BeginFigure(new Point(x0, y0), false, false);
-			context2.BezierTo(new Point(x1, y1), new Point(x2, y2), new Point(x3, y3), true, true);
-			context2.Close();
+			var geometryContext = geometry.Open();
+			geometryContext.BeginFigure(new Point(x0, y0), false, false);
+			geometryContext.BezierTo(new Point(x1, y1), new Point(x2, y2), new Point(x3, y3), true, true);
+			geometryContext.Close();
 
 			context.DrawGeometry(null, pen, geometry);
 		}
@@ -241,14 +241,14 @@ using DrawColor = System.Windows.Media.Color;
 			// bottom. For example, bounds (0,0,100,50) at 90° give (50,50).
 			double radAngle = IxvoTran.Utilities.Radians(angle);
 
-			double width2 = bounds.Width / 2;
-			double height2 = bounds.Height / 2;
-			double centerX = bounds.Left + width2;
-			double centerY = bounds.Top + height2;
+			double halfWidth = bounds.Width / 2;
+			double halfHeight = bounds.Height / 2;
+			double centerX = bounds.Left + halfWidth;
+			double centerY = bounds.Top + halfHeight;
 
 			return new Point(
-				centerX + width2 * Math.Cos(radAngle),
-				centerY + height2 * Math.Sin(radAngle));
+				centerX + halfWidth * Math.Cos(radAngle),
+				centerY + halfHeight * Math.Sin(radAngle));
 		}
 
 		public static DrawColor ColorFromArgbBytes(byte alpha, byte red, byte green, byte blue) => DrawColor.FromArgb(alpha, red, green, blue);
@@ -363,17 +363,17 @@ using DrawColor = System.Windows.Media.Color;
 		public static void DrawPolygon(DrawingContext context, Brush brush, Pen pen, Point[] points)
 		{
 			var geometry = new StreamGeometry();
-			var context2 = geometry.Open();
+			var geometryContext = geometry.Open();
 			// points must hold at least one point. The figure is closed and filled, so the last
 			// point joins back to the first.
-			context2.BeginFigure(points[0], true, true);
+			geometryContext.BeginFigure(points[0], true, true);
 
 			for (int i = 1; i < points.Length; i++)
 			{
-				context2.LineTo(points[i], true, true);
+				geometryContext.LineTo(points[i], true, true);
 			}
 
-			context2.Close();
+			geometryContext.Close();
 			context.DrawGeometry(brush, pen, geometry);
 		}
 
@@ -725,16 +725,16 @@ using DrawColor = System.Windows.Media.Color;
 				return;
 
 			var geometry = new StreamGeometry();
-			var context2 = geometry.Open();
-			context2.BeginFigure(points[0], false, false);
+			var geometryContext = geometry.Open();
+			geometryContext.BeginFigure(points[0], false, false);
 
 			for (int i = 1, total = points.Length; i < total; i += 3)
 			{
-				context2.BezierTo(points[i], points[i + 1],
+				geometryContext.BezierTo(points[i], points[i + 1],
 					points[i + 2], true, true);
 			}
 
-			context2.Close();
+			geometryContext.Close();
 			context.DrawGeometry(null, pen, geometry);
 		}
 
