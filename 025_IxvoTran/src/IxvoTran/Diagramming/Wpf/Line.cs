@@ -393,73 +393,73 @@ namespace IxvoTran.Diagramming.Wpf
 			if ( this.AnchorType == AnchorType.In )
 			{
 				// The arrowhead sits at the circle end of the shaft, pointing into the anchor.
-				PathFigure pathFigure = new PathFigure();
-				pathFigure.StartPoint = new Point( this.Center.X + d, this.Center.Y );
-				pathFigure.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y ), true ) );
-				geometry.Figures.Add( pathFigure );
+				PathFigure shaft = new PathFigure();
+				shaft.StartPoint = new Point( this.Center.X + d, this.Center.Y );
+				shaft.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y ), true ) );
+				geometry.Figures.Add( shaft );
 
-				PathFigure pathFigure2 = new PathFigure();
-				pathFigure2.StartPoint = new Point( this.Center.X + d, this.Center.Y );
-				pathFigure2.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y - d2 / 1.5 ), true ) );
-				geometry.Figures.Add( pathFigure2 );
+				PathFigure upperBarb = new PathFigure();
+				upperBarb.StartPoint = new Point( this.Center.X + d, this.Center.Y );
+				upperBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y - d2 / 1.5 ), true ) );
+				geometry.Figures.Add( upperBarb );
 
-				PathFigure pathFigure3 = new PathFigure();
-				pathFigure3.StartPoint = new Point( this.Center.X + d, this.Center.Y );
-				pathFigure3.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y + d2 / 1.5 ), true ) );
-				geometry.Figures.Add( pathFigure3 );
+				PathFigure lowerBarb = new PathFigure();
+				lowerBarb.StartPoint = new Point( this.Center.X + d, this.Center.Y );
+				lowerBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y + d2 / 1.5 ), true ) );
+				geometry.Figures.Add( lowerBarb );
 			}
 
 			if ( this.AnchorType == AnchorType.Out )
 			{
 				// The arrowhead sits at the far end of the shaft, pointing away from the anchor.
-				PathFigure pathFigure = new PathFigure();
-				pathFigure.StartPoint = new Point( this.Center.X + d, this.Center.Y );
-				pathFigure.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y ), true ) );
-				geometry.Figures.Add( pathFigure );
+				PathFigure shaft = new PathFigure();
+				shaft.StartPoint = new Point( this.Center.X + d, this.Center.Y );
+				shaft.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y ), true ) );
+				geometry.Figures.Add( shaft );
 
-				PathFigure pathFigure2 = new PathFigure();
-				pathFigure2.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y );
-				pathFigure2.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y - d2 / 1.5 ), true ) );
-				geometry.Figures.Add( pathFigure2 );
+				PathFigure upperBarb = new PathFigure();
+				upperBarb.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y );
+				upperBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y - d2 / 1.5 ), true ) );
+				geometry.Figures.Add( upperBarb );
 
-				PathFigure pathFigure3 = new PathFigure();
-				pathFigure3.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y );
-				pathFigure3.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y + d2 / 1.5 ), true ) );
-				geometry.Figures.Add( pathFigure3 );
+				PathFigure lowerBarb = new PathFigure();
+				lowerBarb.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y );
+				lowerBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y + d2 / 1.5 ), true ) );
+				geometry.Figures.Add( lowerBarb );
 			}
 
 			if ( this.AnchorType == AnchorType.BothWays )
 			{
 				// Two shafts are drawn d2 above and below the center, each with its own arrowhead.
-				PathFigure pathFigure = new PathFigure();
-				pathFigure.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
-				pathFigure.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y - d2 ), true ) );
-				geometry.Figures.Add( pathFigure );
+				PathFigure upperShaft = new PathFigure();
+				upperShaft.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
+				upperShaft.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y - d2 ), true ) );
+				geometry.Figures.Add( upperShaft );
 
-				PathFigure pathFigure2 = new PathFigure();
-				pathFigure2.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
-				pathFigure2.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y - d2 / 1.5 - d2 ), true ) );
-				geometry.Figures.Add( pathFigure2 );
+				PathFigure upperShaftUpperBarb = new PathFigure();
+				upperShaftUpperBarb.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
+				upperShaftUpperBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y - d2 / 1.5 - d2 ), true ) );
+				geometry.Figures.Add( upperShaftUpperBarb );
 
-				PathFigure pathFigure3 = new PathFigure();
-				pathFigure3.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
-				pathFigure3.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y + d2 / 1.5 - d2 ), true ) );
-				geometry.Figures.Add( pathFigure3 );
+				PathFigure upperShaftLowerBarb = new PathFigure();
+				upperShaftLowerBarb.StartPoint = new Point( this.Center.X + d, this.Center.Y - d2 );
+				upperShaftLowerBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d2 + 1, this.Center.Y + d2 / 1.5 - d2 ), true ) );
+				geometry.Figures.Add( upperShaftLowerBarb );
 
-				PathFigure pathFigure4 = new PathFigure();
-				pathFigure4.StartPoint = new Point( this.Center.X + d, this.Center.Y + d2 );
-				pathFigure4.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y + d2 ), true ) );
-				geometry.Figures.Add( pathFigure4 );
+				PathFigure lowerShaft = new PathFigure();
+				lowerShaft.StartPoint = new Point( this.Center.X + d, this.Center.Y + d2 );
+				lowerShaft.Segments.Add( new LineSegment( new Point( this.Center.X + d + d + d2, this.Center.Y + d2 ), true ) );
+				geometry.Figures.Add( lowerShaft );
 
-				PathFigure pathFigure5 = new PathFigure();
-				pathFigure5.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y + d2 );
-				pathFigure5.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y - d2 / 1.5 + d2 ), true ) );
-				geometry.Figures.Add( pathFigure5 );
+				PathFigure lowerShaftUpperBarb = new PathFigure();
+				lowerShaftUpperBarb.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y + d2 );
+				lowerShaftUpperBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y - d2 / 1.5 + d2 ), true ) );
+				geometry.Figures.Add( lowerShaftUpperBarb );
 
-				PathFigure pathFigure6 = new PathFigure();
-				pathFigure6.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y + d2 );
-				pathFigure6.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y + d2 / 1.5 + d2 ), true ) );
-				geometry.Figures.Add( pathFigure6 );
+				PathFigure lowerShaftLowerBarb = new PathFigure();
+				lowerShaftLowerBarb.StartPoint = new Point( this.Center.X + d + d + d2, this.Center.Y + d2 );
+				lowerShaftLowerBarb.Segments.Add( new LineSegment( new Point( this.Center.X + d + d - 1, this.Center.Y + d2 / 1.5 + d2 ), true ) );
+				geometry.Figures.Add( lowerShaftLowerBarb );
 			}
 
 			// The circle is built from half-circle arcs between its top and bottom points. A
