@@ -1175,9 +1175,9 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
             ArrayList chArray = new ArrayList();
             foreach (Header header in InnerList)
             {
-                IxvoTran.Json.Wpf.JsonObject obj1 = new IxvoTran.Json.Wpf.JsonObject();
-                header.SaveToJson(obj1, context);
-                chArray.Add(obj1);
+                IxvoTran.Json.Wpf.JsonObject headerJson = new IxvoTran.Json.Wpf.JsonObject();
+                header.SaveToJson(headerJson, context);
+                chArray.Add(headerJson);
             }
             obj.Add("SubHeaders", new IxvoTran.Json.Wpf.JsonValue(chArray));
         }
