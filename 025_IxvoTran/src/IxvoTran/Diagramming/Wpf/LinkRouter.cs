@@ -378,10 +378,10 @@ namespace IxvoTran.Diagramming.Wpf
                                 // The window is where every segment in the group can move by at
                                 // most gapDist: from the highest Position - gapDist to the lowest
                                 // Position + gapDist.
-                                foreach (var item1 in overlapList)
+                                foreach (var segment in overlapList)
                                 {
-                                    minDist = Math.Max(minDist, item1.Position - gapDist);
-                                    maxDist = Math.Min(maxDist, item1.Position + gapDist);
+                                    minDist = Math.Max(minDist, segment.Position - gapDist);
+                                    maxDist = Math.Min(maxDist, segment.Position + gapDist);
                                 }
 
                                 // Horizontal and vertical segment cannot be both present
@@ -400,21 +400,21 @@ namespace IxvoTran.Diagramming.Wpf
                                     // Distance for the first added segment is firstDist if enough space is available.
                                     // Otherwise we use midpoint between minDist and maxDist.
                                     double placeDist = firstDist - placeCount / 2 >= minDist + gap ? firstDist - placeCount / 2 : midDist - placeCount / 2;
-                                    foreach (var item3 in overlapList)
+                                    foreach (var segment in overlapList)
                                     {
                                         // The shift is worked out before Position changes; the
                                         // segments before and after absorb it so the link stays
                                         // connected.
-                                        double shiftDistance = placeDist - item3.Position;
-                                        if (item3.Position != placeDist)
+                                        double shiftDistance = placeDist - segment.Position;
+                                        if (segment.Position != placeDist)
                                         {
-                                            item3.IsMoved = true;
-                                            item3.Position = placeDist;
+                                            segment.IsMoved = true;
+                                            segment.Position = placeDist;
                                         }
                                         // Only inner segments enter groups (see below), so Index -
                                         // 1 and Index + 1 always exist.
-                                        LinkSegment linkSegmentBefore = item3.OwningPath[item3.Index - 1];
-                                        LinkSegment linkSegmentAfter = item3.OwningPath[item3.Index + 1];
+                                        LinkSegment linkSegmentBefore = segment.OwningPath[segment.Index - 1];
+                                        LinkSegment linkSegmentAfter = segment.OwningPath[segment.Index + 1];
 
                                         linkSegmentBefore.Offset += shiftDistance;
                                         linkSegmentAfter.Offset -= shiftDistance;
@@ -1127,22 +1127,22 @@ namespace IxvoTran.Diagramming.Wpf
             private static int Direction(LinkSegment seg1)
             {
                 List<LinkSegment> list = seg1.OwningPath;
-                int index1 = list.Count - 1;
-                int index2 = seg1.Index;
+                int lastIndex = list.Count - 1;
+                int segmentIndex = seg1.Index;
                 // Direction reports whether the segment keeps the sign of the segment before it
                 // (-1), reverses it (1), or has nothing before it (0).
                 if (seg1.Offset >= 0)
                 {
                     // POS
-                    if (index2 == 0)
+                    if (segmentIndex == 0)
                     {
                         return 0;
                     }
-                    else if (list[index2 - 1].Offset >= 0)
+                    else if (list[segmentIndex - 1].Offset >= 0)
                     {
                         return -1;
                     }
-                    else if (list[index2 - 1].Offset < 0)
+                    else if (list[segmentIndex - 1].Offset < 0)
                     {
                         return 1;
                     }
@@ -1150,15 +1150,15 @@ namespace IxvoTran.Diagramming.Wpf
                 if (seg1.Offset < 0)
                 {
                     // NEG
-                    if (index2 == index1)
+                    if (segmentIndex == lastIndex)
                     {
                         return 0;
                     }
-                    else if (list[index2 + 1].Offset < 0)
+                    else if (list[segmentIndex + 1].Offset < 0)
                     {
                         return -1;
                     }
-                    else if (list[index2 + 1].Offset >= 0)
+                    else if (list[segmentIndex + 1].Offset >= 0)
                     {
                         return 1;
                     }
@@ -1169,31 +1169,31 @@ namespace IxvoTran.Diagramming.Wpf
             private static double Distance(LinkSegment line)
             {
                 List<LinkSegment> list = line.OwningPath;
-                int index = list.Count - 1;
-                int index2 = line.Index;
+                int lastIndex = list.Count - 1;
+                int segmentIndex = line.Index;
                 if (line.Offset >= 0)
                 {
                     // POS
-                    if (index2 == 0)
+                    if (segmentIndex == 0)
                     {
                         // Segments at the ends of their path sort before all others.
                         return double.MinValue;
                     }
                     else
                     {
-                        return list[index2 - 1].Position;
+                        return list[segmentIndex - 1].Position;
                     }
                 }
                 else if (line.Offset < 0)
                 {
                     // NEG
-                    if (index2 == index)
+                    if (segmentIndex == lastIndex)
                     {
                         return double.MinValue;
                     }
                     else
                     {
-                        return list[index2 + 1].Position;
+                        return list[segmentIndex + 1].Position;
                     }
                 }
                 else
@@ -1209,20 +1209,20 @@ namespace IxvoTran.Diagramming.Wpf
             private static int Type(LinkSegment line)
             {
                 List<LinkSegment> list = line.OwningPath;
-                int index = list.Count - 1;
-                int index2 = line.Index;
+                int lastIndex = list.Count - 1;
+                int segmentIndex = line.Index;
                 if (line.Offset < 0)
                 {
                     // NEG
-                    if (index2 == 0)
+                    if (segmentIndex == 0)
                     {
                         return 0;
                     }
-                    else if (list[index2 - 1].Offset >= 0)
+                    else if (list[segmentIndex - 1].Offset >= 0)
                     {
                         return -1;
                     }
-                    else if (list[index2 - 1].Offset < 0)
+                    else if (list[segmentIndex - 1].Offset < 0)
                     {
                         return 1;
                     }
@@ -1230,15 +1230,15 @@ namespace IxvoTran.Diagramming.Wpf
                 if (line.Offset >= 0)
                 {
                     // POS
-                    if (index2 == index)
+                    if (segmentIndex == lastIndex)
                     {
                         return 0;
                     }
-                    else if (list[index2 + 1].Offset < 0)
+                    else if (list[segmentIndex + 1].Offset < 0)
                     {
                         return -1;
                     }
-                    else if (list[index2 + 1].Offset >= 0)
+                    else if (list[segmentIndex + 1].Offset >= 0)
                     {
                         return 1;
                     }
@@ -1249,31 +1249,31 @@ namespace IxvoTran.Diagramming.Wpf
             private static double OldCoord(LinkSegment line)
             {
                 List<LinkSegment> list = line.OwningPath;
-                int index = list.Count - 1;
-                int index2 = line.Index;
+                int lastIndex = list.Count - 1;
+                int segmentIndex = line.Index;
                 if (line.Offset < 0)
                 {
                     // NEG
-                    if (index2 == 0)
+                    if (segmentIndex == 0)
                     {
                         // End segments sort last when their old coordinates are compared.
                         return double.MaxValue;
                     }
                     else
                     {
-                        return list[index2 - 1].Position;
+                        return list[segmentIndex - 1].Position;
                     }
                 }
                 if (line.Offset >= 0)
                 {
                     // POS
-                    if (index2 == index)
+                    if (segmentIndex == lastIndex)
                     {
                         return double.MaxValue;
                     }
                     else
                     {
-                        return list[index2 + 1].Position;
+                        return list[segmentIndex + 1].Position;
                     }
                 }
                 return 0;
