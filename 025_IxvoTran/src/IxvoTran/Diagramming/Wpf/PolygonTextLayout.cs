@@ -883,11 +883,9 @@ namespace IxvoTran.Diagramming.Wpf
 
 			public int Compare(Point first, Point second)
 			{
-				Point point1 = first;
-				Point point2 = second;
-				if (point1.X < point2.X)
+				if (first.X < second.X)
 					return -1;
-				else if (point1.X > point2.X)
+				else if (first.X > second.X)
 					return 1;
 
 				return 0;
