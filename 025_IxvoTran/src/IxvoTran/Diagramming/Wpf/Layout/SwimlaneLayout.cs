@@ -92,12 +92,12 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 		{
 			foreach ( AbstractFCLink link in group.Links )
 			{
-				var link2 = link.Owner as DiagramLink;
-				if (link2 == null)
+				var diagramLink = link.Owner as DiagramLink;
+				if (diagramLink == null)
 					continue;
 
-				this.CheckForLinkAnchors ( link2, true, true ) ;
-				link2.UpdateFromPoints ( ) ;
+				this.CheckForLinkAnchors ( diagramLink, true, true ) ;
+				diagramLink.UpdateFromPoints ( ) ;
 			}
 
 			// The diagram's anchoring is swapped only for this routing pass and is then put back.
