@@ -160,20 +160,20 @@ namespace IxvoTran.Diagramming.Wpf.Layout
 			{
 				foreach ( AbstractFCLink link in tempGroup.Links )
 				{
-					var link2 = link.Owner as DiagramLink;
-					if (link2 == null)
+					var diagramLink = link.Owner as DiagramLink;
+					if (diagramLink == null)
 						continue;
 
-					this.CheckForLinkAnchors ( link2 , true , false ) ;
-					link2.UpdateFromPoints ( ) ;
+					this.CheckForLinkAnchors ( diagramLink , true , false ) ;
+					diagramLink.UpdateFromPoints ( ) ;
 				}
 			}
 
 			// Ignored links were not laid out by the applier, so here they are only rerouted for
 			// the anchoring style.
-			foreach ( AbstractFCLink link2 in group.IgnoredLinks )
+			foreach ( AbstractFCLink layoutLink in group.IgnoredLinks )
 			{
-				var link = link2.Owner as DiagramLink ;
+				var link = layoutLink.Owner as DiagramLink ;
 				if ( link != null )
 					link.RouteForAnchoringStyle(this.Anchoring);
 			}
