@@ -386,8 +386,8 @@ namespace IxvoTran.Diagramming.Wpf
             {
                 return false;
             }
-            RoundRectangleTemplate template2 = (RoundRectangleTemplate)obj;
-            return (((Math.Abs((double)(this.x - template2.x)) < 0.0001) && (Math.Abs((double)(this.y - template2.y)) < 0.0001)) && (((Math.Abs((double)(this.width - template2.width)) < 0.0001) && (Math.Abs((double)(this.height - template2.height)) < 0.0001)) && (Math.Abs((double)(this.radius - template2.radius)) < 0.0001)));
+            RoundRectangleTemplate other = (RoundRectangleTemplate)obj;
+            return (((Math.Abs(this.x - other.x) < 0.0001) && (Math.Abs(this.y - other.y) < 0.0001)) && (((Math.Abs(this.width - other.width) < 0.0001) && (Math.Abs(this.height - other.height) < 0.0001)) && (Math.Abs(this.radius - other.radius) < 0.0001)));
         }
 
         internal override void Draw(DrawingContext dc, Pen pen)
