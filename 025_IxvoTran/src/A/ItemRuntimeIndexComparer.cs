@@ -9,11 +9,11 @@ namespace A
         }
         public int Compare(object x, object y)
         {
-            DiagramItem diagramItem = x as DiagramItem;
-            DiagramItem diagramItem2 = y as DiagramItem;
+            DiagramItem firstItem = x as DiagramItem;
+            DiagramItem secondItem = y as DiagramItem;
             // Subtraction could overflow only for extreme indices. Non-DiagramItem arguments end
             // in a NullReferenceException.
-            return diagramItem.RuntimeIndex - diagramItem2.RuntimeIndex;
+            return firstItem.RuntimeIndex - secondItem.RuntimeIndex;
         }
     }
 }
