@@ -196,22 +196,22 @@ namespace IxvoTran.Diagramming.Wpf
         private static void ApplyControlPoints(DiagramLink link, PointCollection points)
         {
             // The copy is changed and handed over, so the caller's collection is left untouched.
-            PointCollection points2 = points.Clone();
+            PointCollection newPoints = points.Clone();
             if (link.Shape == LinkShape.Cascading)
             {
                 // A two-point cascading route gets its end point twice, which gives it the three
                 // points the shape set below is handed.
                 if (points.Count == 2)
                 {
-                    points2.Add(points2[points2.Count - 1]);
+                    newPoints.Add(newPoints[newPoints.Count - 1]);
                 }
             }
             if (link.Shape == LinkShape.Bezier)
             {
                 // Bezier points are passed through EnsureBezierPoints before they are applied.
-                points2 = InternalUtils.EnsureBezierPoints(points2);
+                newPoints = InternalUtils.EnsureBezierPoints(newPoints);
             }
-            link.ReplaceShapeAndPoints(link.Shape, points2);
+            link.ReplaceShapeAndPoints(link.Shape, newPoints);
         }
 
         /// <summary>
