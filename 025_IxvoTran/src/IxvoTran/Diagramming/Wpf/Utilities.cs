@@ -518,16 +518,16 @@ namespace IxvoTran.Diagramming.Wpf
 
 			for (int i = 0; i < pointCount; i++)
 			{
-				var pts2 = (PointCollection)sc.SegmentCrossings[i];
+				var segmentPoints = (PointCollection)sc.SegmentCrossings[i];
 
-				if (pts2.Count > 0)
+				if (segmentPoints.Count > 0)
 				{
-					for (int j = 0; j < pts2.Count - 1; j++)
+					for (int j = 0; j < segmentPoints.Count - 1; j++)
 					{
-						var p1 = skipSegment ? curveStart : pts2[j];
+						var p1 = skipSegment ? curveStart : segmentPoints[j];
 						skipSegment = false;
 
-						var p2 = pts2[j + 1];
+						var p2 = segmentPoints[j + 1];
 
 						// Even pieces are the visible parts of a segment. Odd pieces are the gaps
 						// where another link is crossed, and they get a hop or a break.
@@ -536,7 +536,7 @@ namespace IxvoTran.Diagramming.Wpf
 							if (link.Parent.RoundedLinks)
 							{
 								// hard to tell whether the last point is in an arc
-								if (j == pts2.Count - 2 && i != pointCount - 1)
+								if (j == segmentPoints.Count - 2 && i != pointCount - 1)
 								{
 									// check if anchor point continues
 									// search for next link point different from anchor point
