@@ -413,11 +413,11 @@ namespace IxvoTran.Diagramming.Wpf.Controllers
 
             Point center = InternalUtils.MidPoint(first.CurrentDevicePoint, second.CurrentDevicePoint);
 
-            double scale2 = view.Diagram.MeasureUnit.Convert(1, GraphicsUnit.WpfPoint);
+            double unitScale = view.Diagram.MeasureUnit.Convert(1, GraphicsUnit.WpfPoint);
 
             Matrix matrix = new Matrix();
             matrix.Translate(-currScrollX, -currScrollY);
-            matrix.Scale(scale2, scale2);
+            matrix.Scale(unitScale, unitScale);
             matrix.Invert();
 
             double dx = center.X - startCenter.X;
