@@ -315,8 +315,8 @@ internal class ItemPresenter : UIElement
         if (angle != 0)
         {
             // Rotate presenter and overlay with the diagram item's angle.
-            var bounds2 = new Rect(bounds.Size);
-            var pt = IxvoTran.Utilities.Center(bounds2);
+            var localBounds = new Rect(bounds.Size);
+            var pt = IxvoTran.Utilities.Center(localBounds);
             RenderTransform = new RotateTransform(angle, pt.X, pt.Y);
             // The overlay gets the opposite angle so its content stays upright inside the rotated
             // presenter; both rotate about the centre of the local rect, e.g. 100x40 bounds rotate
