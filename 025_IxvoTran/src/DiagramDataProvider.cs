@@ -156,8 +156,8 @@ internal class RoutedEventTraceListener : ConsoleTraceListener
 			}
 			// Written as "OwnerType.Name", with an empty owner when none is set.
 			String ss=(e.RoutedEvent.OwnerType!=null?e.RoutedEvent.OwnerType.ToString():"")+"."+e.RoutedEvent.Name;
-			Object source1  = e.Source;
-			String tt = source1==null?"":source1.GetType().FullName;
+			Object eventSource  = e.Source;
+			String tt = eventSource==null?"":eventSource.GetType().FullName;
 			// The value that follows the "routedEvent" marker in the parameters is written as the
 			// handler text; the marker is taken to be followed by at least one more element.
 			int orIndex = _indexOf(parameters, "routedEvent");
