@@ -563,10 +563,10 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				// Bytes per row, rounded up to whole bytes. 276 pixels at 32 bits per pixel gives
 				// (8832 + 7) / 8 = 1104.
-				int str = (src.PixelWidth * src.Format.BitsPerPixel + 7) / 8;
+				int rowStride = (src.PixelWidth * src.Format.BitsPerPixel + 7) / 8;
 				pixWidth += src.PixelWidth;
-				maxLength = Math.Max(maxLength, src.PixelHeight * str);
-				stride[count++] = str;
+				maxLength = Math.Max(maxLength, src.PixelHeight * rowStride);
+				stride[count++] = rowStride;
 			}
 
 			// Height and format come from the first tile. All tiles in a row share one height and
@@ -603,10 +603,10 @@ namespace IxvoTran.Diagramming.Wpf
 
 			foreach (BitmapSource src in sources)
 			{
-				int str = (src.PixelWidth * src.Format.BitsPerPixel + 7) / 8;
+				int rowStride = (src.PixelWidth * src.Format.BitsPerPixel + 7) / 8;
 				pixHeight += src.PixelHeight;
-				maxLength = Math.Max(maxLength, src.PixelHeight * str);
-				stride[count++] = str;
+				maxLength = Math.Max(maxLength, src.PixelHeight * rowStride);
+				stride[count++] = rowStride;
 			}
 
 			// Width comes from the first row. Every row spans the full image width.
