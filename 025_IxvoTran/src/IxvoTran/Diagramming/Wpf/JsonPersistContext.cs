@@ -1238,7 +1238,7 @@ namespace IxvoTran.Diagramming.Wpf
 			if (obj.GetValue("textFont") != null) //Shape
 				SetStyleValue(s, type, "TextFamily", new FontFamily((string) obj["textFont"]));
 			if (obj.GetValue("textFontSize") != null) //Shape
-				SetStyleValue(s, type, "TextSize", (double)(double)obj["textFontSize"]);
+				SetStyleValue(s, type, "TextSize", (double)obj["textFontSize"]);
 			if (obj.GetValue("textFontStyle") != null) //Shape
 				SetStyleValue(s, type, "TextStyle", ReadFontStyle(obj["textFontStyle"]));
 			if (obj.GetValue("effects") != null)
@@ -1473,7 +1473,7 @@ namespace IxvoTran.Diagramming.Wpf
 				value = 1.0;
 			// Widths are stored in pixels whatever MeasureUnit is; StrokeThicknessToPixel is the
 			// matching writer.
-			return GraphicsUnit.Pixel.Convert((float)(float)value, diagram.MeasureUnit);
+			return GraphicsUnit.Pixel.Convert((float)value, diagram.MeasureUnit);
 		}
 
 		internal double StrokeThicknessToPixel(object value)
