@@ -481,7 +481,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		private static double Radians(double degrees)
 		{
-			return (double)((degrees * Math.PI) / 180.0);
+			return (degrees * Math.PI) / 180.0;
 		}
 
 		private void DrawPolylineWithCrossings(
