@@ -26,39 +26,39 @@ namespace IxvoTran.Diagramming.Wpf
 
 			// The lane comes from the signs of this segment's length and of the neighbor it starts
 			// from: 0 at a path end, -1 when both run the same way, 1 when they turn back.
-			int o1 = GetSortLane(s1);
-			int o2 = GetSortLane(s2);
+			int lane1 = GetSortLane(s1);
+			int lane2 = GetSortLane(s2);
 
-			if (o1 != o2)
-				return o1.CompareTo(o2);
+			if (lane1 != lane2)
+				return lane1.CompareTo(lane2);
 
 			double minSide1 = MinSide(s1);
 			double minSide2 = MinSide(s2);
 
-			if (o1 == -1 && minSide1 != minSide2)
+			if (lane1 == -1 && minSide1 != minSide2)
 			{
 				// For lane -1 the order of the previous neighbor's positions is reversed, and for
 				// lane 1 it is kept, so the two lanes nest in opposite directions.
 				return -minSide1.CompareTo(minSide2);
 			}
 
-			if (o1 == 1 && minSide1 != minSide2)
+			if (lane1 == 1 && minSide1 != minSide2)
 			{
 				return minSide1.CompareTo(minSide2);
 			}
 
-			int g = GetSecondaryLane(s1);
-			int h = GetSecondaryLane(s2);
+			int secondaryLane1 = GetSecondaryLane(s1);
+			int secondaryLane2 = GetSecondaryLane(s2);
 
-			if (g != h)
-				return g.CompareTo(h);
+			if (secondaryLane1 != secondaryLane2)
+				return secondaryLane1.CompareTo(secondaryLane2);
 
 			double maxSide1 = MaxSide(s1);
 			double maxSide2 = MaxSide(s2);
 
 			// Multiplying by the secondary lane flips the order for -1 and gives 0 for end
 			// segments, which leaves those tied.
-			return maxSide2.CompareTo(maxSide1) * g;
+			return maxSide2.CompareTo(maxSide1) * secondaryLane1;
 		}
 
         /// <summary>
