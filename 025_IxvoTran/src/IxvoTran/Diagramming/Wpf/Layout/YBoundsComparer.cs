@@ -41,33 +41,33 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             if (!(y is ShapeNode) && !(y is InfoArray) && !(y is Rect) && !(y is CoupleObjectBounds))
                 return -1;
 
-            Rect rect1;
-            Rect rect2;
+            Rect firstBounds;
+            Rect secondBounds;
 
             if (x is ShapeNode)
-                rect1 = ((x as ShapeNode).Bounds);
+                firstBounds = ((x as ShapeNode).Bounds);
             else if (x is InfoArray)
-                rect1 = ((x as InfoArray).Bounds);
+                firstBounds = ((x as InfoArray).Bounds);
             else if (x is Rect)
-                rect1 = ((Rect)x);
+                firstBounds = ((Rect)x);
             else
-                rect1 = ((CoupleObjectBounds)x).Bounds;
+                firstBounds = ((CoupleObjectBounds)x).Bounds;
 
             if (y is ShapeNode)
-                rect2 = ((y as ShapeNode).Bounds);
+                secondBounds = ((y as ShapeNode).Bounds);
             else if (y is InfoArray)
-                rect2 = ((y as InfoArray).Bounds);
+                secondBounds = ((y as InfoArray).Bounds);
             else if (y is Rect)
-                rect2 = ((Rect)y);
+                secondBounds = ((Rect)y);
             else
-                rect2 = ((CoupleObjectBounds)y).Bounds;
+                secondBounds = ((CoupleObjectBounds)y).Bounds;
 
             // Coordinates are rounded to two decimals, so rows that differ only by floating-point
             // noise count as the same row and are then ordered by X.
-            double XCoord1 = Math.Round(rect1.X, 2);
-            double XCoord2 = Math.Round(rect2.X, 2);
-            double YCoord1 = Math.Round(rect1.Y, 2);
-            double YCoord2 = Math.Round(rect2.Y, 2);
+            double XCoord1 = Math.Round(firstBounds.X, 2);
+            double XCoord2 = Math.Round(secondBounds.X, 2);
+            double YCoord1 = Math.Round(firstBounds.Y, 2);
+            double YCoord2 = Math.Round(secondBounds.Y, 2);
 
             if (_sortOrder == SortOrder.Ascending)
             {
@@ -114,7 +114,7 @@ namespace IxvoTran.Diagramming.Wpf.Layout
         }
 
         /// <summary>
-        /// The parameters are named in swapped order, but x here is still the first argument: rect1
+        /// The parameters are named in swapped order, but x here is still the first argument: firstBounds
         /// is built from y, the first argument.
         /// </summary>
         public int Compare(object y, object x)
@@ -134,31 +134,31 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             if (!(x is ShapeNode) && !(x is InfoArray) && !(x is Rect) && !(x is CoupleObjectBounds))
                 return -1;
 
-            Rect rect1;
-            Rect rect2;
+            Rect firstBounds;
+            Rect secondBounds;
 
             if (y is ShapeNode)
-                rect1 = ((y as ShapeNode).Bounds);
+                firstBounds = ((y as ShapeNode).Bounds);
             else if (y is InfoArray)
-                rect1 = ((y as InfoArray).Bounds);
+                firstBounds = ((y as InfoArray).Bounds);
             else if (y is Rect)
-                rect1 = ((Rect)y);
+                firstBounds = ((Rect)y);
             else
-                rect1 = ((CoupleObjectBounds)y).Bounds;
+                firstBounds = ((CoupleObjectBounds)y).Bounds;
 
             if (x is ShapeNode)
-                rect2 = ((x as ShapeNode).Bounds);
+                secondBounds = ((x as ShapeNode).Bounds);
             else if (x is InfoArray)
-                rect2 = ((x as InfoArray).Bounds);
+                secondBounds = ((x as InfoArray).Bounds);
             else if (x is Rect)
-                rect2 = ((Rect)x);
+                secondBounds = ((Rect)x);
             else
-                rect2 = ((CoupleObjectBounds)x).Bounds;
+                secondBounds = ((CoupleObjectBounds)x).Bounds;
 
-            double YCoord1 = Math.Round(rect1.Y, 2);
-            double YCoord2 = Math.Round(rect2.Y, 2);
-            double XCoord1 = Math.Round(rect1.X, 2);
-            double XCoord2 = Math.Round(rect2.X, 2);
+            double YCoord1 = Math.Round(firstBounds.Y, 2);
+            double YCoord2 = Math.Round(secondBounds.Y, 2);
+            double XCoord1 = Math.Round(firstBounds.X, 2);
+            double XCoord2 = Math.Round(secondBounds.X, 2);
 
             if (_sortOrder == SortOrder.Ascending)
             {
