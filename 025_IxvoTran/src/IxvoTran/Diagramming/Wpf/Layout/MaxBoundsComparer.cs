@@ -42,31 +42,31 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             if (!(y is ShapeNode) && !(y is Rect) && !(y is InfoArray) && !(y is CoupleObjectBounds))
                 return -1;
 
-            Rect rect1;
-            Rect rect2;
+            Rect firstBounds;
+            Rect secondBounds;
 
             if (x is ShapeNode || x is ShapeNode)
-                rect1 = ((x as ShapeNode).Bounds);
+                firstBounds = ((x as ShapeNode).Bounds);
             else if (x is InfoArray)
-                rect1 = ((x as InfoArray).Bounds);
+                firstBounds = ((x as InfoArray).Bounds);
             else if (x is Rect)
-                rect1 = ((Rect)x);
+                firstBounds = ((Rect)x);
             else
-                rect1 = ((CoupleObjectBounds)x).Bounds;
+                firstBounds = ((CoupleObjectBounds)x).Bounds;
 
             if (y is ShapeNode)
-                rect2 = ((y as ShapeNode).Bounds);
+                secondBounds = ((y as ShapeNode).Bounds);
             else if (y is InfoArray)
-                rect2 = ((y as InfoArray).Bounds);
+                secondBounds = ((y as InfoArray).Bounds);
             else if (y is Rect)
-                rect2 = ((Rect)y);
+                secondBounds = ((Rect)y);
             else
-                rect2 = ((CoupleObjectBounds)y).Bounds;
+                secondBounds = ((CoupleObjectBounds)y).Bounds;
 
             // Area is width times height. Equal areas compare as 0, so their relative order
             // depends on the sort algorithm.
-            double Square_oneElement = rect1.Width * rect1.Height;
-            double Square_otherElement = rect2.Width * rect2.Height;
+            double Square_oneElement = firstBounds.Width * firstBounds.Height;
+            double Square_otherElement = secondBounds.Width * secondBounds.Height;
 
             // Any SortOrder value not listed before the final branch falls through to descending
             // height.
@@ -75,13 +75,13 @@ namespace IxvoTran.Diagramming.Wpf.Layout
             else if (_sortOrder == SortOrder.DescendingSurface)
                 return Comparer.Default.Compare(Square_otherElement, Square_oneElement);
             else if (_sortOrder == SortOrder.AscendingWidth)
-                return Comparer.Default.Compare(rect1.Width, rect2.Width);
+                return Comparer.Default.Compare(firstBounds.Width, secondBounds.Width);
             else if (_sortOrder == SortOrder.DescendingWidth)
-                return Comparer.Default.Compare(rect2.Width, rect1.Width);
+                return Comparer.Default.Compare(secondBounds.Width, firstBounds.Width);
             else if (_sortOrder == SortOrder.AscendingHeight)
-                return Comparer.Default.Compare(rect1.Height, rect2.Height);
+                return Comparer.Default.Compare(firstBounds.Height, secondBounds.Height);
             else
-                return Comparer.Default.Compare(rect2.Height, rect1.Height);
+                return Comparer.Default.Compare(secondBounds.Height, firstBounds.Height);
         }
 
         public enum SortOrder
