@@ -577,10 +577,10 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		private bool YOverlap(DiagramNode node1, DiagramNode node2)
 		{
-			Rect rect1 = node1.Bounds;
-			Rect rect2 = node2.Bounds;
+			Rect bounds1 = node1.Bounds;
+			Rect bounds2 = node2.Bounds;
 			// Touching edges count as overlap because the comparisons are strict.
-			if (rect1.Top > rect2.Bottom || rect2.Top > rect1.Bottom)
+			if (bounds1.Top > bounds2.Bottom || bounds2.Top > bounds1.Bottom)
 				return false;
 
 			return true;
@@ -591,9 +591,9 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		private bool XOverlap(DiagramNode node1, DiagramNode node2)
 		{
-			Rect rect1 = node1.Bounds;
-			Rect rect2 = node2.Bounds;
-			if (rect1.Left > rect2.Right || rect2.Left > rect1.Right)
+			Rect bounds1 = node1.Bounds;
+			Rect bounds2 = node2.Bounds;
+			if (bounds1.Left > bounds2.Right || bounds2.Left > bounds1.Right)
 				return false;
 
 			return true;
