@@ -21,20 +21,20 @@ internal class AlignmentGuide : UIElement
 
         Rect rect = this.GetStartBounds();
 
-        Point point1 = Point1;
-        Point point2 = Point2;
+        Point lineStart = Point1;
+        Point lineEnd = Point2;
 
         // Both ends are shifted by the same top-left so the line is drawn relative to Point1,
         // which is the corner of GetStartBounds.
-        point1.Offset(-rect.Location.X, -rect.Location.Y);
-        point2.Offset(-rect.Location.X, -rect.Location.Y);
+        lineStart.Offset(-rect.Location.X, -rect.Location.Y);
+        lineEnd.Offset(-rect.Location.X, -rect.Location.Y);
 
         // Snapping to device pixels keeps a one-pixel guide sharp instead of blurred across two
         // pixel rows.
-        point1 = IxvoTran.Utilities.SnapToDevicePixel(point1, this);
-        point2 = IxvoTran.Utilities.SnapToDevicePixel(point2, this);
+        lineStart = IxvoTran.Utilities.SnapToDevicePixel(lineStart, this);
+        lineEnd = IxvoTran.Utilities.SnapToDevicePixel(lineEnd, this);
 
-        drawingContext.DrawLine(LinePen, point1, point2);
+        drawingContext.DrawLine(LinePen, lineStart, lineEnd);
     }
 
     /// <summary>
