@@ -362,10 +362,10 @@ namespace IxvoTran.Diagramming.Wpf
 					Point centerPoint = Convert.PolarToCartesian(c, incoming_node_aagle + arc_directed_angle / 2, ctrcnr_len);
 
 					// arc in between which drawing is to be done
-					double start_Angle = 0, end_Angle = 0, temp1 = 0, temp2 = 0;
+					double start_Angle = 0, end_Angle = 0, startRadius = 0, endRadius = 0;
 
-					Convert.CartesianToPolar(centerPoint, curveStart, ref start_Angle, ref temp1);
-					Convert.CartesianToPolar(centerPoint, curveEnd, ref end_Angle, ref temp2);
+					Convert.CartesianToPolar(centerPoint, curveStart, ref start_Angle, ref startRadius);
+					Convert.CartesianToPolar(centerPoint, curveEnd, ref end_Angle, ref endRadius);
 
 					// Both angles are kept within 180° of each other so the arc spans the short
 					// way between the tangent points.
