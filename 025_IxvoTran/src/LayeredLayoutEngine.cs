@@ -2075,17 +2075,17 @@ internal class LayeredLayoutEngine
 					var up = width / 2 - settings.NodeDistance * (layer2 - position);
 					var down = width / 2 - settings.NodeDistance * (1 - layer2 + position);
 
-					var width2 = settings.NodeDistance;
+					var slotWidth = settings.NodeDistance;
 
 					if (up < 0)
-						width2 += up;
+						slotWidth += up;
 
 					if (down < 0)
-						width2 += down;
+						slotWidth += down;
 
 					upSize[position] = up;
 					downSize[position] = down;
-					positionSize[position] = width2;
+					positionSize[position] = slotWidth;
 				}
 
 				// calculate layer width
@@ -2858,14 +2858,14 @@ internal class LayeredLayoutEngine
 			{
 				var node2 = layer[j].tag as NodeLayerData;
 				var newX = node2._GridPosition;
-				var lastCoord2 = newX;
+				var oldCoord = newX;
 
 				newX = (layer[j + 1].tag as NodeLayerData)._GridPosition -
 					settings.LinksCompactFactor * (lastCoord - newX);
 
 				node2._GridPosition = newX;
 
-				lastCoord = lastCoord2;
+				lastCoord = oldCoord;
 			}
 
 			// find the last real node
@@ -2886,14 +2886,14 @@ internal class LayeredLayoutEngine
 			{
 				var node2 = layer[j].tag as NodeLayerData;
 				var newX = node2._GridPosition;
-				var lastCoord2 = newX;
+				var oldCoord = newX;
 
 				newX = (layer[j - 1].tag as NodeLayerData)._GridPosition +
 					settings.LinksCompactFactor * (newX - lastCoord);
 
 				node2._GridPosition = newX;
 
-				lastCoord = lastCoord2;
+				lastCoord = oldCoord;
 			}
 		}
 	}
