@@ -1628,13 +1628,13 @@ namespace IxvoTran.Diagramming.Wpf
 					if (IsAdded)
 						connection.AddLinkToNode();
 				}
-				ConnectionPoint end2 = incoming ? destinationConnection : originConnection;
-				if (!(end2 is DummyConnectionPoint))
+				ConnectionPoint finalConnection = incoming ? destinationConnection : originConnection;
+				if (!(finalConnection is DummyConnectionPoint))
 				{
 					int anchor = -1;
-					points[modifyIndex] = end2.Node.GetNearestAnchorPoint(points[modifyIndex], true, this, incoming, ref anchor);
+					points[modifyIndex] = finalConnection.Node.GetNearestAnchorPoint(points[modifyIndex], true, this, incoming, ref anchor);
 					if (anchor != (incoming ? destinationAnchor : originAnchor) && Parent != null)
-						Parent.RaiseAnchorChanged(this, end2.Node, anchor, incoming);
+						Parent.RaiseAnchorChanged(this, finalConnection.Node, anchor, incoming);
 					if (incoming)
 						destinationAnchor = anchor;
 					else
