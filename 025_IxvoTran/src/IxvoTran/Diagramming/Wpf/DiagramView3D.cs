@@ -966,17 +966,17 @@ namespace IxvoTran.Diagramming.Wpf
 			else if (view.NodeRotationType == NodeRotationType.Animated)
 			{
 				Duration duration = view.AnimationDuration;
-				DoubleAnimation animation1 = new DoubleAnimation(
+				DoubleAnimation angleAnimation = new DoubleAnimation(
 					view.finalSceneRotation.Angle, view.sceneRotation.Angle, duration);
-				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, animation1);
+				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, angleAnimation);
 
-				Vector3DAnimation animation2 = new Vector3DAnimation(
+				Vector3DAnimation axisAnimation = new Vector3DAnimation(
 					view.finalSceneRotation.Axis, view.sceneRotation.Axis, duration);
 				// Link ends depend on node rotation, so links are rebuilt on every animation tick
 				// and once more when it ends.
-				animation2.CurrentTimeInvalidated += (s, a) => view.UpdateLinks();
-				animation2.Completed += (s, a) => view.UpdateLinks();
-				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AxisProperty, animation2);
+				axisAnimation.CurrentTimeInvalidated += (s, a) => view.UpdateLinks();
+				axisAnimation.Completed += (s, a) => view.UpdateLinks();
+				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AxisProperty, axisAnimation);
 			}
 			else
 			{
