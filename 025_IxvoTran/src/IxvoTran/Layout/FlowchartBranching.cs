@@ -722,12 +722,12 @@ namespace IxvoTran.Layout
 			// after List.Sort is unspecified.
 			if (mp.ContainsKey(n1.Node) && mp.ContainsKey(n2.Node))
 			{
-				int or1 = mp[n1.Node];
-				int or2 = mp[n2.Node];
+				int order1 = mp[n1.Node];
+				int order2 = mp[n2.Node];
 
-				if (or1 < or2)
+				if (order1 < order2)
 					return -1;
-				if (or1 > or2)
+				if (order1 > order2)
 					return 1;
 			}
 
