@@ -625,10 +625,10 @@ namespace IxvoTran.Layout
 			// average size 20 with ratio 4 and multiplier 1 give 4 cells, 80, and a 160 x 40
 			// frame. A zero ratio makes the height infinite, and a negative one gives NaN.
 			double smallerSize = averageNodeSize * System.Math.Ceiling(System.Math.Sqrt(graph.Nodes.Count));
-			double dim1 = smallerSize * System.Math.Sqrt(widthHeightRatio);
-			double dim2 = smallerSize / System.Math.Sqrt(widthHeightRatio);
+			double frameWidth = smallerSize * System.Math.Sqrt(widthHeightRatio);
+			double frameHeight = smallerSize / System.Math.Sqrt(widthHeightRatio);
 			
-			return new Size(dim1 * multiplier, dim2 * multiplier);
+			return new Size(frameWidth * multiplier, frameHeight * multiplier);
 		}
 		
 		/// <summary>Randomly distribute the nodes In the graph. Unless randomize is set, only nodes that lie outside the drawing area are affected by this method.</summary>
