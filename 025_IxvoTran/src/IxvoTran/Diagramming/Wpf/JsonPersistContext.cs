@@ -1446,16 +1446,16 @@ namespace IxvoTran.Diagramming.Wpf
 			if (tagValue == null)
 				return null;
 
-			object obj = null;
+			object deserializedTag = null;
 			bool isCustomSerialized = false;
 			// Mirrors WriteTag: the diagram handler is tried first and the generic reader is used
 			// only when the handler declines.
 			if (diagram != null)
-				isCustomSerialized = diagram.OnDeserializeTag(item, ref obj, propertyName, (JsonObject)tagValue, this);
+				isCustomSerialized = diagram.OnDeserializeTag(item, ref deserializedTag, propertyName, (JsonObject)tagValue, this);
 			if (!isCustomSerialized)
 				return base.ReadObject(tagValue);
 
-			return obj;
+			return deserializedTag;
 		}
 
 		#endregion
