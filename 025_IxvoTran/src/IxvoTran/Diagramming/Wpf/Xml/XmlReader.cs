@@ -513,9 +513,9 @@ namespace IxvoTran.Diagramming.Wpf.Xml
 						if (!reader.IsEmptyElement)
 						{
 							reader.Read();
-							object obj = Converter.ToEnum(propertyType, reader.Value);
-							if (obj != null)
-                                info.SetValue(component, obj, null);
+							object enumValue = Converter.ToEnum(propertyType, reader.Value);
+							if (enumValue != null)
+                                info.SetValue(component, enumValue, null);
 							reader.Read();
 						}
 					}
