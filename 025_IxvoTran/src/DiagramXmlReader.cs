@@ -627,9 +627,9 @@ internal class DiagramXmlReader
                     if (!reader.IsEmptyElement)
                     {
                         reader.Read();
-                        object o = Converter.ToEnum(t, reader.Value);
-                        if (o != null)
-                            pi.SetValue(obj, o, null);
+                        object enumValue = Converter.ToEnum(t, reader.Value);
+                        if (enumValue != null)
+                            pi.SetValue(obj, enumValue, null);
 
                         reader.Read();
                     }
