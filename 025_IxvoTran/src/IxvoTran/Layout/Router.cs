@@ -122,7 +122,7 @@ namespace IxvoTran.Layout
 					byte cost = costGrid[atX + deltaXY[k, 0], atY + deltaXY[k, 1]];
 					if (cost == ObstacleCost) continue;
 
-					int gg = result.G + lengthCost + cost;
+					int newG = result.G + lengthCost + cost;
 					// A move continues straight when it stays on the parent's row with dx only, or
 					// on its column with dy only; the root has no parent and counts as straight.
 					bool sameDir = result.Parent == null ||
@@ -138,57 +138,57 @@ namespace IxvoTran.Layout
 							sameDir = false;
 						}
 					}
-					if (!sameDir) gg += turnCost;
+					if (!sameDir) newG += turnCost;
 
-					PathNode found2 =
+					PathNode neighbor =
 						openGrid[atX + deltaXY[k, 0], atY + deltaXY[k, 1]];
-					if (found2 != null)
+					if (neighbor != null)
 					{
 						// Children holds at most four entries, one per neighbor direction; each
 						// node is expanded once, since it is popped only once.
-						result.Children[result.ChildCount++] = found2;
-						if (gg < found2.G)
+						result.Children[result.ChildCount++] = neighbor;
+						if (newG < neighbor.G)
 						{
-							found2.Parent = result;
-							found2.G = gg;
-							found2.F = gg + found2.H;
-							openNodes.ChangePriority(found2);
+							neighbor.Parent = result;
+							neighbor.G = newG;
+							neighbor.F = newG + neighbor.H;
+							openNodes.ChangePriority(neighbor);
 						}
 					}
 					else
 					{
 						// if node was already evaluated
-						found2 = closedGrid[atX + deltaXY[k, 0], atY + deltaXY[k, 1]];
-						if (found2 != null)
+						neighbor = closedGrid[atX + deltaXY[k, 0], atY + deltaXY[k, 1]];
+						if (neighbor != null)
 						{
-							result.Children[result.ChildCount++] = found2;
+							result.Children[result.ChildCount++] = neighbor;
 							// A cheaper path to an already-closed node is pushed down its stored
 							// child links so descendants keep consistent G values instead of the
 							// node being reopened.
-							if (gg < found2.G)
+							if (newG < neighbor.G)
 							{
-								found2.Parent = result;
-								found2.G = gg;
-								found2.F = gg + found2.H;
+								neighbor.Parent = result;
+								neighbor.G = newG;
+								neighbor.F = newG + neighbor.H;
 
 								// check for downstream improvements
-								int childCount = found2.ChildCount;
+								int childCount = neighbor.ChildCount;
 								for (int i = 0; i < childCount; i++)
 								{
-									PathNode child = found2.Children[i];
+									PathNode child = neighbor.Children[i];
 									// Recomputed child cost uses LengthCost, the child tile's
 									// own cost and the turn cost.
-									int gg2 = lengthCost + costGrid[child.X, child.Y];
-									sameDir = found2.Parent == null ||
-										(found2.Parent.Y == found2.Y && found2.Y == child.Y ||
-											found2.Parent.X == found2.X && found2.X == child.X);
-									if (!sameDir) gg2 += turnCost;
-									if (gg + gg2 < child.G)
+									int stepCost = lengthCost + costGrid[child.X, child.Y];
+									sameDir = neighbor.Parent == null ||
+										(neighbor.Parent.Y == neighbor.Y && neighbor.Y == child.Y ||
+											neighbor.Parent.X == neighbor.X && neighbor.X == child.X);
+									if (!sameDir) stepCost += turnCost;
+									if (newG + stepCost < child.G)
 									{
 										bool inOpen = openGrid[child.X, child.Y] != null;
-										child.G = gg + gg2;
+										child.G = newG + stepCost;
 										child.F = child.G + child.H;
-										child.Parent = found2;
+										child.Parent = neighbor;
 										nodesToUpdate.Push(child);
 										if (inOpen)
 											openNodes.ChangePriority(child);
@@ -203,21 +203,21 @@ namespace IxvoTran.Layout
 									childCount = child.ChildCount;
 									for (int i = 0; i < childCount; i++)
 									{
-										PathNode child2 = child.Children[i];
-										int gg2 = lengthCost + costGrid[child2.X, child2.Y];
+										PathNode grandchild = child.Children[i];
+										int stepCost = lengthCost + costGrid[grandchild.X, grandchild.Y];
 										sameDir = child.Parent == null ||
-											(child.Parent.Y == child.Y && child.Y == child2.Y ||
-												child.Parent.X == child.X && child.X == child2.X);
-										if (!sameDir) gg2 += turnCost;
-										if (child.G + gg2 < child2.G)
+											(child.Parent.Y == child.Y && child.Y == grandchild.Y ||
+												child.Parent.X == child.X && child.X == grandchild.X);
+										if (!sameDir) stepCost += turnCost;
+										if (child.G + stepCost < grandchild.G)
 										{
-											bool inOpen = openGrid[child2.X, child2.Y] != null;
-											child2.G = child.G + gg2;
-											child2.F = child2.G + child2.H;
-											child2.Parent = child;
-											nodesToUpdate.Push(child2);
+											bool inOpen = openGrid[grandchild.X, grandchild.Y] != null;
+											grandchild.G = child.G + stepCost;
+											grandchild.F = grandchild.G + grandchild.H;
+											grandchild.Parent = child;
+											nodesToUpdate.Push(grandchild);
 											if (inOpen)
-												openNodes.ChangePriority(child2);
+												openNodes.ChangePriority(grandchild);
 										}
 									}
 								}
@@ -233,7 +233,7 @@ namespace IxvoTran.Layout
 
 							PathNode pNode = new PathNode(p.X, p.Y);
 							pNode.Parent = result;
-							pNode.G = gg;
+							pNode.G = newG;
 							pNode.H = routeHeuristics(p, endTile);
 							pNode.F = pNode.G + pNode.H;
 							openNodes.Add(pNode);
