@@ -38,7 +38,7 @@ internal class GraphPath
         }
         this.LeftVertices.Add(sharedOrigin);
         this.RightVertices.Add(sharedOrigin);
-        bool flag;
+        bool continues;
         do
         {
             this.LeftEdges.Add(edge1);
@@ -46,25 +46,25 @@ internal class GraphPath
             this.LeftVertices.Add(vertex);
             // A vertex with no out-edges makes the next lookup index -1, so this test must fail at
             // such a vertex or the read below throws.
-            flag = vertex.InEdges.IndexOf(edge1) == (vertex.InEdges.Count - 1);
-            if (flag)
+            continues = vertex.InEdges.IndexOf(edge1) == (vertex.InEdges.Count - 1);
+            if (continues)
             {
                 edge1 = vertex.OutEdges[vertex.OutEdges.Count - 1];
             }
         }
-        while (flag);
+        while (continues);
         do
         {
             this.RightEdges.Add(edge2);
             Vertex v = edge2.Destination;
             this.RightVertices.Add(v);
-            flag = v.InEdges.IndexOf(edge2) == 0;
-            if (flag)
+            continues = v.InEdges.IndexOf(edge2) == 0;
+            if (continues)
             {
                 edge2 = v.OutEdges[0];
             }
         }
-        while (flag);
+        while (continues);
     }
 
     public Vertex Source
