@@ -23,11 +23,11 @@ namespace IxvoTran.Graphs
         {
             foreach (var item in items)
             {
-                foreach (var item2 in others)
+                foreach (var other in others)
                 {
                     // Reference comparison, since T is constrained to class: two distinct but
                     // equal objects do not match, and null matches null.
-                    if (item == item2) return item;
+                    if (item == other) return item;
                 }
             }
 
