@@ -122,21 +122,21 @@ class GeometryHelper
 
       Rect intersection = obj1.BoundingRect.Intersect(obj2.BoundingRect);
 
-      IList<Point> list1 = obj1.Points;
-      IList<Point> list2 = obj2.Points;
+      IList<Point> firstPoints = obj1.Points;
+      IList<Point> secondPoints = obj2.Points;
 
       // Products are taken as long so that large counts cannot overflow; pairs above 60 * 60 =
       // 3600 trigger filtering.
-      long testCount = (long)list1.Count * (long)list2.Count;
+      long testCount = (long)firstPoints.Count * (long)secondPoints.Count;
       if (testCount > 60 * 60 || testCount < 0)
       {
-         list1 = FilterPointsByRect(list1, intersection);
-         list2 = FilterPointsByRect(list2, intersection);
+         firstPoints = FilterPointsByRect(firstPoints, intersection);
+         secondPoints = FilterPointsByRect(secondPoints, intersection);
       }
 
       // Treated as intersecting only when some pair of vertices lies within 0.00001; edges that
       // cross without a shared vertex are not detected.
-      return CheckPolygons(intersection, list1, list2);
+      return CheckPolygons(intersection, firstPoints, secondPoints);
    }
 
    /// <summary>
@@ -157,10 +157,10 @@ class GeometryHelper
 
          foreach (var quad in subList)
          {
-            IList<Point> list3 = FilterPointsByRect(list1, quad);
-            IList<Point> list4 = FilterPointsByRect(list2, quad);
+            IList<Point> firstInQuad = FilterPointsByRect(list1, quad);
+            IList<Point> secondInQuad = FilterPointsByRect(list2, quad);
 
-            if (CheckPolygons(quad, list3, list4))
+            if (CheckPolygons(quad, firstInQuad, secondInQuad))
                return true;
          }
 
