@@ -319,11 +319,11 @@ namespace IxvoTran.Svg
             }
 
             string[] cPath = new string[correctPath.Count];
-            int index9 = 0;
-            while (index9 < correctPath.Count)
+            int copyIndex = 0;
+            while (copyIndex < correctPath.Count)
             {
-                cPath[index9] = (string)correctPath[index9];
-                index9++;
+                cPath[copyIndex] = (string)correctPath[copyIndex];
+                copyIndex++;
             }
 
             return cPath;
@@ -723,19 +723,19 @@ namespace IxvoTran.Svg
                     if (_startPoint == PointF.Empty)
                         _startPoint = LastPoint;
 
-                    int typeIndex8 = PathDescriptor.Add(new PathPoint(LastPoint, 1));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)((double)x1 + dx1), (float)((double)y1 + dy1)), 0));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)(endpointX + dxe), (float)(endpointY + dye)), 0));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)endpointX, (float)endpointY), 0));
+                    int typeIndex = PathDescriptor.Add(new PathPoint(LastPoint, 1));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)(x1 + dx1), (float)(y1 + dy1)), 0));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)(endpointX + dxe), (float)(endpointY + dye)), 0));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)endpointX, (float)endpointY), 0));
                 }
 
                 if (i == segments - 1)
                 {
                     // Add to descriptor
-                    int typeIndex8 = PathDescriptor.Add(new PathPoint(LastPoint, 0));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)(x1 + dx1), (float)(y1 + dy1)), 0));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)(endpointX + dxe), (float)(endpointY + dye)), 0));
-                    typeIndex8 = PathDescriptor.Add(new PathPoint(new PointF((float)endpointX, (float)endpointY), 1));
+                    int typeIndex = PathDescriptor.Add(new PathPoint(LastPoint, 0));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)(x1 + dx1), (float)(y1 + dy1)), 0));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)(endpointX + dxe), (float)(endpointY + dye)), 0));
+                    typeIndex = PathDescriptor.Add(new PathPoint(new PointF((float)endpointX, (float)endpointY), 1));
                 }
 
                 // DrawCurveSegment moves LastPoint to the segment end. The lines below also move
