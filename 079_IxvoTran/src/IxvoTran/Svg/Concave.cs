@@ -63,7 +63,7 @@ namespace IxvoTran.Svg
 			if (y > bmp.Height)
 				y = bmp.Height;
 
-			var list = new List<PointF>();
+			var outline = new List<PointF>();
 			int xx = x, yy = y;
 
 			do
@@ -71,7 +71,7 @@ namespace IxvoTran.Svg
 				DoMarchingSquares(xx, yy);
 
 				if (xx >= 0 && xx <= bmp.Width && yy >= 0 && yy <= bmp.Height)
-					list.Add(new PointF(xx, yy));
+					outline.Add(new PointF(xx, yy));
 
 				if (state == MarchDirection.none)
 					break;
@@ -93,26 +93,26 @@ namespace IxvoTran.Svg
 				}
 			} while (xx != x || yy != y);
 
-			return list;
+			return outline;
 		}
 
 		private void DoMarchingSquares(int x, int y)
 		{
 			// The four pixels around grid corner (x, y) are sampled: up-left, up-right, down-left
 			// and down-right of the corner, so x and y may equal Width or Height.
-			bool value1 = Get(x - 1, y - 1);
-			bool value2 = Get(x, y - 1);
-			bool value3 = Get(x - 1, y);
-			bool value4 = Get(x, y);
+			bool upLeft = Get(x - 1, y - 1);
+			bool upRight = Get(x, y - 1);
+			bool downLeft = Get(x - 1, y);
+			bool downRight = Get(x, y);
 
 			previousState = state;
 
 			// Bits 1, 2, 4 and 8 mark the four sampled pixels, giving a case number from 0 to 15.
 			int square = 0;
-			if (value1) square |= 1;
-			if (value2) square |= 2;
-			if (value3) square |= 4;
-			if (value4) square |= 8;
+			if (upLeft) square |= 1;
+			if (upRight) square |= 2;
+			if (downLeft) square |= 4;
+			if (downRight) square |= 8;
 
 			switch (square)
 			{
