@@ -192,12 +192,12 @@ namespace IxvoTran.Pdf
         public static string PreparePdfText(string s)
         {
             byte[] escapable = { 0x0D, 0x20, 0x28, 0x29, 0x5c };
-            string str = s;
+            string escaped = s;
             for (int i = 0; i < escapable.Length; i++)
-                str = str.Replace(
+                escaped = escaped.Replace(
                     Encoding.ASCII.GetString(new byte[] { escapable[i] }),
                     string.Format("#{0:X2}", escapable[i]));
-            return str;
+            return escaped;
         }
 
         /// <summary>
