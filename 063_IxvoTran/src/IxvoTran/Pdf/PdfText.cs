@@ -73,10 +73,10 @@ namespace IxvoTran.Pdf
                 // The last argument opens the string: "<" for hex glyph codes with composite
                 // fonts, "(" for a literal string otherwise. The closing mark at TextPatternLast
                 // must match.
-                var str = string.Format(Globals.Helper, Globals.TextPatternFirst, Font.Name, Font.Size, PointF.Empty.X, PointF.Empty.Y, textBrush, Tools.EscapeString(TextLines[i]), textM, "q\r\n", "Q\r\n", tM, cM, PdfFont.TreatAsComposite(Font.Enc) ? "<" : "(");
+                var textOperators = string.Format(Globals.Helper, Globals.TextPatternFirst, Font.Name, Font.Size, PointF.Empty.X, PointF.Empty.Y, textBrush, Tools.EscapeString(TextLines[i]), textM, "q\r\n", "Q\r\n", tM, cM, PdfFont.TreatAsComposite(Font.Enc) ? "<" : "(");
                 textM.Dispose(); tM.Dispose();
 
-                _array.AddRange(Encoding.ASCII.GetBytes(str));
+                _array.AddRange(Encoding.ASCII.GetBytes(textOperators));
                 if (PdfFont.IsFontOriental(Font.Enc))
                 {
                     if (PdfFont.TreatAsComposite(Font.Enc))
@@ -106,8 +106,8 @@ namespace IxvoTran.Pdf
                     _array.AddRange(Globals.HandleEscapeSequences(win_encoding.GetBytes(TextLines[i])));
                 }
 
-                str = string.Format(Globals.Helper, Globals.TextPatternLast, "Q\r\n", PdfFont.TreatAsComposite(Font.Enc) ? ">" : ")");
-                _array.AddRange(Encoding.ASCII.GetBytes(str));
+                textOperators = string.Format(Globals.Helper, Globals.TextPatternLast, "Q\r\n", PdfFont.TreatAsComposite(Font.Enc) ? ">" : ")");
+                _array.AddRange(Encoding.ASCII.GetBytes(textOperators));
 
             }
             // A link annotation is added once for the whole text object, not once per line.
