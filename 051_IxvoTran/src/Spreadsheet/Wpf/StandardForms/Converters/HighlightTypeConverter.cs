@@ -56,8 +56,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
 
             foreach (System.Reflection.PropertyInfo p in pInfo)
             {
-                object val = p.GetValue(p, null);
-                if (value.ToString() == val.ToString())
+                object color = p.GetValue(p, null);
+                if (value.ToString() == color.ToString())
                     return p;
             }
 
