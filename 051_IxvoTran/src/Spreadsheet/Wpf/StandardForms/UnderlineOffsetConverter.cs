@@ -26,24 +26,24 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            string val = (string)value;
+            string underline = (string)value;
             string param = (string)parameter;
 
-            if (val == "Underline")
+            if (underline == "Underline")
             {
                 if (param == "Baseline")
                 {
                     return 20;
                 }
             }
-            if (val == "Underline")
+            if (underline == "Underline")
             {
                 if (param == "Underline")
                 {
                     return 0;
                 }
             }
-            if (val != "Underline")
+            if (underline != "Underline")
             {
                 if (param == "Baseline")
                 {
