@@ -535,10 +535,10 @@ namespace IxvoTran.UI.Wpf
             // This marks the next removal so OnItemsChanged keeps the selection by index.
             TabRemoveButton = true;
             TabItem tabItem = sender as TabItem;
-            object val = this.ItemContainerGenerator.ItemFromContainer(tabItem);
-            this.Items.Remove(val);
+            object item = this.ItemContainerGenerator.ItemFromContainer(tabItem);
+            this.Items.Remove(item);
 
-            OnTabRemoveButtonClick(new TabEventArgs(val, tabItem, null, this));
+            OnTabRemoveButtonClick(new TabEventArgs(item, tabItem, null, this));
         }
 
         private void OnTabItemIsSelectedChanged(object sender, EventArgs e)
