@@ -257,10 +257,10 @@ class TextPathRenderer
 		// Widths are measured at _font.FontSize, the same size the glyphs are drawn at.
 		double size = _font.FontSize;
 
-		string str = _text.Substring(j, 1);
+		string character = _text.Substring(j, 1);
 
 		return new
-			FormattedText(str, System.Globalization.CultureInfo.InvariantCulture,
+			FormattedText(character, System.Globalization.CultureInfo.InvariantCulture,
 				FlowDirection.LeftToRight,
 				new Typeface(_font.FontFamily.Source),
 				size, _brush).Width;
