@@ -207,18 +207,18 @@ namespace IxvoTran.RealTimeCharting.Wpf
     public static string GetLongestLabel(List<string> labels)
     {
       int charNo = 0; //number of chars in the longest label
-      string str = "";
+      string longest = "";
       // Only a strictly longer label replaces the current one, so the first of equal-length labels
       // wins; an empty list returns an empty string.
       foreach (string label in labels)
       {
         if (label.Length > charNo)
         {
-          str = label;
+          longest = label;
           charNo = label.Length;
         }
       }
-      return str;
+      return longest;
     }
   }
 }
