@@ -613,17 +613,17 @@ namespace IxvoTran.Svg
                     // { ... }" block.
                     var regex = new Regex(@"(@.*?{[^{]*{.*?}\s*})|(.*?{.*?})");
 
-                    var list = new ArrayList();
+                    var rules = new ArrayList();
 
                     foreach (Match match in regex.Matches(cssContent))
                     {
                         if (match.Value.Trim() != "")
-                            list.Add(match.Value);
+                            rules.Add(match.Value);
                     }
 
-                    for (int i = 0; i < list.Count; i++)
+                    for (int i = 0; i < rules.Count; i++)
                     {
-                        string styleBlock = list[i].ToString();
+                        string styleBlock = rules[i].ToString();
                         char[] separator = new char[] { '{' };
 
                         //getting rid of lines that we don't handle (we can handle one class)
