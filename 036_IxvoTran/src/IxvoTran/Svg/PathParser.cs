@@ -903,7 +903,7 @@ namespace IxvoTran.Svg
             // Each command that carries several parameter sets is split into one entry per set.
             // Integer division drops any trailing incomplete set. A letter matched by none of the
             // blocks below adds nothing, so it is dropped.
-            var list = new System.Collections.Generic.List<string>();
+            var splitCommands = new System.Collections.Generic.List<string>();
             for (int i = 0; i < commands.Length; i++)
             {
                 char dl = commands[i][0];
@@ -934,11 +934,11 @@ namespace IxvoTran.Svg
                             sb.Append(xy[offset + 5]);
                             sb.Append(",");
                             sb.Append(xy[offset + 6]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
                 if (dl == 'C' || dl == 'c')
@@ -961,11 +961,11 @@ namespace IxvoTran.Svg
                             sb.Append(xy[offset + 4]);
                             sb.Append(",");
                             sb.Append(xy[offset + 5]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
                 if (dl == 'Q' || dl == 'q' || dl == 'S' || dl == 's')
@@ -984,12 +984,12 @@ namespace IxvoTran.Svg
                             sb.Append(xy[offset + 2]);
                             sb.Append(",");
                             sb.Append(xy[offset + 3]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
 
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
                 if (dl == 'T' || dl == 't' || dl == 'L' || dl == 'l' )
@@ -1004,12 +1004,12 @@ namespace IxvoTran.Svg
                             sb.Append(xy[offset]);
                             sb.Append(",");
                             sb.Append(xy[offset + 1]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
 
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
                 // Pairs after the first one in a move become line commands of the same case, so
@@ -1040,12 +1040,12 @@ namespace IxvoTran.Svg
                             sb.Append(xy[offset]);
                             sb.Append(",");
                             sb.Append(xy[offset + 1]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
                         
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
                 if (dl == 'H' || dl == 'h' || dl == 'V' || dl == 'v')
@@ -1057,25 +1057,25 @@ namespace IxvoTran.Svg
                             var sb = new System.Text.StringBuilder();
                             sb.Append(dl.ToString());
                             sb.Append(xy[j]);
-                            list.Add(sb.ToString());
+                            splitCommands.Add(sb.ToString());
                         }
 
                     }
                     else
-                        list.Add(commands[i]);
+                        splitCommands.Add(commands[i]);
                 }
 
 
                 if (dl == 'Z' || dl == 'z')
                 {                    
-                    list.Add(commands[i]);
+                    splitCommands.Add(commands[i]);
                 }
             }
 
-            string[] newCommands = new string[list.Count];
-            for (int i = 0; i < list.Count; i++)
+            string[] newCommands = new string[splitCommands.Count];
+            for (int i = 0; i < splitCommands.Count; i++)
             {
-                newCommands[i] = list[i];
+                newCommands[i] = splitCommands[i];
             }
             
             return newCommands;
