@@ -54,13 +54,13 @@ class SvgTransformHandler
                 {
                     // The skew value is stored as a boxed float, so it has to be unboxed as float
                     // before widening.
-                    double val = (float)arr[1];
-                    m.SkewPrepend(val, 0);
+                    double skewAngle = (float)arr[1];
+                    m.SkewPrepend(skewAngle, 0);
                 }
                 else if (arr[0].ToString() == Svg.SvgHelper.TRANSFORM_SKEWY)
                 {
-                    double val = (float)arr[1];
-                    m.SkewPrepend(0, val);
+                    double skewAngle = (float)arr[1];
+                    m.SkewPrepend(0, skewAngle);
                 }
                 else if (arr[0].ToString() == Svg.SvgHelper.TRANSFORM_ROTATE)
                 {
