@@ -67,13 +67,13 @@ namespace IxvoTran.Svg
 
             for (int i = 0; i < pointItems.Length / 2; i++)
             {
-                int i2 = i * 2;
+                int coordinateIndex = i * 2;
 
-                coordinateItems[0] = pointItems[i2];
-                coordinateItems[1] = pointItems[i2 + 1];
+                coordinateItems[0] = pointItems[coordinateIndex];
+                coordinateItems[1] = pointItems[coordinateIndex + 1];
 
-                Point point = new Point((double)Conversions.ParseSingle(coordinateItems[0]),
-                    (double)Conversions.ParseSingle(coordinateItems[1]));
+                Point point = new Point(Conversions.ParseSingle(coordinateItems[0]),
+                    Conversions.ParseSingle(coordinateItems[1]));
 
                 points[i] = point;
 
