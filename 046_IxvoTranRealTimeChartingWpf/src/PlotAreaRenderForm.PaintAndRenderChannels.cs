@@ -832,10 +832,10 @@ namespace IxvoTran.RealTimeCharting.Wpf
                         dataStream.Position = (long)row * dataRectangle.Pitch;
                         for (int column = 0; column < _width; column++)
                         {
-                            byte b = (byte)dataStream.Read<byte>();
-                            byte g = (byte)dataStream.Read<byte>();
-                            byte r = (byte)dataStream.Read<byte>();
-                            byte a = (byte)dataStream.Read<byte>();
+                            byte b = dataStream.Read<byte>();
+                            byte g = dataStream.Read<byte>();
+                            byte r = dataStream.Read<byte>();
+                            byte a = dataStream.Read<byte>();
 
                             // Texels outside the ClientSize region are still read so that the
                             // stream stays in step, but they are not copied. That makes imageBytes
