@@ -164,19 +164,19 @@ namespace IxvoTran.Svg
             Matrix matrix = SVM.U(gradient, true, false);
             matrix.Multiply(transform, MatrixOrder.Append);
     
-            PointF focus = new PointF(gradient.CX, gradient.CY);
-            PointF point2 = new PointF(gradient.FX, gradient.FY);
-            PointF point3 = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
-            PointF point4 = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
+            PointF center = new PointF(gradient.CX, gradient.CY);
+            PointF focus = new PointF(gradient.FX, gradient.FY);
+            PointF topLeft = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
+            PointF bottomRight = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
             
-            RectangleF rect = RectangleF.FromLTRB(point3.X, point3.Y, point4.X, point4.Y);
+            RectangleF rect = RectangleF.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
             GraphicsPath path = new GraphicsPath();
             path.AddEllipse(rect);
-            PointF[] pts = { point2, focus };
+            PointF[] pts = { focus, center };
     
             matrix.TransformPoints(pts);
-            point2 = pts[0];
-            focus = pts[1];
+            focus = pts[0];
+            center = pts[1];
             
             path.Transform(matrix);
 
@@ -211,7 +211,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush brush = new PathGradientBrush(path);
-            brush.CenterPoint = focus;
+            brush.CenterPoint = center;
             // PathGradientBrush puts the center color at offset 0, and the interpolation colors
             // set below take over the ramp.
             brush.CenterColor = gradient.GradientColors[0];
@@ -227,9 +227,9 @@ namespace IxvoTran.Svg
                 length = gradient.GradientColors.Length;
             }
 
-            Color[] destinationArray = new Color[length];
-            Array.Copy(gradient.GradientColors, destinationArray, length);
-            brush.SurroundColors = destinationArray;
+            Color[] surroundColors = new Color[length];
+            Array.Copy(gradient.GradientColors, surroundColors, length);
+            brush.SurroundColors = surroundColors;
             brush.InterpolationColors = blend;
             return brush;
         }
@@ -248,24 +248,24 @@ namespace IxvoTran.Svg
             matrix.Dispose();
             matrix = null;
 
-            Matrix matrix2 = SVM.U(gradient, true, false);
-            matrix2.Multiply(transform, MatrixOrder.Append);
+            Matrix gradientMatrix = SVM.U(gradient, true, false);
+            gradientMatrix.Multiply(transform, MatrixOrder.Append);
 
-            PointF point = new PointF(gradient.FX, gradient.FY);
-            PointF point2 = new PointF(gradient.CX, gradient.CY);
-            PointF point3 = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
-            PointF point4 = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
-            RectangleF rect = RectangleF.FromLTRB(point3.X, point3.Y, point4.X, point4.Y);
+            PointF focus = new PointF(gradient.FX, gradient.FY);
+            PointF center = new PointF(gradient.CX, gradient.CY);
+            PointF topLeft = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
+            PointF bottomRight = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
+            RectangleF rect = RectangleF.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
             GraphicsPath path = new GraphicsPath();
             path.AddEllipse(rect);
-            PointF[] pts = { point, point2 };
-            matrix2.TransformPoints(pts);
-            point = pts[0];
-            point2 = pts[1];
-            path.Transform(matrix2);
+            PointF[] pts = { focus, center };
+            gradientMatrix.TransformPoints(pts);
+            focus = pts[0];
+            center = pts[1];
+            path.Transform(gradientMatrix);
 
-            matrix2.Dispose();
-            matrix2 = null;
+            gradientMatrix.Dispose();
+            gradientMatrix = null;
 
             RectangleF bounds2 = path.GetBounds();
             float scale = GeometryHelper.ComputeFitScale(path, bounds);
@@ -293,7 +293,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush brush = new PathGradientBrush(path);
-            brush.CenterPoint = point2;
+            brush.CenterPoint = center;
             brush.CenterColor = gradient.GradientColors[0];
             int length = 0;
             if (gradient.GradientColors.Length > 10)
@@ -304,9 +304,9 @@ namespace IxvoTran.Svg
             {
                 length = gradient.GradientColors.Length;
             }
-            Color[] destinationArray = new Color[length];
-            Array.Copy(gradient.GradientColors, destinationArray, length);
-            brush.SurroundColors = destinationArray;
+            Color[] surroundColors = new Color[length];
+            Array.Copy(gradient.GradientColors, surroundColors, length);
+            brush.SurroundColors = surroundColors;
             brush.InterpolationColors = blend;
             return brush;
         }
