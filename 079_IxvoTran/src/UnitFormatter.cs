@@ -184,14 +184,14 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 		string text = "";
 		string text1 = "";
 		float width;
-		const float num = 100;  // Number of white spaces used as sample.
+		const float spaceCount = 100;  // Number of white spaces used as sample.
 
 		try
 		{
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < spaceCount; i++)
 				text += Strings.GetString(39034);
 
-			for (int i = 0; i < num / 2; i++)
+			for (int i = 0; i < spaceCount / 2; i++)
 				text1 += Strings.GetString(39034);
 
 			// Trailing spaces are left out of a measurement by default, so they are counted here.
@@ -205,7 +205,7 @@ internal sealed class UnitFormatter : ICustomFormatter, IFormatProvider
 			// Comparing 100 spaces against 50 spaces cancels any fixed padding MeasureString
 			// adds, leaving only the per-space width. The result is divided by 50. Any failure
 			// yields 0.
-			width = Math.Abs(bounds.Width - bounds1.Width) / (num - num / 2);
+			width = Math.Abs(bounds.Width - bounds1.Width) / (spaceCount - spaceCount / 2);
 		}
 		catch (Exception) { width = 0; }
 
