@@ -91,14 +91,14 @@ namespace IxvoTran.UI.Wpf
 				}
 				else
 				{
-					object obj = itemsControl.ItemContainerGenerator.ContainerFromItem(item);
-					if (obj is DockItem)
+					object container = itemsControl.ItemContainerGenerator.ContainerFromItem(item);
+					if (container is DockItem)
 					{
-						items.Add(obj as DockItem);
+						items.Add(container as DockItem);
 					}
-					else if (obj is DockElement)
+					else if (container is DockElement)
 					{
-						DockHelper.GetDockItems(obj as ItemsControl, items);
+						DockHelper.GetDockItems(container as ItemsControl, items);
 					}
 				}
 			}
@@ -108,9 +108,9 @@ namespace IxvoTran.UI.Wpf
 		{
 			foreach (object item in itemsControl.Items)
 			{
-				if (itemsControl.ItemContainerGenerator.ContainerFromItem(item) is TabbedDocument item2)
+				if (itemsControl.ItemContainerGenerator.ContainerFromItem(item) is TabbedDocument document)
 				{
-					documents.Add(item2);
+					documents.Add(document);
 				}
 			}
 		}
@@ -119,10 +119,10 @@ namespace IxvoTran.UI.Wpf
 		{
 			foreach (object item in itemsControl.Items)
 			{
-				AutoHideWindow item2 = ((!(item is AutoHideWindow)) ? (itemsControl.ItemContainerGenerator.ContainerFromItem(item) as AutoHideWindow) : (item as AutoHideWindow));
-				if (item2 != null)
+				AutoHideWindow window = ((!(item is AutoHideWindow)) ? (itemsControl.ItemContainerGenerator.ContainerFromItem(item) as AutoHideWindow) : (item as AutoHideWindow));
+				if (window != null)
 				{
-					windows.Add(item2);
+					windows.Add(window);
 				}
 			}
 		}
@@ -186,15 +186,15 @@ namespace IxvoTran.UI.Wpf
 			{
 				if (element is TabbedDocument)
 				{
-					int num = 0;
+					int tabbedDocumentCount = 0;
 					foreach (object item in element.ItemsControl.Items)
 					{
 						if (item is TabbedDocument)
 						{
-							num++;
+							tabbedDocumentCount++;
 						}
 					}
-					if (num > 1)
+					if (tabbedDocumentCount > 1)
 					{
 						result = ((element.CurrentInstance.TabDocumentLayout == Orientation.Horizontal) ? new System.Windows.Rect(rect.Right, rect.Top, itemSpacing, rect.Height) : new System.Windows.Rect(rect.Left, rect.Bottom, rect.Width, itemSpacing));
 					}
@@ -234,10 +234,10 @@ namespace IxvoTran.UI.Wpf
 			}
 			ItemsControl itemsControl = element.ItemsControl;
 			object item = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-			int num = itemsControl.Items.IndexOf(item);
+			int itemIndex = itemsControl.Items.IndexOf(item);
 			if (itemsControl is DockControl)
 			{
-				for (int i = num + 1; i < itemsControl.Items.Count; i++)
+				for (int i = itemIndex + 1; i < itemsControl.Items.Count; i++)
 				{
 					if (itemsControl.ItemContainerGenerator.ContainerFromItem(itemsControl.Items[i]) is DockElement dockElement && !dockElement.IsCollapsed && dockElement is TabbedDocument)
 					{
@@ -247,7 +247,7 @@ namespace IxvoTran.UI.Wpf
 			}
 			if (itemsControl is DockContainer)
 			{
-				for (int j = num + 1; j < element.ItemsControl.Items.Count; j++)
+				for (int j = itemIndex + 1; j < element.ItemsControl.Items.Count; j++)
 				{
 					if (!(itemsControl.ItemContainerGenerator.ContainerFromItem(itemsControl.Items[j]) is DockElement dockElement2))
 					{
@@ -267,9 +267,9 @@ namespace IxvoTran.UI.Wpf
 			System.Windows.Size result = new System.Windows.Size(0.0, 0.0);
 			ItemsControl itemsControl = element.ItemsControl;
 			object item = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-			int num = ((!(itemsControl is DockContainer)) ? itemsControl.Items.IndexOf(item) : 0);
+			int startIndex = ((!(itemsControl is DockContainer)) ? itemsControl.Items.IndexOf(item) : 0);
 			Orientation orientation = ((!(itemsControl is DockContainer)) ? (itemsControl as DockControl).TabDocumentLayout : (itemsControl as DockContainer).Orientation);
-			for (int i = num; i < itemsControl.Items.Count; i++)
+			for (int i = startIndex; i < itemsControl.Items.Count; i++)
 			{
 				if (!(itemsControl.ItemContainerGenerator.ContainerFromItem(itemsControl.Items[i]) is DockElement dockElement))
 				{
@@ -305,9 +305,9 @@ namespace IxvoTran.UI.Wpf
 			System.Windows.Size result = new System.Windows.Size(0.0, 0.0);
 			ItemsControl itemsControl = element.ItemsControl;
 			object item = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-			int num = ((!(itemsControl is DockContainer)) ? itemsControl.Items.IndexOf(item) : 0);
+			int startIndex = ((!(itemsControl is DockContainer)) ? itemsControl.Items.IndexOf(item) : 0);
 			Orientation orientation = ((!(itemsControl is DockContainer)) ? (itemsControl as DockControl).TabDocumentLayout : (itemsControl as DockContainer).Orientation);
-			for (int i = num; i < itemsControl.Items.Count; i++)
+			for (int i = startIndex; i < itemsControl.Items.Count; i++)
 			{
 				if (!(itemsControl.ItemContainerGenerator.ContainerFromItem(itemsControl.Items[i]) is DockElement dockElement))
 				{
@@ -346,10 +346,10 @@ namespace IxvoTran.UI.Wpf
 				return;
 			}
 			Window window = System.Windows.Window.GetWindow(itemsControl);
-			List<DockWindowBase> list = new List<DockWindowBase>();
-			DockHelper.GetVisibleWindows(itemsControl, list, !(window is FloatingWindow));
-			bool flag = list.Count == 0 || (list.Count == 1 && list[0] == element);
-			if (window is FloatingWindow && flag)
+			List<DockWindowBase> visibleWindows = new List<DockWindowBase>();
+			DockHelper.GetVisibleWindows(itemsControl, visibleWindows, !(window is FloatingWindow));
+			bool noOtherVisibleWindow = visibleWindows.Count == 0 || (visibleWindows.Count == 1 && visibleWindows[0] == element);
+			if (window is FloatingWindow && noOtherVisibleWindow)
 			{
 				(window as FloatingWindow).Dismiss();
 			}
@@ -383,7 +383,7 @@ namespace IxvoTran.UI.Wpf
 					{
 						if (dockContainer.Items.Count == 1)
 						{
-							object obj2 = dockContainer.Items[0];
+							object remainingItem = dockContainer.Items[0];
 							if (dockContainer.ItemContainerGenerator.ContainerFromItem(dockContainer.Items[0]) is DockElement dockElement)
 							{
 								dockElement.DockSize = dockContainer.DockSize;
@@ -391,8 +391,8 @@ namespace IxvoTran.UI.Wpf
 							}
 							ItemsControl parent = dockContainer.ItemsControl;
 							int index = parent.Items.IndexOf(dockContainer);
-							dockContainer.Items.Remove(obj2);
-							parent.Items.Insert(index, obj2);
+							dockContainer.Items.Remove(remainingItem);
+							parent.Items.Insert(index, remainingItem);
 						}
 						DockHelper.RemoveElement(dockContainer);
 					}
@@ -440,14 +440,14 @@ namespace IxvoTran.UI.Wpf
 
 		private static void RemoveFromItems(ItemsControl itemsControl, DockElement element)
 		{
-			object obj = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
-			if (obj == DependencyProperty.UnsetValue)
+			object item = itemsControl.ItemContainerGenerator.ItemFromContainer(element);
+			if (item == DependencyProperty.UnsetValue)
 			{
 				itemsControl.Items.Remove(element);
 			}
 			else
 			{
-				itemsControl.Items.Remove(obj);
+				itemsControl.Items.Remove(item);
 			}
 		}
 
