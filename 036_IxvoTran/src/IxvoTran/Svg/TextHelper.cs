@@ -119,8 +119,8 @@ namespace IxvoTran.Svg
 					if(span is PositionedText)
 					{
 						PositionedText posText = (PositionedText)span;
-						string text1 = posText.Text;
-						FormattedText formattedText = new FormattedText(text1, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
+						string spanText = posText.Text;
+						FormattedText formattedText = new FormattedText(spanText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
 
 						Size size = new Size(formattedText.Width, formattedText.Height);
 
@@ -136,7 +136,7 @@ namespace IxvoTran.Svg
 						bool doShiftLeft = false;
 						bool doShiftRight = false;
 
-						FormattedText firstSymbol = new FormattedText(text1[0].ToString(), CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
+						FormattedText firstSymbol = new FormattedText(spanText[0].ToString(), CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
 						
 						double indent = 0;
 
@@ -163,7 +163,7 @@ namespace IxvoTran.Svg
 							doShiftLeft = true;
 						}
 
-						if(text1 == " ")
+						if(spanText == " ")
 						{
 							doShiftRight = false;
 						}
@@ -184,13 +184,13 @@ namespace IxvoTran.Svg
 							// separate this span from the text before it.
 							if(currentTextPathPosition != textElement.Path.GetFlattenedPathGeometry().Figures[0].StartPoint)
 							{
-								text1 = "  " + text1;
+								spanText = "  " + spanText;
 							}
 
 							// The returned point is where the next span on the same path starts.
 							currentTextPathPosition = SvgHelper.DrawTextOnPath(
 								graphics,
-								text1,
+								spanText,
 								posText,
 								textElement.Font,
 								textElement.Pen, 
@@ -239,7 +239,7 @@ namespace IxvoTran.Svg
 								}
 							}
 
-							formattedText = new FormattedText(text1, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
+							formattedText = new FormattedText(spanText, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, font, textElement.FontSize, textElement.Brush);
 
 							Point origin = new Point(posText.Position.X +ldx, posText.Position.Y +ldy);
 
