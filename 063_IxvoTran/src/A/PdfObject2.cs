@@ -901,7 +901,7 @@ namespace A
         /// </summary>
         public void CO(Brush source)
         {
-            bool flag = false;
+            bool hasInterpolationColors = false;
             Matrix transform = null;
             Brush brush = source;
 
@@ -912,13 +912,13 @@ namespace A
                 // case uses the two end colours instead.
                 try
                 {
-                    flag = linearGradientBrush.InterpolationColors != null;
+                    hasInterpolationColors = linearGradientBrush.InterpolationColors != null;
                 }
                 catch (Exception)
                 {
-                    flag = false;
+                    hasInterpolationColors = false;
                 }
-                if (flag)
+                if (hasInterpolationColors)
                 {
                     this.VX = linearGradientBrush.InterpolationColors.Colors;
                     this.TX = linearGradientBrush.InterpolationColors.Positions;
