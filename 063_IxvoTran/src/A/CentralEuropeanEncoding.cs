@@ -23,8 +23,8 @@ namespace A
 		public static char MapControlChar(char value)
 		{
 			char result = value;
-			int num = value;
-			if (num >= 128 && num <= 159)
+			int codePoint = value;
+			if (codePoint >= 128 && codePoint <= 159)
 			{
 				switch (value)
 				{
