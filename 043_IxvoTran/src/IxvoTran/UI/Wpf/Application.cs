@@ -136,15 +136,15 @@ namespace IxvoTran.UI.Wpf
 			FrameworkElement frameworkElement = element;
 			do
 			{
-				if (!(frameworkElement.Parent is FrameworkElement frameworkElement2))
+				if (!(frameworkElement.Parent is FrameworkElement parent))
 				{
 					break;
 				}
-				if (frameworkElement2 is DockControl)
+				if (parent is DockControl)
 				{
 					return (frameworkElement as DockElement).Dock;
 				}
-				frameworkElement = frameworkElement2;
+				frameworkElement = parent;
 			}
 			while (!(frameworkElement is DockControl));
 			return Dock.Right;
@@ -410,19 +410,19 @@ namespace IxvoTran.UI.Wpf
 			if (dockControl != null && dockControl.EnableAnimations && element is DockWindowBase)
 			{
 				element.AnimationInProgress = true;
-				System.Windows.Media.Animation.DoubleAnimation doubleAnimation = new System.Windows.Media.Animation.DoubleAnimation(element.ActualWidth, element.ActualWidth * 0.7, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
-				System.Windows.Media.Animation.DoubleAnimation doubleAnimation2 = new System.Windows.Media.Animation.DoubleAnimation(element.ActualHeight, element.ActualHeight * 0.7, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
-				System.Windows.Media.Animation.DoubleAnimation doubleAnimation3 = new System.Windows.Media.Animation.DoubleAnimation(1.0, 0.0, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
+				System.Windows.Media.Animation.DoubleAnimation widthAnimation = new System.Windows.Media.Animation.DoubleAnimation(element.ActualWidth, element.ActualWidth * 0.7, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
+				System.Windows.Media.Animation.DoubleAnimation heightAnimation = new System.Windows.Media.Animation.DoubleAnimation(element.ActualHeight, element.ActualHeight * 0.7, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
+				System.Windows.Media.Animation.DoubleAnimation opacityAnimation = new System.Windows.Media.Animation.DoubleAnimation(1.0, 0.0, (System.Windows.Duration)System.TimeSpan.FromSeconds(0.3), System.Windows.Media.Animation.FillBehavior.Stop);
 				System.Windows.Media.Animation.Storyboard storyboard = new System.Windows.Media.Animation.Storyboard();
-				System.Windows.Media.Animation.Storyboard.SetTarget(doubleAnimation, element);
-				System.Windows.Media.Animation.Storyboard.SetTargetProperty(doubleAnimation, new System.Windows.PropertyPath(FrameworkElement.WidthProperty));
-				System.Windows.Media.Animation.Storyboard.SetTarget(doubleAnimation2, element);
-				System.Windows.Media.Animation.Storyboard.SetTargetProperty(doubleAnimation2, new System.Windows.PropertyPath(FrameworkElement.HeightProperty));
-				System.Windows.Media.Animation.Storyboard.SetTarget(doubleAnimation3, element);
-				System.Windows.Media.Animation.Storyboard.SetTargetProperty(doubleAnimation3, new System.Windows.PropertyPath(UIElement.OpacityProperty));
-				storyboard.Children.Add(doubleAnimation);
-				storyboard.Children.Add(doubleAnimation2);
-				storyboard.Children.Add(doubleAnimation3);
+				System.Windows.Media.Animation.Storyboard.SetTarget(widthAnimation, element);
+				System.Windows.Media.Animation.Storyboard.SetTargetProperty(widthAnimation, new System.Windows.PropertyPath(FrameworkElement.WidthProperty));
+				System.Windows.Media.Animation.Storyboard.SetTarget(heightAnimation, element);
+				System.Windows.Media.Animation.Storyboard.SetTargetProperty(heightAnimation, new System.Windows.PropertyPath(FrameworkElement.HeightProperty));
+				System.Windows.Media.Animation.Storyboard.SetTarget(opacityAnimation, element);
+				System.Windows.Media.Animation.Storyboard.SetTargetProperty(opacityAnimation, new System.Windows.PropertyPath(UIElement.OpacityProperty));
+				storyboard.Children.Add(widthAnimation);
+				storyboard.Children.Add(heightAnimation);
+				storyboard.Children.Add(opacityAnimation);
 				storyboard.DecelerationRatio = 0.6;
 				storyboard.Completed += delegate(object sender, EventArgs e)
 				{
@@ -567,16 +567,16 @@ namespace IxvoTran.UI.Wpf
 				{
 					break;
 				}
-				DependencyObject dependencyObject2 = null;
+				DependencyObject parent = null;
 				if (dependencyObject is FrameworkElement)
 				{
-					dependencyObject2 = (dependencyObject as FrameworkElement).Parent;
+					parent = (dependencyObject as FrameworkElement).Parent;
 				}
-				if (dependencyObject2 == null)
+				if (parent == null)
 				{
-					dependencyObject2 = VisualTreeHelper.GetParent(dependencyObject);
+					parent = VisualTreeHelper.GetParent(dependencyObject);
 				}
-				dependencyObject = dependencyObject2;
+				dependencyObject = parent;
 			}
 			while (!(dependencyObject is ItemsControl));
 			return dependencyObject as ItemsControl;
