@@ -570,11 +570,11 @@ namespace IxvoTran.Svg
 				}
 			}
             LinearGradientBrush brush = new LinearGradientBrush(new PointF(x1, y1), new PointF(x2, y2), gradient.GradientColors[0], gradient.GradientColors[1]);
-            Matrix matrix4 = brush.Transform;
-            matrix4.Multiply(transform, MatrixOrder.Append);
-            brush.Transform = matrix4;
-            matrix4.Dispose();
-            matrix4 = null;
+            Matrix brushTransform = brush.Transform;
+            brushTransform.Multiply(transform, MatrixOrder.Append);
+            brush.Transform = brushTransform;
+            brushTransform.Dispose();
+            brushTransform = null;
 
 			string spreadMethod = gradient.SpreadMethod;
 			if (spreadMethod == YQM.U(45))
@@ -697,21 +697,21 @@ namespace IxvoTran.Svg
 				}
 				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
-				Matrix matrix3 = brush.Transform;
-				matrix3.Multiply(transform, MatrixOrder.Append);
-				brush.Transform = matrix3;
-				matrix3.Dispose();
-				matrix3 = null;
+				Matrix padBrushTransform = brush.Transform;
+				padBrushTransform.Multiply(transform, MatrixOrder.Append);
+				brush.Transform = padBrushTransform;
+				padBrushTransform.Dispose();
+				padBrushTransform = null;
 
 				blend = padBlend;
 			}
 
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix5 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix5, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix elementBrushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			elementBrushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = elementBrushTransform;
+			elementBrushTransform.Dispose();
+			elementBrushTransform = null;
 
 			brush.InterpolationColors = blend;
 			return brush;
@@ -732,11 +732,11 @@ namespace IxvoTran.Svg
 				}
 			}
             LinearGradientBrush brush = new LinearGradientBrush(new PointF(x1, y1), new PointF(x2, y2), gradient.GradientColors[0], gradient.GradientColors[1]);
-            Matrix matrix4 = brush.Transform;
-            matrix4.Multiply(transform, MatrixOrder.Append);
-            brush.Transform = matrix4;
-            matrix4.Dispose();
-            matrix4 = null;
+            Matrix brushTransform = brush.Transform;
+            brushTransform.Multiply(transform, MatrixOrder.Append);
+            brush.Transform = brushTransform;
+            brushTransform.Dispose();
+            brushTransform = null;
 
 			string spreadMethod = gradient.SpreadMethod;
 			if (spreadMethod == YQM.U(45))
@@ -844,21 +844,21 @@ namespace IxvoTran.Svg
 				}
 				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
-				Matrix matrix3 = brush.Transform;
-				matrix3.Multiply(transform, MatrixOrder.Append);
-				brush.Transform = matrix3;
-				matrix3.Dispose();
-				matrix3 = null;
+				Matrix padBrushTransform = brush.Transform;
+				padBrushTransform.Multiply(transform, MatrixOrder.Append);
+				brush.Transform = padBrushTransform;
+				padBrushTransform.Dispose();
+				padBrushTransform = null;
 
 				blend = padBlend;
 			}
 
-            Matrix matrix2 = brush.Transform;
-            Matrix matrix5 = SVM.U(element, true, false);
-            matrix2.Multiply(matrix5, MatrixOrder.Append);
-            brush.Transform = matrix2;
-            matrix2.Dispose();
-            matrix2 = null;
+            Matrix elementBrushTransform = brush.Transform;
+            Matrix elementTransform = SVM.U(element, true, false);
+            elementBrushTransform.Multiply(elementTransform, MatrixOrder.Append);
+            brush.Transform = elementBrushTransform;
+            elementBrushTransform.Dispose();
+            elementBrushTransform = null;
 
 			brush.InterpolationColors = blend;
 			return brush;
@@ -907,14 +907,14 @@ namespace IxvoTran.Svg
 			TextureBrush brush = new TextureBrush(image);
 			image.Dispose();
 			brush.TranslateTransform(pattern.X, pattern.Y);
-			Matrix matrix4 = SVM.U(pattern, true, false);
-			brush.MultiplyTransform(matrix4, MatrixOrder.Append);
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix3 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix3, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix patternTransform = SVM.U(pattern, true, false);
+			brush.MultiplyTransform(patternTransform, MatrixOrder.Append);
+			Matrix brushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			brushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = brushTransform;
+			brushTransform.Dispose();
+			brushTransform = null;
 			return brush;
 		}
 
@@ -942,12 +942,12 @@ namespace IxvoTran.Svg
 			brush.TranslateTransform(bounds.X + (bounds.Width * pattern.X), bounds.Y + (bounds.Height * pattern.Y));
 			Matrix matrix = SVM.U(pattern, true, false);
 			brush.MultiplyTransform(matrix, MatrixOrder.Append);
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix3 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix3, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix brushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			brushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = brushTransform;
+			brushTransform.Dispose();
+			brushTransform = null;
 			return brush;
 		}
 
