@@ -422,8 +422,8 @@ namespace A
                 }
                 return;
             }
-            System.Drawing.Drawing2D.GraphicsPath graphicsPath2 = (System.Drawing.Drawing2D.GraphicsPath)marker.Path.Clone();
-            System.Drawing.Drawing2D.Matrix matrix2 = new System.Drawing.Drawing2D.Matrix();
+            System.Drawing.Drawing2D.GraphicsPath terminalPath = (System.Drawing.Drawing2D.GraphicsPath)marker.Path.Clone();
+            System.Drawing.Drawing2D.Matrix terminalMatrix = new System.Drawing.Drawing2D.Matrix();
             System.Drawing.PointF first = ((GVM)points[0]).Point;
             System.Drawing.PointF second = first;
             if (points.Count > 1 && ((GVM)points[1]).Point != first)
@@ -434,8 +434,8 @@ namespace A
             {
                 second = ((GVM)points[2]).Point;
             }
-            matrix2.Translate(first.X, first.Y);
-            matrix2.Scale(scale, scale);
+            terminalMatrix.Translate(first.X, first.Y);
+            terminalMatrix.Scale(scale, scale);
             System.Drawing.PointF closingPoint = System.Drawing.PointF.Empty;
             bool hasClosingPoint = false;
             if (closed && points.Count > 1)
@@ -477,17 +477,17 @@ namespace A
             {
                 markerAngle = IxvoTran.Svg.SvgHelper.I(marker.Orient);
             }
-            matrix2.Rotate(markerAngle);
-            matrix2.Translate(-marker.RefX, -marker.RefY);
-            graphicsPath2.Transform(matrix2);
+            terminalMatrix.Rotate(markerAngle);
+            terminalMatrix.Translate(-marker.RefX, -marker.RefY);
+            terminalPath.Transform(terminalMatrix);
             // Only start and end markers also receive the element's own transform here.
-            graphicsPath2.Transform(SVM.U(element, true, false));
-            System.Drawing.Pen pen2 = (System.Drawing.Pen)marker.Pen.Clone();
-            SVM.P(matrix2, pen2);
-            IxvoTran.Svg.GdiMarker gdiMarker2 = new IxvoTran.Svg.GdiMarker(marker, (System.Drawing.Drawing2D.GraphicsPath)graphicsPath2.Clone(), pen2, marker.Brush, matrix2.Clone());
-            element.Markers.Add(gdiMarker2);
-            matrix2.Dispose();
-            graphicsPath2.Dispose();
+            terminalPath.Transform(SVM.U(element, true, false));
+            System.Drawing.Pen terminalPen = (System.Drawing.Pen)marker.Pen.Clone();
+            SVM.P(terminalMatrix, terminalPen);
+            IxvoTran.Svg.GdiMarker terminalMarker = new IxvoTran.Svg.GdiMarker(marker, (System.Drawing.Drawing2D.GraphicsPath)terminalPath.Clone(), terminalPen, marker.Brush, terminalMatrix.Clone());
+            element.Markers.Add(terminalMarker);
+            terminalMatrix.Dispose();
+            terminalPath.Dispose();
         }
 
         /// <summary>
