@@ -419,36 +419,36 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms {
 
 			if (e.Property.Name == "CurrentStyle")
 			{
-				var style1 = (FontStyle?) e.OldValue;
-				var style2 = (FontStyle?) e.NewValue;
+				var oldStyle = (FontStyle?) e.OldValue;
+				var newStyle = (FontStyle?) e.NewValue;
 
 				bool? newValue = null;
 				bool? oldValue = null;
 
 				// A null style is reported as a null flag, which keeps the mixed state apart from
 				// non-italic.
-				if (style1 != null)
-					oldValue = (style1 == FontStyles.Italic);
+				if (oldStyle != null)
+					oldValue = (oldStyle == FontStyles.Italic);
 
-				if (style2 != null)
-					newValue = (style2 == FontStyles.Italic);
+				if (newStyle != null)
+					newValue = (newStyle == FontStyles.Italic);
 
 				fmc.RaisePropertyValueChanged(new PropertyEventArgs (PropertyNames.FontItalic, oldValue, newValue));
 			}
 
 			if (e.Property.Name == "CurrentWeight")
 			{
-				var weight1 = (FontWeight?) e.OldValue;
-				var weight2 = (FontWeight?) e.NewValue;
+				var oldWeight = (FontWeight?) e.OldValue;
+				var newWeight = (FontWeight?) e.NewValue;
 
 				bool? oldValue = null;
 				bool? newValue = null;
 				
-				if (weight1 != null)
-					oldValue = (weight1 == FontWeights.Bold);
+				if (oldWeight != null)
+					oldValue = (oldWeight == FontWeights.Bold);
 				
-				if (weight2 != null)
-					newValue = (weight2 == FontWeights.Bold);
+				if (newWeight != null)
+					newValue = (newWeight == FontWeights.Bold);
 
 				fmc.RaisePropertyValueChanged(new PropertyEventArgs(PropertyNames.FontBold, oldValue, newValue));
 			}
