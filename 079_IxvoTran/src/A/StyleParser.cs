@@ -356,8 +356,8 @@ namespace A {
 			if (style == null)
 				return;
 			// "opacity:0.828824;fill:#ffffff;fill-opacity:0;stroke:#000000;stroke-width:6.18402;stroke-opacity:1"
-			string str = style.Trim();
-			string[] elements = str.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+			string trimmedStyle = style.Trim();
+			string[] elements = trimmedStyle.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 
 			Hashtable styleElements = new Hashtable();
 
