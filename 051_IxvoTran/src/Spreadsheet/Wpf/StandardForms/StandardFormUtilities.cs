@@ -46,11 +46,11 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
             {
                 // The getter is called with no instance, so this only works for static properties
                 // such as the named members of Colors or DashStyles.
-                object val = info.GetValue(info, null);
+                object propertyValue = info.GetValue(info, null);
 
                 if (value.GetType() == typeof(System.Windows.Media.Color))
                 {
-                    if (value.ToString() == val.ToString())
+                    if (value.ToString() == propertyValue.ToString())
                     {
                         return info;
                     }
@@ -58,7 +58,7 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms
                 else if(value.GetType() == typeof(System.Windows.Media.DashStyle))
                 {
                     // Compares DashStyle.Dashes by reference, not by contents.
-                    if(((System.Windows.Media.DashStyle)value).Dashes == ((System.Windows.Media.DashStyle)val).Dashes)
+                    if(((System.Windows.Media.DashStyle)value).Dashes == ((System.Windows.Media.DashStyle)propertyValue).Dashes)
                     {
                         return info;
                     }
