@@ -28,8 +28,8 @@ namespace A
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
 			foreach (PropertyInfo item in typeof(DashStyles).GetProperties()) {
-				var val = item.GetValue(null, null);
-				if (object.Equals(value, val))
+				var dashStyle = item.GetValue(null, null);
+				if (object.Equals(value, dashStyle))
 					return item;
 			}
 			return null;
