@@ -16,8 +16,8 @@ namespace IxvoTran.Spreadsheet.Wpf.StandardForms.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
             {
-            string val = (string)value;
-            DashStyle dashStyle = Utilities.GetDashStyle(val);
+            string styleName = (string)value;
+            DashStyle dashStyle = Utilities.GetDashStyle(styleName);
             return dashStyle.Dashes;
             }
 
