@@ -450,8 +450,8 @@ namespace IxvoTran.UI.Wpf
                         {
                             try
                             {
-                                object obj = myInfo.PropertyType.GetConstructor(System.Type.EmptyTypes).Invoke(new object[] { });
-                                myInfo.SetValue(SelectedObject, obj, null);
+                                object createdValue = myInfo.PropertyType.GetConstructor(System.Type.EmptyTypes).Invoke(new object[] { });
+                                myInfo.SetValue(SelectedObject, createdValue, null);
                                 button.Content = (myInfo.GetValue(SelectedObject, null) == null ? "null" : myInfo.PropertyType.Name);
                             }
                             catch { }
@@ -520,8 +520,8 @@ namespace IxvoTran.UI.Wpf
                         {
                             try
                             {
-                                object obj = myInfo.PropertyType.GetConstructor(System.Type.EmptyTypes).Invoke(new object[] { });
-                                myInfo.SetValue(SelectedObject, obj, null);
+                                object createdValue = myInfo.PropertyType.GetConstructor(System.Type.EmptyTypes).Invoke(new object[] { });
+                                myInfo.SetValue(SelectedObject, createdValue, null);
                                 button.Content = (myInfo.GetValue(SelectedObject, null) == null ? "null" : myInfo.PropertyType.Name);
                             }
                             catch { }
