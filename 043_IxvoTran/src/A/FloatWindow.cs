@@ -126,7 +126,7 @@ namespace A
                 Cursor = c;
                 HitCursor = c;
                 HitRect = new Rect(Left, Top, Width, Height);
-                bool b=CaptureMouse();
+                CaptureMouse();
             }
             else
                 DockControl.HandlePreviewMouseDown(e, Content as ItemsControl);
