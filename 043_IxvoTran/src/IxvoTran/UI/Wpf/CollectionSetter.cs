@@ -392,12 +392,12 @@ namespace IxvoTran.UI.Wpf
                     {
                         if (f.IsLiteral)
                         {
-                            object val=f.GetValue(Array.GetValue(i).GetType());
+                            object enumValue=f.GetValue(Array.GetValue(i).GetType());
 
-                            cBox.Items.Add(val);
-                            if (val.ToString() == Array.GetValue(i).ToString())
+                            cBox.Items.Add(enumValue);
+                            if (enumValue.ToString() == Array.GetValue(i).ToString())
                             {
-                                cBox.SelectedItem = val;
+                                cBox.SelectedItem = enumValue;
                             }
                         }
                     }
@@ -562,8 +562,8 @@ namespace IxvoTran.UI.Wpf
                             {
                                 return;
                             }
-                            object obj = elementType.GetConstructor(System.Type.EmptyTypes).Invoke(null);
-                            Array.SetValue(obj, tag);
+                            object newElement = elementType.GetConstructor(System.Type.EmptyTypes).Invoke(null);
+                            Array.SetValue(newElement, tag);
                             vBut.Content = Array.GetValue(tag).GetType().ToString();
                         }
                         else
