@@ -978,11 +978,11 @@ namespace IxvoTran.Graphs
 
             private List<Edge> TrueForKeys(Dictionary<Edge, bool> dictionary, bool value)
             {
-                var list = new List<Edge>();
+                var matchingEdges = new List<Edge>();
                 foreach (var pair in dictionary)
                     if (pair.Value == value)
-                        list.Add(pair.Key);
-                return list;
+                        matchingEdges.Add(pair.Key);
+                return matchingEdges;
             }
 
             #region Label functions
