@@ -1287,7 +1287,7 @@ namespace IxvoTran.Graphs
             /// </summary>
             public List<Node> GetUnblockedSiblings()
             {
-                var list = new List<Node>();
+                var unblockedSiblings = new List<Node>();
 
                 // immediate siblings are null if only 1 element in tree
                 if (siblingPair != null)
@@ -1300,7 +1300,7 @@ namespace IxvoTran.Graphs
                         dirNode = GetEndMostDirectedSibling(siblingPair[1]);
                         if (dirNode != null)
                         {
-                            list.Add(dirNode);
+                            unblockedSiblings.Add(dirNode);
                         }
                     }
                     else
@@ -1308,7 +1308,7 @@ namespace IxvoTran.Graphs
                         // A real sibling counts only with a live parent, because Bubble copies the
                         // parent of the first entry onto the blocked node.
                         if (!dirNode.Blocked && dirNode._parent != null && !dirNode._parent.Destroyed)
-                            list.Add(dirNode);
+                            unblockedSiblings.Add(dirNode);
                     }
 
                     dirNode = GetNonDirectedSibling(siblingPair[0]);
@@ -1317,17 +1317,17 @@ namespace IxvoTran.Graphs
                         dirNode = GetEndMostDirectedSibling(siblingPair[0]);
                         if (dirNode != null)
                         {
-                            list.Add(dirNode);
+                            unblockedSiblings.Add(dirNode);
                         }
                     }
                     else
                     {
                         if (!dirNode.Blocked && dirNode._parent != null && !dirNode._parent.Destroyed)
-                            list.Add(dirNode);
+                            unblockedSiblings.Add(dirNode);
                     }
                 }
 
-                return list;
+                return unblockedSiblings;
             }
 
             /// <summary>
