@@ -131,7 +131,7 @@ namespace A
 		/// </summary>
 		public string W(PointF[] points)
 		{
-			string text = "";
+			string pathOperators = "";
 			try
 			{
 				if (points == null)
@@ -146,7 +146,7 @@ namespace A
 				{
 					if (i == 0)
 					{
-						text += string.Format(this, "{0} {1} m {2} {3} l", new object[]
+						pathOperators += string.Format(this, "{0} {1} m {2} {3} l", new object[]
 						{
 							points[i].X,
 							points[i].Y,
@@ -156,7 +156,7 @@ namespace A
 					}
 					else
 					{
-						text += string.Format(this, "{0} {1} l", new object[]
+						pathOperators += string.Format(this, "{0} {1} l", new object[]
 						{
 							points[i].X,
 							points[i].Y
@@ -168,7 +168,7 @@ namespace A
 			{
 				throw ex;
 			}
-			return text;
+			return pathOperators;
 		}
 
 		public GraphicsUnit Unit
