@@ -703,21 +703,21 @@ namespace A
 
 		public static string ZZ(PIA document, string itemFormat, string listFormat, IxvoTran.Pdf.PdfObjectTypeEnum objectType)
 		{
-			string text = "";
+			string formattedItems = "";
 			foreach (ZIA item in document.XX)
 			{
 				if (item.P == objectType)
 				{
 					// Each item is formatted with its Name as {0} and its ID as {1}. Trailing line
 					// breaks are trimmed before the list is wrapped, and an empty result stays "".
-					text += string.Format(itemFormat, item.Name, item.ID);
+					formattedItems += string.Format(itemFormat, item.Name, item.ID);
 				}
 			}
-			if (text != "")
+			if (formattedItems != "")
 			{
-				text = string.Format(listFormat, text.TrimEnd('\r', '\n'));
+				formattedItems = string.Format(listFormat, formattedItems.TrimEnd('\r', '\n'));
 			}
-			return text;
+			return formattedItems;
 		}
 
 		public static byte[] XZ(byte[] data)
