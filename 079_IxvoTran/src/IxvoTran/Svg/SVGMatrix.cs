@@ -161,12 +161,12 @@ namespace IxvoTran.Svg
                 StringBuilder stBuilder = new StringBuilder(rawInput);
                 // Closing parentheses and commas are removed before splitting. Each keyword then
                 // gets a marker in front of it.
-                var trimReplacer = stBuilder.Replace(")", "");
-                var trimReplacer2 = stBuilder.Replace(",", "");
+                stBuilder.Replace(")", "");
+                stBuilder.Replace(",", "");
                 string[] commands = { SvgAttribute.Matrix, SvgAttribute.Translate, SvgAttribute.Scale, SvgAttribute.Rotate, SvgAttribute.SkewX, SvgAttribute.SkewY };
                 foreach (var command in commands)
                 {
-                    var indexReplace = stBuilder.Replace(command, "|" + command);
+                    stBuilder.Replace(command, "|" + command);
                 }
                 string replaced = stBuilder.ToString();
                 char[] delim = new char[] { ':' };
@@ -213,12 +213,12 @@ namespace IxvoTran.Svg
             {
                 string rawInput = transform;
                 StringBuilder stBuilder = new StringBuilder(rawInput);
-                var trimReplacer = stBuilder.Replace(")", "");
-                var trimReplacer2 = stBuilder.Replace(",", "");
+                stBuilder.Replace(")", "");
+                stBuilder.Replace(",", "");
                 string[] commands = { SvgAttribute.Matrix, SvgAttribute.Translate, SvgAttribute.Scale, SvgAttribute.Rotate, SvgAttribute.SkewX, SvgAttribute.SkewY };
                 foreach (var command in commands)
                 {
-                    var indexReplace = stBuilder.Replace(command, "|" + command);
+                    stBuilder.Replace(command, "|" + command);
                 }
                 string replaced = stBuilder.ToString();
                 char[] delim = new char[] { ':' };
