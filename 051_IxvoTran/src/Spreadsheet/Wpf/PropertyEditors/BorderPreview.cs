@@ -262,62 +262,62 @@ namespace IxvoTran.Spreadsheet.Wpf.PropertyEditors
             // skipped.
             if (Border == 0)
                 return;
-            Pen pen2;
+            Pen borderPen;
             // Both conditions are needed: the bit chooses the side, and a null thickness would
             // fail at ToPx.
             if ((Border & 1) == 1 && LeftBorderThickness != null)
             {
-                pen2 = new Pen(LeftBorderBrush ?? solidColorBrush, LeftBorderThickness.ToPx());
-                pen2.DashStyle = LeftBorderDashStyle;
+                borderPen = new Pen(LeftBorderBrush ?? solidColorBrush, LeftBorderThickness.ToPx());
+                borderPen.DashStyle = LeftBorderDashStyle;
                 // Clipping to the side's own area keeps a thick pen from spilling into the
                 // neighbouring areas. Every PushClip is matched by a Pop, or later sides would be
                 // clipped to this one.
                 drawingContext.PushClip(leftPath.Data);
                 // The line runs 12.5 units in from the control's edge. For the default 200×200
                 // control, the left border goes from (12.5, 12.5) to (12.5, 187.5).
-                drawingContext.DrawLine(pen2, new Point(12.5, 12.5), new Point(12.5, Height - 12.5));
+                drawingContext.DrawLine(borderPen, new Point(12.5, 12.5), new Point(12.5, Height - 12.5));
                 drawingContext.Pop();
             }
             if ((Border & 2) == 2 && TopBorderThickness != null)
             {
-                pen2 = new Pen(TopBorderBrush ?? solidColorBrush, TopBorderThickness.ToPx());
-                pen2.DashStyle = TopBorderDashStyle;
+                borderPen = new Pen(TopBorderBrush ?? solidColorBrush, TopBorderThickness.ToPx());
+                borderPen.DashStyle = TopBorderDashStyle;
                 drawingContext.PushClip(topPath.Data);
-                drawingContext.DrawLine(pen2, new Point(12.5, 12.5), new Point(Width - 12.5, 12.5));
+                drawingContext.DrawLine(borderPen, new Point(12.5, 12.5), new Point(Width - 12.5, 12.5));
                 drawingContext.Pop();
             }
             if ((Border & 4) == 4 && RightBorderThickness != null)
             {
-                pen2 = new Pen(RightBorderBrush ?? solidColorBrush, RightBorderThickness.ToPx());
-                pen2.DashStyle = RightBorderDashStyle;
+                borderPen = new Pen(RightBorderBrush ?? solidColorBrush, RightBorderThickness.ToPx());
+                borderPen.DashStyle = RightBorderDashStyle;
                 drawingContext.PushClip(rightPath.Data);
-                drawingContext.DrawLine(pen2, new Point(Width - 12.5, 12.5), new Point(Width - 12.5, Height - 12.5));
+                drawingContext.DrawLine(borderPen, new Point(Width - 12.5, 12.5), new Point(Width - 12.5, Height - 12.5));
                 drawingContext.Pop();
             }
             if ((Border & 8) == 8 && BottomBorderThickness != null)
             {
-                pen2 = new Pen(BottomBorderBrush ?? solidColorBrush, BottomBorderThickness.ToPx());
-                pen2.DashStyle = BottomBorderDashStyle;
+                borderPen = new Pen(BottomBorderBrush ?? solidColorBrush, BottomBorderThickness.ToPx());
+                borderPen.DashStyle = BottomBorderDashStyle;
                 drawingContext.PushClip(bottomPath.Data);
-                drawingContext.DrawLine(pen2, new Point(12.5, Height - 12.5), new Point(Width - 12.5, Height - 12.5));
+                drawingContext.DrawLine(borderPen, new Point(12.5, Height - 12.5), new Point(Width - 12.5, Height - 12.5));
                 drawingContext.Pop();
             }
             if ((Border & 16) == 16 && PrimaryDiagonalBorderThickness != null)
             {
-                pen2 = new Pen(PrimaryDiagonalBorderBrush ?? solidColorBrush, PrimaryDiagonalBorderThickness.ToPx());
-                pen2.DashStyle = PrimaryDiagonalBorderDashStyle;
+                borderPen = new Pen(PrimaryDiagonalBorderBrush ?? solidColorBrush, PrimaryDiagonalBorderThickness.ToPx());
+                borderPen.DashStyle = PrimaryDiagonalBorderDashStyle;
                 drawingContext.PushClip(primaryDiagonalPath.Data);
                 // The primary diagonal runs from top-left to bottom-right. The secondary one below
                 // runs from top-right to bottom-left.
-                drawingContext.DrawLine(pen2, new Point(12.5, 12.5), new Point(Width - 12.5, Height - 12.5));
+                drawingContext.DrawLine(borderPen, new Point(12.5, 12.5), new Point(Width - 12.5, Height - 12.5));
                 drawingContext.Pop();
             }
             if ((Border & 32) == 32 && SecondaryDiagonalBorderThickness != null)
             {
-                pen2 = new Pen(SecondaryDiagonalBorderBrush ?? solidColorBrush, SecondaryDiagonalBorderThickness.ToPx());
-                pen2.DashStyle = SecondaryDiagonalBorderDashStyle;
+                borderPen = new Pen(SecondaryDiagonalBorderBrush ?? solidColorBrush, SecondaryDiagonalBorderThickness.ToPx());
+                borderPen.DashStyle = SecondaryDiagonalBorderDashStyle;
                 drawingContext.PushClip(secondaryDiagonalPath.Data);
-                drawingContext.DrawLine(pen2, new Point(Width - 12.5, 12.5), new Point(12.5, Height - 12.5));
+                drawingContext.DrawLine(borderPen, new Point(Width - 12.5, 12.5), new Point(12.5, Height - 12.5));
                 drawingContext.Pop();
             }
         }
