@@ -215,11 +215,11 @@ namespace A
 		{
 			foreach (PropertyInfo propertyInfo in typeof(IStyle).GetProperties()) {
 				if (propertyInfo.CanWrite) {
-					object value = propertyInfo.GetValue(target, null);
-					object value2 = propertyInfo.GetValue(source, null);
-					if (value != null || value2 != null) {
-						if (value == null || !value.Equals(value2)) {
-							propertyInfo.SetValue(target, value2, null);
+					object targetValue = propertyInfo.GetValue(target, null);
+					object sourceValue = propertyInfo.GetValue(source, null);
+					if (targetValue != null || sourceValue != null) {
+						if (targetValue == null || !targetValue.Equals(sourceValue)) {
+							propertyInfo.SetValue(target, sourceValue, null);
 						}
 					}
 				}
