@@ -189,22 +189,22 @@ namespace A
 						}
 						if (svgTextDecoration != null && svgTextDecoration.TextDecoration == YQM.U(3298))
 						{
-							GraphicsPath graphicsPath2 = new GraphicsPath();
+							GraphicsPath decorationPath = new GraphicsPath();
 							// Bar thickness is 5% of the font size (size 20 gives 1). This bar
 							// spans the stored Size, which may be preset; the front bar uses the
 							// measured width.
-							graphicsPath2.AddRectangle(new RectangleF(bottomLineOrigin, new SizeF(positionedText.Size.Width + positionedText.Indent, svgText.Font.Size * 0.05f)));
-							positionedText.DecorBack = (GraphicsPath)graphicsPath2.Clone();
-							graphicsPath2.Dispose();
+							decorationPath.AddRectangle(new RectangleF(bottomLineOrigin, new SizeF(positionedText.Size.Width + positionedText.Indent, svgText.Font.Size * 0.05f)));
+							positionedText.DecorBack = (GraphicsPath)decorationPath.Clone();
+							decorationPath.Dispose();
 						}
 						graphicsPath.AddString(text, svgText.FontFamily, (int)svgText.FontStyleGDI, svgText.Font.Size, new PointF(positionedText.Position.X + this.offsetX, positionedText.Position.Y + this.offsetY), stringFormat);
 						// The element transform comes first, then the rotate about the span's
 						// position lowered by the font size, without the offsets.
 						graphicsPath.Transform(this.transform);
-						Matrix matrix2 = new Matrix();
-						matrix2.RotateAt(svgText.Rotate, new PointF(positionedText.Position.X, positionedText.Position.Y + svgText.Font.Size));
-						graphicsPath.Transform(matrix2);
-						matrix2.Dispose();
+						Matrix rotation = new Matrix();
+						rotation.RotateAt(svgText.Rotate, new PointF(positionedText.Position.X, positionedText.Position.Y + svgText.Font.Size));
+						graphicsPath.Transform(rotation);
+						rotation.Dispose();
 						// Flattened so bounds and stored outlines are built from line segments.
 						graphicsPath.Flatten();
 						RectangleF bounds = graphicsPath.GetBounds();
@@ -273,12 +273,12 @@ namespace A
 							g.DrawPath(svgText.Decoration.Pen, positionedText.DecorBack);
 							g.FillPath(svgText.Decoration.Brush, positionedText.DecorBack);
 						}
-						foreach (GraphicsPath graphicsPath2 in positionedText.Paths)
+						foreach (GraphicsPath outlinePath in positionedText.Paths)
 						{
-							if (graphicsPath2.PathData.Points.Length > 0)
+							if (outlinePath.PathData.Points.Length > 0)
 							{
-								g.DrawPath(svgText.Pen, graphicsPath2);
-								g.FillPath(svgText.Brush, graphicsPath2);
+								g.DrawPath(svgText.Pen, outlinePath);
+								g.FillPath(svgText.Brush, outlinePath);
 							}
 						}
 						if (svgText.Decoration != null && positionedText.DecorFront != null)
