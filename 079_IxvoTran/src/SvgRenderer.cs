@@ -316,7 +316,7 @@ class SvgRenderer
 	ColorBlend FlipGradient(ColorBlend colors, RectangleF topLevel,
 		RectangleF newRect, RectangleF bbox, string flipMethod)
 	{
-		ColorBlend colors2 = new ColorBlend();
+		ColorBlend flippedBlend = new ColorBlend();
 		SortedList positionsAndColors = new SortedList();
 
 		float[] oldPositions = (float[])colors.Positions.Clone();
@@ -498,10 +498,10 @@ class SvgRenderer
 			iter++;
 		}
 
-		colors2.Positions = posArray;
-		colors2.Colors = colArray;
+		flippedBlend.Positions = posArray;
+		flippedBlend.Colors = colArray;
 
-		return colors2;
+		return flippedBlend;
 	}
 
 	#endregion // RADIAL GRADIENTS
@@ -638,7 +638,7 @@ class SvgRenderer
         }
 
         //setting up colors blend
-        ColorBlend newColors2 = new ColorBlend();
+        ColorBlend paddedBlend = new ColorBlend();
 
         // pad: stretch the gradient so that its end colors fill the rest of the area
         if (grad.SpreadMethod != "reflect" && grad.SpreadMethod != "repeat")
@@ -656,25 +656,25 @@ class SvgRenderer
             stopX = newEnd.X;
             stopY = newEnd.Y;
 
-            RectangleF oldGradBox2 = new RectangleF(startX,
+            RectangleF gradientBox = new RectangleF(startX,
                 startY,
                 stopX - startX,
                 stopY - startY);
 
-            if (oldGradBox2.Width < 0)
+            if (gradientBox.Width < 0)
             {
-                oldGradBox2.X += oldGradBox2.Width;
-                oldGradBox2.Width = -oldGradBox2.Width;
+                gradientBox.X += gradientBox.Width;
+                gradientBox.Width = -gradientBox.Width;
             }
-            if (oldGradBox2.Height < 0)
+            if (gradientBox.Height < 0)
             {
-                oldGradBox2.Y += oldGradBox2.Height;
-                oldGradBox2.Height = -oldGradBox2.Height;
+                gradientBox.Y += gradientBox.Height;
+                gradientBox.Height = -gradientBox.Height;
             }
 
             RectangleF unit = new RectangleF(0, 0, 1, 1);
 
-            RectangleF biggerGradBox = RectangleF.Union(oldGradBox2, unit);
+            RectangleF biggerGradBox = RectangleF.Union(gradientBox, unit);
             biggerGradBox.Inflate(biggerGradBox.Height, biggerGradBox.Width);
 
             // set up corners
@@ -738,24 +738,24 @@ class SvgRenderer
             float distSum = segm1 + segm2 + segm3;
 
             //but we also need to add two more offsets
-            newColors2.Colors = new Color[colors.Colors.Length + 2];
+            paddedBlend.Colors = new Color[colors.Colors.Length + 2];
 
             for (int i = 0; i < colors.Colors.Length; i++)
             {
-                newColors2.Colors[i + 1] = colors.Colors[i];
+                paddedBlend.Colors[i + 1] = colors.Colors[i];
             }
 
-            newColors2.Colors[0] = colors.Colors[0];
-            newColors2.Colors[newColors2.Colors.Length - 1] =
+            paddedBlend.Colors[0] = colors.Colors[0];
+            paddedBlend.Colors[paddedBlend.Colors.Length - 1] =
                 colors.Colors[colors.Colors.Length - 1];
 
-            newColors2.Positions = new float[colors.Positions.Length + 2];
-            newColors2.Positions[0] = 0.0f;
-            newColors2.Positions[newColors2.Positions.Length - 1] = 1.0f;
+            paddedBlend.Positions = new float[colors.Positions.Length + 2];
+            paddedBlend.Positions[0] = 0.0f;
+            paddedBlend.Positions[paddedBlend.Positions.Length - 1] = 1.0f;
 
             for (int i = 0; i < colors.Positions.Length; i++)
             {
-                newColors2.Positions[i + 1] =
+                paddedBlend.Positions[i + 1] =
                     ((colors.Positions[i] * segm2) + segm1) / distSum;
             }
 
@@ -773,7 +773,7 @@ class SvgRenderer
             LinGrBrushTransform.Dispose();
 
             // set new colors
-            colors = newColors2;
+            colors = paddedBlend;
         }
 
         // finally, transform this gradient to object's space
@@ -870,24 +870,24 @@ class SvgRenderer
             stopX = newEnd.X;
             stopY = newEnd.Y;
 
-            RectangleF oldGradBox2 = new RectangleF(startX,
+            RectangleF gradientBox = new RectangleF(startX,
                 startY,
                 stopX - startX,
                 stopY - startY);
 
-            if (oldGradBox2.Width < 0)
+            if (gradientBox.Width < 0)
             {
-                oldGradBox2.X += oldGradBox2.Width;
-                oldGradBox2.Width = -oldGradBox2.Width;
+                gradientBox.X += gradientBox.Width;
+                gradientBox.Width = -gradientBox.Width;
             }
-            if (oldGradBox2.Height < 0)
+            if (gradientBox.Height < 0)
             {
-                oldGradBox2.Y += oldGradBox2.Height;
-                oldGradBox2.Height = -oldGradBox2.Height;
+                gradientBox.Y += gradientBox.Height;
+                gradientBox.Height = -gradientBox.Height;
             }
 
             RectangleF unit = bbox;
-            RectangleF biggerBbox = RectangleF.Union(oldGradBox2, unit);
+            RectangleF biggerBbox = RectangleF.Union(gradientBox, unit);
             biggerBbox.Inflate(biggerBbox.Height, biggerBbox.Width);
 
             PointF[] bbSides ={
@@ -947,25 +947,25 @@ class SvgRenderer
             float distSum = segm1 + segm2 + segm3;
 
             //but also need to add two more offsets
-            ColorBlend newColors2 = new ColorBlend();
-            newColors2.Colors = new Color[colors.Colors.Length + 2];
+            ColorBlend paddedBlend = new ColorBlend();
+            paddedBlend.Colors = new Color[colors.Colors.Length + 2];
 
             for (int i = 0; i < colors.Colors.Length; i++)
             {
-                newColors2.Colors[i + 1] = colors.Colors[i];
+                paddedBlend.Colors[i + 1] = colors.Colors[i];
             }
 
-            newColors2.Colors[0] = colors.Colors[0];
-            newColors2.Colors[newColors2.Colors.Length - 1] =
+            paddedBlend.Colors[0] = colors.Colors[0];
+            paddedBlend.Colors[paddedBlend.Colors.Length - 1] =
                 colors.Colors[colors.Colors.Length - 1];
 
-            newColors2.Positions = new float[colors.Positions.Length + 2];
-            newColors2.Positions[0] = 0.0f;
-            newColors2.Positions[newColors2.Positions.Length - 1] = 1.0f;
+            paddedBlend.Positions = new float[colors.Positions.Length + 2];
+            paddedBlend.Positions[0] = 0.0f;
+            paddedBlend.Positions[paddedBlend.Positions.Length - 1] = 1.0f;
 
             for (int i = 0; i < colors.Positions.Length; i++)
             {
-                newColors2.Positions[i + 1] =
+                paddedBlend.Positions[i + 1] =
                     ((colors.Positions[i] * segm2) + segm1) / distSum;
             }
 
@@ -976,7 +976,7 @@ class SvgRenderer
             linGrBrush.Transform = LinGrBrushTransform;
             LinGrBrushTransform.Dispose();
 
-            colors = newColors2;
+            colors = paddedBlend;
         }
 
         // finally, transform this gradient to object's space
