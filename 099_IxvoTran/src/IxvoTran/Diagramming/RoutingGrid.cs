@@ -41,22 +41,22 @@ namespace IxvoTran.Diagramming
     {
       this.rowCount = rows;
       this.columnCount = columns;
-      int num1 = 0;
-      int num2 = 0;
+      int oldColumns = 0;
+      int oldRows = 0;
       if (this.pixelBytes != null)
       {
-        num1 = this.pixelBytes.GetLength(0);
-        num2 = this.pixelBytes.GetLength(1);
+        oldColumns = this.pixelBytes.GetLength(0);
+        oldRows = this.pixelBytes.GetLength(1);
       }
       // The buffers only grow. Smaller requests reuse them after clearing, so GetLength on the
       // arrays can exceed ColumnCount and RowCount, and callers must use the counts.
-      if (this.pixelBytes == null || num1 < columns || num2 < rows)
+      if (this.pixelBytes == null || oldColumns < columns || oldRows < rows)
       {
-        int num3 = Math.Max(num1, columns);
-        int num4 = Math.Max(num2, rows);
-        this.pixelBytes = new byte[num3, num4];
-        this.tileGrid = new SearchNode[num3, num4];
-        this.tileGridCopy = new SearchNode[num3, num4];
+        int newColumns = Math.Max(oldColumns, columns);
+        int newRows = Math.Max(oldRows, rows);
+        this.pixelBytes = new byte[newColumns, newRows];
+        this.tileGrid = new SearchNode[newColumns, newRows];
+        this.tileGridCopy = new SearchNode[newColumns, newRows];
       }
       else
       {
@@ -114,50 +114,50 @@ namespace IxvoTran.Diagramming
               DiagramLink diagramLink = diagramItem as DiagramLink;
               if (diagramLink.ControlPoints.Count >= 2 && diagramLink.Shape == LinkShape.Cascading)
               {
-                PointF controlPoint1 = (PointF)diagramLink.ControlPoints[0];
-                Point point1 = new Point((int)(((double)controlPoint1.X - (double)a.Left) / (double)gridSize), (int)(((double)controlPoint1.Y - (double)a.Top) / (double)gridSize));
+                PointF firstControlPoint = (PointF)diagramLink.ControlPoints[0];
+                Point startCell = new Point((int)(((double)firstControlPoint.X - (double)a.Left) / (double)gridSize), (int)(((double)firstControlPoint.Y - (double)a.Top) / (double)gridSize));
                 for (int index = 0; index < diagramLink.ControlPoints.Count - 1; ++index)
                 {
-                  PointF controlPoint2 = (PointF)diagramLink.ControlPoints[index + 1];
-                  Point point2 = new Point((int)(((double)controlPoint2.X - (double)a.Left) / (double)gridSize), (int)(((double)controlPoint2.Y - (double)a.Top) / (double)gridSize));
+                  PointF nextControlPoint = (PointF)diagramLink.ControlPoints[index + 1];
+                  Point endCell = new Point((int)(((double)nextControlPoint.X - (double)a.Left) / (double)gridSize), (int)(((double)nextControlPoint.Y - (double)a.Top) / (double)gridSize));
                   // Control points that fall into the same cell add no cost. A segment is treated
                   // as horizontal whenever its X cells differ, which suits cascading links made of
                   // axis-aligned segments.
-                  if (!point1.Equals((object)point2))
+                  if (!startCell.Equals((object)endCell))
                   {
-                    if (point1.X == point2.X)
+                    if (startCell.X == endCell.X)
                     {
                       // Segments outside the grid are skipped, and row ranges are clamped, so
                       // index values stay in bounds.
-                      if (point1.X >= 0 && point1.X < c)
+                      if (startCell.X >= 0 && startCell.X < c)
                       {
-                        int val1 = Math.Min(point1.Y, point2.Y);
-                        int num1 = Math.Max(0, val1);
-                        int val2 = Math.Max(point1.Y, point2.Y);
-                        int num2 = Math.Min(e - 1, val2);
-                        for (int index2 = num1; index2 <= num2; ++index2)
+                        int minRow = Math.Min(startCell.Y, endCell.Y);
+                        int fromRow = Math.Max(0, minRow);
+                        int maxRow = Math.Max(startCell.Y, endCell.Y);
+                        int toRow = Math.Min(e - 1, maxRow);
+                        for (int row = fromRow; row <= toRow; ++row)
                         {
                           // Raising only to crossingCost, never lowering, keeps blocked cells
                           // (255) and higher vicinity costs intact.
-                          if ((int)this.pixelBytes[point1.X, index2] < (int)crossingCost)
-                            this.pixelBytes[point1.X, index2] = crossingCost;
+                          if ((int)this.pixelBytes[startCell.X, row] < (int)crossingCost)
+                            this.pixelBytes[startCell.X, row] = crossingCost;
                         }
                       }
                     }
-                    else if (point1.Y >= 0 && point1.Y < e)
+                    else if (startCell.Y >= 0 && startCell.Y < e)
                     {
-                      int val1 = Math.Min(point1.X, point2.X);
-                      int num1 = Math.Max(0, val1);
-                      int val2 = Math.Max(point1.X, point2.X);
-                      int num2 = Math.Min(c - 1, val2);
-                      for (int index2 = num1; index2 <= num2; ++index2)
+                      int minColumn = Math.Min(startCell.X, endCell.X);
+                      int fromColumn = Math.Max(0, minColumn);
+                      int maxColumn = Math.Max(startCell.X, endCell.X);
+                      int toColumn = Math.Min(c - 1, maxColumn);
+                      for (int column = fromColumn; column <= toColumn; ++column)
                       {
-                        if ((int)this.pixelBytes[index2, point1.Y] < (int)crossingCost)
-                          this.pixelBytes[index2, point1.Y] = crossingCost;
+                        if ((int)this.pixelBytes[column, startCell.Y] < (int)crossingCost)
+                          this.pixelBytes[column, startCell.Y] = crossingCost;
                       }
                     }
                   }
-                  point1 = point2;
+                  startCell = endCell;
                 }
               }
             }
@@ -176,52 +176,52 @@ namespace IxvoTran.Diagramming
                 rect.Intersect(rotatedBounds);
                 // Cell indices are offsets from the grid's top-left corner divided by GridSize and
                 // truncated. The clamps below keep both corners within 0..c-1 and 0..e-1.
-                Point position1 = new Point((int)(((double)rect.Left - (double)a.Left) / (double)gridSize), (int)(((double)rect.Top - (double)a.Top) / (double)gridSize));
-                Point position2 = new Point((int)(((double)rect.Right - (double)a.Left) / (double)gridSize), (int)(((double)rect.Bottom - (double)a.Top) / (double)gridSize));
-                if (position1.X < 0)
-                  position1.X = 0;
-                if (position1.Y < 0)
-                  position1.Y = 0;
-                if (position1.X >= c)
-                  position1.X = c - 1;
-                if (position1.Y >= e)
-                  position1.Y = e - 1;
-                if (position2.X < 0)
-                  position2.X = 0;
-                if (position2.Y < 0)
-                  position2.Y = 0;
-                if (position2.X >= c)
-                  position2.X = c - 1;
-                if (position2.Y >= e)
-                  position2.Y = e - 1;
+                Point topLeftCell = new Point((int)(((double)rect.Left - (double)a.Left) / (double)gridSize), (int)(((double)rect.Top - (double)a.Top) / (double)gridSize));
+                Point bottomRightCell = new Point((int)(((double)rect.Right - (double)a.Left) / (double)gridSize), (int)(((double)rect.Bottom - (double)a.Top) / (double)gridSize));
+                if (topLeftCell.X < 0)
+                  topLeftCell.X = 0;
+                if (topLeftCell.Y < 0)
+                  topLeftCell.Y = 0;
+                if (topLeftCell.X >= c)
+                  topLeftCell.X = c - 1;
+                if (topLeftCell.Y >= e)
+                  topLeftCell.Y = e - 1;
+                if (bottomRightCell.X < 0)
+                  bottomRightCell.X = 0;
+                if (bottomRightCell.Y < 0)
+                  bottomRightCell.Y = 0;
+                if (bottomRightCell.X >= c)
+                  bottomRightCell.X = c - 1;
+                if (bottomRightCell.Y >= e)
+                  bottomRightCell.Y = e - 1;
                 // A folded container takes the else branch and is filled solid like an ordinary
                 // node.
                 if (diagramNode is ContainerNode containerNode && !containerNode.Folded)
                 {
-                  bool flag1 = containerNode.ContainsRecursively(b.Origin);
-                  bool flag2 = containerNode.ContainsRecursively(b.Destination);
+                  bool holdsOrigin = containerNode.ContainsRecursively(b.Origin);
+                  bool holdsDestination = containerNode.ContainsRecursively(b.Destination);
                   // A container the link neither starts nor ends in (or that holds both ends)
                   // blocks only its outline, so the route cannot cross its border but may pass
                   // inside. When exactly one end is inside, the container is not blocked at all.
-                  if (flag1 == flag2)
+                  if (holdsOrigin == holdsDestination)
                   {
-                    for (int X = position1.X; X <= position2.X; ++X)
+                    for (int X = topLeftCell.X; X <= bottomRightCell.X; ++X)
                     {
-                      this.pixelBytes[X, position1.Y] = byte.MaxValue;
-                      this.pixelBytes[X, position2.Y] = byte.MaxValue;
+                      this.pixelBytes[X, topLeftCell.Y] = byte.MaxValue;
+                      this.pixelBytes[X, bottomRightCell.Y] = byte.MaxValue;
                     }
-                    for (int Y = position1.Y; Y <= position2.Y; ++Y)
+                    for (int Y = topLeftCell.Y; Y <= bottomRightCell.Y; ++Y)
                     {
-                      this.pixelBytes[position1.X, Y] = byte.MaxValue;
-                      this.pixelBytes[position2.X, Y] = byte.MaxValue;
+                      this.pixelBytes[topLeftCell.X, Y] = byte.MaxValue;
+                      this.pixelBytes[bottomRightCell.X, Y] = byte.MaxValue;
                     }
                   }
                 }
                 else
                 {
-                  for (int X = position1.X; X <= position2.X; ++X)
+                  for (int X = topLeftCell.X; X <= bottomRightCell.X; ++X)
                   {
-                    for (int Y = position1.Y; Y <= position2.Y; ++Y)
+                    for (int Y = topLeftCell.Y; Y <= bottomRightCell.Y; ++Y)
                       this.pixelBytes[X, Y] = byte.MaxValue;
                   }
                 }
@@ -234,45 +234,45 @@ namespace IxvoTran.Diagramming
                     // Vicinity cost falls off with distance from the node: with NodeVicinityCost
                     // 100 the first ring of cells costs 100, the second 50 and the third 33
                     // (integer division). Cells already costing more keep their value.
-                    byte num1 = (byte)((int)routingOptions.NodeVicinityCost / index);
-                    int num2 = Math.Max(0, position1.X - index);
-                    int num3 = Math.Min(c - 1, position2.X + index);
-                    int num4 = Math.Max(0, position1.Y - index);
-                    int num5 = Math.Min(e - 1, position2.Y + index);
-                    int num6 = position1.Y - index;
-                    if (num6 >= 0)
+                    byte ringCost = (byte)((int)routingOptions.NodeVicinityCost / index);
+                    int firstColumn = Math.Max(0, topLeftCell.X - index);
+                    int lastColumn = Math.Min(c - 1, bottomRightCell.X + index);
+                    int firstRow = Math.Max(0, topLeftCell.Y - index);
+                    int lastRow = Math.Min(e - 1, bottomRightCell.Y + index);
+                    int topRow = topLeftCell.Y - index;
+                    if (topRow >= 0)
                     {
-                      for (int X = num2; X <= num3; ++X)
+                      for (int X = firstColumn; X <= lastColumn; ++X)
                       {
-                        if ((int)this.pixelBytes[X, num6] < (int)num1)
-                          this.pixelBytes[X, num6] = num1;
+                        if ((int)this.pixelBytes[X, topRow] < (int)ringCost)
+                          this.pixelBytes[X, topRow] = ringCost;
                       }
                     }
-                    int num7 = position2.Y + index;
-                    if (num7 <= num5)
+                    int bottomRow = bottomRightCell.Y + index;
+                    if (bottomRow <= lastRow)
                     {
-                      for (int X = num2; X <= num3; ++X)
+                      for (int X = firstColumn; X <= lastColumn; ++X)
                       {
-                        if ((int)this.pixelBytes[X, num7] < (int)num1)
-                          this.pixelBytes[X, num7] = num1;
+                        if ((int)this.pixelBytes[X, bottomRow] < (int)ringCost)
+                          this.pixelBytes[X, bottomRow] = ringCost;
                       }
                     }
-                    int index1 = position1.X - index;
-                    if (index1 >= 0)
+                    int leftColumn = topLeftCell.X - index;
+                    if (leftColumn >= 0)
                     {
-                      for (int Y = num4; Y <= num5; ++Y)
+                      for (int Y = firstRow; Y <= lastRow; ++Y)
                       {
-                        if ((int)this.pixelBytes[index1, Y] < (int)num1)
-                          this.pixelBytes[index1, Y] = num1;
+                        if ((int)this.pixelBytes[leftColumn, Y] < (int)ringCost)
+                          this.pixelBytes[leftColumn, Y] = ringCost;
                       }
                     }
-                    int index2 = position2.X + index;
-                    if (index2 <= num3)
+                    int rightColumn = bottomRightCell.X + index;
+                    if (rightColumn <= lastColumn)
                     {
-                      for (int Y = num4; Y <= num5; ++Y)
+                      for (int Y = firstRow; Y <= lastRow; ++Y)
                       {
-                        if ((int)this.pixelBytes[index2, Y] < (int)num1)
-                          this.pixelBytes[index2, Y] = num1;
+                        if ((int)this.pixelBytes[rightColumn, Y] < (int)ringCost)
+                          this.pixelBytes[rightColumn, Y] = ringCost;
                       }
                     }
                   }
