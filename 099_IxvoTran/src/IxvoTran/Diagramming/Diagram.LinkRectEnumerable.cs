@@ -42,18 +42,18 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramLink> IEnumerable<DiagramLink>.GetEnumerator()
 			{
-				LinkRectEnumerable obj;
+				LinkRectEnumerable enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new LinkRectEnumerable(0) { Owner = Owner };
+					enumerator = new LinkRectEnumerable(0) { Owner = Owner };
 				}
-				obj.rect = Rect;
-				return obj;
+				enumerator.rect = Rect;
+				return enumerator;
 			}
 
 			[DebuggerHidden]

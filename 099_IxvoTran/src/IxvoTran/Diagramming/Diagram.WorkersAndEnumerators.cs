@@ -43,22 +43,22 @@ namespace IxvoTran.Diagramming
 				}
 				// A layer index is valid only inside 0..Layers.Count-1. An item whose index falls
 				// outside that range has no Layer object to read a ZIndex from.
-				bool flag = layerIndex >= 0 && layerIndex < diagram.Layers.Count;
-				bool flag2 = layerIndex2 >= 0 && layerIndex2 < diagram.Layers.Count;
-				if (!flag && !flag2)
+				bool firstLayerValid = layerIndex >= 0 && layerIndex < diagram.Layers.Count;
+				bool secondLayerValid = layerIndex2 >= 0 && layerIndex2 < diagram.Layers.Count;
+				if (!firstLayerValid && !secondLayerValid)
 				{
 					// When both indexes are invalid, the raw indexes decide the order, so -2 sorts
 					// before -1 and 7 sorts before 9.
 					return layerIndex.CompareTo(layerIndex2);
 				}
-				if (!flag)
+				if (!firstLayerValid)
 				{
 					// An invalid index is compared against 0 and placed relative to the whole
 					// block of valid layers. With 3 layers, index -1 sorts before every valid
 					// layer and index 5 sorts after them all.
 					return layerIndex.CompareTo(0);
 				}
-				if (!flag2)
+				if (!secondLayerValid)
 				{
 					// This mirrors the check above with the operands swapped, so the order is
 					// antisymmetric.
@@ -544,8 +544,8 @@ namespace IxvoTran.Diagramming
 			{
 				// Only states -3 and 1 own a live sorted enumerator that needs disposing. The list
 				// walk holds just an index.
-				int num = state;
-				if (num == -3 || num == 1)
+				int currentState = state;
+				if (currentState == -3 || currentState == 1)
 				{
 					try
 					{
@@ -668,21 +668,21 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramItem> IEnumerable<DiagramItem>.GetEnumerator()
 			{
-				ItemsInRectDescEnumerator obj;
+				ItemsInRectDescEnumerator enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new ItemsInRectDescEnumerator(0)
+					enumerator = new ItemsInRectDescEnumerator(0)
 					{
 						Owner = Owner
 					};
 				}
-				obj.rect = Rect;
-				return obj;
+				enumerator.rect = Rect;
+				return enumerator;
 			}
 
 			[DebuggerHidden]
@@ -724,8 +724,8 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			void IDisposable.Dispose()
 			{
-				int num = state;
-				if (num == -3 || num == 1)
+				int currentState = state;
+				if (currentState == -3 || currentState == 1)
 				{
 					try
 					{
@@ -836,21 +836,21 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramItem> IEnumerable<DiagramItem>.GetEnumerator()
 			{
-				ItemsAtPointEnumerator obj;
+				ItemsAtPointEnumerator enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new ItemsAtPointEnumerator(0)
+					enumerator = new ItemsAtPointEnumerator(0)
 					{
 						Owner = Owner
 					};
 				}
-				obj.point = Point;
-				return obj;
+				enumerator.point = Point;
+				return enumerator;
 			}
 
 			[DebuggerHidden]
@@ -896,8 +896,8 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			void IDisposable.Dispose()
 			{
-				int num = state;
-				if (num == -3 || num == 1)
+				int currentState = state;
+				if (currentState == -3 || currentState == 1)
 				{
 					try
 					{
@@ -1012,24 +1012,24 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramItem> IEnumerable<DiagramItem>.GetEnumerator()
 			{
-				ItemsNearPointEnumerator obj;
+				ItemsNearPointEnumerator enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new ItemsNearPointEnumerator(0)
+					enumerator = new ItemsNearPointEnumerator(0)
 					{
 						Owner = Owner
 					};
 				}
 				// Both Center and Radius are copied per enumeration, so changing them afterwards
 				// leaves a running enumeration unchanged.
-				obj.center = Center;
-				obj.radius = Radius;
-				return obj;
+				enumerator.center = Center;
+				enumerator.radius = Radius;
+				return enumerator;
 			}
 
 			[DebuggerHidden]
@@ -1209,21 +1209,21 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramItem> IEnumerable<DiagramItem>.GetEnumerator()
 			{
-				ItemsInRectEnumerator obj;
+				ItemsInRectEnumerator enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new ItemsInRectEnumerator(0)
+					enumerator = new ItemsInRectEnumerator(0)
 					{
 						Owner = Owner
 					};
 				}
-				obj.rect = Rect;
-				return obj;
+				enumerator.rect = Rect;
+				return enumerator;
 			}
 
 			[DebuggerHidden]
