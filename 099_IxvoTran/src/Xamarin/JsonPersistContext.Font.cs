@@ -19,12 +19,12 @@ namespace IxvoTran.Diagramming
 			if (font == null)
 				return new JsonValue(null);
 
-			JsonObject obj = new JsonObject();
-			obj.Add("name", font.Name);
-			obj.Add("size", font.Size);
-			obj.Add("style", (int)font.Style);
-			obj.Add("unit", (int)font.Unit);
-			return obj;
+			JsonObject json = new JsonObject();
+			json.Add("name", font.Name);
+			json.Add("size", font.Size);
+			json.Add("style", (int)font.Style);
+			json.Add("unit", (int)font.Unit);
+			return json;
 		}
 
 		/// <summary>

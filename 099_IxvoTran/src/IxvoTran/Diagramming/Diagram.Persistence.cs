@@ -482,10 +482,10 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public string SaveToJsonString()
 		{
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			JsonPersistContext context = new JsonPersistContext(this, JsonPersistContext.LatestFormat);
-			SaveToJson(obj, context);
-			return obj.ToString();
+			SaveToJson(json, context);
+			return json.ToString();
 		}
 
 		/// <summary>
@@ -510,11 +510,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void LoadFromJsonString(string json)
 		{
-			JsonObject obj = JsonValue.Parse(json) as JsonObject;
-			if (obj == null)
+			JsonObject root = JsonValue.Parse(json) as JsonObject;
+			if (root == null)
 				throw new InvalidOperationException("The text does not hold a diagram.");
 			JsonPersistContext context = new JsonPersistContext(this, JsonPersistContext.LatestFormat);
-			LoadFromJson(obj, context);
+			LoadFromJson(root, context);
 		}
 
 		/// <summary>

@@ -22,14 +22,14 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public JsonObject SaveItem(DiagramItem item)
 		{
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			ClassDescriptor descriptor = Diagram.TypeTable[item.GetType()] as ClassDescriptor;
 			if (descriptor == null)
 				throw new InvalidOperationException(item.GetType().Name + " is not registered.");
-			obj.Add("type", descriptor.ClassId);
-			obj.Add("id", WriteItemId(item));
-			item.SaveToJson(obj, this);
-			return obj;
+			json.Add("type", descriptor.ClassId);
+			json.Add("id", WriteItemId(item));
+			item.SaveToJson(json, this);
+			return json;
 		}
 
 		/// <summary>
@@ -101,14 +101,14 @@ namespace IxvoTran.Diagramming
 		{
 			if (style == null)
 				return new JsonValue(null);
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			if (style.HandleBrush != null)
-				obj.Add("handleBrush", WriteBrush(style.HandleBrush));
+				json.Add("handleBrush", WriteBrush(style.HandleBrush));
 			if (style.HandlePen != null)
-				obj.Add("handlePen", WritePen(style.HandlePen));
+				json.Add("handlePen", WritePen(style.HandlePen));
 			if (style.DashPen != null)
-				obj.Add("dashPen", WritePen(style.DashPen));
-			return obj;
+				json.Add("dashPen", WritePen(style.DashPen));
+			return json;
 		}
 
 		/// <summary>
@@ -116,15 +116,15 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal void ReadHandlesStyle(JsonValue value, HandlesVisualStyle style)
 		{
-			JsonObject obj = value as JsonObject;
-			if (obj == null || style == null)
+			JsonObject json = value as JsonObject;
+			if (json == null || style == null)
 				return;
-			if (obj.GetValue("handleBrush") != null)
-				style.HandleBrush = ReadBrush(obj["handleBrush"]);
-			if (obj.GetValue("handlePen") != null)
-				style.HandlePen = ReadPen(obj["handlePen"]);
-			if (obj.GetValue("dashPen") != null)
-				style.DashPen = ReadPen(obj["dashPen"]);
+			if (json.GetValue("handleBrush") != null)
+				style.HandleBrush = ReadBrush(json["handleBrush"]);
+			if (json.GetValue("handlePen") != null)
+				style.HandlePen = ReadPen(json["handlePen"]);
+			if (json.GetValue("dashPen") != null)
+				style.DashPen = ReadPen(json["dashPen"]);
 		}
 
 		/// <summary>
@@ -134,13 +134,13 @@ namespace IxvoTran.Diagramming
 		{
 			if (effect == null)
 				return new JsonValue(null);
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			ClassDescriptor descriptor = Diagram.TypeTable[effect.GetType()] as ClassDescriptor;
 			if (descriptor == null)
 				throw new InvalidOperationException(effect.GetType().Name + " is not registered.");
-			obj.Add("type", descriptor.ClassId);
-			effect.SaveToJson(obj, this);
-			return obj;
+			json.Add("type", descriptor.ClassId);
+			effect.SaveToJson(json, this);
+			return json;
 		}
 
 		/// <summary>
@@ -148,15 +148,15 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public NodeEffect ReadEffect(JsonValue value)
 		{
-			JsonObject obj = value as JsonObject;
-			if (obj == null || obj.GetValue("type") == null)
+			JsonObject json = value as JsonObject;
+			if (json == null || json.GetValue("type") == null)
 				return null;
-			ClassDescriptor descriptor = Diagram.ClsidTable[(string)obj["type"]] as ClassDescriptor;
+			ClassDescriptor descriptor = Diagram.ClsidTable[(string)json["type"]] as ClassDescriptor;
 			if (descriptor == null)
 				return null;
 			NodeEffect effect = Activator.CreateInstance(descriptor.ClassType) as NodeEffect;
 			if (effect != null)
-				effect.LoadFromJson(obj, this);
+				effect.LoadFromJson(json, this);
 			return effect;
 		}
 
@@ -167,9 +167,9 @@ namespace IxvoTran.Diagramming
 		{
 			if (theme == null)
 				return null;
-			JsonObject obj = new JsonObject();
-			theme.WriteJsonStyles(obj, this);
-			return obj;
+			JsonObject json = new JsonObject();
+			theme.WriteJsonStyles(json, this);
+			return json;
 		}
 
 		/// <summary>
@@ -177,11 +177,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public Theme ReadTheme(JsonValue value)
 		{
-			JsonObject obj = value as JsonObject;
-			if (obj == null)
+			JsonObject json = value as JsonObject;
+			if (json == null)
 				return null;
 			Theme theme = new Theme();
-			theme.ReadJsonStyles(obj, this);
+			theme.ReadJsonStyles(json, this);
 			return theme;
 		}
 

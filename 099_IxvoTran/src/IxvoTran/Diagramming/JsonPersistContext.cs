@@ -176,76 +176,76 @@ namespace IxvoTran.Diagramming
 
 		public JsonValue WriteStringFormat(StringFormat format)
 		{
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			if (format != null)
 			{
-				obj.Add("alignment", WriteEnum(format.Alignment));
-				obj.Add("lineAlignment", WriteEnum(format.LineAlignment));
-				obj.Add("flags", (int)format.FormatFlags);
-				obj.Add("trimming", WriteEnum(format.Trimming));
+				json.Add("alignment", WriteEnum(format.Alignment));
+				json.Add("lineAlignment", WriteEnum(format.LineAlignment));
+				json.Add("flags", (int)format.FormatFlags);
+				json.Add("trimming", WriteEnum(format.Trimming));
 			}
-			return obj;
+			return json;
 		}
 
 		public StringFormat ReadStringFormat(JsonValue value)
 		{
-			JsonObject obj = value as JsonObject;
-			if (obj == null || obj.GetValue("alignment") == null)
+			JsonObject json = value as JsonObject;
+			if (json == null || json.GetValue("alignment") == null)
 				return null;
 			StringFormat format = new StringFormat();
-			format.Alignment = (StringAlignment)ReadEnum(obj["alignment"]);
-			format.LineAlignment = (StringAlignment)ReadEnum(obj["lineAlignment"]);
-			format.FormatFlags = (StringFormatFlags)(int)obj["flags"];
-			format.Trimming = (StringTrimming)ReadEnum(obj["trimming"]);
+			format.Alignment = (StringAlignment)ReadEnum(json["alignment"]);
+			format.LineAlignment = (StringAlignment)ReadEnum(json["lineAlignment"]);
+			format.FormatFlags = (StringFormatFlags)(int)json["flags"];
+			format.Trimming = (StringTrimming)ReadEnum(json["trimming"]);
 			return format;
 		}
 
 		public JsonValue WriteSizeF(SizeF size)
 		{
-			JsonObject obj = new JsonObject();
-			obj.Add("width", size.Width);
-			obj.Add("height", size.Height);
-			return obj;
+			JsonObject json = new JsonObject();
+			json.Add("width", size.Width);
+			json.Add("height", size.Height);
+			return json;
 		}
 
 		public SizeF ReadSizeF(JsonValue value)
 		{
-			JsonObject obj = (JsonObject)value;
-			return new SizeF((float)(double)obj["width"], (float)(double)obj["height"]);
+			JsonObject json = (JsonObject)value;
+			return new SizeF((float)(double)json["width"], (float)(double)json["height"]);
 		}
 
 		public JsonValue WriteRectangleF(RectangleF rect)
 		{
-			JsonObject obj = new JsonObject();
-			obj.Add("x", rect.X);
-			obj.Add("y", rect.Y);
-			obj.Add("width", rect.Width);
-			obj.Add("height", rect.Height);
-			return obj;
+			JsonObject json = new JsonObject();
+			json.Add("x", rect.X);
+			json.Add("y", rect.Y);
+			json.Add("width", rect.Width);
+			json.Add("height", rect.Height);
+			return json;
 		}
 
 		public RectangleF ReadRectangleF(JsonValue value)
 		{
-			JsonObject obj = (JsonObject)value;
-			return new RectangleF((float)(double)obj["x"], (float)(double)obj["y"],
-				(float)(double)obj["width"], (float)(double)obj["height"]);
+			JsonObject json = (JsonObject)value;
+			return new RectangleF((float)(double)json["x"], (float)(double)json["y"],
+				(float)(double)json["width"], (float)(double)json["height"]);
 		}
 
 		public JsonValue WriteThickness(Thickness thickness)
 		{
-			JsonObject obj = new JsonObject();
-			obj.Add("left", thickness.Left);
-			obj.Add("top", thickness.Top);
-			obj.Add("right", thickness.Right);
-			obj.Add("bottom", thickness.Bottom);
-			return obj;
+			JsonObject json = new JsonObject();
+			json.Add("left", thickness.Left);
+			json.Add("top", thickness.Top);
+			json.Add("right", thickness.Right);
+			json.Add("bottom", thickness.Bottom);
+			return json;
 		}
 
 		public Thickness ReadThickness(JsonValue value)
 		{
-			JsonObject obj = (JsonObject)value;
-			return new Thickness((float)(double)obj["left"], (float)(double)obj["top"],
-				(float)(double)obj["right"], (float)(double)obj["bottom"]);
+			JsonObject json = (JsonObject)value;
+			return new Thickness((float)(double)json["left"], (float)(double)json["top"],
+				(float)(double)json["right"], (float)(double)json["bottom"]);
 		}
 
 		/// <summary>
@@ -279,11 +279,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public JsonValue WriteStyle(Style style)
 		{
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			DiagramItemStyle itemStyle = style as DiagramItemStyle;
 			if (itemStyle != null)
-				itemStyle.SaveToJson(obj, this);
-			return obj;
+				itemStyle.SaveToJson(json, this);
+			return json;
 		}
 
 		/// <summary>
@@ -291,9 +291,9 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void ReadStyle(JsonValue value, DiagramItemStyle style)
 		{
-			JsonObject obj = value as JsonObject;
-			if (obj != null)
-				style.LoadFromJson(obj, this);
+			JsonObject json = value as JsonObject;
+			if (json != null)
+				style.LoadFromJson(json, this);
 		}
 
 		#endregion

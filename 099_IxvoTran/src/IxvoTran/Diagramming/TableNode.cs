@@ -356,15 +356,15 @@ namespace IxvoTran.Diagramming
 
 			internal JsonObject SaveToJson(JsonPersistContext context)
 			{
-				JsonObject obj = new JsonObject();
-				obj.Add("text", text);
+				JsonObject json = new JsonObject();
+				json.Add("text", text);
 				if (brush != null)
-					obj.Add("brush", context.WriteBrush(brush));
+					json.Add("brush", context.WriteBrush(brush));
 				if (textBrush != null)
-					obj.Add("textBrush", context.WriteBrush(textBrush));
-				obj.Add("columnSpan", columnSpan);
-				obj.Add("rowSpan", rowSpan);
-				return obj;
+					json.Add("textBrush", context.WriteBrush(textBrush));
+				json.Add("columnSpan", columnSpan);
+				json.Add("rowSpan", rowSpan);
+				return json;
 			}
 
 			internal void LoadFromJson(JsonObject obj, JsonPersistContext context)

@@ -492,14 +492,14 @@ namespace IxvoTran.Diagramming
 
 		internal JsonObject SaveToJson(JsonPersistContext context)
 		{
-			JsonObject obj = new JsonObject();
-			obj.Add("text", text);
-			obj.Add("expanded", expanded);
+			JsonObject json = new JsonObject();
+			json.Add("text", text);
+			json.Add("expanded", expanded);
 			System.Collections.ArrayList childArray = new System.Collections.ArrayList();
 			foreach (TreeViewItem child in children)
 				childArray.Add(child.SaveToJson(context));
-			obj.Add("children", new JsonValue(childArray));
-			return obj;
+			json.Add("children", new JsonValue(childArray));
+			return json;
 		}
 
 		internal void LoadFromJson(JsonObject obj, JsonPersistContext context)

@@ -207,14 +207,14 @@ namespace IxvoTran.Diagramming.Lanes
 
 		internal JsonObject SaveToJson(JsonPersistContext context)
 		{
-			JsonObject obj = new JsonObject();
-			obj.Add("title", title);
-			obj.Add("size", size);
-			obj.Add("rotateTitle", rotateTitle);
+			JsonObject json = new JsonObject();
+			json.Add("title", title);
+			json.Add("size", size);
+			json.Add("rotateTitle", rotateTitle);
 			JsonObject styleObj = new JsonObject();
 			style.hus(styleObj, context);
-			obj.Add("style", styleObj);
-			return obj;
+			json.Add("style", styleObj);
+			return json;
 		}
 
 		internal void LoadFromJson(JsonObject obj, JsonPersistContext context)
