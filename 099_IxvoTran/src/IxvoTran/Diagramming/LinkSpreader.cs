@@ -230,10 +230,10 @@ namespace IxvoTran.Diagramming
             {
                 var seg = (i < sorted) ? changableSegments[i] : null;
 
-                var flag = false;
+                var closesGroup = false;
 
                 if (seg == null)
-                    flag = true;
+                    closesGroup = true;
                 else if (groups.Count > 0)
                 {
                     if (laneWidth.HasValue)
@@ -242,13 +242,13 @@ namespace IxvoTran.Diagramming
                         // starts a new group. Without one, only segments on exactly the same
                         // coordinate are grouped.
                         if (seg.Position - groups[groups.Count - 1].Position >= laneWidth.Value)
-                            flag = true;
+                            closesGroup = true;
                     }
                     else if (seg.Position != groups[groups.Count - 1].Position)
-                        flag = true;
+                        closesGroup = true;
                 }
 
-                if (flag)
+                if (closesGroup)
                 {
                     if (groups.Count > 1)
                     {
@@ -368,23 +368,23 @@ namespace IxvoTran.Diagramming
             {
 
                 var segment = (i < referenceSegmentsNumber) ? referenceSegments[i] : null;
-                var flag = false;
+                var closesGroup = false;
 
                 if (segment == null)
-                    flag = true;
+                    closesGroup = true;
                 else if (group.Count > 0)
                 {
                     if (laneWidth.HasValue)
                     {
                         if (segment.Position - group[group.Count - 1].Position >=
                             laneWidth.Value)
-                            flag = true;
+                            closesGroup = true;
                     }
                     else if (segment.Position != group[group.Count - 1].Position)
-                        flag = true;
+                        closesGroup = true;
                 }
 
-                if (flag)
+                if (closesGroup)
                 {
                     if (group.Count > 0)
                         links.Add(group);
@@ -470,7 +470,7 @@ namespace IxvoTran.Diagramming
                     }
                     else
                     {
-                        var flag = false;
+                        var overlapsOthers = false;
                         // If the segment is into the lane, the coordinate is always admitted
                         currentLane.Add(segment);
                         segment.Position = coord;
@@ -487,13 +487,13 @@ namespace IxvoTran.Diagramming
                                 // occupant.
                                 if (g.Count <= 1)
                                     break;
-                                flag = true;
+                                overlapsOthers = true;
                                 break;
                             }
                         }
 
                         currentLane.Remove(segment);
-                        if (!flag)
+                        if (!overlapsOthers)
                         {
                             available.Add(coord);
                             if (coord >= initialCoord)
