@@ -358,12 +358,12 @@ namespace IxvoTran.Diagramming
                 return null;
             }
 
-            IPersists obj = CreateObject(objClassId);
-            obj.LoadFrom(reader, this);
+            IPersists loaded = CreateObject(objClassId);
+            loaded.LoadFrom(reader, this);
 
             // if the loaded object is a serialized object info, unwrap it
-            PenBrushPersister wrapped = obj as PenBrushPersister;
-            object item = wrapped != null ? wrapped.WrappedItem : obj;
+            PenBrushPersister wrapped = loaded as PenBrushPersister;
+            object item = wrapped != null ? wrapped.WrappedItem : loaded;
 
             // register object for setting references
             loadedObjects[objId] = item;
@@ -1456,8 +1456,8 @@ namespace IxvoTran.Diagramming
 
             if (saved == null || saved.Count == 0)
             {
-                int zero1 = 0;
-                writer.Write(zero1);
+                int emptyCount = 0;
+                writer.Write(emptyCount);
                 return;
             }
 
@@ -1544,31 +1544,31 @@ namespace IxvoTran.Diagramming
 
         internal void SaveProperties(PropertyTable a)
         {
-            int num = 0;
-            Dictionary<string, int> dictionary = new Dictionary<string, int>();
-            foreach (IProperty current in a.GetAll())
+            int nextIndex = 0;
+            Dictionary<string, int> indexByName = new Dictionary<string, int>();
+            foreach (IProperty property in a.GetAll())
             {
-                dictionary[current.Name] = num++;
+                indexByName[property.Name] = nextIndex++;
             }
 
-            writer.Write(dictionary.Count);
-            foreach (KeyValuePair<string, int> current2 in dictionary)
+            writer.Write(indexByName.Count);
+            foreach (KeyValuePair<string, int> entry in indexByName)
             {
-                writer.Write(current2.Key);
-                writer.Write(current2.Value);
+                writer.Write(entry.Key);
+                writer.Write(entry.Value);
             }
 
-            foreach (IProperty current3 in a.GetAll())
+            foreach (IProperty savedProperty in a.GetAll())
             {
-                if (!current3.HasValue)
+                if (!savedProperty.HasValue)
                 {
                     writer.Write(false);
                 }
                 else
                 {
                     writer.Write(true);
-                    writer.Write(current3.Name);
-                    object value = current3.GetValue();
+                    writer.Write(savedProperty.Name);
+                    object value = savedProperty.GetValue();
                     if (value == null)
                     {
                         writer.Write(0);
@@ -1579,7 +1579,7 @@ namespace IxvoTran.Diagramming
                         if (value is IPersists)
                         {
                             writer.Write((byte)0);
-                            SaveReference(null, value as IPersists, dictionary[current3.Name]);
+                            SaveReference(null, value as IPersists, indexByName[savedProperty.Name]);
                         }
 #if MAUI
                         else if (GdiGraphicObject.Is(value))
@@ -1588,7 +1588,7 @@ namespace IxvoTran.Diagramming
 #endif
                         {
                             writer.Write((byte)0);
-                            SaveReference(null, new PenBrushPersister(value), dictionary[current3.Name]);
+                            SaveReference(null, new PenBrushPersister(value), indexByName[savedProperty.Name]);
                         }
                         else if (value is IList)
                         {
@@ -1598,7 +1598,7 @@ namespace IxvoTran.Diagramming
                         else
                         {
                             writer.Write((byte)2);
-                            SaveTag(current3.Name, value, a);
+                            SaveTag(savedProperty.Name, value, a);
                         }
                     }
                 }
@@ -1607,19 +1607,19 @@ namespace IxvoTran.Diagramming
 
         internal void LoadProperties(PropertyTable a)
         {
-            Dictionary<int, string> dictionary = new Dictionary<int, string>();
-            int num = reader.ReadInt32();
+            Dictionary<int, string> nameByIndex = new Dictionary<int, string>();
+            int propertyCount = reader.ReadInt32();
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < propertyCount; i++)
             {
                 string value = reader.ReadString();
                 int key = reader.ReadInt32();
-                dictionary.Add(key, value);
+                nameByIndex.Add(key, value);
             }
 
-            PropertyMapLoader loader = new PropertyMapLoader(a, dictionary);
+            PropertyMapLoader loader = new PropertyMapLoader(a, nameByIndex);
 
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < propertyCount; j++)
             {
                 if (reader.ReadBoolean())
                 {
