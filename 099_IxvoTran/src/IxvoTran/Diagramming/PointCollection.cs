@@ -218,12 +218,12 @@ namespace IxvoTran.Diagramming
 		/// <returns>The point list as an array</returns>
 		public PointF[] GetArray()
 		{
-			PointF[] array = new PointF[Count];
+			PointF[] points = new PointF[Count];
 			for (int i = 0; i < Count; i ++)
 			{
-				array[i] = this[i];
+				points[i] = this[i];
 			}
-			return array;
+			return points;
 		}
 
 
@@ -237,9 +237,9 @@ namespace IxvoTran.Diagramming
 		public PointCollection Reverse()
 		{
 			// Works on a copy, so this collection keeps its order.
-			PointF[] array = GetArray();
-			Array.Reverse(array);
-			return new PointCollection(array);
+			PointF[] points = GetArray();
+			Array.Reverse(points);
+			return new PointCollection(points);
 		}
 
 		/// <summary>
