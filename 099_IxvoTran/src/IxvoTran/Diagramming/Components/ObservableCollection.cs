@@ -120,8 +120,8 @@ namespace IxvoTran.Diagramming.Components
 			// The contents are copied out before clearing so observers still get every removed
 			// item in OldItems. An empty collection yields a zero-length array, and the event is
 			// still raised.
-			T[] array = new T[Count];
-			CopyTo(array, 0);
+			T[] removedItems = new T[Count];
+			CopyTo(removedItems, 0);
 			base.ClearItems();
 
 			NotifyCollectionChangedEventArgs<T> args = 
@@ -129,7 +129,7 @@ namespace IxvoTran.Diagramming.Components
 			// Clearing reports Reset with OldItems filled and NewItems left null, unlike the
 			// standard framework event, where a reset carries no items.
 			args.Action = NotifyCollectionChangedAction.Reset;
-			args.OldItems = array;
+			args.OldItems = removedItems;
 			OnCollectionChanged(args);
 		}
 
