@@ -494,11 +494,11 @@ namespace IxvoTran.Diagramming
 			try
 			{
 				int i = ToInt32(s);
-				foreach(object obj in System.Enum.GetValues(type))
+				foreach(object enumValue in System.Enum.GetValues(type))
 				{
 					// The unboxing cast to int throws for enums whose underlying type is not int.
 					// The catch then moves on to the next strategy.
-					if ((int)obj == i)
+					if ((int)enumValue == i)
 					{
 						string test = System.Enum.GetName(type, i);
 						return System.Enum.Parse(type, test, false);
