@@ -930,13 +930,13 @@ internal class DiagramLoader
 			// the specified nodes
 			else
 			{
-				Object obj;
+				Object originItem;
 
-				obj = hItems[originIndex];
-				object w = hItems[destIndex];
+				originItem = hItems[originIndex];
+				object destinationItem = hItems[destIndex];
 
-				DiagramNode origin = (DiagramNode)obj;
-				DiagramNode dest = (DiagramNode)w;
+				DiagramNode origin = (DiagramNode)originItem;
+				DiagramNode dest = (DiagramNode)destinationItem;
 
 				bool shi = origin.AllowIncomingLinks;
 				bool sho = origin.AllowOutgoingLinks;
@@ -1289,7 +1289,7 @@ internal class DiagramLoader
 	/// <returns>The deserialized array.</returns>
 	float[] XmlReadArray(System.Xml.XmlReader reader)
 	{
-		List<float> array = new List<float>();
+		List<float> values = new List<float>();
 
 		int count = Converter.ToInt32(reader.GetAttribute(StringDecoder.Lookup(27396)));
 
@@ -1298,14 +1298,14 @@ internal class DiagramLoader
 			reader.Read();
 			reader.Read();
 
-			array.Add(Converter.ToSingle(reader.Value));
+			values.Add(Converter.ToSingle(reader.Value));
 
 			reader.Read();
 		}
 
 		reader.Read();
 
-		return array.ToArray();
+		return values.ToArray();
 	}
 
 	/// <summary>
@@ -1315,7 +1315,7 @@ internal class DiagramLoader
 	/// <returns>The deserialized array.</returns>
 	Color[] XmlReadColorArray(System.Xml.XmlReader reader)
 	{
-		List<Color> array = new List<Color>();
+		List<Color> colors = new List<Color>();
 
 		int count = Converter.ToInt32(reader.GetAttribute(StringDecoder.Lookup(26878)));
 
@@ -1324,14 +1324,14 @@ internal class DiagramLoader
 			reader.Read();
 			reader.Read();
 
-			array.Add(Converter.ToColor(reader.Value));
+			colors.Add(Converter.ToColor(reader.Value));
 
 			reader.Read();
 		}
 
 		reader.Read();
 
-		return array.ToArray();
+		return colors.ToArray();
 	}
 
 	/// <summary>
@@ -1501,13 +1501,13 @@ internal class DiagramLoader
 	{
 		if(itemLookup.Contains(propertyName))
 		{
-			object obj = itemLookup[propertyName];
+			object renaming = itemLookup[propertyName];
 
-			if(obj is String)
-				return (String)obj;
-			else if(obj is Hashtable)
+			if(renaming is String)
+				return (String)renaming;
+			else if(renaming is Hashtable)
 			{
-				Hashtable lookup = (Hashtable)obj;
+				Hashtable lookup = (Hashtable)renaming;
 
 				if(lookup.Contains(type))
 					return (String)lookup[type];
