@@ -31,19 +31,19 @@ internal class PartitionLayoutEngine
   {
     this.diagram = diagram;
     this.settings = settings;
-    Dictionary<ITreeMapNode, ItemCollection> dictionary = new Dictionary<ITreeMapNode, ItemCollection>();
+    Dictionary<ITreeMapNode, ItemCollection> nodeClusters = new Dictionary<ITreeMapNode, ItemCollection>();
     List<ItemCollection> clusters = (List<ItemCollection>) null;
     PartitionMethod method = settings.PartitionMethod;
     switch (method)
     {
       case PartitionMethod.LinkDensity:
-        clusters = this.PartitionByLinkDensity(dictionary);
+        clusters = this.PartitionByLinkDensity(nodeClusters);
         break;
       case PartitionMethod.BiconnectedComponents:
-        clusters = this.PartitionByBiconnectedComponents(dictionary);
+        clusters = this.PartitionByBiconnectedComponents(nodeClusters);
         break;
       case PartitionMethod.ShortestPath:
-        clusters = this.PartitionByShortestPath(dictionary);
+        clusters = this.PartitionByShortestPath(nodeClusters);
         break;
       case PartitionMethod.Custom:
         if (list == null)
@@ -53,16 +53,16 @@ internal class PartitionLayoutEngine
         clusters = new List<ItemCollection>();
         foreach (NodeCollection nodes in list)
         {
-          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, dictionary1, dictionary2);
+          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> nodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> linkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, nodeByVertex, linkByEdge);
           ItemCollection cluster = new ItemCollection();
-          foreach (ITreeMapNode node in dictionary1.Values)
+          foreach (ITreeMapNode node in nodeByVertex.Values)
           {
             cluster.Append(node);
-            dictionary[node] = cluster;
+            nodeClusters[node] = cluster;
           }
-          foreach (IConnectorLink link in dictionary2.Values)
+          foreach (IConnectorLink link in linkByEdge.Values)
             cluster.Append(link);
           clusters.Add(cluster);
         }
@@ -73,7 +73,7 @@ internal class PartitionLayoutEngine
     ItemCollection items = new ItemCollection();
     items.AddRange(this.diagram.nodes);
     items.AddRange(this.diagram.layers);
-    this.ArrangeClusters(items, clusters, dictionary, 0);
+    this.ArrangeClusters(items, clusters, nodeClusters, 0);
     return true;
   }
 
@@ -112,16 +112,16 @@ internal class PartitionLayoutEngine
         clusters = new List<ItemCollection>();
         foreach (NodeCollection nodes in list)
         {
-          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, dictionary1, dictionary2);
+          Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> nodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+          Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> linkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+          PartitionLayoutEngine.BuildSubgraph(diagram, nodes, nodeByVertex, linkByEdge);
           ItemCollection cluster = new ItemCollection();
-          foreach (ITreeMapNode node in dictionary1.Values)
+          foreach (ITreeMapNode node in nodeByVertex.Values)
           {
             cluster.Append(node);
             nodeClusters[node] = cluster;
           }
-          foreach (IConnectorLink link in dictionary2.Values)
+          foreach (IConnectorLink link in linkByEdge.Values)
             cluster.Append(link);
           clusters.Add(cluster);
         }
@@ -139,21 +139,21 @@ internal class PartitionLayoutEngine
 
   private List<ItemCollection> PartitionByShortestPath(Dictionary<ITreeMapNode, ItemCollection> nodeClusters)
   {
-    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> nodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> linkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, nodeByVertex, linkByEdge);
     // Trees are cut with PartitionTree by size; other graphs get a target part count of vertex
     // count / PartitionSize using integer division, so 100 vertices with PartitionSize 25 ask for
     // 4 parts, and fewer vertices than PartitionSize ask for 0.
-    IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> set = !graph.IsTree() ? graph.Partition(graph.Vertices.Count / this.settings.PartitionSize, 320, this.settings.Tolerance) : graph.PartitionTree(this.settings.PartitionSize);
+    IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> parts = !graph.IsTree() ? graph.Partition(graph.Vertices.Count / this.settings.PartitionSize, 320, this.settings.Tolerance) : graph.PartitionTree(this.settings.PartitionSize);
     List<ItemCollection> clusters = new List<ItemCollection>();
-    foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> set2 in set)
+    foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> part in parts)
     {
       ItemCollection cluster = new ItemCollection();
       clusters.Add(cluster);
-      foreach (IxvoTran.Graphs.Vertex vertex in set2)
+      foreach (IxvoTran.Graphs.Vertex vertex in part)
       {
-        ITreeMapNode node = dictionary1[vertex];
+        ITreeMapNode node = nodeByVertex[vertex];
         cluster.Append(node);
         nodeClusters[node] = cluster;
       }
@@ -163,48 +163,48 @@ internal class PartitionLayoutEngine
     // or the lookup throws.
     foreach (IConnectorLink link in this.diagram.layers)
     {
-      ItemCollection cluster1 = nodeClusters[link.Origin];
-      ItemCollection cluster2 = nodeClusters[link.Destination];
-      if (cluster1 == cluster2)
-        cluster1.Append(link);
+      ItemCollection originCluster = nodeClusters[link.Origin];
+      ItemCollection destinationCluster = nodeClusters[link.Destination];
+      if (originCluster == destinationCluster)
+        originCluster.Append(link);
     }
     return clusters;
   }
 
   private List<ItemCollection> PartitionByLinkDensity(Dictionary<ITreeMapNode, ItemCollection> nodeClusters)
   {
-    IxvoTran.Graphs.Set<ITreeMapNode> set1 = new IxvoTran.Graphs.Set<ITreeMapNode>();
-    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
+    IxvoTran.Graphs.Set<ITreeMapNode> placedNodes = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> nodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> linkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, nodeByVertex, linkByEdge);
     // A tree has no dense subgraphs to find, so it is split by shortest path instead.
     if (graph.IsTree())
       return this.PartitionByShortestPath(nodeClusters);
     List<IxvoTran.Graphs.Graph> graphList = graph.HighlyConnectedSubgraphs();
     List<ItemCollection> clusters = new List<ItemCollection>();
-    foreach (IxvoTran.Graphs.Graph graph1 in graphList)
+    foreach (IxvoTran.Graphs.Graph subgraph in graphList)
     {
       ItemCollection cluster = new ItemCollection();
       clusters.Add(cluster);
-      foreach (IxvoTran.Graphs.Vertex vertex in graph1.Vertices)
+      foreach (IxvoTran.Graphs.Vertex vertex in subgraph.Vertices)
       {
-        ITreeMapNode node = dictionary1[vertex];
+        ITreeMapNode node = nodeByVertex[vertex];
         // A node can be in more than one highly connected subgraph; it stays in the first cluster
-        // that takes it, and set1 records that it is taken.
-        if (!set1.Contains(node))
+        // that takes it, and placedNodes records that it is taken.
+        if (!placedNodes.Contains(node))
         {
           cluster.Append(node);
           nodeClusters[node] = cluster;
-          set1.Add(node);
+          placedNodes.Add(node);
         }
       }
     }
     foreach (IConnectorLink link in this.diagram.layers)
     {
-      ItemCollection cluster1 = nodeClusters[link.Origin];
-      ItemCollection cluster2 = nodeClusters[link.Destination];
-      if (cluster1 == cluster2)
-        cluster1.Append(link);
+      ItemCollection originCluster = nodeClusters[link.Origin];
+      ItemCollection destinationCluster = nodeClusters[link.Destination];
+      if (originCluster == destinationCluster)
+        originCluster.Append(link);
     }
     return clusters;
   }
@@ -213,14 +213,14 @@ internal class PartitionLayoutEngine
   {
     // When Enabled is set, a component of four or more vertices may take nodes back from clusters
     // made earlier (see below).
-    bool flag1 = this.settings.Enabled;
-    IxvoTran.Graphs.Set<ITreeMapNode> set1 = new IxvoTran.Graphs.Set<ITreeMapNode>();
-    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary1 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-    IxvoTran.Graphs.Graph graph1 = GraphBuilder.BuildGraph(this.diagram, dictionary1, dictionary2);
-    if (graph1.IsTree())
+    bool mayMoveNodes = this.settings.Enabled;
+    IxvoTran.Graphs.Set<ITreeMapNode> placedNodes = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> nodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+    Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> linkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+    IxvoTran.Graphs.Graph graph = GraphBuilder.BuildGraph(this.diagram, nodeByVertex, linkByEdge);
+    if (graph.IsTree())
       return this.PartitionByShortestPath(nodeClusters);
-    BlockCutpointGraph blockCutpointGraph = new BlockCutpointGraph(graph1);
+    BlockCutpointGraph blockCutpointGraph = new BlockCutpointGraph(graph);
     List<IxvoTran.Graphs.Graph> graphList = new List<IxvoTran.Graphs.Graph>();
     List<IxvoTran.Graphs.Vertex> vertexList = new List<IxvoTran.Graphs.Vertex>();
     foreach (IxvoTran.Graphs.Vertex vertex in ((IxvoTran.Graphs.Graph) blockCutpointGraph).Vertices)
@@ -238,20 +238,20 @@ internal class PartitionLayoutEngine
       }
     }
     List<ItemCollection> clusters = new List<ItemCollection>();
-    foreach (IxvoTran.Graphs.Graph graph2 in graphList)
+    foreach (IxvoTran.Graphs.Graph largeBlock in graphList)
     {
       ItemCollection cluster = new ItemCollection();
       clusters.Add(cluster);
-      foreach (IxvoTran.Graphs.Vertex vertex in graph2.Vertices)
+      foreach (IxvoTran.Graphs.Vertex vertex in largeBlock.Vertices)
       {
-        // Block vertices are copies; vertexCopyToOrigMap leads back to the vertex of graph1, which
-        // dictionary1 maps to a diagram node.
-        ITreeMapNode node = dictionary1[graph2.vertexCopyToOrigMap[vertex]];
-        if (!set1.Contains(node))
+        // Block vertices are copies; vertexCopyToOrigMap leads back to the vertex of graph, which
+        // nodeByVertex maps to a diagram node.
+        ITreeMapNode node = nodeByVertex[largeBlock.vertexCopyToOrigMap[vertex]];
+        if (!placedNodes.Contains(node))
         {
           cluster.Append(node);
           nodeClusters[node] = cluster;
-          set1.Add(node);
+          placedNodes.Add(node);
         }
       }
     }
@@ -261,7 +261,7 @@ internal class PartitionLayoutEngine
       ((IxvoTran.Graphs.Graph) blockCutpointGraph).RemoveVertex(vertex);
     foreach (IxvoTran.Graphs.Graph connectedComponent in ((IxvoTran.Graphs.Graph) blockCutpointGraph).GetConnectedComponents())
     {
-      ItemCollection cluster1 = new ItemCollection();
+      ItemCollection componentCluster = new ItemCollection();
       foreach (IxvoTran.Graphs.Vertex vertex in connectedComponent.Vertices)
       {
         if (!blockCutpointGraph.IsCnode(vertex))
@@ -269,54 +269,54 @@ internal class PartitionLayoutEngine
           IxvoTran.Graphs.Graph block = blockCutpointGraph.GetBlock(vertex);
           foreach (IxvoTran.Graphs.Vertex key in block.Vertices)
           {
-            ITreeMapNode node = dictionary1[block.vertexCopyToOrigMap[key]];
-            if (set1.Contains(node))
+            ITreeMapNode node = nodeByVertex[block.vertexCopyToOrigMap[key]];
+            if (placedNodes.Contains(node))
             {
               // A node already placed is skipped, unless this component is large enough and
               // Enabled is set, in which case it is moved out of its earlier cluster into this
               // one.
-              if (flag1 && connectedComponent.Vertices.Count >= 4 && nodeClusters[node] != cluster1)
+              if (mayMoveNodes && connectedComponent.Vertices.Count >= 4 && nodeClusters[node] != componentCluster)
                 nodeClusters[node].RemoveItem(node);
               else
                 continue;
             }
-            cluster1.Append(node);
-            nodeClusters[node] = cluster1;
-            set1.Add(node);
+            componentCluster.Append(node);
+            nodeClusters[node] = componentCluster;
+            placedNodes.Add(node);
           }
         }
       }
-      if (cluster1.Count > 0)
-        clusters.Add(cluster1);
+      if (componentCluster.Count > 0)
+        clusters.Add(componentCluster);
     }
-    IxvoTran.Graphs.Set<ItemCollection> set2 = new IxvoTran.Graphs.Set<ItemCollection>();
+    IxvoTran.Graphs.Set<ItemCollection> oversizedClusters = new IxvoTran.Graphs.Set<ItemCollection>();
     foreach (ItemCollection cluster in clusters)
     {
       // Clusters larger than PartitionSize * Tolerance are split again; with PartitionSize 10 and
       // Tolerance 1.5, a cluster of 16 or more items is split.
       if (cluster.Count > this.settings.PartitionSize * this.settings.Tolerance)
-        set2.Add(cluster);
+        oversizedClusters.Add(cluster);
     }
-    // set2 is filled before the loop, so clusters can be removed from and added to the list here
+    // oversizedClusters is filled before the loop, so clusters can be removed from and added to the list here
     // without changing what is being iterated.
-    foreach (ItemCollection cluster in set2)
+    foreach (ItemCollection cluster in oversizedClusters)
     {
-      Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> dictionary3 = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
-      Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary4 = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
-      IxvoTran.Graphs.Graph graph2 = PartitionLayoutEngine.BuildSubgraph(this.diagram, cluster, dictionary3, dictionary4);
+      Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode> clusterNodeByVertex = new Dictionary<IxvoTran.Graphs.Vertex, ITreeMapNode>();
+      Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> clusterLinkByEdge = new Dictionary<IxvoTran.Graphs.Edge, IConnectorLink>();
+      IxvoTran.Graphs.Graph clusterGraph = PartitionLayoutEngine.BuildSubgraph(this.diagram, cluster, clusterNodeByVertex, clusterLinkByEdge);
       // Non-tree clusters ask for count / PartitionSize parts, with count / 4 passed as the second
       // argument; a cluster of 40 with PartitionSize 10 asks for 4 parts and passes 10.
-      IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> set3 = !graph2.IsTree() ? graph2.Partition(cluster.Count / this.settings.PartitionSize, cluster.Count / 4, this.settings.Tolerance) : graph2.PartitionTree(this.settings.PartitionSize);
+      IxvoTran.Graphs.Set<IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex>> parts = !clusterGraph.IsTree() ? clusterGraph.Partition(cluster.Count / this.settings.PartitionSize, cluster.Count / 4, this.settings.Tolerance) : clusterGraph.PartitionTree(this.settings.PartitionSize);
       clusters.Remove(cluster);
-      foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> set4 in set3)
+      foreach (IxvoTran.Graphs.Set<IxvoTran.Graphs.Vertex> part in parts)
       {
-        ItemCollection cluster2 = new ItemCollection();
-        clusters.Add(cluster2);
-        foreach (IxvoTran.Graphs.Vertex key in set4)
+        ItemCollection partCluster = new ItemCollection();
+        clusters.Add(partCluster);
+        foreach (IxvoTran.Graphs.Vertex key in part)
         {
-          ITreeMapNode node = dictionary3[key];
-          cluster2.Append(node);
-          nodeClusters[node] = cluster2;
+          ITreeMapNode node = clusterNodeByVertex[key];
+          partCluster.Append(node);
+          nodeClusters[node] = partCluster;
         }
       }
     }
@@ -324,10 +324,10 @@ internal class PartitionLayoutEngine
     // of its ends.
     foreach (IConnectorLink link in this.diagram.layers)
     {
-      ItemCollection cluster1 = nodeClusters[link.Origin];
-      ItemCollection cluster2 = nodeClusters[link.Destination];
-      if (cluster1 == cluster2)
-        cluster1.Append(link);
+      ItemCollection originCluster = nodeClusters[link.Origin];
+      ItemCollection destinationCluster = nodeClusters[link.Destination];
+      if (originCluster == destinationCluster)
+        originCluster.Append(link);
     }
     return clusters;
   }
@@ -475,7 +475,7 @@ internal class PartitionLayoutEngine
   /// </summary>
   private int ArrangeClusters(ItemCollection items, List<ItemCollection> clusters, Dictionary<ITreeMapNode, ItemCollection> nodeClusters, int stage)
   {
-    Dictionary<ItemCollection, ITreeMapNode> dictionary1 = new Dictionary<ItemCollection, ITreeMapNode>();
+    Dictionary<ItemCollection, ITreeMapNode> nodeOfCluster = new Dictionary<ItemCollection, ITreeMapNode>();
     ItemCollection clusterGraph = new ItemCollection();
     EdgeCollection2 createdLinks = new EdgeCollection2();
     foreach (ItemCollection cluster in clusters)
@@ -502,12 +502,12 @@ internal class PartitionLayoutEngine
         // With UseCompaction the bounds are made square, so a later rotation of the cluster stays
         // inside the space reserved for it.
         ITreeMapNode clusterNode = this.diagram.NodeAt(this.GetCollectionBounds(cluster, this.settings.UseCompaction));
-        dictionary1[cluster] = clusterNode;
+        nodeOfCluster[cluster] = clusterNode;
         clusterGraph.Append(clusterNode);
       }
     }
-    Dictionary<IConnectorLink, List<IConnectorLink>> dictionary2 = new Dictionary<IConnectorLink, List<IConnectorLink>>();
-    IxvoTran.Graphs.Set<IConnectorLink> set = new IxvoTran.Graphs.Set<IConnectorLink>();
+    Dictionary<IConnectorLink, List<IConnectorLink>> linksOfClusterLink = new Dictionary<IConnectorLink, List<IConnectorLink>>();
+    IxvoTran.Graphs.Set<IConnectorLink> reversedLinks = new IxvoTran.Graphs.Set<IConnectorLink>();
     foreach (IAnnotatedElement element in items)
     {
       IConnectorLink link = element as IConnectorLink;
@@ -515,8 +515,8 @@ internal class PartitionLayoutEngine
       {
         ItemCollection sourceCluster = nodeClusters[link.Origin];
         ItemCollection targetCluster = nodeClusters[link.Destination];
-        ITreeMapNode sourceNode = dictionary1[sourceCluster];
-        ITreeMapNode targetNode = dictionary1[targetCluster];
+        ITreeMapNode sourceNode = nodeOfCluster[sourceCluster];
+        ITreeMapNode targetNode = nodeOfCluster[targetCluster];
         if (sourceCluster != targetCluster)
         {
           EdgeCollection2 existing = this.FindLinksBetween(sourceNode, targetNode);
@@ -526,41 +526,41 @@ internal class PartitionLayoutEngine
             clusterLink = this.diagram.CreateConnector(sourceNode, targetNode);
             clusterGraph.Append((IAnnotatedElement) clusterLink);
             createdLinks.Append(clusterLink);
-            dictionary2[clusterLink] = new List<IConnectorLink>();
+            linksOfClusterLink[clusterLink] = new List<IConnectorLink>();
           }
           else
             clusterLink = existing[0];
-          dictionary2[clusterLink].Add(link);
-          // When the connector already exists in the other direction, the link is recorded in set
+          linksOfClusterLink[clusterLink].Add(link);
+          // When the connector already exists in the other direction, the link is recorded in reversedLinks
           // as running against it, so its fanned points are reversed later.
           if (clusterLink.Origin == targetNode)
-            set.Add(link);
+            reversedLinks.Add(link);
         }
       }
     }
-    foreach (IConnectorLink clusterLink in dictionary2.Keys)
+    foreach (IConnectorLink clusterLink in linksOfClusterLink.Keys)
     {
-      List<IConnectorLink> list = dictionary2[clusterLink];
-      // flag1 stays true when all gathered links share one origin, flag2 when they share one
+      List<IConnectorLink> list = linksOfClusterLink[clusterLink];
+      // sameOrigin stays true when all gathered links share one origin, sameDestination when they share one
       // destination; the connector end is then moved onto that node so the layout sees where the
       // links really meet.
-      bool flag1 = true;
-      bool flag2 = true;
+      bool sameOrigin = true;
+      bool sameDestination = true;
       for (int index = 0; index < list.Count - 1; ++index)
       {
         if (list[index].Origin != list[index + 1].Origin)
-          flag1 = false;
+          sameOrigin = false;
         if (list[index].Destination != list[index + 1].Destination)
-          flag2 = false;
-        if (!flag1 && !flag2)
+          sameDestination = false;
+        if (!sameOrigin && !sameDestination)
           break;
       }
-      if (flag1)
+      if (sameOrigin)
       {
         clusterLink.Points.First = list[0].Origin.position;
         clusterLink.Dirty = true;
       }
-      if (flag2)
+      if (sameDestination)
       {
         clusterLink.Points.Last = list[0].Destination.position;
         clusterLink.Dirty = true;
@@ -573,8 +573,8 @@ internal class PartitionLayoutEngine
     // directly.
     if (stage == 0 && this.settings.ShowProgress)
     {
-      Dictionary<ITreeMapNode, ItemCollection> dictionary3 = new Dictionary<ITreeMapNode, ItemCollection>();
-      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, dictionary3), dictionary3, 1);
+      Dictionary<ITreeMapNode, ItemCollection> groupOfNode = new Dictionary<ITreeMapNode, ItemCollection>();
+      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, groupOfNode), groupOfNode, 1);
     }
     else
       this.RunFirstStage(clusterGraph);
@@ -587,7 +587,7 @@ internal class PartitionLayoutEngine
     foreach (ItemCollection cluster in clusters)
     {
       if (cluster.Count != 0)
-        this.OffsetToNode(cluster, dictionary1[cluster]);
+        this.OffsetToNode(cluster, nodeOfCluster[cluster]);
     }
     if (this.settings.UseCompaction)
     {
@@ -595,35 +595,35 @@ internal class PartitionLayoutEngine
       {
         if (cluster.Count != 0)
         {
-          ITreeMapNode clusterNode = dictionary1[cluster];
+          ITreeMapNode clusterNode = nodeOfCluster[cluster];
           Microsoft.Maui.Graphics.Point center = clusterNode.position;
           List<IConnectorLink> links = new List<IConnectorLink>();
           foreach (IConnectorLink clusterLink in this.GetIncidentLinks(clusterNode))
-            links.AddRange((IEnumerable<IConnectorLink>) dictionary2[clusterLink]);
-          double num1 = double.MaxValue;
-          double num2 = 0.0;
-          bool flag1 = false;
+            links.AddRange((IEnumerable<IConnectorLink>) linksOfClusterLink[clusterLink]);
+          double shortestLength = double.MaxValue;
+          double bestAngle = 0.0;
+          bool bestMirrored = false;
           // Tries 36 turns, 0 to 350 degrees in steps of 10, each plain and mirrored, and keeps
           // the one giving the shortest total length of links leaving the cluster. A tie keeps the
           // earlier, unmirrored choice.
           for (int index = 0; index < 36; ++index)
           {
-            double num3 = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index * 10.0);
-            if (num1 > num3)
+            double plainLength = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index * 10.0);
+            if (shortestLength > plainLength)
             {
-              num1 = num3;
-              num2 = (double) index * 10.0;
-              flag1 = false;
+              shortestLength = plainLength;
+              bestAngle = (double) index * 10.0;
+              bestMirrored = false;
             }
-            double num4 = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index * 10.0);
-            if (num1 > num4)
+            double mirroredLength = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index * 10.0);
+            if (shortestLength > mirroredLength)
             {
-              num1 = num4;
-              num2 = (double) index * 10.0;
-              flag1 = true;
+              shortestLength = mirroredLength;
+              bestAngle = (double) index * 10.0;
+              bestMirrored = true;
             }
           }
-          this.RotateCollection(cluster, center, flag1, num2);
+          this.RotateCollection(cluster, center, bestMirrored, bestAngle);
         }
       }
     }
@@ -632,12 +632,12 @@ internal class PartitionLayoutEngine
       foreach (IAnnotatedElement element in cluster)
         element.Relocate();
     }
-    int num5 = 0;
+    int fannedCount = 0;
     // Only connectors made here fan out their links; each connector holds at least one link, since
     // it is made for one.
     foreach (IConnectorLink clusterLink in createdLinks)
     {
-      List<IConnectorLink> list = dictionary2[clusterLink];
+      List<IConnectorLink> list = linksOfClusterLink[clusterLink];
       foreach (IConnectorLink link in list)
       {
         ((IAnnotatedElement) link).Refresh();
@@ -645,30 +645,30 @@ internal class PartitionLayoutEngine
       }
       List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) list);
       if (sorted.Count > 1)
-        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(set, clusterLink));
+        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(reversedLinks, clusterLink));
       // Links are spread across the connector 5 * Scale apart, centred on it: with 3 links and
       // Scale 1, offsets are -5, 0 and 5.
-      double d1 = 5.0 * this.settings.Scale;
-      double d2 = -d1 * (double) (sorted.Count - 1) / 2.0;
+      double spacing = 5.0 * this.settings.Scale;
+      double offset = -spacing * (double) (sorted.Count - 1) / 2.0;
       foreach (IConnectorLink link in sorted)
       {
-        List<Microsoft.Maui.Graphics.Point> list1 = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
-        bool flag1 = set.Contains(link);
-        double a1 = 0.0;
-        double a2 = 0.0;
+        List<Microsoft.Maui.Graphics.Point> points = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
+        bool reversed = reversedLinks.Contains(link);
+        double angle = 0.0;
+        double distance = 0.0;
         Microsoft.Maui.Graphics.Point point = IxvoTran.Empty.Point;
         // Both ends are pulled in along the connector by 10 * Scale, but never below a third of
         // the end segment: a 30 long segment at Scale 1 becomes 20, a 12 long one becomes 4.
-        IxvoTran.Geometry.CartesianToPolar(list1[1], list1[0], ref a1, ref a2);
-        double d3 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list1[1], a1, d3, ref point);
-        list1[0] = point;
-        IxvoTran.Geometry.CartesianToPolar(list1[list1.Count - 2], list1[list1.Count - 1], ref a1, ref a2);
-        double d4 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list1[list1.Count - 2], a1, d4, ref point);
-        list1[list1.Count - 1] = point;
+        IxvoTran.Geometry.CartesianToPolar(points[1], points[0], ref angle, ref distance);
+        double startDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(points[1], angle, startDistance, ref point);
+        points[0] = point;
+        IxvoTran.Geometry.CartesianToPolar(points[points.Count - 2], points[points.Count - 1], ref angle, ref distance);
+        double endDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(points[points.Count - 2], angle, endDistance, ref point);
+        points[points.Count - 1] = point;
         // The offset is taken at right angles to the last segment's direction.
-        double num1 = a1 - 90.0;
+        double offsetAngle = angle - 90.0;
         ((IAnnotatedElement) link).Refresh();
         link.Dirty = true;
         // Flagged links take the shortened connector path as is; others keep their own end points
@@ -677,26 +677,26 @@ internal class PartitionLayoutEngine
         if (((IAnnotatedElement) link).isFlagged)
         {
           link.Points.Clear();
-          link.Points.AddRange((ICollection) list1);
-          if (flag1)
+          link.Points.AddRange((ICollection) points);
+          if (reversed)
             link.Points.Reverse();
         }
         else
         {
           link.Points.RemoveRange(1, link.Points.Count - 2);
-          for (int index = 0; index < list1.Count; ++index)
+          for (int index = 0; index < points.Count; ++index)
           {
-            Microsoft.Maui.Graphics.Point a3 = IxvoTran.Empty.Point;
-            IxvoTran.Geometry.PolarToCartesian(list1[index], num1, d2, ref a3);
-            if (flag1)
-              link.Points.Insert(1, a3);
+            Microsoft.Maui.Graphics.Point offsetPoint = IxvoTran.Empty.Point;
+            IxvoTran.Geometry.PolarToCartesian(points[index], offsetAngle, offset, ref offsetPoint);
+            if (reversed)
+              link.Points.Insert(1, offsetPoint);
             else
-              link.Points.Insert(index + 1, a3);
+              link.Points.Insert(index + 1, offsetPoint);
           }
         }
         ((IAnnotatedElement) link).Relocate();
-        ++num5;
-        d2 += d1;
+        ++fannedCount;
+        offset += spacing;
       }
     }
     foreach (IAnnotatedElement element in clusterGraph)
@@ -708,7 +708,7 @@ internal class PartitionLayoutEngine
         this.diagram.RemoveConnector(link);
     }
     // Returns the number of links that were fanned out.
-    return num5;
+    return fannedCount;
   }
 
   /// <summary>
@@ -757,22 +757,22 @@ internal class PartitionLayoutEngine
       clusterGraph.Append(clusterNode);
     }
     Dictionary<IConnectorLink, List<IConnectorLink>> edges = new Dictionary<IConnectorLink, List<IConnectorLink>>();
-    IxvoTran.Graphs.Set<IConnectorLink> set = new IxvoTran.Graphs.Set<IConnectorLink>();
+    IxvoTran.Graphs.Set<IConnectorLink> reversedLinks = new IxvoTran.Graphs.Set<IConnectorLink>();
     foreach (IAnnotatedElement element in collection)
     {
       if (element is IConnectorLink link)
       {
-        ItemCollection cluster1 = nodeCollectionMapping[link.Origin];
-        ItemCollection cluster2 = nodeCollectionMapping[link.Destination];
-        ITreeMapNode k1 = collectionMapping[cluster1];
-        ITreeMapNode k2 = collectionMapping[cluster2];
-        if (cluster1 != cluster2)
+        ItemCollection sourceCluster = nodeCollectionMapping[link.Origin];
+        ItemCollection targetCluster = nodeCollectionMapping[link.Destination];
+        ITreeMapNode sourceNode = collectionMapping[sourceCluster];
+        ITreeMapNode targetNode = collectionMapping[targetCluster];
+        if (sourceCluster != targetCluster)
         {
-          EdgeCollection2 existing = this.FindLinksBetween(k1, k2);
+          EdgeCollection2 existing = this.FindLinksBetween(sourceNode, targetNode);
           IConnectorLink clusterLink;
           if (existing.Count == 0)
           {
-            clusterLink = this.diagram.CreateConnector(k1, k2);
+            clusterLink = this.diagram.CreateConnector(sourceNode, targetNode);
             clusterGraph.Append((IAnnotatedElement) clusterLink);
             createdLinks.Append(clusterLink);
             edges[clusterLink] = new List<IConnectorLink>();
@@ -780,31 +780,31 @@ internal class PartitionLayoutEngine
           else
             clusterLink = existing[0];
           edges[clusterLink].Add(link);
-          if (clusterLink.Origin == k2)
-            set.Add(link);
+          if (clusterLink.Origin == targetNode)
+            reversedLinks.Add(link);
         }
       }
     }
     foreach (IConnectorLink key in edges.Keys)
     {
       List<IConnectorLink> links = edges[key];
-      bool flag1 = true;
-      bool flag2 = true;
+      bool sameOrigin = true;
+      bool sameDestination = true;
       for (int index1 = 0; index1 < links.Count - 1; ++index1)
       {
         if (links[index1].Origin != links[index1 + 1].Origin)
-          flag1 = false;
+          sameOrigin = false;
         if (links[index1].Destination != links[index1 + 1].Destination)
-          flag2 = false;
-        if (!flag1 && !flag2)
+          sameDestination = false;
+        if (!sameOrigin && !sameDestination)
           break;
       }
-      if (flag1)
+      if (sameOrigin)
       {
         key.Points.First = links[0].Origin.position;
         key.Dirty = true;
       }
-      if (flag2)
+      if (sameDestination)
       {
         key.Points.Last = links[0].Destination.position;
         key.Dirty = true;
@@ -816,8 +816,8 @@ internal class PartitionLayoutEngine
     // through the synchronous ArrangeClusters.
     if (index == 0 && this.settings.ShowProgress)
     {
-      Dictionary<ITreeMapNode, ItemCollection> dictionary = new Dictionary<ITreeMapNode, ItemCollection>();
-      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, dictionary), dictionary, 1);
+      Dictionary<ITreeMapNode, ItemCollection> groupOfNode = new Dictionary<ITreeMapNode, ItemCollection>();
+      this.ArrangeClusters(clusterGraph, this.GroupLeafNodes(clusterGraph, groupOfNode), groupOfNode, 1);
     }
     else
       this.RunFirstStage(clusterGraph);
@@ -843,27 +843,27 @@ internal class PartitionLayoutEngine
           List<IConnectorLink> links = new List<IConnectorLink>();
           foreach (IConnectorLink key in this.GetIncidentLinks(clusterNode))
             links.AddRange((IEnumerable<IConnectorLink>) edges[key]);
-          double num1 = double.MaxValue;
-          double num2 = 0.0;
-          bool flag = false;
+          double shortestLength = double.MaxValue;
+          double bestAngle = 0.0;
+          bool bestMirrored = false;
           for (int index1 = 0; index1 < 36; ++index1)
           {
-            double num3 = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index1 * 10.0);
-            if (num1 > num3)
+            double plainLength = this.MeasureRotatedLinkLength(cluster, links, center, false, (double) index1 * 10.0);
+            if (shortestLength > plainLength)
             {
-              num1 = num3;
-              num2 = (double) index1 * 10.0;
-              flag = false;
+              shortestLength = plainLength;
+              bestAngle = (double) index1 * 10.0;
+              bestMirrored = false;
             }
-            double num4 = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index1 * 10.0);
-            if (num1 > num4)
+            double mirroredLength = this.MeasureRotatedLinkLength(cluster, links, center, true, (double) index1 * 10.0);
+            if (shortestLength > mirroredLength)
             {
-              num1 = num4;
-              num2 = (double) index1 * 10.0;
-              flag = true;
+              shortestLength = mirroredLength;
+              bestAngle = (double) index1 * 10.0;
+              bestMirrored = true;
             }
           }
-          this.RotateCollection(cluster, center, flag, num2);
+          this.RotateCollection(cluster, center, bestMirrored, bestAngle);
         }
       }
     }
@@ -872,7 +872,7 @@ internal class PartitionLayoutEngine
       foreach (IAnnotatedElement element in cluster)
         element.Relocate();
     }
-    int num5 = 0;
+    int fannedCount = 0;
     foreach (IConnectorLink clusterLink in createdLinks)
     {
       List<IConnectorLink> bundled = edges[clusterLink];
@@ -883,32 +883,32 @@ internal class PartitionLayoutEngine
       }
       List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) bundled);
       if (sorted.Count > 1)
-        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(set, clusterLink));
-      double d1 = 5.0 * this.settings.Scale;
-      double d2 = -d1 * (double) (sorted.Count - 1) / 2.0;
+        sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(reversedLinks, clusterLink));
+      double spacing = 5.0 * this.settings.Scale;
+      double offset = -spacing * (double) (sorted.Count - 1) / 2.0;
       foreach (IConnectorLink link in sorted)
       {
         List<Microsoft.Maui.Graphics.Point> list = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
-        bool flag1 = set.Contains(link);
-        double a1 = 0.0;
-        double a2 = 0.0;
+        bool reversed = reversedLinks.Contains(link);
+        double segmentAngle = 0.0;
+        double distance = 0.0;
         Microsoft.Maui.Graphics.Point point = IxvoTran.Empty.Point;
-        IxvoTran.Geometry.CartesianToPolar(list[1], list[0], ref a1, ref a2);
-        double y1 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list[1], a1, y1, ref point);
+        IxvoTran.Geometry.CartesianToPolar(list[1], list[0], ref segmentAngle, ref distance);
+        double startDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list[1], segmentAngle, startDistance, ref point);
         list[0] = point;
-        IxvoTran.Geometry.CartesianToPolar(list[list.Count - 2], list[list.Count - 1], ref a1, ref a2);
-        double y2 = Math.Max(a2 / 3.0, a2 - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list[list.Count - 2], a1, y2, ref point);
+        IxvoTran.Geometry.CartesianToPolar(list[list.Count - 2], list[list.Count - 1], ref segmentAngle, ref distance);
+        double endDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
+        IxvoTran.Geometry.PolarToCartesian(list[list.Count - 2], segmentAngle, endDistance, ref point);
         list[list.Count - 1] = point;
-        double angle = a1 - 90.0;
+        double angle = segmentAngle - 90.0;
         ((IAnnotatedElement) link).Refresh();
         link.Dirty = true;
         if (((IAnnotatedElement) link).isFlagged)
         {
           link.Points.Clear();
           link.Points.AddRange((ICollection) list);
-          if (flag1)
+          if (reversed)
             link.Points.Reverse();
         }
         else
@@ -917,16 +917,16 @@ internal class PartitionLayoutEngine
           for (int index1 = 0; index1 < list.Count; ++index1)
           {
             Microsoft.Maui.Graphics.Point p = IxvoTran.Empty.Point;
-            IxvoTran.Geometry.PolarToCartesian(list[index1], angle, d2, ref p);
-            if (flag1)
+            IxvoTran.Geometry.PolarToCartesian(list[index1], angle, offset, ref p);
+            if (reversed)
               link.Points.Insert(1, p);
             else
               link.Points.Insert(index1 + 1, p);
           }
         }
         ((IAnnotatedElement) link).Relocate();
-        ++num5;
-        d2 += d1;
+        ++fannedCount;
+        offset += spacing;
       }
     }
     foreach (IAnnotatedElement element in clusterGraph)
@@ -1008,21 +1008,21 @@ internal class PartitionLayoutEngine
     Microsoft.Maui.Graphics.Rect r = this.GetCollectionBounds(items, false);
     Microsoft.Maui.Graphics.Point p = this.GetCenter(r);
     Microsoft.Maui.Graphics.Point position = target.position;
-    double num1 = position.X - p.X;
-    double num2 = position.Y - p.Y;
+    double dx = position.X - p.X;
+    double dy = position.Y - p.Y;
     foreach (IAnnotatedElement element in items)
     {
       switch (element)
       {
         case ITreeMapNode node:
-          node.Bounds = node.Bounds.Offset(num1, num2);
+          node.Bounds = node.Bounds.Offset(dx, dy);
           continue;
         case IConnectorLink link:
           for (int index = 0; index < link.Points.Count; ++index)
           {
             Microsoft.Maui.Graphics.Point point = link.Points[index];
-            point.X += num1;
-            point.Y += num2;
+            point.X += dx;
+            point.Y += dy;
             link.Points[index] = point;
           }
           continue;
@@ -1094,25 +1094,25 @@ internal class PartitionLayoutEngine
   {
     // Only the end inside the cluster is moved; the outer end stays, matching how the whole
     // cluster would later be turned around center.
-    IxvoTran.Graphs.Set<ITreeMapNode> set = new IxvoTran.Graphs.Set<ITreeMapNode>();
+    IxvoTran.Graphs.Set<ITreeMapNode> clusterNodes = new IxvoTran.Graphs.Set<ITreeMapNode>();
     foreach (IAnnotatedElement element in items)
     {
       ITreeMapNode node = element as ITreeMapNode;
       if (node != null)
-        set.Add(node);
+        clusterNodes.Add(node);
     }
-    double num = 0.0;
+    double totalLength = 0.0;
     foreach (IConnectorLink link in links)
     {
-      bool flag = set.Contains(link.Origin);
-      Microsoft.Maui.Graphics.Point inner = flag ? link.Origin.position : link.Destination.position;
-      Microsoft.Maui.Graphics.Point outer = flag ? link.Destination.position : link.Origin.position;
+      bool originInside = clusterNodes.Contains(link.Origin);
+      Microsoft.Maui.Graphics.Point inner = originInside ? link.Origin.position : link.Destination.position;
+      Microsoft.Maui.Graphics.Point outer = originInside ? link.Destination.position : link.Origin.position;
       // Mirroring flips X about the vertical line through center, before rotation, as
       // TransformPoint does.
       if (mirror)
       {
-        double num1 = inner.X - center.X;
-        inner.X = center.X - num1;
+        double offsetX = inner.X - center.X;
+        inner.X = center.X - offsetX;
       }
       MauiMatrix mauiMatrix = new MauiMatrix();
       mauiMatrix.RotateAt(angle, center);
@@ -1122,9 +1122,9 @@ internal class PartitionLayoutEngine
       };
       mauiMatrix.TransformPoints((IList<Microsoft.Maui.Graphics.Point>) points);
       Microsoft.Maui.Graphics.Point rotated = points[0];
-      num += IxvoTran.Utilities.Distance(rotated, outer);
+      totalLength += IxvoTran.Utilities.Distance(rotated, outer);
     }
-    return num;
+    return totalLength;
   }
 
   /// <summary>
@@ -1159,8 +1159,8 @@ internal class PartitionLayoutEngine
   {
     if (mirror)
     {
-      double num = point.X - center.X;
-      point.X = center.X - num;
+      double offsetX = point.X - center.X;
+      point.X = center.X - offsetX;
     }
     MauiMatrix mauiMatrix = new MauiMatrix();
     mauiMatrix.RotateAt(angle, center);
@@ -1179,9 +1179,9 @@ internal class PartitionLayoutEngine
   {
     public int Compare(object a, object b)
     {
-      int num1 = a is ITreeMapNode ? 0 : 1;
-      int num2 = b is ITreeMapNode ? 0 : 1;
-      return num1.CompareTo(num2);
+      int firstRank = a is ITreeMapNode ? 0 : 1;
+      int secondRank = b is ITreeMapNode ? 0 : 1;
+      return firstRank.CompareTo(secondRank);
     }
   }
 }
