@@ -110,10 +110,10 @@ internal class GraphLayoutBuilder
     /// </summary>
     internal static Size ComputeGridSize(IDiagramModel model, double side, double aspectRatio, double scale)
     {
-        double num = side * Math.Ceiling(Math.Sqrt(model.nodes.Count));
-        double num1 = num * Math.Sqrt(aspectRatio);
-        double num2 = num / Math.Sqrt(aspectRatio);
-        return new Size((double)num1 * scale, (double)num2 * scale);
+        double baseSide = side * Math.Ceiling(Math.Sqrt(model.nodes.Count));
+        double width = baseSide * Math.Sqrt(aspectRatio);
+        double height = baseSide / Math.Sqrt(aspectRatio);
+        return new Size((double)width * scale, (double)height * scale);
     }
 
     /// <summary>
