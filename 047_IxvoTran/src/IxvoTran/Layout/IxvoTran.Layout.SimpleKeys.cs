@@ -25,10 +25,10 @@ namespace IxvoTran.Layout
 		public bool ValidateRules(LayoutRules lr)
 		{
 			bool result = true;
-			foreach (string text in this.AllKeys)
+			foreach (string key in this.AllKeys)
 			{
-				object obj;
-				if (!lr.GetLayoutRule(text, out obj))
+				object value;
+				if (!lr.GetLayoutRule(key, out value))
 				{
 					result = false;
 					break;
