@@ -407,9 +407,9 @@ internal class TreeLayoutEngine
             if (node.tags.Contains(IxvoTran.Layout.TreeLayoutTraits.Assistant))
             {
                 object value = node.tags[IxvoTran.Layout.TreeLayoutTraits.Assistant];
-                if (value is bool flag)
+                if (value is bool isAssistant)
                 {
-                    result = flag ? IxvoTran.Layout.AssistantType.Normal : IxvoTran.Layout.AssistantType.None;
+                    result = isAssistant ? IxvoTran.Layout.AssistantType.Normal : IxvoTran.Layout.AssistantType.None;
                 }
                 else if (value is int number)
                 {
