@@ -54,41 +54,41 @@ internal class DimensionConverter : TypeConverter
 		text = DimensionConverter.NormalizeSeparators(text);
 		// Only the first character of the list separator is used to split the parts.
 		char c = culture.TextInfo.ListSeparator[0];
-		string[] array = text.Split(new char[]
+		string[] parts = text.Split(new char[]
 		{
 			c
 		});
-		float[] array2 = new float[array.Length];
-		MeasureUnit[] array3 = new MeasureUnit[array.Length];
+		float[] sizes = new float[parts.Length];
+		MeasureUnit[] units = new MeasureUnit[parts.Length];
 		TypeConverter converter = TypeDescriptor.GetConverter(typeof(float));
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < sizes.Length; i++)
 		{
-			string text2 = array[i].Trim();
+			string part = parts[i].Trim();
 			// The unit is whatever follows the last digit, so "10 mm" splits into "10" and "mm".
 			// With no digit the index is -1 and the whole part is taken as the unit.
-			int num = text2.LastIndexOfAny(DimensionConverter.Digits);
-			string text3 = "";
-			if (num != text2.Length - 1)
+			int lastDigit = part.LastIndexOfAny(DimensionConverter.Digits);
+			string unitText = "";
+			if (lastDigit != part.Length - 1)
 			{
-				text3 = text2.Substring(num + 1).Trim();
-				text2 = text2.Substring(0, num + 1).Trim();
+				unitText = part.Substring(lastDigit + 1).Trim();
+				part = part.Substring(0, lastDigit + 1).Trim();
 			}
-			array2[i] = (float)converter.ConvertFromString(context, culture, text2);
+			sizes[i] = (float)converter.ConvertFromString(context, culture, part);
 			// A part without a suffix, or with an unrecognised one, is measured in document units.
 			MeasureUnit measureUnit = MeasureUnit.Document;
-			if (text3 != "")
+			if (unitText != "")
 			{
-				measureUnit = DimensionConverter.ParseUnit(text3);
+				measureUnit = DimensionConverter.ParseUnit(unitText);
 			}
-			array3[i] = measureUnit;
+			units[i] = measureUnit;
 		}
 		// Because both arrays always have the same length, this throws only when the part count is
 		// not two.
-		if (array2.Length != 2 && array3.Length != 2)
+		if (sizes.Length != 2 && units.Length != 2)
 		{
 			throw new ArgumentException(StringTable.GetString(15828));
 		}
-		return new Dimension(array2[0], array3[0], array2[1], array3[1]);
+		return new Dimension(sizes[0], units[0], sizes[1], units[1]);
 	}
 
 	public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
@@ -108,13 +108,13 @@ internal class DimensionConverter : TypeConverter
 				culture = CultureInfo.InvariantCulture;
 				string separator = culture.TextInfo.ListSeparator + StringTable.GetString(15747);
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(float));
-				string[] array = new string[2];
-				int num = 0;
+				string[] parts = new string[2];
+				int index = 0;
 				// Document units get the root component's GraphicsUnit suffix when a designer host
 				// is present, and no suffix otherwise.
-				array[num++] = string.Format(StringTable.GetString(15745), converter.ConvertToString(context, culture, dimension.Width), DimensionConverter.GetUnitSuffix((context != null) ? context.Container : null, dimension.WidthUnit));
-				array[num++] = string.Format(StringTable.GetString(15745), converter.ConvertToString(context, culture, dimension.Height), DimensionConverter.GetUnitSuffix((context != null) ? context.Container : null, dimension.HeightUnit));
-				return string.Join(separator, array);
+				parts[index++] = string.Format(StringTable.GetString(15745), converter.ConvertToString(context, culture, dimension.Width), DimensionConverter.GetUnitSuffix((context != null) ? context.Container : null, dimension.WidthUnit));
+				parts[index++] = string.Format(StringTable.GetString(15745), converter.ConvertToString(context, culture, dimension.Height), DimensionConverter.GetUnitSuffix((context != null) ? context.Container : null, dimension.HeightUnit));
+				return string.Join(separator, parts);
 			}
 			if (destType == typeof(InstanceDescriptor))
 			{
@@ -143,14 +143,14 @@ internal class DimensionConverter : TypeConverter
 				}
 				else
 				{
-					ConstructorInfo constructor2 = typeof(Dimension).GetConstructor(new Type[]
+					ConstructorInfo twoSizeConstructor = typeof(Dimension).GetConstructor(new Type[]
 					{
 						typeof(float),
 						typeof(float)
 					});
-					if (constructor2 != null)
+					if (twoSizeConstructor != null)
 					{
-						return new InstanceDescriptor(constructor2, new object[]
+						return new InstanceDescriptor(twoSizeConstructor, new object[]
 						{
 							dimension.Width,
 							dimension.Height
@@ -170,17 +170,17 @@ internal class DimensionConverter : TypeConverter
 		{
 			throw new ArgumentNullException(StringTable.GetString(13867));
 		}
-		object obj = propertyValues[StringTable.GetString(14051)];
-		object value = propertyValues[StringTable.GetString(14061)];
-		object obj2 = propertyValues[StringTable.GetString(14035)];
-		object value2 = propertyValues[StringTable.GetString(14044)];
+		object width = propertyValues[StringTable.GetString(14051)];
+		object widthUnit = propertyValues[StringTable.GetString(14061)];
+		object height = propertyValues[StringTable.GetString(14035)];
+		object heightUnit = propertyValues[StringTable.GetString(14044)];
 		// All four entries must be present and correctly typed; a missing or mistyped entry throws
 		// rather than falling back to a default.
-		if (obj == null || obj2 == null || !(obj is float) || !(obj2 is float) || value == null || value2 == null || !(value is MeasureUnit) || !(value2 is MeasureUnit))
+		if (width == null || height == null || !(width is float) || !(height is float) || widthUnit == null || heightUnit == null || !(widthUnit is MeasureUnit) || !(heightUnit is MeasureUnit))
 		{
 			throw new ArgumentException(StringTable.GetString(14005));
 		}
-		return new Dimension((float)obj, (MeasureUnit)value, (float)obj2, (MeasureUnit)value2);
+		return new Dimension((float)width, (MeasureUnit)widthUnit, (float)height, (MeasureUnit)heightUnit);
 	}
 
 	public override bool GetCreateInstanceSupported(ITypeDescriptorContext context)

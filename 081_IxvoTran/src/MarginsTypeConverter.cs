@@ -49,39 +49,39 @@ class MarginsTypeConverter : TypeConverter
 			// Only the first character of the culture's list separator is used. ConvertTo joins
 			// with the same separator, so text it produces parses back in the same culture.
 			char listSeparator = culture.TextInfo.ListSeparator[0];
-			string[] array = text.Split(new char[]
+			string[] parts = text.Split(new char[]
 			{
 				listSeparator
 			});
-			float[] array2 = new float[array.Length];
+			float[] values = new float[parts.Length];
 			TypeConverter converter = TypeDescriptor.GetConverter(typeof(float));
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < values.Length; i++)
 			{
-				string text2 = array[i].Trim();
+				string part = parts[i].Trim();
 				// Anything after the last digit, such as the unit suffix ConvertTo appends, is
 				// dropped before parsing. For example, "2.5in" is parsed as 2.5.
-				int num = text2.LastIndexOfAny(PadDigits);
-				if (num != text2.Length - 1)
+				int lastDigit = part.LastIndexOfAny(PadDigits);
+				if (lastDigit != part.Length - 1)
 				{
-					text2.Substring(num + 1).Trim();
-					text2 = text2.Substring(0, num + 1).Trim();
+					part.Substring(lastDigit + 1).Trim();
+					part = part.Substring(0, lastDigit + 1).Trim();
 				}
-				array2[i] = (float)converter.ConvertFromString(context, culture, text2);
+				values[i] = (float)converter.ConvertFromString(context, culture, part);
 			}
 			// Every part has already been parsed here, so a bad number throws before a bad count
 			// does. One value applies to every side; four values are taken in the order ConvertTo
 			// writes them.
-			if (array2.Length != 4 && array2.Length != 1)
+			if (values.Length != 4 && values.Length != 1)
 			{
 				throw new ArgumentException("Text parameter is not valid.");
 			}
-			if (array2.Length == 4)
+			if (values.Length == 4)
 			{
-				return new Margins(array2[0], array2[1], array2[2], array2[3]);
+				return new Margins(values[0], values[1], values[2], values[3]);
 			}
-			if (array2.Length == 1)
+			if (values.Length == 1)
 			{
-				return new Margins(array2[0]);
+				return new Margins(values[0]);
 			}
 			return new Margins();
 		}
@@ -107,13 +107,13 @@ class MarginsTypeConverter : TypeConverter
 				string separator = culture.TextInfo.ListSeparator + " ";
 				string compactUnit = MarginsTypeConverter.GetCompactUnit(context != null ? context.Container : null);
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(float));
-				string[] array = new string[4];
-				int num = 0;
-				array[num++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Left), compactUnit);
-				array[num++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Top), compactUnit);
-				array[num++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Right), compactUnit);
-				array[num++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Bottom), compactUnit);
-				return string.Join(separator, array);
+				string[] parts = new string[4];
+				int index = 0;
+				parts[index++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Left), compactUnit);
+				parts[index++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Top), compactUnit);
+				parts[index++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Right), compactUnit);
+				parts[index++] = string.Format("{0}{1}", converter.ConvertToString(context, culture, margins.Bottom), compactUnit);
+				return string.Join(separator, parts);
 			}
 			if (destinationType == typeof(InstanceDescriptor))
 			{
@@ -137,16 +137,16 @@ class MarginsTypeConverter : TypeConverter
 				}
 				else
 				{
-					ConstructorInfo constructor2 = typeof(Margins).GetConstructor(new Type[]
+					ConstructorInfo fourSideConstructor = typeof(Margins).GetConstructor(new Type[]
 					{
 						typeof(float),
 						typeof(float),
 						typeof(float),
 						typeof(float)
 					});
-					if (constructor2 != null)
+					if (fourSideConstructor != null)
 					{
-						return new InstanceDescriptor(constructor2, new object[]
+						return new InstanceDescriptor(fourSideConstructor, new object[]
 						{
 							margins2.Left,
 							margins2.Top,
@@ -196,17 +196,17 @@ class MarginsTypeConverter : TypeConverter
 		{
 			throw new ArgumentNullException("propertyValues");
 		}
-		object obj = propertyValues["Left"];
-		object obj2 = propertyValues["Right"];
-		object obj3 = propertyValues["Bottom"];
-		object obj4 = propertyValues["Top"];
+		object left = propertyValues["Left"];
+		object right = propertyValues["Right"];
+		object bottom = propertyValues["Bottom"];
+		object top = propertyValues["Top"];
 		// All four entries must be present and boxed as float; a double or int value is rejected,
 		// not converted.
-		if (obj == null || obj2 == null || obj3 == null || obj4 == null || !(obj is float) || !(obj2 is float) || !(obj3 is float) || !(obj4 is float))
+		if (left == null || right == null || bottom == null || top == null || !(left is float) || !(right is float) || !(bottom is float) || !(top is float))
 		{
 			throw new ArgumentException("Invalid property value entry specified.");
 		}
-		return new Margins((float)obj, (float)obj4, (float)obj2, (float)obj3);
+		return new Margins((float)left, (float)top, (float)right, (float)bottom);
 	}
 	public override bool GetCreateInstanceSupported(ITypeDescriptorContext context)
 	{
