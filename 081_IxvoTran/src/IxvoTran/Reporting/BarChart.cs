@@ -287,16 +287,16 @@ namespace IxvoTran.Reporting
 					object item = list[i];
 					if (item is IList)
 					{
-						IList array = (IList)item;
+						IList row = (IList)item;
 
 						// An empty row, or one whose first cell is not numeric, is skipped. Its
 						// index i still counts for legend and label lookups, so the rows that
 						// follow keep their matching labels.
-						if (array.Count == 0 || !Utilities2.CanConvertToDouble(array[0]))
+						if (row.Count == 0 || !Utilities2.CanConvertToDouble(row[0]))
 							continue;
 
 						LabeledBarSeries series = new LabeledBarSeries(
-							Utilities2.ToDoubleList(array), // the values for this series
+							Utilities2.ToDoubleList(row), // the values for this series
 							innerLabels != null && i < innerLabels.Count && innerLabels[i] is IList ? Utilities2.ToStringList((IList)innerLabels[i]) : Utilities2.ToStringList(innerLabels),
 							topLabels != null && i < topLabels.Count && topLabels[i] is IList ? Utilities2.ToStringList((IList)topLabels[i]) : Utilities2.ToStringList(topLabels));
 

@@ -146,8 +146,8 @@ namespace IxvoTran.Reporting
 				for (int i = 0; i < _items.Count; ++i)
 				{
 					ReportItem item = _items[i];
-					LayoutNode obj = new ReportItemNode2(item, parent, i == (_items.Count - 1));
-					item.CreateVisibleWrapper(obj);
+					LayoutNode wrapper = new ReportItemNode2(item, parent, i == (_items.Count - 1));
+					item.CreateVisibleWrapper(wrapper);
 				}
 
 				return parent;
@@ -155,9 +155,9 @@ namespace IxvoTran.Reporting
 
 			else
 			{
-				LayoutNode obj = new ItemContainerNode(this, parent, _isPageHeader);
-				PrepareLayout(obj);
-				return obj;
+				LayoutNode wrapper = new ItemContainerNode(this, parent, _isPageHeader);
+				PrepareLayout(wrapper);
+				return wrapper;
 			}
 		}
 

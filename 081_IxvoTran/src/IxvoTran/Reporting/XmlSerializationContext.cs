@@ -1652,11 +1652,11 @@ namespace IxvoTran.Reporting
 			int counter = 0;
 
 			XmlNodeList values = Utilities2.SelectNodeList(arrayElement, subElementName);
-			float[] array = new float[values.Count];
+			float[] floats = new float[values.Count];
 			foreach (XmlElement value in values)
-				array[counter++] = ValueConverter.ParseFloat(value.InnerText);
+				floats[counter++] = ValueConverter.ParseFloat(value.InnerText);
 
-			return array;
+			return floats;
 		}
 
 		/// <summary>
@@ -1675,11 +1675,11 @@ namespace IxvoTran.Reporting
 			int counter = 0;
 
 			XmlNodeList values = Utilities2.SelectNodeList(arrayElement, subElementName);
-			Color[] array = new Color[values.Count];
+			Color[] colors = new Color[values.Count];
 			foreach (XmlElement value in values)
-				array[counter++] = ValueConverter.ParseColor(value.InnerText);
+				colors[counter++] = ValueConverter.ParseColor(value.InnerText);
 
-			return array;
+			return colors;
 		}
 
 		/// <summary>
