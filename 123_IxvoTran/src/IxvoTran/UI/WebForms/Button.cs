@@ -44,26 +44,26 @@ namespace IxvoTran.UI.WebForms
             add
             {
                 EventHandler eventHandler = this.beginLoad;
-                EventHandler eventHandler2;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.beginLoad, value2, eventHandler2);
+                    previous = eventHandler;
+                    EventHandler combined = (EventHandler)System.Delegate.Combine(previous, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.beginLoad, combined, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != previous);
             }
             remove
             {
                 EventHandler eventHandler = this.beginLoad;
-                EventHandler eventHandler2;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.beginLoad, value2, eventHandler2);
+                    previous = eventHandler;
+                    EventHandler remaining = (EventHandler)System.Delegate.Remove(previous, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.beginLoad, remaining, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != previous);
             }
         }
 
@@ -86,26 +86,26 @@ namespace IxvoTran.UI.WebForms
             add
             {
                 EventHandler eventHandler = this.endLoad;
-                EventHandler eventHandler2;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.endLoad, value2, eventHandler2);
+                    previous = eventHandler;
+                    EventHandler combined = (EventHandler)System.Delegate.Combine(previous, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.endLoad, combined, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != previous);
             }
             remove
             {
                 EventHandler eventHandler = this.endLoad;
-                EventHandler eventHandler2;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler2, value);
-                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.endLoad, value2, eventHandler2);
+                    previous = eventHandler;
+                    EventHandler remaining = (EventHandler)System.Delegate.Remove(previous, value);
+                    eventHandler = System.Threading.Interlocked.CompareExchange<EventHandler>(ref this.endLoad, remaining, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (eventHandler != previous);
             }
         }
 
@@ -158,32 +158,32 @@ namespace IxvoTran.UI.WebForms
 
         protected virtual PostBackOptions GetPostBackOptions()
         {
-            PostBackOptions options1 = new PostBackOptions(this, string.Empty);
-            options1.ClientSubmit = false;
+            PostBackOptions options = new PostBackOptions(this, string.Empty);
+            options.ClientSubmit = false;
             if (this.Page != null)
             {
-                bool flag1 = !this.UseSubmitBehavior;
+                bool clientSubmit = !this.UseSubmitBehavior;
                 if (this.CausesValidation &&
                     (this.Page.GetValidators(this.ValidationGroup).Count > 0))
                 {
-                    options1.PerformValidation = true;
-                    options1.ValidationGroup = this.ValidationGroup;
+                    options.PerformValidation = true;
+                    options.ValidationGroup = this.ValidationGroup;
                 }
                 if (!string.IsNullOrEmpty(this.PostBackUrl))
                 {
-                    options1.ActionUrl = HttpUtility.UrlPathEncode(
+                    options.ActionUrl = HttpUtility.UrlPathEncode(
                         this.ResolveClientUrl(this.PostBackUrl));
                 }
-                options1.ClientSubmit = flag1;
+                options.ClientSubmit = clientSubmit;
             }
-            return options1;
+            return options;
         }
 
         protected override void Render(HtmlTextWriter writer)
         {
             if (this.Page != null)
             {
-                string text1 = this.Page.ClientScript.GetPostBackEventReference(this.GetPostBackOptions(), true);
+                string postBackReference = this.Page.ClientScript.GetPostBackEventReference(this.GetPostBackOptions(), true);
                 this.Page.ClientScript.RegisterForEventValidation(this.GetPostBackOptions());
                 this.Page.ClientScript.RegisterForEventValidation(this.UniqueID, "_onclick");
                 this.Page.ClientScript.RegisterForEventValidation(this.UniqueID);
@@ -407,12 +407,12 @@ namespace IxvoTran.UI.WebForms
 				JavaScriptSerializer js = new JavaScriptSerializer();
 				var state = js.Deserialize<Dictionary<string, object>>(json);
 
-				Dictionary<string, object> obj = state;
+				Dictionary<string, object> postedState = state;
 
-				this.Enabled = this.Enabled && (bool)obj["Enabled"];
-				this.Text = obj["Text"].ToString();
-				this.CausesValidation = this.CausesValidation || (bool)obj["CausesValidation"];
-				this.ValidationGroup = obj["ValidationGroup"].ToString();
+				this.Enabled = this.Enabled && (bool)postedState["Enabled"];
+				this.Text = postedState["Text"].ToString();
+				this.CausesValidation = this.CausesValidation || (bool)postedState["CausesValidation"];
+				this.ValidationGroup = postedState["ValidationGroup"].ToString();
 			
 			}
 			return false;

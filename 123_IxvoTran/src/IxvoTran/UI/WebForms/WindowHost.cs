@@ -583,7 +583,7 @@ namespace IxvoTran.UI.WebForms
                         Window window = new Window();
                         window.LoadClientState((Dictionary<string, object>)(win["c"]), serializer);
                         window.ID = ((Dictionary<string, object>)win["c"])["id"].ToString();
-                        int num = Windows.Add(window);
+                        int index = Windows.Add(window);
                         createdWindows.Add(window);
                         // The child controls are rebuilt right after each change, so that later
                         // "d" entries and the winDiff loop find windows through Controls.
@@ -850,7 +850,7 @@ namespace IxvoTran.UI.WebForms
                     Window window = new Window();
                     window.LoadFromXml(element, context);
                     // We suppress WindowCreated event here!
-                    int num = this.Windows.Add(window);
+                    int index = this.Windows.Add(window);
                 }
 
                 // The child controls are rebuilt so the loaded windows become part of Controls and
@@ -907,23 +907,23 @@ namespace IxvoTran.UI.WebForms
                 // Adds the handler lock-free: the new delegate is built from a snapshot, and the
                 // loop retries if another thread replaced the field in the meantime. The remove
                 // accessor and the other events below use the same pattern.
-                System.EventHandler h3, h2 = beginLoadEventHandler;
+                System.EventHandler previous, current = beginLoadEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref beginLoadEventHandler, System.Delegate.Combine(h3, value) as System.EventHandler, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref beginLoadEventHandler, System.Delegate.Combine(previous, value) as System.EventHandler, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
             remove
             {
-                System.EventHandler h3, h2 = beginLoadEventHandler;
+                System.EventHandler previous, current = beginLoadEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref beginLoadEventHandler, System.Delegate.Remove(h3, value) as System.EventHandler, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref beginLoadEventHandler, System.Delegate.Remove(previous, value) as System.EventHandler, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
         }
 
@@ -946,23 +946,23 @@ namespace IxvoTran.UI.WebForms
         {
             add
             {
-                System.EventHandler h3, h2 = endLoadEventHandler;
+                System.EventHandler previous, current = endLoadEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref endLoadEventHandler, System.Delegate.Combine(h3, value) as System.EventHandler, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref endLoadEventHandler, System.Delegate.Combine(previous, value) as System.EventHandler, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
             remove
             {
-                System.EventHandler h3, h2 = endLoadEventHandler;
+                System.EventHandler previous, current = endLoadEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref endLoadEventHandler, System.Delegate.Remove(h3, value) as System.EventHandler, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<System.EventHandler>(ref endLoadEventHandler, System.Delegate.Remove(previous, value) as System.EventHandler, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
         }
 
@@ -985,23 +985,23 @@ namespace IxvoTran.UI.WebForms
         {
             add
             {
-                EventHandler<WindowEventArgs> h3, h2 = windowCreatedEventHandler;
+                EventHandler<WindowEventArgs> previous, current = windowCreatedEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowCreatedEventHandler, System.Delegate.Combine(h3, value) as EventHandler<WindowEventArgs>, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowCreatedEventHandler, System.Delegate.Combine(previous, value) as EventHandler<WindowEventArgs>, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<WindowEventArgs> h3, h2 = windowCreatedEventHandler;
+                EventHandler<WindowEventArgs> previous, current = windowCreatedEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowCreatedEventHandler, System.Delegate.Remove(h3, value) as EventHandler<WindowEventArgs>, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowCreatedEventHandler, System.Delegate.Remove(previous, value) as EventHandler<WindowEventArgs>, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
         }
 
@@ -1024,23 +1024,23 @@ namespace IxvoTran.UI.WebForms
         {
             add
             {
-                EventHandler<WindowEventArgs> h3, h2 = windowDeletedEventHandler;
+                EventHandler<WindowEventArgs> previous, current = windowDeletedEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowDeletedEventHandler, System.Delegate.Combine(h3, value) as EventHandler<WindowEventArgs>, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowDeletedEventHandler, System.Delegate.Combine(previous, value) as EventHandler<WindowEventArgs>, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
             remove
             {
-                EventHandler<WindowEventArgs> h3, h2 = windowDeletedEventHandler;
+                EventHandler<WindowEventArgs> previous, current = windowDeletedEventHandler;
                 do
                 {
-                    h3 = h2;
-                    h2 = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowDeletedEventHandler, System.Delegate.Remove(h3, value) as EventHandler<WindowEventArgs>, h3);
+                    previous = current;
+                    current = System.Threading.Interlocked.CompareExchange<EventHandler<WindowEventArgs>>(ref windowDeletedEventHandler, System.Delegate.Remove(previous, value) as EventHandler<WindowEventArgs>, previous);
                 }
-                while (h2 != h3);
+                while (current != previous);
             }
         }
 
