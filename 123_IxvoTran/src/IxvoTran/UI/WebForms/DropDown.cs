@@ -550,8 +550,8 @@ namespace IxvoTran.UI.WebForms
 			{
 				JavaScriptSerializer serializer = new JavaScriptSerializer();
 
-				Dictionary<string, object> obj = serializer.Deserialize<Dictionary<string, object>>(clientValue);
-				Dictionary<string, object> properties = obj;
+				Dictionary<string, object> clientState = serializer.Deserialize<Dictionary<string, object>>(clientValue);
+				Dictionary<string, object> properties = clientState;
 
 				this.Enabled = (bool) properties["enabled"];
 				this.AutoPostBack = (bool)properties["autoPostBack"];

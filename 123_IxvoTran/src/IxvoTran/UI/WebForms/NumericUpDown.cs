@@ -64,14 +64,14 @@ namespace IxvoTran.UI.WebForms
 
             for (int i = highestPow2 - 1; i >= 0; i--)
             {
-                long num = (long)Math.Pow(2, i);
-                if (num > total)
+                long power = (long)Math.Pow(2, i);
+                if (power > total)
                 {
                     strBuilder.Append("O");
                     continue;
                 }
                 strBuilder.Append("l");
-                total -= num;
+                total -= power;
             }
 
             // Negative numbers in base 2 have 

@@ -431,12 +431,12 @@ namespace IxvoTran.UI.WebForms
 				var updateTabs = (ArrayList)all["Tabs"];
 				for (var k = 0; k < updateTabs.Count; k++)
 				{
-					var obj = (Dictionary<string, Object>)updateTabs[k];
-					var updateTab = FindTabByClientId(obj["ClientID"].ToString());
+					var tabState = (Dictionary<string, Object>)updateTabs[k];
+					var updateTab = FindTabByClientId(tabState["ClientID"].ToString());
 
 					if (updateTab != null)
 					{
-						bool pageUpdated = updateTab.TryLoadState(obj, serializer);
+						bool pageUpdated = updateTab.TryLoadState(tabState, serializer);
 
 						// Any single change keeps the result true. A later unchanged page cannot
 						// reset it.
@@ -488,15 +488,15 @@ namespace IxvoTran.UI.WebForms
 			// gives a null page but still raises the events.
 			if (this.tabChanged != null)
 			{
-				int idx1 = (int)this.tabChanged.First;
-				TabPage page1 = (idx1 > -1 && idx1 < this.Tabs.Count) ? this.Tabs[idx1] : null;
+				int selectedIndex = (int)this.tabChanged.First;
+				TabPage selectedPage = (selectedIndex > -1 && selectedIndex < this.Tabs.Count) ? this.Tabs[selectedIndex] : null;
 
-				int idx2 = (int)this.tabChanged.Second;
-				TabPage page2 = (idx2 > -1 && idx2 < this.Tabs.Count) ? this.Tabs[idx2] : null;
+				int deselectedIndex = (int)this.tabChanged.Second;
+				TabPage deselectedPage = (deselectedIndex > -1 && deselectedIndex < this.Tabs.Count) ? this.Tabs[deselectedIndex] : null;
 
 
-				OnDeselected(new TabControlEventArgs(TabControlAction.Deselected, page2, idx2));
-				OnSelected(new TabControlEventArgs(TabControlAction.Selected, page1, idx1));
+				OnDeselected(new TabControlEventArgs(TabControlAction.Deselected, deselectedPage, deselectedIndex));
+				OnSelected(new TabControlEventArgs(TabControlAction.Selected, selectedPage, selectedIndex));
 				OnSelectedIndexChanged(new EventArgs());
 			}
 

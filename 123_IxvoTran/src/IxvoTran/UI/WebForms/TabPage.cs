@@ -240,7 +240,7 @@ namespace IxvoTran.UI.WebForms
 		/// </summary>
 		internal bool TryLoadState(Dictionary<string, object> state, JavaScriptSerializer serializer)
 		{
-			bool flag = false;
+			bool changed = false;
 
 			if (serializer == null)
 				serializer = new JavaScriptSerializer();
@@ -268,7 +268,7 @@ namespace IxvoTran.UI.WebForms
 			if (state.ContainsKey("headerClickHandler"))
 				this.HeaderClickScript = (string)state["headerClickHandler"];
 
-			return flag;
+			return changed;
 		}
 
 		#region State Persistance Code

@@ -489,8 +489,8 @@ namespace IxvoTran.UI.WebForms {
             if (!String.IsNullOrEmpty (data)) {
 
                 JavaScriptSerializer serializer = new JavaScriptSerializer ();
-                var obj = serializer.Deserialize<Dictionary<string, object>> (data);
-                var d = obj;
+                var clientState = serializer.Deserialize<Dictionary<string, object>> (data);
+                var d = clientState;
                 AutoPostBack = (bool)d["autopostback"];
                 AllowEmptyInput = (bool)d["allowemptyinput"];
                 SubmitOnEnter = (bool)d["submitonenter"];
