@@ -119,24 +119,24 @@ namespace IxvoTran.UI.WebForms
 
             context.WriteString(this.ItemKey, "ID", element);
 
-            XmlElement e2 = context.WriteInt(this.Index, "Index", element);
-            XmlElement e3 = context.WriteInt(this.DataItemIndex, "DataItemIndex", element);
-            XmlElement e4 = context.WriteInt(this.DisplayIndex, "DisplayIndex", element);
-            XmlElement e5 = (!includeUnaltered &&
+            XmlElement indexElement = context.WriteInt(this.Index, "Index", element);
+            XmlElement dataItemIndexElement = context.WriteInt(this.DataItemIndex, "DataItemIndex", element);
+            XmlElement displayIndexElement = context.WriteInt(this.DisplayIndex, "DisplayIndex", element);
+            XmlElement imageUrlElement = (!includeUnaltered &&
                 string.IsNullOrEmpty(this.ImageUrl)) ? null :
                 context.WriteString(this.ImageUrl, "ImageUrl", element);
 
-            XmlElement e6 = (!includeUnaltered &&
+            XmlElement toolTipElement = (!includeUnaltered &&
                 string.IsNullOrEmpty(this.ToolTip)) ? null :
                 context.WriteString(this.ToolTip, "ToolTip", element);
 
             // Value falls back to Text, so this is written whenever Text is non-empty even if
             // Value was never set.
-            XmlElement e7 = (!includeUnaltered &&
+            XmlElement valueElement = (!includeUnaltered &&
                 string.IsNullOrEmpty(this.Value)) ? null :
                 context.WriteString(this.Value, "Value", element);
 
-            XmlElement e8 = (includeUnaltered ||
+            XmlElement textElement = (includeUnaltered ||
                 !string.IsNullOrEmpty(this.Text)) ? context.WriteString(this.Text, "Text", element) : null;
         }
 

@@ -769,13 +769,13 @@ namespace IxvoTran.UI.WebForms
 
             int index = 0;
             XmlNodeList items = element.SelectNodes(subElementName);
-            float[] array = new float[items.Count];
+            float[] floats = new float[items.Count];
             foreach (XmlElement item in items)
             {
-                array[index++] = ValueConverter.ParseSingle(item.InnerText);
+                floats[index++] = ValueConverter.ParseSingle(item.InnerText);
             }
 
-            return array;
+            return floats;
         }
 
         public Color[] ReadColorArray(string elementName, string subElementName, XmlElement parentElement)
@@ -788,13 +788,13 @@ namespace IxvoTran.UI.WebForms
 
             int index = 0;
             XmlNodeList items = element.SelectNodes(subElementName);
-            Color[] array = new Color[items.Count];
+            Color[] colors = new Color[items.Count];
             foreach (XmlElement item in items)
             {
-                array[index++] = ValueConverter.ParseColor(item.InnerText);
+                colors[index++] = ValueConverter.ParseColor(item.InnerText);
             }
 
-            return array;
+            return colors;
         }
 
         public System.Drawing.Font ReadFont(string elementName, XmlElement parentElement)
