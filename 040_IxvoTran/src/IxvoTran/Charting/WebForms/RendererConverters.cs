@@ -675,23 +675,23 @@ namespace IxvoTran.Charting.WebForms
                 }
             }
 
-		    AxisRenderer obj = null;
+		    AxisRenderer renderer = null;
 
             // Matching is by simple type name, so only XAxisRenderer and YAxisRenderer are built
-            // here; any other AxisRenderer type leaves obj null and the method returns null
+            // here; any other AxisRenderer type leaves renderer null and the method returns null
             // without reading the dictionary further.
             switch (type.Name)
             {
-                case "XAxisRenderer": obj = new XAxisRenderer(axis); break;
-                case "YAxisRenderer": obj = new YAxisRenderer(axis); break;
+                case "XAxisRenderer": renderer = new XAxisRenderer(axis); break;
+                case "YAxisRenderer": renderer = new YAxisRenderer(axis); break;
             }
 
-            if (obj != null)
+            if (renderer != null)
             {
                 // Common component properties are applied first; the axis-specific keys below are
                 // read afterwards, so they override anything the general population set for the
                 // same properties.
-                ComponentLoader.PopulateComponent(chart, obj, dictionary, serializer);
+                ComponentLoader.PopulateComponent(chart, renderer, dictionary, serializer);
 
                 // Every optional key follows the same rule: a missing key or an explicit null
                 // leaves the renderer's constructor default untouched.
@@ -702,7 +702,7 @@ namespace IxvoTran.Charting.WebForms
                         // Like "axis", "labelsSource" holds a reference token that is resolved
                         // against objects registered on the chart rather than a serialized series
                         // container.
-                        obj.LabelsSource = (SeriesContainer)chart.ResolveObjectReference(dictionary["labelsSource"]);
+                        renderer.LabelsSource = (SeriesContainer)chart.ResolveObjectReference(dictionary["labelsSource"]);
                     }
                 }
 
@@ -713,7 +713,7 @@ namespace IxvoTran.Charting.WebForms
                         // The raw value is a dictionary from the outer pass; it is re-serialized
                         // to a JSON string and parsed again so the serializer's registered brush
                         // converter builds the typed Brush.
-                        obj.AxisStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["axisStroke"]));
+                        renderer.AxisStroke = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["axisStroke"]));
                     }
                 }
 
@@ -724,7 +724,7 @@ namespace IxvoTran.Charting.WebForms
                         // Enum values travel as numbers; IConvertible accepts both int and decimal
                         // inputs from JavaScriptSerializer, and a numeric value outside
                         // DashStyle's defined members is cast without validation.
-                        obj.AxisStrokeDashStyle = (DashStyle)((IConvertible)dictionary["axisStrokeDashStyle"]).ToInt32(CultureInfo.InvariantCulture);
+                        renderer.AxisStrokeDashStyle = (DashStyle)((IConvertible)dictionary["axisStrokeDashStyle"]).ToInt32(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -735,7 +735,7 @@ namespace IxvoTran.Charting.WebForms
                         // Numbers posted back by the page may arrive as int or decimal, so they
                         // are converted through IConvertible with the invariant culture instead of
                         // a direct (float) unboxing cast.
-                        obj.AxisStrokeThickness = ((IConvertible)dictionary["axisStrokeThickness"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.AxisStrokeThickness = ((IConvertible)dictionary["axisStrokeThickness"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -743,7 +743,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["labelBrush"] != null)
                     {
-                        obj.LabelBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["labelBrush"]));
+                        renderer.LabelBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["labelBrush"]));
                     }
                 }
 
@@ -753,7 +753,7 @@ namespace IxvoTran.Charting.WebForms
                     {
                         // ToString keeps any non-string JSON value (for example a number) usable
                         // as a font name rather than throwing a cast exception.
-                        obj.LabelFontName = dictionary["labelFontName"].ToString();
+                        renderer.LabelFontName = dictionary["labelFontName"].ToString();
                     }
                 }
 
@@ -761,7 +761,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["labelFontSize"] != null)
                     {
-                        obj.LabelFontSize = ((IConvertible)dictionary["labelFontSize"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.LabelFontSize = ((IConvertible)dictionary["labelFontSize"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -771,7 +771,7 @@ namespace IxvoTran.Charting.WebForms
                     {
                         // The FontStyle integer is a flag combination, so a value such as 3 is
                         // Bold | Italic.
-                        obj.LabelFontStyle = (FontStyle)((IConvertible)dictionary["labelFontStyle"]).ToInt32(CultureInfo.InvariantCulture);
+                        renderer.LabelFontStyle = (FontStyle)((IConvertible)dictionary["labelFontStyle"]).ToInt32(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -781,7 +781,7 @@ namespace IxvoTran.Charting.WebForms
                     {
                         // Direct unboxing: a JSON boolean deserializes as bool, but a string such
                         // as "true" or a number here throws InvalidCastException.
-                        obj.ShowCoordinates = (bool)dictionary["showCoordinates"];
+                        renderer.ShowCoordinates = (bool)dictionary["showCoordinates"];
                     }
                 }
 
@@ -789,7 +789,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["showSeriesLabels"] != null)
                     {
-                        obj.ShowSeriesLabels = (bool)dictionary["showSeriesLabels"];
+                        renderer.ShowSeriesLabels = (bool)dictionary["showSeriesLabels"];
                     }
                 }
 
@@ -797,7 +797,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["showTicks"] != null)
                     {
-                        obj.ShowTicks = (bool)dictionary["showTicks"];
+                        renderer.ShowTicks = (bool)dictionary["showTicks"];
                     }
                 }
 
@@ -805,7 +805,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["tickLength"] != null)
                     {
-                        obj.TickLength = ((IConvertible)dictionary["tickLength"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.TickLength = ((IConvertible)dictionary["tickLength"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -813,7 +813,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["labelPadding"] != null)
                     {
-                        obj.LabelPadding = ((IConvertible)dictionary["labelPadding"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.LabelPadding = ((IConvertible)dictionary["labelPadding"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -821,7 +821,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["labelRotationAngle"] != null)
                     {
-                        obj.LabelRotationAngle = ((IConvertible)dictionary["labelRotationAngle"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.LabelRotationAngle = ((IConvertible)dictionary["labelRotationAngle"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -829,7 +829,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["pinLabels"] != null)
                     {
-                        obj.PinLabels = (bool)dictionary["pinLabels"];
+                        renderer.PinLabels = (bool)dictionary["pinLabels"];
                     }
                 }
 
@@ -837,7 +837,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["titleBrush"] != null)
                     {
-                        obj.TitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["titleBrush"]));
+                        renderer.TitleBrush = serializer.Deserialize<IxvoTran.Drawing.Brush>(serializer.Serialize(dictionary["titleBrush"]));
                     }
                 }
 
@@ -845,7 +845,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["titleFontName"] != null)
                     {
-                        obj.TitleFontName = dictionary["titleFontName"].ToString();
+                        renderer.TitleFontName = dictionary["titleFontName"].ToString();
                     }
                 }
 
@@ -853,7 +853,7 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["titleFontSize"] != null)
                     {
-                        obj.TitleFontSize = ((IConvertible)dictionary["titleFontSize"]).ToSingle(CultureInfo.InvariantCulture);
+                        renderer.TitleFontSize = ((IConvertible)dictionary["titleFontSize"]).ToSingle(CultureInfo.InvariantCulture);
                     }
                 }
 
@@ -861,17 +861,17 @@ namespace IxvoTran.Charting.WebForms
                 {
                     if (dictionary["titleFontStyle"] != null)
                     {
-                        obj.TitleFontStyle = (FontStyle)((IConvertible)dictionary["titleFontStyle"]).ToInt32(CultureInfo.InvariantCulture);
+                        renderer.TitleFontStyle = (FontStyle)((IConvertible)dictionary["titleFontStyle"]).ToInt32(CultureInfo.InvariantCulture);
                     }
                 }
 
                 // Exact type comparison rather than "is", so a subclass of XAxisRenderer would not
                 // receive plotBottomSide.
-                if (typeof(XAxisRenderer) == obj.GetType())
+                if (typeof(XAxisRenderer) == renderer.GetType())
                 {
                     // The intermediate cast to object is needed to convert from the
                     // AxisRenderer-typed variable to the concrete renderer type.
-                    var objx = (XAxisRenderer)(object)obj;
+                    var objx = (XAxisRenderer)(object)renderer;
 
                     if (dictionary.ContainsKey("plotBottomSide"))
                     {
@@ -883,9 +883,9 @@ namespace IxvoTran.Charting.WebForms
                 }
 
                 // Exact type comparison as above, limiting plotLeftSide to YAxisRenderer itself.
-                if (typeof(YAxisRenderer) == obj.GetType())
+                if (typeof(YAxisRenderer) == renderer.GetType())
                 {
-                    var objy = (YAxisRenderer)(object)obj;
+                    var objy = (YAxisRenderer)(object)renderer;
 
                     if (dictionary.ContainsKey("plotLeftSide"))
                     {
@@ -898,7 +898,7 @@ namespace IxvoTran.Charting.WebForms
             }
 
             // Null when the requested type name was neither XAxisRenderer nor YAxisRenderer.
-            return obj;
+            return renderer;
         }
 
         /// <summary>
