@@ -49,48 +49,48 @@ namespace IxvoTran.Charting.WebForms
 		public override object Deserialize(IDictionary<string, object> dictionary, Type type,
 			JavaScriptSerializer serializer)
 		{
-			Axis obj = new Axis();
+			Axis axis = new Axis();
 			if (dictionary.ContainsKey("interval"))
 			{
 				if (dictionary["interval"] != null)
 				{
 					// Interval, minimum and maximum are read at full double precision.
-					obj.Interval = new double?(((IConvertible)dictionary["interval"]).ToDouble(CultureInfo.InvariantCulture));
+					axis.Interval = new double?(((IConvertible)dictionary["interval"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("minValue"))
 			{
 				if (dictionary["minValue"] != null)
 				{
-					obj.MinValue = new double?(((IConvertible)dictionary["minValue"]).ToDouble(CultureInfo.InvariantCulture));
+					axis.MinValue = new double?(((IConvertible)dictionary["minValue"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("maxValue"))
 			{
 				if (dictionary["maxValue"] != null)
 				{
-					obj.MaxValue = new double?(((IConvertible)dictionary["maxValue"]).ToDouble(CultureInfo.InvariantCulture));
+					axis.MaxValue = new double?(((IConvertible)dictionary["maxValue"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
 			if (dictionary.ContainsKey("numberFormat"))
 			{
 				if (dictionary["numberFormat"] != null)
 				{
-					obj.NumberFormat = dictionary["numberFormat"].ToString();
+					axis.NumberFormat = dictionary["numberFormat"].ToString();
 				}
 			}
 			if (dictionary.ContainsKey("title"))
 			{
 				if (dictionary["title"] != null)
 				{
-					obj.Title = dictionary["title"].ToString();
+					axis.Title = dictionary["title"].ToString();
 				}
 			}
 
 			// hashCode is required: a missing key throws KeyNotFoundException, a non-integer value
 			// fails the cast, and an id that is already registered makes Add throw.
-			chart.idObjects.Add((int)dictionary["hashCode"], obj);
-			return obj;
+			chart.idObjects.Add((int)dictionary["hashCode"], axis);
+			return axis;
 		}
 
 		/// <summary>

@@ -79,22 +79,22 @@ namespace IxvoTran.Charting.WebForms
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			IDictionary<string, object> result = new Dictionary<string, object>();
-			CandlestickSeriesStyle obj2 = (CandlestickSeriesStyle)obj;
+			CandlestickSeriesStyle style = (CandlestickSeriesStyle)obj;
 			// The "__type" entry carries the full CLR type name; Deserialize never reads it back.
-			result.Add("__type", obj2.GetType().ToString());
+			result.Add("__type", style.GetType().ToString());
 
 			// The key names must match those Deserialize reads, or the value is dropped silently
 			// on the way back.
-			if (obj2.FallingBrush != null)
-				result.Add("downBrush", obj2.FallingBrush);
-			if (obj2.RisingBrush != null)
-				result.Add("upBrush", obj2.RisingBrush);
-			if (obj2.Stroke != null)
-				result.Add("stroke", obj2.Stroke);
-			if (obj2.StrokeDashStyle != null)
-				result.Add("strokeDash", obj2.StrokeDashStyle);
-			if (obj2.StrokeThickness != null)
-				result.Add("strokeThickness", obj2.StrokeThickness);
+			if (style.FallingBrush != null)
+				result.Add("downBrush", style.FallingBrush);
+			if (style.RisingBrush != null)
+				result.Add("upBrush", style.RisingBrush);
+			if (style.Stroke != null)
+				result.Add("stroke", style.Stroke);
+			if (style.StrokeDashStyle != null)
+				result.Add("strokeDash", style.StrokeDashStyle);
+			if (style.StrokeThickness != null)
+				result.Add("strokeThickness", style.StrokeThickness);
 
 			return result;
 		}

@@ -43,24 +43,24 @@ namespace IxvoTran.Charting.WebForms
 		{
 			// Keys missing from the dictionary or holding null leave the GridColumn defaults in
 			// place, so a partial payload from the browser still yields a column.
-			GridColumn obj = new GridColumn();
+			GridColumn column = new GridColumn();
 			if (dictionary.ContainsKey("lengthType"))
 			{
 				if (dictionary["lengthType"] != null)
 				{
 					// The value may arrive as any IConvertible numeric type; ToInt32 with the
 					// invariant culture turns it into the enum's underlying value.
-					obj.LengthType = (LengthType)((IConvertible)dictionary["lengthType"]).ToInt32(CultureInfo.InvariantCulture);
+					column.LengthType = (LengthType)((IConvertible)dictionary["lengthType"]).ToInt32(CultureInfo.InvariantCulture);
 				}
 			}
 			if (dictionary.ContainsKey("width"))
 			{
 				if (dictionary["width"] != null)
 				{
-					obj.Width = new double?(((IConvertible)dictionary["width"]).ToDouble(CultureInfo.InvariantCulture));
+					column.Width = new double?(((IConvertible)dictionary["width"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
-			return obj;
+			return column;
 		}
 
 		/// <summary>

@@ -43,24 +43,24 @@ namespace IxvoTran.Charting.WebForms
 		{
 			// Keys missing from the dictionary or holding null leave the GridRow defaults in
 			// place, so a partial payload still yields a row.
-			GridRow obj = new GridRow();
+			GridRow row = new GridRow();
 			if (dictionary.ContainsKey("lengthType"))
 			{
 				if (dictionary["lengthType"] != null)
 				{
 					// Any IConvertible numeric value is accepted and turned into the enum's
 					// underlying integer with the invariant culture.
-					obj.LengthType = (LengthType)((IConvertible)dictionary["lengthType"]).ToInt32(CultureInfo.InvariantCulture);
+					row.LengthType = (LengthType)((IConvertible)dictionary["lengthType"]).ToInt32(CultureInfo.InvariantCulture);
 				}
 			}
 			if (dictionary.ContainsKey("height"))
 			{
 				if (dictionary["height"] != null)
 				{
-					obj.Height = new double?(((IConvertible)dictionary["height"]).ToDouble(CultureInfo.InvariantCulture));
+					row.Height = new double?(((IConvertible)dictionary["height"]).ToDouble(CultureInfo.InvariantCulture));
 				}
 			}
-			return obj;
+			return row;
 		}
 
 		/// <summary>

@@ -50,13 +50,13 @@ namespace IxvoTran.Charting.WebForms
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			Dictionary<string, object> result = new Dictionary<string, object>();
-			Margins obj2 = (Margins)obj;
+			Margins margins = (Margins)obj;
 			// The key names must stay the same as those Deserialize reads, since both sides of the
 			// exchange depend on them.
-			result.Add("left", obj2.Left);
-			result.Add("top", obj2.Top);
-			result.Add("right", obj2.Right);
-			result.Add("bottom", obj2.Bottom);
+			result.Add("left", margins.Left);
+			result.Add("top", margins.Top);
+			result.Add("right", margins.Right);
+			result.Add("bottom", margins.Bottom);
 
 			return result;
 		}

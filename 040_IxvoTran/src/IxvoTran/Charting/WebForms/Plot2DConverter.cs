@@ -41,11 +41,11 @@ namespace IxvoTran.Charting.WebForms
 		public override object Deserialize(IDictionary<string, object> dictionary, Type type,
 			JavaScriptSerializer serializer)
 		{
-			Plot2D obj = new Plot2D();
+			Plot2D plot = new Plot2D();
 			// The shared loader fills the new plot from the dictionary using the owning dashboard,
 			// so references such as axes resolve against it.
-			BrushSerialization.ComponentLoader.PopulateComponent(chart, obj, dictionary, serializer);
-			return obj;
+			BrushSerialization.ComponentLoader.PopulateComponent(chart, plot, dictionary, serializer);
+			return plot;
 		}
 
 		/// <summary>

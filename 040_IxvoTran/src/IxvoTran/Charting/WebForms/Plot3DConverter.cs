@@ -41,11 +41,11 @@ namespace IxvoTran.Charting.WebForms
 		public override object Deserialize(IDictionary<string, object> dictionary, Type type,
 			JavaScriptSerializer serializer)
 		{
-			Plot3D obj = new Plot3D();
+			Plot3D plot = new Plot3D();
 			// The shared loader populates the 3D plot, including the entries inherited from the 2D
 			// converter.
-			BrushSerialization.ComponentLoader.PopulateComponent(chart, obj, dictionary, serializer);
-			return obj;
+			BrushSerialization.ComponentLoader.PopulateComponent(chart, plot, dictionary, serializer);
+			return plot;
 		}
 
 		/// <summary>

@@ -47,11 +47,11 @@ namespace IxvoTran.Charting.WebForms
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			Dictionary<string, object> result = new Dictionary<string, object>();
-			Point3D obj2 = (Point3D)obj;
+			Point3D point = (Point3D)obj;
 			// Lower-case "x", "y" and "z" are the exact keys Deserialize expects back.
-			result.Add("x", obj2.X);
-			result.Add("y", obj2.Y);
-			result.Add("z", obj2.Z);
+			result.Add("x", point.X);
+			result.Add("y", point.Y);
+			result.Add("z", point.Z);
 
 			return result;
 		}

@@ -39,11 +39,11 @@ namespace IxvoTran.Charting.WebForms
 		public override object Deserialize(IDictionary<string, object> dictionary, Type type,
 			JavaScriptSerializer serializer)
 		{
-			PolarPlot obj = new PolarPlot();
+			PolarPlot plot = new PolarPlot();
 			// The shared loader fills the polar plot from the dictionary; the polar-only keys
 			// written by Serialize are restored there as well.
-			BrushSerialization.ComponentLoader.PopulateComponent(chart, obj, dictionary, serializer);
-			return obj;
+			BrushSerialization.ComponentLoader.PopulateComponent(chart, plot, dictionary, serializer);
+			return plot;
 		}
 
 		/// <summary>

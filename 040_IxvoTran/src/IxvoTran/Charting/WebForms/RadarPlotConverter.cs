@@ -40,11 +40,11 @@ namespace IxvoTran.Charting.WebForms
 		/// <returns>Deserialized object or null.</returns>
 		public override object Deserialize(IDictionary<string, object> dictionary, Type type, JavaScriptSerializer serializer)
 		{
-			RadarPlot obj = new RadarPlot();
+			RadarPlot plot = new RadarPlot();
 			// The shared loader populates the radar plot, covering both the polar entries and the
 			// radar entries written below.
-			BrushSerialization.ComponentLoader.PopulateComponent(chart, obj, dictionary, serializer);
-			return obj;
+			BrushSerialization.ComponentLoader.PopulateComponent(chart, plot, dictionary, serializer);
+			return plot;
 		}
 
 		/// <summary>

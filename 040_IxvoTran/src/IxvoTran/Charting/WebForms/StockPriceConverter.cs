@@ -53,14 +53,14 @@ namespace IxvoTran.Charting.WebForms
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			Dictionary<string, object> result = new Dictionary<string, object>();
-			StockPrice obj2 = (StockPrice)obj;
-			result.Add("open", obj2.Open);
-			result.Add("close", obj2.Close);
-			result.Add("low", obj2.Low);
-			result.Add("high", obj2.High);
+			StockPrice price = (StockPrice)obj;
+			result.Add("open", price.Open);
+			result.Add("close", price.Close);
+			result.Add("low", price.Low);
+			result.Add("high", price.High);
 			// The date must use the same millisecond conversion as Deserialize so a round trip
 			// gives back the same instant.
-			result.Add("date", ConversionHelper.ToUnixMilliseconds(obj2.Date));
+			result.Add("date", ConversionHelper.ToUnixMilliseconds(price.Date));
 
 			return result;
 		}
