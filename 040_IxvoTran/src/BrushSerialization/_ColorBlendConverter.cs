@@ -31,11 +31,11 @@ namespace BrushSerialization
 		public override IDictionary<string, object> Serialize(object obj, JavaScriptSerializer serializer)
 		{
 			IDictionary<string, object> result = new Dictionary<string, object>();
-			ColorStop obj2 = (ColorStop)obj;
-			result.Add("pos", obj2.Position);
+			ColorStop stop = (ColorStop)obj;
+			result.Add("pos", stop.Position);
 			// The colour is written with the same helper pair that the brush colours use, so
 			// ParseColor can read it back.
-			result.Add("color", ConversionHelper.FormatColorAsRgba(obj2.Color));
+			result.Add("color", ConversionHelper.FormatColorAsRgba(stop.Color));
 			return result;
 		}
 	}
