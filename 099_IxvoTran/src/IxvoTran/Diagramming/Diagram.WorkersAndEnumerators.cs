@@ -27,53 +27,53 @@ namespace IxvoTran.Diagramming
 				}
 				// Reference equality comes first, so an item always compares equal to itself
 				// without reading its layer.
-				DiagramItem diagramItem = a;
-				DiagramItem diagramItem2 = b;
-				int layerIndex = diagramItem.LayerIndex;
-				int layerIndex2 = diagramItem2.LayerIndex;
-				if (layerIndex == layerIndex2)
+				DiagramItem firstItem = a;
+				DiagramItem secondItem = b;
+				int firstLayerIndex = firstItem.LayerIndex;
+				int secondLayerIndex = secondItem.LayerIndex;
+				if (firstLayerIndex == secondLayerIndex)
 				{
-					if (diagramItem.ZIndex != diagramItem2.ZIndex)
+					if (firstItem.ZIndex != secondItem.ZIndex)
 					{
-						return diagramItem.ZIndex.CompareTo(diagramItem2.ZIndex);
+						return firstItem.ZIndex.CompareTo(secondItem.ZIndex);
 					}
 					// UniqueId breaks ties between equal ZIndex values. Without it, OrderBy could
 					// place same-layer, same-ZIndex items differently between calls.
-					return diagramItem.UniqueId.CompareTo(diagramItem2.UniqueId);
+					return firstItem.UniqueId.CompareTo(secondItem.UniqueId);
 				}
 				// A layer index is valid only inside 0..Layers.Count-1. An item whose index falls
 				// outside that range has no Layer object to read a ZIndex from.
-				bool firstLayerValid = layerIndex >= 0 && layerIndex < diagram.Layers.Count;
-				bool secondLayerValid = layerIndex2 >= 0 && layerIndex2 < diagram.Layers.Count;
+				bool firstLayerValid = firstLayerIndex >= 0 && firstLayerIndex < diagram.Layers.Count;
+				bool secondLayerValid = secondLayerIndex >= 0 && secondLayerIndex < diagram.Layers.Count;
 				if (!firstLayerValid && !secondLayerValid)
 				{
 					// When both indexes are invalid, the raw indexes decide the order, so -2 sorts
 					// before -1 and 7 sorts before 9.
-					return layerIndex.CompareTo(layerIndex2);
+					return firstLayerIndex.CompareTo(secondLayerIndex);
 				}
 				if (!firstLayerValid)
 				{
 					// An invalid index is compared against 0 and placed relative to the whole
 					// block of valid layers. With 3 layers, index -1 sorts before every valid
 					// layer and index 5 sorts after them all.
-					return layerIndex.CompareTo(0);
+					return firstLayerIndex.CompareTo(0);
 				}
 				if (!secondLayerValid)
 				{
 					// This mirrors the check above with the operands swapped, so the order is
 					// antisymmetric.
-					return 0.CompareTo(layerIndex2);
+					return 0.CompareTo(secondLayerIndex);
 				}
-				Layer layer = diagram.Layers[layerIndex];
-				Layer layer2 = diagram.Layers[layerIndex2];
+				Layer firstLayer = diagram.Layers[firstLayerIndex];
+				Layer secondLayer = diagram.Layers[secondLayerIndex];
 				// Layer ZIndex outranks list position, so a layer later in Layers can still draw
 				// below an earlier one.
-				if (layer.ZIndex != layer2.ZIndex)
+				if (firstLayer.ZIndex != secondLayer.ZIndex)
 				{
-					return layer.ZIndex.CompareTo(layer2.ZIndex);
+					return firstLayer.ZIndex.CompareTo(secondLayer.ZIndex);
 				}
 				// Layers with equal ZIndex fall back to their position in the Layers list.
-				return layerIndex.CompareTo(layerIndex2);
+				return firstLayerIndex.CompareTo(secondLayerIndex);
 			}
 		}
 
