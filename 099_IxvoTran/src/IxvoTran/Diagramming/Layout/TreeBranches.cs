@@ -984,57 +984,57 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		private float GetOriginsCenter(List<LayoutEdge> links, RouteMode mode)
 		{
-			RectangleF rectangleF = RectangleF.Empty;
+			RectangleF originsBounds = RectangleF.Empty;
 
 			foreach (LayoutEdge link in links)
 			{
 				RectangleF bounds = link.Origin.Bounds;
 
-				RectangleF rectangleF2;
+				RectangleF united;
 				// RectangleF.IsEmpty is also true for a zero-size rectangle, so a zero-size first
 				// origin is replaced by the next bounds instead of being united with them.
-				if (!rectangleF.IsEmpty)
+				if (!originsBounds.IsEmpty)
 				{
-					rectangleF2 = RectangleF.Union(bounds, rectangleF);
+					united = RectangleF.Union(bounds, originsBounds);
 				}
 				else
 				{
-					rectangleF2 = bounds;
+					united = bounds;
 				}
-				rectangleF = rectangleF2;
+				originsBounds = united;
 			}
 
 			if (mode != RouteMode.Vertical)
 			{
-				return rectangleF.Y + rectangleF.Height / 2;
+				return originsBounds.Y + originsBounds.Height / 2;
 			}
-			return rectangleF.X + rectangleF.Width / 2;
+			return originsBounds.X + originsBounds.Width / 2;
 		}
 
 		private float GetOriginsFarEdge(List<LayoutEdge> links, RouteMode mode)
 		{
-			RectangleF rectangleF = RectangleF.Empty;
+			RectangleF originsBounds = RectangleF.Empty;
 			foreach (LayoutEdge link in links)
 			{
 				RectangleF bounds = link.Origin.Bounds;
 
-				RectangleF rectangleF2;
-				if (!rectangleF.IsEmpty)
+				RectangleF united;
+				if (!originsBounds.IsEmpty)
 				{
-					rectangleF2 = RectangleF.Union(bounds, rectangleF);
+					united = RectangleF.Union(bounds, originsBounds);
 				}
 				else
 				{
-					rectangleF2 = bounds;
+					united = bounds;
 				}
-				rectangleF = rectangleF2;
+				originsBounds = united;
 			}
 
 			if (mode != RouteMode.Vertical)
 			{
-				return rectangleF.Right;
+				return originsBounds.Right;
 			}
-			return rectangleF.Bottom;
+			return originsBounds.Bottom;
 		}
 
 		internal override List<LayoutEdge> GetIncomingLinks()
