@@ -474,25 +474,25 @@ namespace IxvoTran.Diagramming.Layout
         {
             for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.Rows[i];
-                ItemGroup b = (ItemGroup)o;
+                object row = planner.Result.Rows[i];
+                ItemGroup rowGroup = (ItemGroup)row;
 
-                foreach (Rect r in b.Members)
+                foreach (Rect r in rowGroup.Members)
                 {
-                    ArrayList j = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        j = (ArrayList)spaceLinks[r];
+                        ends = (ArrayList)spaceLinks[r];
                         // A space with a single connector keeps its route; only shared spaces are
                         // evened out.
-                        if (j.Count > 1)
+                        if (ends.Count > 1)
                         {
-                            int c = j.Count;
+                            int c = ends.Count;
                             double s = r.Width / (c + 1);
                             for (int k = 0; k < c; ++k)
                             {
-                                ConnectorEndInfo info = (ConnectorEndInfo)j[k];
+                                ConnectorEndInfo info = (ConnectorEndInfo)ends[k];
                                 IConnectorLink link = info.Source;
                                 int al = info.StartDeltaX;
                                 int am = info.EndIndexX;
@@ -504,16 +504,16 @@ namespace IxvoTran.Diagramming.Layout
                                 {
                                     if (info.LoopKey == "Top" || info.LoopKey == "Bottom")
                                     {
-                                        double value = Double.MaxValue;
-                                        double value2 = Double.MinValue;
+                                        double minX = Double.MaxValue;
+                                        double maxX = Double.MinValue;
                                         foreach (Point point in link.Points)
                                         {
-                                            value = Math.Min(point.X, value);
-                                            value2 = Math.Max(point.X, value2);
+                                            minX = Math.Min(point.X, minX);
+                                            maxX = Math.Max(point.X, maxX);
                                         }
                                         // A loop with no horizontal extent is left alone, since
                                         // scaling it would divide by zero.
-                                        if (value == value2)
+                                        if (minX == maxX)
                                             continue;
 
                                         double start = r.X + ((k + 1) * s) - s * 0.45f;
@@ -521,7 +521,7 @@ namespace IxvoTran.Diagramming.Layout
                                         for (int l = 0; l < link.Points.Count; ++l)
                                         {
                                             Point point = link.Points[l];
-                                            point.X = start + ((end - start) * (point.X - value) / (value2 - value));
+                                            point.X = start + ((end - start) * (point.X - minX) / (maxX - minX));
                                             link.Points[l] = point;
                                         }
                                         continue;
@@ -531,7 +531,7 @@ namespace IxvoTran.Diagramming.Layout
                                 // Connectors running one way are walked forward over their point
                                 // range and the others backward; only points inside the space are
                                 // moved.
-                                if (((ConnectorEndInfo)j[k]).SideName == "Right")
+                                if (((ConnectorEndInfo)ends[k]).SideName == "Right")
                                 {
                                     for (int m = al; m < am; ++m)
                                     {
@@ -539,7 +539,7 @@ namespace IxvoTran.Diagramming.Layout
                                         if (RectGeometry.ContainsPoint(r, point))
                                         {
                                             point.X = r.X + ((k + 1) * s);
-                                            ((ConnectorEndInfo)j[k]).Source.Points[m] = point;
+                                            ((ConnectorEndInfo)ends[k]).Source.Points[m] = point;
                                         }
                                     }
                                 }
@@ -551,7 +551,7 @@ namespace IxvoTran.Diagramming.Layout
                                         if (RectGeometry.ContainsPoint(r, point))
                                         {
                                             point.X = r.X + ((k + 1) * s);
-                                            ((ConnectorEndInfo)j[k]).Source.Points[m] = point;
+                                            ((ConnectorEndInfo)ends[k]).Source.Points[m] = point;
                                         }
                                     }
                                 }
@@ -572,22 +572,22 @@ namespace IxvoTran.Diagramming.Layout
         {
             for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.Columns[i];
-                ItemGroup b = (ItemGroup)o;
-                foreach (Rect r in b.Members)
+                object column = planner.Result.Columns[i];
+                ItemGroup columnGroup = (ItemGroup)column;
+                foreach (Rect r in columnGroup.Members)
                 {
-                    ArrayList j = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        j = (ArrayList)spaceLinks[r];
-                        if (j.Count > 1)
+                        ends = (ArrayList)spaceLinks[r];
+                        if (ends.Count > 1)
                         {
-                            int c = j.Count;
+                            int c = ends.Count;
                             double al = r.Height / (c + 1);
                             for (int s = 0; s < c; ++s)
                             {
-                                ConnectorEndInfo info = (ConnectorEndInfo)j[s];
+                                ConnectorEndInfo info = (ConnectorEndInfo)ends[s];
                                 IConnectorLink link = info.Source;
                                 int k = info.StartDeltaY;
                                 int l = info.EndIndexY;
@@ -595,14 +595,14 @@ namespace IxvoTran.Diagramming.Layout
                                 {
                                     if (info.LoopKey == "Left" || info.LoopKey == "Right")
                                     {
-                                        double value = Double.MaxValue;
-                                        double value2 = Double.MinValue;
+                                        double minY = Double.MaxValue;
+                                        double maxY = Double.MinValue;
                                         foreach (Point point in link.Points)
                                         {
-                                            value = Math.Min(point.Y, value);
-                                            value2 = Math.Max(point.Y, value2);
+                                            minY = Math.Min(point.Y, minY);
+                                            maxY = Math.Max(point.Y, maxY);
                                         }
-                                        if (value == value2)
+                                        if (minY == maxY)
                                             continue;
 
                                         double start = r.Y + ((s + 1) * al) - al * 0.45f;
@@ -610,14 +610,14 @@ namespace IxvoTran.Diagramming.Layout
                                         for (int m = 0; m < link.Points.Count; ++m)
                                         {
                                             Point point = link.Points[m];
-                                            point.Y = start + ((end - start) * (point.Y - value) / (value2 - value));
+                                            point.Y = start + ((end - start) * (point.Y - minY) / (maxY - minY));
                                             link.Points[m] = point;
                                         }
                                         continue;
                                     }
                                 }
 
-                                if (((ConnectorEndInfo)j[s]).SideName == "Right")
+                                if (((ConnectorEndInfo)ends[s]).SideName == "Right")
                                 {
                                     for (int m = k; m < l; ++m)
                                     {
@@ -625,7 +625,7 @@ namespace IxvoTran.Diagramming.Layout
                                         if (RectGeometry.ContainsPoint(r, point))
                                         {
                                             point.Y = r.Y + ((s + 1) * al);
-                                            ((ConnectorEndInfo)j[s]).Source.Points[m] = point;
+                                            ((ConnectorEndInfo)ends[s]).Source.Points[m] = point;
                                         }
                                     }
                                 }
@@ -637,7 +637,7 @@ namespace IxvoTran.Diagramming.Layout
                                         if (RectGeometry.ContainsPoint(r, point))
                                         {
                                             point.Y = r.Y + ((s + 1) * al);
-                                            ((ConnectorEndInfo)j[s]).Source.Points[m] = point;
+                                            ((ConnectorEndInfo)ends[s]).Source.Points[m] = point;
                                         }
                                     }
                                 }
@@ -660,49 +660,49 @@ namespace IxvoTran.Diagramming.Layout
 
             for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.Rows[i];
-                ItemGroup c = (ItemGroup)o;
-                foreach (Rect r in c.Members)
+                object row = planner.Result.Rows[i];
+                ItemGroup rowGroup = (ItemGroup)row;
+                foreach (Rect r in rowGroup.Members)
                 {
-                    ArrayList k = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        k.AddRange((ArrayList)spaceLinks[r]);
+                        ends.AddRange((ArrayList)spaceLinks[r]);
 
-                        if (k.Count > 1)
+                        if (ends.Count > 1)
                         {
-                            for (int m = 0; m < k.Count; ++m)
+                            for (int m = 0; m < ends.Count; ++m)
                             {
-                                ConnectorEndInfo o0 = (ConnectorEndInfo)k[m];
-                                IConnectorLink p = o0.Source;
+                                ConnectorEndInfo current = (ConnectorEndInfo)ends[m];
+                                IConnectorLink currentLink = current.Source;
 
-                                for (int q = 0; q < k.Count; ++q)
+                                for (int q = 0; q < ends.Count; ++q)
                                 {
-                                    IConnectorLink r2 = ((ConnectorEndInfo)k[q]).Source;
-                                    if (q != m && r2 != p)
+                                    IConnectorLink otherLink = ((ConnectorEndInfo)ends[q]).Source;
+                                    if (q != m && otherLink != currentLink)
                                     {
-                                        for (int s = 0; s < r2.Points.Count - 1; ++s)
+                                        for (int s = 0; s < otherLink.Points.Count - 1; ++s)
                                         {
-                                            Point point2 = r2.Points[s];
-                                            Point point3 = r2.Points[s + 1];
+                                            Point segmentStart = otherLink.Points[s];
+                                            Point segmentEnd = otherLink.Points[s + 1];
 
-                                            Rect value4 = new Rect(Math.Min(point2.X, point3.X),
-                                                Math.Min(point2.Y, point3.Y), Math.Max(Math.Abs(point3.X - point2.X), GeometryConstants.Epsilon),
-                                                Math.Max(Math.Abs(point3.Y - point2.Y), GeometryConstants.Epsilon));
+                                            Rect segmentBounds = new Rect(Math.Min(segmentStart.X, segmentEnd.X),
+                                                Math.Min(segmentStart.Y, segmentEnd.Y), Math.Max(Math.Abs(segmentEnd.X - segmentStart.X), GeometryConstants.Epsilon),
+                                                Math.Max(Math.Abs(segmentEnd.Y - segmentStart.Y), GeometryConstants.Epsilon));
 
                                             // Segment boxes have each side widened to at least
                                             // epsilon, so this check only catches segments shorter
                                             // than epsilon both ways.
-                                            if (value4.Height <= GeometryConstants.Epsilon && value4.Width <= GeometryConstants.Epsilon)
+                                            if (segmentBounds.Height <= GeometryConstants.Epsilon && segmentBounds.Width <= GeometryConstants.Epsilon)
                                                 continue;
 
-                                            if (p.IntersectsBounds(value4) == true)
+                                            if (currentLink.IntersectsBounds(segmentBounds) == true)
                                             {
                                                 count++;
 
-                                                k.Remove(o0);
-                                                q = k.Count;
+                                                ends.Remove(current);
+                                                q = ends.Count;
                                                 // After a removal the scan restarts; the loop
                                                 // increment makes the next index 1, so entry 0 is
                                                 // not checked again in this round.
@@ -725,46 +725,46 @@ namespace IxvoTran.Diagramming.Layout
 
             for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.Columns[i];
-                ItemGroup c = (ItemGroup)o;
-                foreach (Rect r in c.Members)
+                object column = planner.Result.Columns[i];
+                ItemGroup columnGroup = (ItemGroup)column;
+                foreach (Rect r in columnGroup.Members)
                 {
-                    ArrayList k = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        k.AddRange((ArrayList)spaceLinks[r]);
+                        ends.AddRange((ArrayList)spaceLinks[r]);
 
-                        if (k.Count > 1)
+                        if (ends.Count > 1)
                         {
-                            for (int m = 0; m < k.Count; ++m)
+                            for (int m = 0; m < ends.Count; ++m)
                             {
-                                ConnectorEndInfo o0 = (ConnectorEndInfo)k[m];
-                                IConnectorLink p = o0.Source;
+                                ConnectorEndInfo current = (ConnectorEndInfo)ends[m];
+                                IConnectorLink currentLink = current.Source;
 
-                                for (int q = 0; q < k.Count; ++q)
+                                for (int q = 0; q < ends.Count; ++q)
                                 {
-                                    IConnectorLink r2 = ((ConnectorEndInfo)k[q]).Source;
-                                    if (q != m && r2 != p)
+                                    IConnectorLink otherLink = ((ConnectorEndInfo)ends[q]).Source;
+                                    if (q != m && otherLink != currentLink)
                                     {
-                                        for (int s = 0; s < r2.Points.Count - 1; ++s)
+                                        for (int s = 0; s < otherLink.Points.Count - 1; ++s)
                                         {
-                                            Point point2 = r2.Points[s];
-                                            Point point3 = r2.Points[s + 1];
+                                            Point segmentStart = otherLink.Points[s];
+                                            Point segmentEnd = otherLink.Points[s + 1];
 
-                                            Rect value4 = new Rect(Math.Min(point2.X, point3.X),
-                                                Math.Min(point2.Y, point3.Y), Math.Max(Math.Abs(point3.X - point2.X), GeometryConstants.Epsilon),
-                                                Math.Max(Math.Abs(point3.Y - point2.Y), GeometryConstants.Epsilon));
+                                            Rect segmentBounds = new Rect(Math.Min(segmentStart.X, segmentEnd.X),
+                                                Math.Min(segmentStart.Y, segmentEnd.Y), Math.Max(Math.Abs(segmentEnd.X - segmentStart.X), GeometryConstants.Epsilon),
+                                                Math.Max(Math.Abs(segmentEnd.Y - segmentStart.Y), GeometryConstants.Epsilon));
 
-                                            if (value4.Width <= GeometryConstants.Epsilon && value4.Height <= GeometryConstants.Epsilon)
+                                            if (segmentBounds.Width <= GeometryConstants.Epsilon && segmentBounds.Height <= GeometryConstants.Epsilon)
                                                 continue;
 
-                                            if (p.IntersectsBounds(value4) == true)
+                                            if (currentLink.IntersectsBounds(segmentBounds) == true)
                                             {
-                                                k.Remove(o0);
+                                                ends.Remove(current);
                                                 m = 0;
                                                 count++;
-                                                q = k.Count;
+                                                q = ends.Count;
                                                 break;
                                             }
                                         }
@@ -786,31 +786,31 @@ namespace IxvoTran.Diagramming.Layout
         {
             for (int i = 0; i < planner.Result.Rows.Count; ++i)
             {
-                object o = planner.Result.Rows[i];
-                ItemGroup b = (ItemGroup)o;
-                foreach (Rect r in b.Members)
+                object row = planner.Result.Rows[i];
+                ItemGroup rowGroup = (ItemGroup)row;
+                foreach (Rect r in rowGroup.Members)
                 {
-                    ArrayList j = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        j.AddRange((ArrayList)spaceLinks[r]);
+                        ends.AddRange((ArrayList)spaceLinks[r]);
 
-                        if (j.Count > 1)
+                        if (ends.Count > 1)
                         {
                             double position = 0;
                             double otherPosition = 0;
                             bool swapped = false;
 
-                            for (int k = 0; k < j.Count; ++k)
+                            for (int k = 0; k < ends.Count; ++k)
                             {
-                                ConnectorEndInfo current = (ConnectorEndInfo)j[k];
+                                ConnectorEndInfo current = (ConnectorEndInfo)ends[k];
                                 IConnectorLink currentLink = current.Source;
 
                                 position = current.FindCoordinateInside(r, "X");
-                                for (int n = 0; n < j.Count; ++n)
+                                for (int n = 0; n < ends.Count; ++n)
                                 {
-                                    ConnectorEndInfo other = (ConnectorEndInfo)j[n];
+                                    ConnectorEndInfo other = (ConnectorEndInfo)ends[n];
                                     IConnectorLink otherLink = other.Source;
 
                                     if (n != k && otherLink != currentLink)
@@ -819,15 +819,15 @@ namespace IxvoTran.Diagramming.Layout
 
                                         for (int s = 0; s < otherLink.Points.Count - 1; ++s)
                                         {
-                                            Point point2 = otherLink.Points[s];
-                                            Point point3 = otherLink.Points[s + 1];
+                                            Point segmentStart = otherLink.Points[s];
+                                            Point segmentEnd = otherLink.Points[s + 1];
 
-                                            Rect r0 = RectGeometry.RectFromPoints(point2, point3);
+                                            Rect segmentBounds = RectGeometry.RectFromPoints(segmentStart, segmentEnd);
 
-                                            if (r0.Height <= GeometryConstants.Epsilon && r0.Width <= GeometryConstants.Epsilon)
+                                            if (segmentBounds.Height <= GeometryConstants.Epsilon && segmentBounds.Width <= GeometryConstants.Epsilon)
                                                 continue;
 
-                                            if (currentLink.IntersectsBounds(r0) == false)
+                                            if (currentLink.IntersectsBounds(segmentBounds) == false)
                                                 continue;
 
                                             otherPosition = other.FindCoordinateInside(r, "X");
@@ -849,7 +849,7 @@ namespace IxvoTran.Diagramming.Layout
 
                                 if (swapped)
                                 {
-                                    j.Remove(current);
+                                    ends.Remove(current);
                                     k = 0;
                                     continue;
                                 }
@@ -868,30 +868,30 @@ namespace IxvoTran.Diagramming.Layout
         {
             for (int i = 0; i < planner.Result.Columns.Count; ++i)
             {
-                object o = planner.Result.Columns[i];
-                ItemGroup b = (ItemGroup)o;
-                foreach (Rect r in b.Members)
+                object column = planner.Result.Columns[i];
+                ItemGroup columnGroup = (ItemGroup)column;
+                foreach (Rect r in columnGroup.Members)
                 {
-                    ArrayList j = new ArrayList();
+                    ArrayList ends = new ArrayList();
 
                     if (spaceLinks.Contains(r))
                     {
-                        j.AddRange((ArrayList)spaceLinks[r]);
+                        ends.AddRange((ArrayList)spaceLinks[r]);
 
-                        if (j.Count > 1)
+                        if (ends.Count > 1)
                         {
                             double position = 0;
                             double otherPosition = 0;
                             bool swapped = false;
-                            for (int k = 0; k < j.Count; ++k)
+                            for (int k = 0; k < ends.Count; ++k)
                             {
-                                ConnectorEndInfo current = (ConnectorEndInfo)j[k];
+                                ConnectorEndInfo current = (ConnectorEndInfo)ends[k];
                                 IConnectorLink currentLink = current.Source;
 
                                 position = current.FindCoordinateInside(r, "Y");
-                                for (int n = 0; n < j.Count; ++n)
+                                for (int n = 0; n < ends.Count; ++n)
                                 {
-                                    ConnectorEndInfo other = (ConnectorEndInfo)j[n];
+                                    ConnectorEndInfo other = (ConnectorEndInfo)ends[n];
                                     IConnectorLink otherLink = other.Source;
 
                                     if (n != k && otherLink != currentLink)
@@ -900,15 +900,15 @@ namespace IxvoTran.Diagramming.Layout
 
                                         for (int s = 0; s < otherLink.Points.Count - 1; ++s)
                                         {
-                                            Point point2 = otherLink.Points[s];
-                                            Point point3 = otherLink.Points[s + 1];
+                                            Point segmentStart = otherLink.Points[s];
+                                            Point segmentEnd = otherLink.Points[s + 1];
 
-                                            Rect r0 = RectGeometry.RectFromPoints(point2, point3);
+                                            Rect segmentBounds = RectGeometry.RectFromPoints(segmentStart, segmentEnd);
 
-                                            if (r0.Height <= GeometryConstants.Epsilon && r0.Width <= GeometryConstants.Epsilon)
+                                            if (segmentBounds.Height <= GeometryConstants.Epsilon && segmentBounds.Width <= GeometryConstants.Epsilon)
                                                 continue;
 
-                                            if (currentLink.IntersectsBounds(r0) == false)
+                                            if (currentLink.IntersectsBounds(segmentBounds) == false)
                                                 continue;
 
                                             otherPosition = other.FindCoordinateInside(r, "Y");
@@ -928,7 +928,7 @@ namespace IxvoTran.Diagramming.Layout
 
                                 if (swapped)
                                 {
-                                    j.Remove(current);
+                                    ends.Remove(current);
                                     k = 0;
                                     continue;
                                 }
