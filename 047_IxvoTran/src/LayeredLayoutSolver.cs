@@ -187,13 +187,13 @@ internal class LayeredLayoutSolver
 		{
 			progress(progressStep++, progressTotal);
 		}
-		foreach (NodeBox box2 in builder.Boxes)
+		foreach (NodeBox box in builder.Boxes)
 		{
-			parameters.Obstacles.RecordNode(box2);
+			parameters.Obstacles.RecordNode(box);
 		}
-		foreach (BoxEdge boxEdge2 in builder.EdgeBoxes)
+		foreach (BoxEdge boxEdge in builder.EdgeBoxes)
 		{
-			parameters.Obstacles.RecordEdge(boxEdge2);
+			parameters.Obstacles.RecordEdge(boxEdge);
 		}
 		parameters.Obstacles.Depth = layers.Count;
 		CollectRoutes();
@@ -201,28 +201,28 @@ internal class LayeredLayoutSolver
 		{
 			progress(progressTotal, progressTotal);
 		}
-		foreach (NodeBox box3 in builder.Boxes)
+		foreach (NodeBox box in builder.Boxes)
 		{
-			if (box3.Node != null)
+			if (box.Node != null)
 			{
-				box3.Node.Bounds = box3.Bounds;
+				box.Node.Bounds = box.Bounds;
 			}
 		}
-		foreach (BoxEdge boxEdge3 in builder.EdgeBoxes)
+		foreach (BoxEdge boxEdge in builder.EdgeBoxes)
 		{
-			if (boxEdge3.Edge != null)
+			if (boxEdge.Edge != null)
 			{
-				object route = boxEdge3.GetData(2);
+				object route = boxEdge.GetData(2);
 				if (route != null)
 				{
 					ArrayList points = route as ArrayList;
-					if (boxEdge3.IsReversed)
+					if (boxEdge.IsReversed)
 					{
 						// Routes of reversed edges were built from the reversed direction, so
 						// their points are turned back to run from the original source.
 						points.Reverse();
 					}
-					boxEdge3.Edge.SetRoute(points);
+					boxEdge.Edge.SetRoute(points);
 				}
 			}
 		}
@@ -236,9 +236,9 @@ internal class LayeredLayoutSolver
 		{
 			list.Add(edge.Source);
 		}
-		foreach (BoxEdge edge2 in box.Outgoing)
+		foreach (BoxEdge edge in box.Outgoing)
 		{
-			list.Add(edge2.Target);
+			list.Add(edge.Target);
 		}
 		return list;
 	}
@@ -302,61 +302,61 @@ internal class LayeredLayoutSolver
 		else if (settings.Compact)
 		{
 			Dictionary<NodeBox, int> depths = new Dictionary<NodeBox, int>();
-			Queue<NodeBox> queue2 = new Queue<NodeBox>();
+			Queue<NodeBox> queue = new Queue<NodeBox>();
 			foreach (NodeBox box in builder.Boxes)
 			{
 				if (box.Incoming.Count == 0)
 				{
 					depths[box] = 0;
-					queue2.Enqueue(box);
+					queue.Enqueue(box);
 				}
 			}
-			while (queue2.Count > 0)
+			while (queue.Count > 0)
 			{
-				NodeBox current2 = queue2.Dequeue();
-				foreach (BoxEdge edge in current2.Outgoing)
+				NodeBox current = queue.Dequeue();
+				foreach (BoxEdge edge in current.Outgoing)
 				{
 					NodeBox next = edge.Target;
 					if (!depths.ContainsKey(next))
 					{
 						// Depth is the longest path from a box with no incoming links. A box is
 						// queued again whenever its depth may have grown.
-						depths.Add(next, depths[current2] + 1);
+						depths.Add(next, depths[current] + 1);
 					}
 					else
 					{
-						depths[next] = Math.Max(depths[next], depths[current2] + 1);
+						depths[next] = Math.Max(depths[next], depths[current] + 1);
 					}
-					if (!queue2.Contains(next))
+					if (!queue.Contains(next))
 					{
-						queue2.Enqueue(next);
+						queue.Enqueue(next);
 					}
 				}
 			}
 			int maxDepth = 0;
-			foreach (NodeBox key2 in depths.Keys)
+			foreach (NodeBox box in depths.Keys)
 			{
-				maxDepth = Math.Max(maxDepth, depths[key2]);
+				maxDepth = Math.Max(maxDepth, depths[box]);
 			}
 			List<NodeBox> sorted = new List<NodeBox>();
 			sorted.AddRange(depths.Keys);
 			// Going from deepest to shallowest, each box is pulled down to just above its nearest
 			// successor. This shortens links from boxes whose successors are deep.
 			sorted.Sort((node1, node2) => -depths[node1].CompareTo(depths[node2]));
-			foreach (NodeBox box2 in sorted)
+			foreach (NodeBox box in sorted)
 			{
 				int minDepth = int.MaxValue;
-				if (box2.Outgoing.Count == 0)
+				if (box.Outgoing.Count == 0)
 				{
 					continue;
 				}
-				foreach (BoxEdge edge2 in box2.Outgoing)
+				foreach (BoxEdge edge in box.Outgoing)
 				{
-					minDepth = Math.Min(minDepth, depths[edge2.Target]);
+					minDepth = Math.Min(minDepth, depths[edge.Target]);
 				}
 				if (minDepth > 1)
 				{
-					depths[box2] = minDepth - 1;
+					depths[box] = minDepth - 1;
 				}
 			}
 			layers = new List<NodeList>();
@@ -364,11 +364,11 @@ internal class LayeredLayoutSolver
 			{
 				layers.Add(new NodeList());
 			}
-			foreach (NodeBox key3 in depths.Keys)
+			foreach (NodeBox box in depths.Keys)
 			{
-				int depth = depths[key3];
-				(key3.Tag as NodeMetrics).Rank = depth;
-				layers[depth].Add(key3);
+				int depth = depths[box];
+				(box.Tag as NodeMetrics).Rank = depth;
+				layers[depth].Add(box);
 			}
 		}
 		else
@@ -390,11 +390,11 @@ internal class LayeredLayoutSolver
 			for (int l = 0; l < path.Nodes.Count; l++)
 			{
 				NodeBox pathBox = null;
-				foreach (NodeBox box3 in builder.Boxes)
+				foreach (NodeBox box in builder.Boxes)
 				{
-					if (box3.Node == path.Nodes[l])
+					if (box.Node == path.Nodes[l])
 					{
-						pathBox = box3;
+						pathBox = box;
 						break;
 					}
 				}
@@ -404,11 +404,11 @@ internal class LayeredLayoutSolver
 			foreach (ITreeMapNode node in path.Nodes)
 			{
 				NodeBox nodeBox = null;
-				foreach (NodeBox box4 in builder.Boxes)
+				foreach (NodeBox box in builder.Boxes)
 				{
-					if (box4.Node == node)
+					if (box.Node == node)
 					{
-						nodeBox = box4;
+						nodeBox = box;
 						break;
 					}
 				}
@@ -428,21 +428,21 @@ internal class LayeredLayoutSolver
 				while (changed)
 				{
 					changed = false;
-					foreach (NodeList layer2 in layers)
+					foreach (NodeList layer in layers)
 					{
-						if (layer2.Count <= maxLayerSize)
+						if (layer.Count <= maxLayerSize)
 						{
 							continue;
 						}
 						SortedList candidates = new SortedList();
-						foreach (NodeBox box5 in layer2)
+						foreach (NodeBox box in layer)
 						{
-							NodeMetrics metrics = box5.Tag as NodeMetrics;
+							NodeMetrics metrics = box.Tag as NodeMetrics;
 							int balance = 0;
 							int boxRank = metrics.Rank;
-							foreach (BoxEdge edge3 in box5.Outgoing)
+							foreach (BoxEdge edge in box.Outgoing)
 							{
-								if ((edge3.Target.Tag as NodeMetrics).Rank <= boxRank)
+								if ((edge.Target.Tag as NodeMetrics).Rank <= boxRank)
 								{
 									balance++;
 								}
@@ -451,9 +451,9 @@ internal class LayeredLayoutSolver
 									balance--;
 								}
 							}
-							foreach (BoxEdge edge4 in box5.Incoming)
+							foreach (BoxEdge edge in box.Incoming)
 							{
-								if ((edge4.Source.Tag as NodeMetrics).Rank <= boxRank)
+								if ((edge.Source.Tag as NodeMetrics).Rank <= boxRank)
 								{
 									balance++;
 								}
@@ -467,7 +467,7 @@ internal class LayeredLayoutSolver
 								// Only boxes with more links to the same or earlier layers than to
 								// later ones qualify. A SortedList keeps one box per balance
 								// value, the last one seen.
-								candidates[balance] = box5;
+								candidates[balance] = box;
 							}
 						}
 						if (candidates.Keys.Count == 0)
@@ -476,7 +476,7 @@ internal class LayeredLayoutSolver
 						}
 						changed = true;
 						NodeList nextLayer = null;
-						int index = layers.IndexOf(layer2);
+						int index = layers.IndexOf(layer);
 						if (index == layers.Count - 1)
 						{
 							nextLayer = new NodeList();
@@ -486,13 +486,13 @@ internal class LayeredLayoutSolver
 						{
 							nextLayer = layers[index + 1];
 						}
-						while (layer2.Count > maxLayerSize && candidates.Keys.Count > 0)
+						while (layer.Count > maxLayerSize && candidates.Keys.Count > 0)
 						{
 							// The box with the highest balance moves first, one layer down.
 							NodeBox moved = candidates.GetByIndex(candidates.Count - 1) as NodeBox;
 							candidates.RemoveAt(candidates.Count - 1);
 							nextLayer.Add(moved);
-							layer2.Remove(moved);
+							layer.Remove(moved);
 							(moved.Tag as NodeMetrics).Rank++;
 						}
 						if (changed)
@@ -506,24 +506,24 @@ internal class LayeredLayoutSolver
 			}
 			if (settings.AllowBackEdges)
 			{
-				foreach (NodeBox box6 in builder.Boxes)
+				foreach (NodeBox box in builder.Boxes)
 				{
 					bool hasLayer = false;
 					int requestedLayer = 0;
-					if (box6.Node.tags.Contains(default(LayeredLayoutTraits)) && box6.Node.tags[default(LayeredLayoutTraits)] is int)
+					if (box.Node.tags.Contains(default(LayeredLayoutTraits)) && box.Node.tags[default(LayeredLayoutTraits)] is int)
 					{
 						hasLayer = true;
-						requestedLayer = (int)box6.Node.tags[default(LayeredLayoutTraits)];
+						requestedLayer = (int)box.Node.tags[default(LayeredLayoutTraits)];
 					}
 					if (!hasLayer)
 					{
 						continue;
 					}
-					NodeMetrics metrics2 = box6.Tag as NodeMetrics;
-					NodeList oldLayer = layers[metrics2.Rank];
+					NodeMetrics metrics = box.Tag as NodeMetrics;
+					NodeList oldLayer = layers[metrics.Rank];
 					if (oldLayer != null)
 					{
-						oldLayer.Remove(box6);
+						oldLayer.Remove(box);
 					}
 					if (requestedLayer < 0)
 					{
@@ -539,31 +539,31 @@ internal class LayeredLayoutSolver
 					{
 						requestedLayer = layers.Count - 1;
 					}
-					layers[requestedLayer].Add(box6);
-					metrics2.Rank = requestedLayer;
+					layers[requestedLayer].Add(box);
+					metrics.Rank = requestedLayer;
 				}
 			}
 			bool pushed = true;
 			while (pushed)
 			{
 				pushed = false;
-				int layerIndex2 = 0;
+				int layerIndex = 0;
 				List<NodeBox> toMove = new List<NodeBox>();
-				foreach (NodeList layer3 in layers)
+				foreach (NodeList layer in layers)
 				{
 					toMove.Clear();
-					foreach (NodeBox box7 in layer3)
+					foreach (NodeBox box in layer)
 					{
-						foreach (BoxEdge edge5 in box7.Outgoing)
+						foreach (BoxEdge edge in box.Outgoing)
 						{
 							// A link between boxes in one layer is resolved by moving its target
 							// one layer down. Each change restarts the scan, since the layer list
 							// may grow.
-							if (edge5.Target != box7 && (edge5.Target.Tag as NodeMetrics).Rank == layerIndex2)
+							if (edge.Target != box && (edge.Target.Tag as NodeMetrics).Rank == layerIndex)
 							{
-								if (!toMove.Contains(edge5.Target))
+								if (!toMove.Contains(edge.Target))
 								{
-									toMove.Add(edge5.Target);
+									toMove.Add(edge.Target);
 								}
 								pushed = true;
 							}
@@ -571,31 +571,31 @@ internal class LayeredLayoutSolver
 					}
 					if (pushed)
 					{
-						NodeList sameLayer = layers[layerIndex2];
+						NodeList sameLayer = layers[layerIndex];
 						NodeList followingLayer = null;
-						if (layerIndex2 == layers.Count - 1)
+						if (layerIndex == layers.Count - 1)
 						{
 							followingLayer = new NodeList();
 							layers.Add(followingLayer);
 						}
 						else
 						{
-							followingLayer = layers[layerIndex2 + 1];
+							followingLayer = layers[layerIndex + 1];
 						}
-						foreach (NodeBox box8 in toMove)
+						foreach (NodeBox box in toMove)
 						{
 							// The last remaining box of a layer is never moved, so no layer is
 							// left empty.
 							if (sameLayer.Count > 1)
 							{
-								followingLayer.Add(box8);
-								sameLayer.Remove(box8);
-								(box8.Tag as NodeMetrics).Rank++;
+								followingLayer.Add(box);
+								sameLayer.Remove(box);
+								(box.Tag as NodeMetrics).Rank++;
 							}
 						}
 						break;
 					}
-					layerIndex2++;
+					layerIndex++;
 				}
 			}
 		}
@@ -629,12 +629,12 @@ internal class LayeredLayoutSolver
 	private double GetDistance(NodeBox first, NodeBox second)
 	{
 		int rank = Metrics(first).Rank;
-		int order = Metrics(first).Order;
-		int order2 = Metrics(second).Order;
+		int firstOrder = Metrics(first).Order;
+		int secondOrder = Metrics(second).Order;
 		double distance = 0.0;
 		// The distance between two boxes in one layer is the sum of the gaps between their orders.
 		// For example, orders 1 and 4 sum gaps[rank][1..3].
-		for (int i = Math.Min(order, order2); i < Math.Max(order, order2); i++)
+		for (int i = Math.Min(firstOrder, secondOrder); i < Math.Max(firstOrder, secondOrder); i++)
 		{
 			distance += gaps[rank][i];
 		}
@@ -721,12 +721,12 @@ internal class LayeredLayoutSolver
 			// The group is moved right as far as the nearest box of an earlier-placed group
 			// allows.
 			double shift = double.PositiveInfinity;
-			foreach (NodeBox box2 in group)
+			foreach (NodeBox box in group)
 			{
-				NodeBox right = RightNeighbor(box2);
+				NodeBox right = RightNeighbor(box);
 				if (right != null && leftBlocks[right] != i)
 				{
-					shift = Math.Min(shift, positions[right] - positions[box2] - GetDistance(box2, right));
+					shift = Math.Min(shift, positions[right] - positions[box] - GetDistance(box, right));
 				}
 			}
 			// When no other group limits the shift, the group moves to the median offset of its
@@ -735,25 +735,25 @@ internal class LayeredLayoutSolver
 			if (double.IsPositiveInfinity(shift))
 			{
 				List<double> offsets = new List<double>();
-				foreach (NodeBox box3 in group)
+				foreach (NodeBox box in group)
 				{
 					List<NodeBox> neighbors = new List<NodeBox>();
-					neighbors.AddRange(previousNeighbors[box3]);
-					neighbors.AddRange(nextNeighbors[box3]);
+					neighbors.AddRange(previousNeighbors[box]);
+					neighbors.AddRange(nextNeighbors[box]);
 					foreach (NodeBox neighbor in neighbors)
 					{
 						if (leftBlocks[neighbor] < i)
 						{
-							offsets.Add(positions[neighbor] - positions[box3]);
+							offsets.Add(positions[neighbor] - positions[box]);
 						}
 					}
 				}
 				offsets.Sort();
 				shift = ((offsets.Count == 0) ? 0.0 : ((offsets.Count % 2 != 1) ? ((offsets[offsets.Count / 2 - 1] + offsets[offsets.Count / 2]) / 2.0) : offsets[offsets.Count / 2]));
 			}
-			foreach (NodeBox box4 in group)
+			foreach (NodeBox box in group)
 			{
-				positions[box4] += shift;
+				positions[box] += shift;
 			}
 		}
 		return positions;
@@ -780,36 +780,36 @@ internal class LayeredLayoutSolver
 			// This mirrors AlignLeft. The group is moved left, bounded by boxes of other groups on
 			// its left.
 			double shift = double.NegativeInfinity;
-			foreach (NodeBox box2 in group)
+			foreach (NodeBox box in group)
 			{
-				NodeBox left = LeftNeighbor(box2);
+				NodeBox left = LeftNeighbor(box);
 				if (left != null && rightBlocks[left] != i)
 				{
-					shift = Math.Max(shift, positions[left] - positions[box2] + GetDistance(left, box2));
+					shift = Math.Max(shift, positions[left] - positions[box] + GetDistance(left, box));
 				}
 			}
 			if (double.IsNegativeInfinity(shift))
 			{
 				List<double> offsets = new List<double>();
-				foreach (NodeBox box3 in group)
+				foreach (NodeBox box in group)
 				{
 					List<NodeBox> neighbors = new List<NodeBox>();
-					neighbors.AddRange(previousNeighbors[box3]);
-					neighbors.AddRange(nextNeighbors[box3]);
+					neighbors.AddRange(previousNeighbors[box]);
+					neighbors.AddRange(nextNeighbors[box]);
 					foreach (NodeBox neighbor in neighbors)
 					{
 						if (rightBlocks[neighbor] < i)
 						{
-							offsets.Add(positions[neighbor] - positions[box3]);
+							offsets.Add(positions[neighbor] - positions[box]);
 						}
 					}
 				}
 				offsets.Sort();
 				shift = ((offsets.Count == 0) ? 0.0 : ((offsets.Count % 2 != 1) ? ((offsets[offsets.Count / 2 - 1] + offsets[offsets.Count / 2]) / 2.0) : offsets[offsets.Count / 2]));
 			}
-			foreach (NodeBox box4 in group)
+			foreach (NodeBox box in group)
 			{
-				positions[box4] += shift;
+				positions[box] += shift;
 			}
 		}
 		return positions;
@@ -824,14 +824,14 @@ internal class LayeredLayoutSolver
 		gaps = new double[layers.Count][];
 		for (int i = 0; i < layers.Count; i++)
 		{
-			NodeList layer2 = layers[i];
-			gaps[i] = new double[layer2.Count];
-			for (int j = 0; j < layer2.Count; j++)
+			NodeList layer = layers[i];
+			gaps[i] = new double[layer.Count];
+			for (int j = 0; j < layer.Count; j++)
 			{
-				NodeBox box = layer2[j];
+				NodeBox box = layer[j];
 				Metrics(box).Order = j;
 				gaps[i][j] = settings.LevelSpacing;
-				if (j >= layer2.Count - 1)
+				if (j >= layer.Count - 1)
 				{
 					continue;
 				}
@@ -839,20 +839,20 @@ internal class LayeredLayoutSolver
 				{
 					// The gap between neighbors is LevelSpacing plus half of each box's size
 					// across the flow. Widths 40 and 60 with spacing 10 give 10 + 50 = 60.
-					gaps[i][j] += (box.Bounds.Width + layer2[j + 1].Bounds.Width) / 2.0;
+					gaps[i][j] += (box.Bounds.Width + layer[j + 1].Bounds.Width) / 2.0;
 				}
 				else
 				{
-					gaps[i][j] += (box.Bounds.Height + layer2[j + 1].Bounds.Height) / 2.0;
+					gaps[i][j] += (box.Bounds.Height + layer[j + 1].Bounds.Height) / 2.0;
 				}
 			}
 		}
 		nextNeighbors = new Dictionary<NodeBox, List<NodeBox>>();
 		previousNeighbors = new Dictionary<NodeBox, List<NodeBox>>();
-		foreach (NodeBox box2 in builder.Boxes)
+		foreach (NodeBox box in builder.Boxes)
 		{
-			nextNeighbors[box2] = new List<NodeBox>();
-			previousNeighbors[box2] = new List<NodeBox>();
+			nextNeighbors[box] = new List<NodeBox>();
+			previousNeighbors[box] = new List<NodeBox>();
 		}
 		foreach (BoxEdge edge in builder.EdgeBoxes)
 		{
@@ -873,20 +873,20 @@ internal class LayeredLayoutSolver
 			nextNeighbors[shallower].Add(deeper);
 			previousNeighbors[deeper].Add(shallower);
 		}
-		foreach (List<NodeBox> value in nextNeighbors.Values)
+		foreach (List<NodeBox> successors in nextNeighbors.Values)
 		{
-			value.Sort(CompareByWeight);
+			successors.Sort(CompareByWeight);
 		}
-		foreach (List<NodeBox> value2 in previousNeighbors.Values)
+		foreach (List<NodeBox> predecessors in previousNeighbors.Values)
 		{
-			value2.Sort(CompareByWeight);
+			predecessors.Sort(CompareByWeight);
 		}
 		for (int k = 0; k < layers.Count - 1; k++)
 		{
-			NodeList layer3 = layers[k];
-			for (int l = 0; l < layer3.Count - 1; l++)
+			NodeList layer = layers[k];
+			for (int l = 0; l < layer.Count - 1; l++)
 			{
-				NodeBox first = layer3[l];
+				NodeBox first = layer[l];
 				if (!Metrics(first).Skip)
 				{
 					continue;
@@ -899,9 +899,9 @@ internal class LayeredLayoutSolver
 				{
 					continue;
 				}
-				for (int m = l + 1; m < layer3.Count; m++)
+				for (int m = l + 1; m < layer.Count; m++)
 				{
-					NodeBox second = layer3[m];
+					NodeBox second = layer[m];
 					if (!Metrics(second).Skip)
 					{
 						continue;
@@ -928,23 +928,23 @@ internal class LayeredLayoutSolver
 		Dictionary<NodeBox, double> leftPositions = AlignLeft(leftGroups);
 		Dictionary<NodeBox, double> rightPositions = AlignRight(rightGroups);
 		Dictionary<NodeBox, double> positions = new Dictionary<NodeBox, double>();
-		foreach (NodeBox box3 in builder.Boxes)
+		foreach (NodeBox box in builder.Boxes)
 		{
 			// The final coordinate is the mean of the left-packed and right-packed results. This
 			// balances the bias of each packing.
-			positions[box3] = (leftPositions[box3] + rightPositions[box3]) / 2.0;
+			positions[box] = (leftPositions[box] + rightPositions[box]) / 2.0;
 		}
 		Dictionary<NodeBox, int> directions = new Dictionary<NodeBox, int>();
 		Dictionary<NodeBox, bool> aligned = new Dictionary<NodeBox, bool>();
-		foreach (NodeList layer4 in layers)
+		foreach (NodeList layer in layers)
 		{
 			int lastDummy = -1;
-			for (int n = 0; n < layer4.Count; n++)
+			for (int n = 0; n < layer.Count; n++)
 			{
-				NodeBox box4 = layer4[n];
-				directions[box4] = 0;
-				aligned[box4] = false;
-				if (!IsDummy(box4))
+				NodeBox box = layer[n];
+				directions[box] = 0;
+				aligned[box] = false;
+				if (!IsDummy(box))
 				{
 					continue;
 				}
@@ -958,10 +958,10 @@ internal class LayeredLayoutSolver
 					lastDummy = n;
 					continue;
 				}
-				directions[layer4[lastDummy]] = 0;
+				directions[layer[lastDummy]] = 0;
 				// Two non-adjacent dummies count as aligned when their spacing is exactly the
 				// minimum required distance.
-				aligned[layer4[lastDummy]] = positions[box4] - positions[layer4[lastDummy]] == GetDistance(layer4[lastDummy], box4);
+				aligned[layer[lastDummy]] = positions[box] - positions[layer[lastDummy]] == GetDistance(layer[lastDummy], box);
 				lastDummy = n;
 			}
 		}
@@ -972,23 +972,23 @@ internal class LayeredLayoutSolver
 			int layerIndex = ((step == 1) ? 0 : (layers.Count - 1));
 			for (int end = ((step == 1) ? layers.Count : (-1)); layerIndex != end; layerIndex += step)
 			{
-				NodeList layer5 = layers[layerIndex];
-				int dummyIndex = FirstDummyIndex(layer5);
+				NodeList layer = layers[layerIndex];
+				int dummyIndex = FirstDummyIndex(layer);
 				NodeBox dummy;
 				List<NodeBox> segment;
 				if (dummyIndex != -1)
 				{
-					dummy = layer5[dummyIndex];
+					dummy = layer[dummyIndex];
 					segment = new List<NodeBox>();
 					for (int p = 0; p < dummyIndex; p++)
 					{
-						segment.Add(layer5[p]);
+						segment.Add(layer[p]);
 					}
 				}
 				else
 				{
 					dummy = null;
-					segment = layer5;
+					segment = layer;
 				}
 				if (segment.Count > 0)
 				{
@@ -1006,14 +1006,14 @@ internal class LayeredLayoutSolver
 				}
 				while (dummy != null)
 				{
-					NodeBox nextDummy = NextDummy(layer5, dummy);
+					NodeBox nextDummy = NextDummy(layer, dummy);
 					if (nextDummy == null)
 					{
 						dummyIndex = Metrics(dummy).Order;
 						segment = new List<NodeBox>();
-						for (int p = dummyIndex + 1; p < layer5.Count; p++)
+						for (int p = dummyIndex + 1; p < layer.Count; p++)
 						{
-							segment.Add(layer5[p]);
+							segment.Add(layer[p]);
 						}
 						if (segment.Count > 0)
 						{
@@ -1032,7 +1032,7 @@ internal class LayeredLayoutSolver
 						segment = new List<NodeBox>();
 						for (int p = dummyIndex + 1; p < nextIndex; p++)
 						{
-							segment.Add(layer5[p]);
+							segment.Add(layer[p]);
 						}
 						if (segment.Count > 0)
 						{
@@ -1051,33 +1051,33 @@ internal class LayeredLayoutSolver
 		int current = ((settings.Style != OnOffState.Off) ? (layers.Count - 1) : 0);
 		while ((settings.Style == OnOffState.Off) ? (current < layers.Count) : (current >= 0))
 		{
-			NodeList layer6 = layers[current];
+			NodeList layer = layers[current];
 			double thickness = double.MinValue;
-			foreach (NodeBox box5 in layer6)
+			foreach (NodeBox box in layer)
 			{
 				if (settings.Direction == FlowDirection.Forward)
 				{
-					thickness = Math.Max(thickness, box5.Bounds.Height);
+					thickness = Math.Max(thickness, box.Bounds.Height);
 				}
 				else
 				{
-					thickness = Math.Max(thickness, box5.Bounds.Width);
+					thickness = Math.Max(thickness, box.Bounds.Width);
 				}
 			}
-			foreach (NodeBox box6 in layer6)
+			foreach (NodeBox box in layer)
 			{
-				Rect bounds = box6.Bounds;
+				Rect bounds = box.Bounds;
 				if (settings.Direction == FlowDirection.Forward)
 				{
 					// Each box is centered within the layer's thickness across the flow and
 					// centered on its computed coordinate along the layer.
-					bounds.Location = new Point(positions[box6] - bounds.Width / 2.0, offset + (thickness / 2.0 - box6.Bounds.Height / 2.0));
+					bounds.Location = new Point(positions[box] - bounds.Width / 2.0, offset + (thickness / 2.0 - box.Bounds.Height / 2.0));
 				}
 				else
 				{
-					bounds.Location = new Point(offset + (thickness / 2.0 - box6.Bounds.Width / 2.0), positions[box6] - bounds.Height / 2.0);
+					bounds.Location = new Point(offset + (thickness / 2.0 - box.Bounds.Width / 2.0), positions[box] - bounds.Height / 2.0);
 				}
-				box6.Bounds = bounds;
+				box.Bounds = bounds;
 			}
 			// The next layer starts after the thickest box of this one plus NodeSpacing.
 			offset += settings.NodeSpacing + thickness;
