@@ -1109,9 +1109,9 @@ internal class LayeredLayoutSolver
 			{
 				bool allAligned = aligned[previousNeighbor];
 				NodeList neighborLayer = layers[layerIndex];
-				int start = Metrics(previousNeighbor).Order;
-				int stop = Metrics(neighbor).Order;
-				for (int i = start + 1; i < stop; i++)
+				int neighborStart = Metrics(previousNeighbor).Order;
+				int neighborStop = Metrics(neighbor).Order;
+				for (int i = neighborStart + 1; i < neighborStop; i++)
 				{
 					if (IsDummy(neighborLayer[i]))
 					{
@@ -1123,9 +1123,9 @@ internal class LayeredLayoutSolver
 				if (allAligned)
 				{
 					directions[previous] = step;
-					int start2 = Metrics(previous).Order;
-					int stop2 = Metrics(box).Order;
-					for (int j = start2 + 1; j < stop2; j++)
+					int start = Metrics(previous).Order;
+					int stop = Metrics(box).Order;
+					for (int j = start + 1; j < stop; j++)
 					{
 						if (IsDummy(layer[j]))
 						{
@@ -1250,20 +1250,20 @@ internal class LayeredLayoutSolver
 		List<KeyValuePair<double, int>> rightEvents = new List<KeyValuePair<double, int>>();
 		for (int j = half; j < count; j++)
 		{
-			int balance2 = 0;
-			foreach (NodeBox neighbor2 in (step == -1) ? nextNeighbors[boxes[j]] : previousNeighbors[boxes[j]])
+			int balance = 0;
+			foreach (NodeBox neighbor in (step == -1) ? nextNeighbors[boxes[j]] : previousNeighbors[boxes[j]])
 			{
-				if (positions[neighbor2] <= positions[boxes[j]])
+				if (positions[neighbor] <= positions[boxes[j]])
 				{
-					balance2++;
+					balance++;
 				}
 				else
 				{
-					balance2--;
-					rightEvents.Add(new KeyValuePair<double, int>(positions[neighbor2] - GetDistance(boxes[j], boxes[half]), 2));
+					balance--;
+					rightEvents.Add(new KeyValuePair<double, int>(positions[neighbor] - GetDistance(boxes[j], boxes[half]), 2));
 				}
 			}
-			rightEvents.Add(new KeyValuePair<double, int>(positions[boxes[j]] - GetDistance(boxes[j], boxes[half]), balance2));
+			rightEvents.Add(new KeyValuePair<double, int>(positions[boxes[j]] - GetDistance(boxes[j], boxes[half]), balance));
 		}
 		if (rightBound != null)
 		{
@@ -1381,9 +1381,9 @@ internal class LayeredLayoutSolver
 			// later moves it into place.
 			position = 0.0;
 		}
-		foreach (NodeBox member2 in GetBlock(box))
+		foreach (NodeBox member in GetBlock(box))
 		{
-			positions[member2] = position;
+			positions[member] = position;
 		}
 	}
 
@@ -1406,9 +1406,9 @@ internal class LayeredLayoutSolver
 		{
 			position = 0.0;
 		}
-		foreach (NodeBox member2 in GetBlock(box))
+		foreach (NodeBox member in GetBlock(box))
 		{
-			positions[member2] = position;
+			positions[member] = position;
 		}
 	}
 
@@ -1546,52 +1546,52 @@ internal class LayeredLayoutSolver
 		int current = ((settings.Style != OnOffState.Off) ? (layers.Count - 1) : 0);
 		while ((settings.Style == OnOffState.Off) ? (current < layers.Count) : (current >= 0))
 		{
-			NodeList layer2 = layers[current];
+			NodeList layer = layers[current];
 			double thickness = double.MinValue;
-			foreach (NodeBox box2 in layer2)
+			foreach (NodeBox box in layer)
 			{
-				thickness = ((settings.Direction != FlowDirection.Forward) ? Math.Max(thickness, box2.Bounds.Width) : Math.Max(thickness, box2.Bounds.Height));
+				thickness = ((settings.Direction != FlowDirection.Forward) ? Math.Max(thickness, box.Bounds.Width) : Math.Max(thickness, box.Bounds.Height));
 			}
 			double previousWeight = 0.0;
-			double position2 = ((settings.Direction != FlowDirection.Forward) ? settings.Margin.Height : settings.Margin.Width);
-			double previousEdge = position2;
-			foreach (NodeBox box3 in layer2)
+			double position = ((settings.Direction != FlowDirection.Forward) ? settings.Margin.Height : settings.Margin.Width);
+			double previousEdge = position;
+			foreach (NodeBox box in layer)
 			{
-				NodeMetrics metrics2 = box3.Tag as NodeMetrics;
-				Rect bounds = box3.Bounds;
+				NodeMetrics metrics = box.Tag as NodeMetrics;
+				Rect bounds = box.Bounds;
 				if (settings.SmoothRouting)
 				{
-					double weight2 = metrics2.Weight;
+					double weight = metrics.Weight;
 					// In smooth routing, positions advance by the weight difference times
 					// LevelSpacing. Weights 0, 1.5 and 2 give offsets 0, 30 and 40 with spacing
 					// 20.
-					position2 += (weight2 - previousWeight) * settings.LevelSpacing;
+					position += (weight - previousWeight) * settings.LevelSpacing;
 					if (settings.Direction == FlowDirection.Forward)
 					{
-						bounds = bounds.Offset(-bounds.Left + position2, -bounds.Top + offset + (thickness / 2.0 - box3.Bounds.Height / 2.0));
+						bounds = bounds.Offset(-bounds.Left + position, -bounds.Top + offset + (thickness / 2.0 - box.Bounds.Height / 2.0));
 					}
 					else
 					{
-						bounds = bounds.Offset(-bounds.Left + offset + (thickness / 2.0 - box3.Bounds.Width / 2.0), -bounds.Top + position2);
+						bounds = bounds.Offset(-bounds.Left + offset + (thickness / 2.0 - box.Bounds.Width / 2.0), -bounds.Top + position);
 					}
-					previousWeight = weight2;
+					previousWeight = weight;
 				}
 				else
 				{
-					double weight3 = metrics2.Weight;
-					int slot2 = (int)Math.Floor(weight3);
-					double slotSize2 = settings.LevelSpacing;
-					if (slotSizes.ContainsKey(slot2))
+					double weight = metrics.Weight;
+					int slot = (int)Math.Floor(weight);
+					double slotSize = settings.LevelSpacing;
+					if (slotSizes.ContainsKey(slot))
 					{
-						slotSize2 = (double)slotSizes[slot2];
+						slotSize = (double)slotSizes[slot];
 					}
-					position2 = (double)slotPositions[slot2];
+					position = (double)slotPositions[slot];
 					if (settings.Direction == FlowDirection.Forward)
 					{
 						// The box sits inside its slot in proportion to the fractional part of its
 						// weight.
-						bounds.X = position2 - box3.Bounds.Width / 2.0 + slotSize2 * (weight3 - slot2);
-						bounds.Y = offset + thickness / 2.0 - box3.Bounds.Height / 2.0;
+						bounds.X = position - box.Bounds.Width / 2.0 + slotSize * (weight - slot);
+						bounds.Y = offset + thickness / 2.0 - box.Bounds.Height / 2.0;
 						// A box closer than a quarter spacing to the previous box is moved to half
 						// a spacing after it, so boxes in one layer never overlap.
 						if (bounds.X < previousEdge + settings.LevelSpacing / 4.0)
@@ -1602,8 +1602,8 @@ internal class LayeredLayoutSolver
 					}
 					else
 					{
-						bounds.X = offset + thickness / 2.0 - box3.Bounds.Width / 2.0;
-						bounds.Y = position2 - box3.Bounds.Height / 2.0 + slotSize2 * (weight3 - slot2);
+						bounds.X = offset + thickness / 2.0 - box.Bounds.Width / 2.0;
+						bounds.Y = position - box.Bounds.Height / 2.0 + slotSize * (weight - slot);
 						if (bounds.Y < previousEdge + settings.LevelSpacing / 4.0)
 						{
 							bounds.Y = previousEdge + settings.LevelSpacing / 2.0;
@@ -1611,7 +1611,7 @@ internal class LayeredLayoutSolver
 						previousEdge = bounds.Bottom;
 					}
 				}
-				box3.Bounds = bounds;
+				box.Bounds = bounds;
 			}
 			offset += settings.NodeSpacing + thickness;
 			current += ((settings.Style == OnOffState.Off) ? 1 : (-1));
@@ -1645,12 +1645,12 @@ internal class LayeredLayoutSolver
 			}
 		}
 		double minWeight = double.MaxValue;
-		foreach (NodeList layer2 in layers)
+		foreach (NodeList layer in layers)
 		{
-			foreach (NodeBox box2 in layer2)
+			foreach (NodeBox box in layer)
 			{
-				NodeMetrics metrics2 = box2.Tag as NodeMetrics;
-				minWeight = Math.Min(minWeight, metrics2.Weight);
+				NodeMetrics metrics = box.Tag as NodeMetrics;
+				minWeight = Math.Min(minWeight, metrics.Weight);
 			}
 		}
 		// Weights are shifted so the smallest is 0. Later placement assumes weights are not
@@ -1659,11 +1659,11 @@ internal class LayeredLayoutSolver
 		{
 			return;
 		}
-		foreach (NodeList layer3 in layers)
+		foreach (NodeList layer in layers)
 		{
-			foreach (NodeBox box3 in layer3)
+			foreach (NodeBox box in layer)
 			{
-				(box3.Tag as NodeMetrics).Weight -= minWeight;
+				(box.Tag as NodeMetrics).Weight -= minWeight;
 			}
 		}
 	}
@@ -1813,16 +1813,16 @@ internal class LayeredLayoutSolver
 				assigned.Add(target);
 			}
 		}
-		foreach (BoxEdge edge2 in box.Incoming)
+		foreach (BoxEdge edge in box.Incoming)
 		{
-			NodeBox source = edge2.Source;
+			NodeBox source = edge.Source;
 			NodeMetrics sourceMetrics = source.Tag as NodeMetrics;
-			int rank2 = metrics.Rank;
+			int rank = metrics.Rank;
 			int sourceRank = sourceMetrics.Rank;
-			if (sourceRank == -1 && rank2 > 0)
+			if (sourceRank == -1 && rank > 0)
 			{
-				sourceMetrics.Rank = rank2 - 1;
-				layers[rank2 - 1].Add(source);
+				sourceMetrics.Rank = rank - 1;
+				layers[rank - 1].Add(source);
 				assigned.Add(source);
 			}
 			else if (sourceRank == -1)
@@ -1956,54 +1956,54 @@ internal class LayeredLayoutSolver
 			{
 				continue;
 			}
-			for (int rank2 = sourceRank + 1; rank2 < targetRank; rank2++)
+			for (int rank = sourceRank + 1; rank < targetRank; rank++)
 			{
-				Rect bounds2 = source.Bounds;
+				Rect bounds = source.Bounds;
 				if (!settings.SmoothRouting || settings.Direction == FlowDirection.Backward)
 				{
-					bounds2.Width /= 100.0;
+					bounds.Width /= 100.0;
 				}
 				if (!settings.SmoothRouting || settings.Direction == FlowDirection.Forward)
 				{
-					bounds2.Height /= 100.0;
+					bounds.Height /= 100.0;
 				}
-				NodeBox dummy2 = new NodeBox(bounds2);
-				NodeList layer2 = layers[rank2];
-				double position2 = (rank2 - sourceRank) * step + sourceWeight;
-				if (position2 > layer2.Count)
+				NodeBox dummy = new NodeBox(bounds);
+				NodeList layer = layers[rank];
+				double position = (rank - sourceRank) * step + sourceWeight;
+				if (position > layer.Count)
 				{
-					position2 = layer2.Count;
+					position = layer.Count;
 				}
 				if (sourceWeight >= layers[sourceRank].Count - 1 && targetWeight >= layers[targetRank].Count - 1)
 				{
-					position2 = layer2.Count;
+					position = layer.Count;
 				}
 				else if (sourceWeight == 0.0 && targetWeight == 0.0)
 				{
-					position2 = 0.0;
+					position = 0.0;
 				}
-				NodeMetrics metrics2 = new NodeMetrics();
-				metrics2.Rank = rank2;
-				metrics2.MinX = 0.0;
-				metrics2.MinY = 0.0;
-				metrics2.Depth = 0;
-				metrics2.Span = 0;
-				metrics2.Weight = position2;
-				metrics2.Skip = true;
-				dummy2.Tag = metrics2;
-				layer2.Insert((int)position2, dummy2);
-				for (int j = (int)position2 + 1; j < layer2.Count; j++)
+				NodeMetrics metrics = new NodeMetrics();
+				metrics.Rank = rank;
+				metrics.MinX = 0.0;
+				metrics.MinY = 0.0;
+				metrics.Depth = 0;
+				metrics.Span = 0;
+				metrics.Weight = position;
+				metrics.Skip = true;
+				dummy.Tag = metrics;
+				layer.Insert((int)position, dummy);
+				for (int j = (int)position + 1; j < layer.Count; j++)
 				{
-					NodeMetrics following2 = layer2[j].Tag as NodeMetrics;
-					following2.Weight++;
+					NodeMetrics following = layer[j].Tag as NodeMetrics;
+					following.Weight++;
 				}
-				BoxEdge link2 = new BoxEdge(previous, dummy2);
-				link2.SetData(1, 0);
-				previous = dummy2;
-				builder.Boxes.Add(dummy2);
-				builder.EdgeBoxes.Add(link2);
-				dummy2.Level = builder.Boxes.Count - 1;
-				RegisterDummy(dummy2, edge);
+				BoxEdge link = new BoxEdge(previous, dummy);
+				link.SetData(1, 0);
+				previous = dummy;
+				builder.Boxes.Add(dummy);
+				builder.EdgeBoxes.Add(link);
+				dummy.Level = builder.Boxes.Count - 1;
+				RegisterDummy(dummy, edge);
 			}
 			edge.Source = previous;
 			edge.SetData(1, targetRank - sourceRank - 1);
@@ -2051,12 +2051,12 @@ internal class LayeredLayoutSolver
 			index++;
 			for (int j = index + 1; j < layer.Count; j++)
 			{
-				NodeMetrics metrics2 = layer[j].Tag as NodeMetrics;
-				double weight2 = metrics2.Weight;
-				double original2 = weight2;
-				weight2 = (layer[j - 1].Tag as NodeMetrics).Weight + settings.Weight * (weight2 - previous);
-				metrics2.Weight = weight2;
-				previous = original2;
+				NodeMetrics metrics = layer[j].Tag as NodeMetrics;
+				double weight = metrics.Weight;
+				double original = weight;
+				weight = (layer[j - 1].Tag as NodeMetrics).Weight + settings.Weight * (weight - previous);
+				metrics.Weight = weight;
+				previous = original;
 			}
 		}
 	}
@@ -2139,11 +2139,11 @@ internal class LayeredLayoutSolver
 		}
 		for (int i = 0; i < layer.Count; i++)
 		{
-			NodeBox box2 = layer[i];
-			NodeMetrics metrics = box2.Tag as NodeMetrics;
+			NodeBox box = layer[i];
+			NodeMetrics metrics = box.Tag as NodeMetrics;
 			double sum = 0.0;
 			int count = 0;
-			foreach (BoxEdge edge in box2.Incoming)
+			foreach (BoxEdge edge in box.Incoming)
 			{
 				if (neighbors.Contains(edge.Source))
 				{
@@ -2152,12 +2152,12 @@ internal class LayeredLayoutSolver
 					sum += sourceMetrics.Weight;
 				}
 			}
-			foreach (BoxEdge edge2 in box2.Outgoing)
+			foreach (BoxEdge edge in box.Outgoing)
 			{
-				if (neighbors.Contains(edge2.Target))
+				if (neighbors.Contains(edge.Target))
 				{
 					count++;
-					NodeMetrics targetMetrics = edge2.Target.Tag as NodeMetrics;
+					NodeMetrics targetMetrics = edge.Target.Tag as NodeMetrics;
 					sum += targetMetrics.Weight;
 				}
 			}
@@ -2190,11 +2190,11 @@ internal class LayeredLayoutSolver
 		}
 		for (int i = 0; i < layer.Count; i++)
 		{
-			NodeBox box2 = layer[i];
-			NodeMetrics metrics = box2.Tag as NodeMetrics;
+			NodeBox box = layer[i];
+			NodeMetrics metrics = box.Tag as NodeMetrics;
 			double sum = 0.0;
 			int count = 0;
-			foreach (BoxEdge edge in box2.Incoming)
+			foreach (BoxEdge edge in box.Incoming)
 			{
 				if (neighbors.Contains(edge.Source))
 				{
@@ -2203,12 +2203,12 @@ internal class LayeredLayoutSolver
 					sum += sourceMetrics.Weight;
 				}
 			}
-			foreach (BoxEdge edge2 in box2.Outgoing)
+			foreach (BoxEdge edge in box.Outgoing)
 			{
-				if (neighbors.Contains(edge2.Target))
+				if (neighbors.Contains(edge.Target))
 				{
 					count++;
-					NodeMetrics targetMetrics = edge2.Target.Tag as NodeMetrics;
+					NodeMetrics targetMetrics = edge.Target.Tag as NodeMetrics;
 					sum += targetMetrics.Weight;
 				}
 			}
@@ -2406,9 +2406,9 @@ internal class LayeredLayoutSolver
 		{
 			upper[box] = null;
 		}
-		foreach (NodeBox box2 in layers[lowerIndex])
+		foreach (NodeBox box in layers[lowerIndex])
 		{
-			lower[box2] = null;
+			lower[box] = null;
 		}
 		ArrayList between = new ArrayList();
 		ArrayList candidates = new ArrayList();
