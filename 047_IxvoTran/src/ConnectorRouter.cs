@@ -37,12 +37,12 @@ internal class ConnectorRouter
 				fromBox.data[directionEntry.Key] = initialLines.Clone();
 			}
 		}
-		foreach (DictionaryEntry directionEntry2 in new Hashtable(toBox.data))
+		foreach (DictionaryEntry directionEntry in new Hashtable(toBox.data))
 		{
-			if (toBox.data.Contains("Initial" + directionEntry2.Key.ToString()))
+			if (toBox.data.Contains("Initial" + directionEntry.Key.ToString()))
 			{
-				ArrayList initialLines = (ArrayList)toBox.data["Initial" + directionEntry2.Key.ToString()];
-				toBox.data[directionEntry2.Key] = initialLines.Clone();
+				ArrayList initialLines = (ArrayList)toBox.data["Initial" + directionEntry.Key.ToString()];
+				toBox.data[directionEntry.Key] = initialLines.Clone();
 			}
 		}
 		return ConnectorRouter.FindRoute(preserveSpaces, originOrientation, destinationOrientation, link);
@@ -54,9 +54,9 @@ internal class ConnectorRouter
 	/// </summary>
 	public static bool RouteByEndSides(IConnectorLink link)
 	{
-		object setDirection;
-		object setDir2;
-		return ConnectorRouter.GetAttachSide(link, true, out setDirection) && ConnectorRouter.GetAttachSide(link, false, out setDir2) && ConnectorRouter.TryConnectSides(true, false, setDirection.ToString(), setDir2.ToString(), link);
+		object originSide;
+		object destinationSide;
+		return ConnectorRouter.GetAttachSide(link, true, out originSide) && ConnectorRouter.GetAttachSide(link, false, out destinationSide) && ConnectorRouter.TryConnectSides(true, false, originSide.ToString(), destinationSide.ToString(), link);
 	}
 
 	/// <summary>
@@ -113,13 +113,13 @@ internal class ConnectorRouter
 		}
 		if (link.Origin != link.Destination)
 		{
-			object setDirection;
-			object setDir2;
+			object side;
+			object otherSide;
 			if (originOrientation == Orientation.Auto && destinationOrientation == Orientation.Auto)
 			{
 				// With both ends on Auto, facing sides come first, then the four straight
 				// pairings, and "AllSpaces" only as a last resort.
-				if (ConnectorRouter.GetFacingSides(link.Origin, link.Destination, out setDirection, out setDir2) && ConnectorRouter.TryConnectSides(false, false, setDirection.ToString(), setDir2.ToString(), link))
+				if (ConnectorRouter.GetFacingSides(link.Origin, link.Destination, out side, out otherSide) && ConnectorRouter.TryConnectSides(false, false, side.ToString(), otherSide.ToString(), link))
 				{
 					return true;
 				}
@@ -150,13 +150,13 @@ internal class ConnectorRouter
 				// stays "Auto".
 				string originSide = null;
 				string destinationSide = null;
-				if (ConnectorRouter.GetAttachSide(link, true, out setDirection))
+				if (ConnectorRouter.GetAttachSide(link, true, out side))
 				{
-					originSide = (string)setDirection;
+					originSide = (string)side;
 				}
-				if (ConnectorRouter.GetAttachSide(link, false, out setDirection))
+				if (ConnectorRouter.GetAttachSide(link, false, out side))
 				{
-					destinationSide = (string)setDirection;
+					destinationSide = (string)side;
 				}
 				// An opposite is found only when the current side matches the requested
 				// orientation, for example a Horizontal origin on "Right" gives "Left".
