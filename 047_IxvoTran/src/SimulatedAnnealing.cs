@@ -347,9 +347,9 @@ class GridLayout2
             dy += (int)linkPos.Y - (int)pos.Y;
 		}
 
-		foreach (BoxEdge link2 in node.Incoming)
+		foreach (BoxEdge link in node.Incoming)
 		{
-			Point linkPos = (Point)link2.Source.Tag;
+			Point linkPos = (Point)link.Source.Tag;
 			dx += (int)linkPos.X - (int)pos.X;
             dy += (int)linkPos.Y - (int)pos.Y;
 		}

@@ -259,9 +259,9 @@ internal class TreeMapLayouter
       {
         List<ITreeMapNode> child = [];
 
-        foreach (ITreeMapNode child1 in node.children)
+        foreach (ITreeMapNode childNode in node.children)
         {
-          child.Add(child1);
+          child.Add(childNode);
         }
 
         Rect childRect = GetInnerRectangle(node);
@@ -301,9 +301,9 @@ internal class TreeMapLayouter
       {
         List<ITreeMapNode> child = [];
 
-        foreach (ITreeMapNode child1 in node.children)
+        foreach (ITreeMapNode childNode in node.children)
         {
-          child.Add(child1);
+          child.Add(childNode);
         }
 
         Rect childRect = GetInnerRectangle(node);

@@ -411,7 +411,7 @@ public class FlowLayoutRules : LayoutRules
         ArrayList nodeTypes = GetValues(nodeType);
         object keys, directedKeys, directedKeysOrigin;
         ArrayList linkTypes = GetValues(linkType);
-        ArrayList nodeTypes2 = GetValues(node2Type);
+        ArrayList otherNodeTypes = GetValues(node2Type);
 
         ArrayList desirableResult = GetValues(dirs);
 
@@ -426,7 +426,7 @@ public class FlowLayoutRules : LayoutRules
                 else
                     directedKeys = BuildKey(keys, FlowLayoutTraits.OriginType);
 
-                foreach (string key in nodeTypes2)
+                foreach (string key in otherNodeTypes)
                 {
                     directedKeysOrigin = BuildKey(directedKeys, key);
 

@@ -145,8 +145,8 @@ namespace IxvoTran.Layout
 			arrayList.Add("Start");
 			arrayList.Add("End");
 			Pair actionPair = new Pair("Action", arrayList);
-			object key2 = this.BuildKey(actionPair, "Possible_Connection");
-			this.AddLayoutRule(key2, true);
+			object actionKey = this.BuildKey(actionPair, "Possible_Connection");
+			this.AddLayoutRule(actionKey, true);
 			SimpleLinkLogic simpleLinkLogic = new SimpleLinkLogic();
 			this.AddLayoutRule("Possible_ConnectorRules", simpleLinkLogic.LinkTypes);
 		}

@@ -185,11 +185,11 @@ namespace IxvoTran.Diagramming.Layout
 					// Collects every layout link with the same origin and destination as this
 					// edge. The edge itself is among them when it is in LayoutLinks, so one lane
 					// may coincide with it.
-					foreach (LayoutItemBase edge2 in layouter.LayoutLinks)
+					foreach (LayoutItemBase parallelLink in layouter.LayoutLinks)
 					{
-						if (edge2.Origin == edge.Origin && edge2.Destination == edge.Destination)
+						if (parallelLink.Origin == edge.Origin && parallelLink.Destination == edge.Destination)
 						{
-							local.Add(edge2);
+							local.Add(parallelLink);
 						}
 					}
 
