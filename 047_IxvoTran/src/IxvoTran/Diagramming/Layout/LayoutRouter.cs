@@ -205,15 +205,15 @@ namespace IxvoTran.Diagramming.Layout
             // The routed bounds may reach past the planner's boundary; the union of both is used
             // to grow the edge spaces so they cover the whole drawing.
             Rect bounds = model.GetBounds(true);
-            Point o2 = new Point(Math.Min(bounds.X, planner.BoundaryRect.X), Math.Min(bounds.Y, planner.BoundaryRect.Y));
-            Point o3 = new Point(Math.Max(bounds.Right, planner.BoundaryRect.Right), Math.Max(bounds.Bottom, planner.BoundaryRect.Bottom));
-            Rect r0 = RectGeometry.RectFromPoints(o2, o3);
+            Point topLeft = new Point(Math.Min(bounds.X, planner.BoundaryRect.X), Math.Min(bounds.Y, planner.BoundaryRect.Y));
+            Point bottomRight = new Point(Math.Max(bounds.Right, planner.BoundaryRect.Right), Math.Max(bounds.Bottom, planner.BoundaryRect.Bottom));
+            Rect drawingBounds = RectGeometry.RectFromPoints(topLeft, bottomRight);
 
             // Stretching is done only when the union strictly contains the planner boundary; an
             // equal or partly overlapping rectangle leaves the spaces as they are.
-            if (r0 != planner.BoundaryRect && r0.Contains(planner.BoundaryRect))
+            if (drawingBounds != planner.BoundaryRect && drawingBounds.Contains(planner.BoundaryRect))
             {
-                this.StretchSpaces(r0, planner.BoundaryRect);
+                this.StretchSpaces(drawingBounds, planner.BoundaryRect);
             }
 
             // A fresh map is needed each time because AddToMultiMap only appends, and running the
@@ -297,25 +297,25 @@ namespace IxvoTran.Diagramming.Layout
             else
                 node = link.Destination;
 
-            IxvoTran.Layout.PointList pl2 = link.Points;
-            if (pl2.Count == 2)
+            IxvoTran.Layout.PointList points = link.Points;
+            if (points.Count == 2)
             {
-                PointMath.InsertMidpointList(pl2);
-                link.Points = pl2;
+                PointMath.InsertMidpointList(points);
+                link.Points = points;
             }
 
             if (atOrigin)
             {
                 // For each segment whose start lies inside the node, a point half the segment
                 // length along it is tried; the first point found outside the bounds is returned.
-                for (int i = 0; i < pl2.Count - 1; ++i)
+                for (int i = 0; i < points.Count - 1; ++i)
                 {
-                    Point p = pl2[i];
-                    Point pp2 = pl2[(i + 1)];
-                    Point q = PointMath.Midpoint(p, pp2);
+                    Point p = points[i];
+                    Point next = points[(i + 1)];
+                    Point q = PointMath.Midpoint(p, next);
                     double r = PointMath.Distance(p, q);
 
-                    Point o = PointMath.OffsetAlongSegment(p, pp2, r, atOrigin);
+                    Point o = PointMath.OffsetAlongSegment(p, next, r, atOrigin);
 
                     if (node.Bounds.Contains(p))
                     {
@@ -331,14 +331,14 @@ namespace IxvoTran.Diagramming.Layout
             {
                 // The backward walk stops at index 1; if nothing qualifies the last route point
                 // is returned.
-                for (int i = pl2.Count - 1; i > 0; --i)
+                for (int i = points.Count - 1; i > 0; --i)
                 {
-                    Point p = pl2[i];
-                    Point pp2 = pl2[(i - 1)];
-                    Point q = PointMath.Midpoint(p, pp2);
+                    Point p = points[i];
+                    Point previous = points[(i - 1)];
+                    Point q = PointMath.Midpoint(p, previous);
                     double r = PointMath.Distance(p, q);
 
-                    Point o = PointMath.OffsetAlongSegment(p, pp2, r, atOrigin);
+                    Point o = PointMath.OffsetAlongSegment(p, previous, r, atOrigin);
 
                     if (node.Bounds.Contains(p))
                     {
@@ -348,9 +348,9 @@ namespace IxvoTran.Diagramming.Layout
                     else
                         return p;
                 }
-                return pl2[pl2.Count - 1];
+                return points[points.Count - 1];
             }
-            return pl2[0];
+            return points[0];
         }
 
         /// <summary>
@@ -363,8 +363,8 @@ namespace IxvoTran.Diagramming.Layout
             {
                 for (int i = 0; i < group.Members.Count; ++i)
                 {
-                    Rect r0 = (Rect)group.Members[i];
-                    group.Members[i] = StretchRect(r0, outer, inner);
+                    Rect space = (Rect)group.Members[i];
+                    group.Members[i] = StretchRect(space, outer, inner);
                 }
             }
 
@@ -372,8 +372,8 @@ namespace IxvoTran.Diagramming.Layout
             {
                 for (int i = 0; i < group.Members.Count; ++i)
                 {
-                    Rect r0 = (Rect)group.Members[i];
-                    group.Members[i] = StretchRect(r0, outer, inner);
+                    Rect space = (Rect)group.Members[i];
+                    group.Members[i] = StretchRect(space, outer, inner);
                 }
             }
         }
@@ -437,26 +437,26 @@ namespace IxvoTran.Diagramming.Layout
                         SnapEndToSide(link, false, false);
                 }
 
-                ArrayList s1 = new ArrayList();
-                s1.AddRange(link.Points);
+                ArrayList points = new ArrayList();
+                points.AddRange(link.Points);
 
                 // A route needs at least three points before it is handed on, so a straight
                 // two-point route gets a middle point.
-                if (s1.Count <= 2)
-                    PointMath.InsertMidpoint(s1);
+                if (points.Count <= 2)
+                    PointMath.InsertMidpoint(points);
 
-                link.SetRoute(s1);
+                link.SetRoute(points);
                 IxvoTran.Layout.PointList route = IxvoTran.Layout.Router.Route(link);
                 if (route == null)
                 {
-                    ArrayList s2;
-                    ConnectorRouter.TryBuildAllSpacesRoute(pinned, link, layouts, out s2);
+                    ArrayList allSpacesRoute;
+                    ConnectorRouter.TryBuildAllSpacesRoute(pinned, link, layouts, out allSpacesRoute);
                 }
                 else
                 {
-                    ArrayList al0 = new ArrayList();
-                    al0.AddRange(route);
-                    link.SetRoute(al0);
+                    ArrayList routePoints = new ArrayList();
+                    routePoints.AddRange(route);
+                    link.SetRoute(routePoints);
                 }
             }
             else
@@ -1086,11 +1086,11 @@ namespace IxvoTran.Diagramming.Layout
                             Point p = link.Points[j];
                             Point p2 = link.Points[j + 1];
 
-                            Rect r2 = RectGeometry.RectFromPoints(p, p2);
-                            if (r2.Width <= GeometryConstants.Epsilon && r2.Height <= GeometryConstants.Epsilon)
+                            Rect segmentBounds = RectGeometry.RectFromPoints(p, p2);
+                            if (segmentBounds.Width <= GeometryConstants.Epsilon && segmentBounds.Height <= GeometryConstants.Epsilon)
                                 continue;
 
-                            if (RectGeometry.ContainsRect(r, r2) == false)
+                            if (RectGeometry.ContainsRect(r, segmentBounds) == false)
                                 continue;
 
                             // The direction label is "Right" when the segment goes down or stays
@@ -1157,11 +1157,11 @@ namespace IxvoTran.Diagramming.Layout
                             Point p = link.Points[j];
                             Point p2 = link.Points[j + 1];
 
-                            Rect r2 = RectGeometry.RectFromPoints(p, p2);
-                            if (r2.Width <= GeometryConstants.Epsilon && r2.Height <= GeometryConstants.Epsilon)
+                            Rect segmentBounds = RectGeometry.RectFromPoints(p, p2);
+                            if (segmentBounds.Width <= GeometryConstants.Epsilon && segmentBounds.Height <= GeometryConstants.Epsilon)
                                 continue;
 
-                            if (RectGeometry.ContainsRect(r, r2) == false)
+                            if (RectGeometry.ContainsRect(r, segmentBounds) == false)
                                 continue;
 
                             if (p.X <= p2.X)
