@@ -799,18 +799,18 @@ namespace IxvoTran.Diagramming.Layout
 					Vector next = new Vector(
 						points[i], points[i + 1]);
 
-					Vector kk =
+					Vector previousOffset =
 						(side == -1) ? Vector.Left(prev) : Vector.Right(prev);
-					kk = (kk / kk.Length) * diff;
+					previousOffset = (previousOffset / previousOffset.Length) * diff;
 
-					Vector kk1 =
+					Vector nextOffset =
 						(side == -1) ? Vector.Left(next) : Vector.Right(next);
-					kk1 = (kk1 / kk1.Length) * diff;
+					nextOffset = (nextOffset / nextOffset.Length) * diff;
 
 					// An interior point takes the sum of the offsets of both adjacent segments. At
 					// a right-angle bend it therefore moves diff along each axis, which keeps
 					// parallel orthogonal segments diff apart.
-					result.Add(points[i] + (kk + kk1));
+					result.Add(points[i] + (previousOffset + nextOffset));
 				}
 			}
 
@@ -1059,10 +1059,10 @@ namespace IxvoTran.Diagramming.Layout
 			// The tolerance is e^-10, about 4.54e-5. The first segment counts as vertical when its
 			// end x values differ by no more than this.
 			double tolerance = Math.Pow(Math.E, -10);
-			Point pp = dl.ControlPoints[0];
-			Point pp1 = dl.ControlPoints[1];
+			Point firstPoint = dl.ControlPoints[0];
+			Point secondPoint = dl.ControlPoints[1];
 
-			if (Math.Abs(pp.X - pp1.X) <= tolerance)
+			if (Math.Abs(firstPoint.X - secondPoint.X) <= tolerance)
 				dl.CascadeStartHorizontal = false;
 			else
 				dl.CascadeStartHorizontal = true;
@@ -1255,14 +1255,14 @@ namespace IxvoTran.Diagramming.Layout
 				int q;
 				for (q = 0; q < t.Count - 1; q++)
 				{
-					Point y = t[q];
-					Point y1 = t[(q + 1) % t.Count];
+					Point segmentStart = t[q];
+					Point segmentEnd = t[(q + 1) % t.Count];
 
 					double result;
-					if (!SegmentMath.TryIntersectSegment(false, y, y1, fw, out result))
+					if (!SegmentMath.TryIntersectSegment(false, segmentStart, segmentEnd, fw, out result))
 						continue;
 
-					if (IsWithinSegmentRange(y, y1, result, false))
+					if (IsWithinSegmentRange(segmentStart, segmentEnd, result, false))
 					{
 						firstGuess.Add(result);
 					}
@@ -1302,16 +1302,16 @@ namespace IxvoTran.Diagramming.Layout
 		{
 			// The origin end uses points 0 and 1. The destination end uses the last point and the
 			// one before it.
-			int index = 0, index1 = 1;
+			int endIndex = 0, innerIndex = 1;
 
 			if (!orig)
 			{
-				index = link.ControlPoints.Count - 1;
-				index1 = link.ControlPoints.Count - 2;
+				endIndex = link.ControlPoints.Count - 1;
+				innerIndex = link.ControlPoints.Count - 2;
 			}
 
-			Point orgLink = link.ControlPoints[index],
-					  otherEnd = link.ControlPoints[index1];
+			Point orgLink = link.ControlPoints[endIndex],
+					  otherEnd = link.ControlPoints[innerIndex];
 
 			bool isApp = HasHorizontalOffset(orgLink, otherEnd);
 
@@ -1350,17 +1350,17 @@ namespace IxvoTran.Diagramming.Layout
 
 				if (orgLink.X < bot.X)
 				{
-					link.ControlPoints[index] = bot;
+					link.ControlPoints[endIndex] = bot;
 					otherEnd.X = bot.X;
-					link.ControlPoints[index1] = otherEnd;
+					link.ControlPoints[innerIndex] = otherEnd;
 					return;
 				}
 
 				if (orgLink.X > top.X)
 				{
-					link.ControlPoints[index] = top;
+					link.ControlPoints[endIndex] = top;
 					otherEnd.X = top.X;
-					link.ControlPoints[index1] = otherEnd;
+					link.ControlPoints[innerIndex] = otherEnd;
 					return;
 				}
 			}
@@ -1371,17 +1371,17 @@ namespace IxvoTran.Diagramming.Layout
 
 				if (orgLink.Y < bot.Y)
 				{
-					link.ControlPoints[index] = bot;
+					link.ControlPoints[endIndex] = bot;
 					otherEnd.Y = bot.Y;
-					link.ControlPoints[index1] = otherEnd;
+					link.ControlPoints[innerIndex] = otherEnd;
 					return;
 				}
 
 				if (orgLink.Y > top.Y)
 				{
-					link.ControlPoints[index] = top;
+					link.ControlPoints[endIndex] = top;
 					otherEnd.Y = top.Y;
-					link.ControlPoints[index1] = otherEnd;
+					link.ControlPoints[innerIndex] = otherEnd;
 					return;
 				}
 			}
@@ -1400,10 +1400,10 @@ namespace IxvoTran.Diagramming.Layout
 		internal static void UpdateCascadeStart(DiagramLink dl)
 		{
 			double tolerance = Math.Pow(Math.E, -10);
-			Point pp = dl.ControlPoints[0];
-			Point pp1 = dl.ControlPoints[1];
+			Point firstPoint = dl.ControlPoints[0];
+			Point secondPoint = dl.ControlPoints[1];
 
-			if (Math.Abs(pp.X - pp1.X) <= tolerance)
+			if (Math.Abs(firstPoint.X - secondPoint.X) <= tolerance)
 				dl.CascadeStartHorizontal = false;
 			else
 				dl.CascadeStartHorizontal = true;
