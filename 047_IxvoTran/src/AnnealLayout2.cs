@@ -267,13 +267,13 @@ internal class AnnealLayout2
 
 	  for (int ei = 0; ei < edges.Length; ei++)
 	  {
-		  BoxEdge e1 = edges[ei];
+		  BoxEdge edge = edges[ei];
 		  for (int ej = 0; ej < edges.Length; ej++)
 		  {
-			  BoxEdge e2 = edges[ej];
+			  BoxEdge otherEdge = edges[ej];
 			  // True marks pairs never tested for crossing: the same link, or links sharing an
 			  // endpoint.
-			  edgesIntersect[ei, ej] = ei == ej || e1.Source == e2.Source || e1.Source == e2.Target || e1.Target == e2.Target || e1.Target == e2.Source;
+			  edgesIntersect[ei, ej] = ei == ej || edge.Source == otherEdge.Source || edge.Source == otherEdge.Target || edge.Target == otherEdge.Target || edge.Target == otherEdge.Source;
 		  }
 	  }
 

@@ -110,10 +110,10 @@ internal class GridLayoutRouter
 
 			foreach (IConnectorLink inLink in node.styleInfo)
 			{
-				ITreeMapNode n1 = inLink.OtherEnd(node);
+				ITreeMapNode neighbor = inLink.OtherEnd(node);
 				// Centers are rounded to two decimals, so nodes at nearly the same level count as
 				// below and go to the bottom list.
-				if (Math.Round(n1.Bounds.Y + n1.Bounds.Height / 2, 2) < Math.Round(node.Bounds.Y + node.Bounds.Height / 2, 2))
+				if (Math.Round(neighbor.Bounds.Y + neighbor.Bounds.Height / 2, 2) < Math.Round(node.Bounds.Y + node.Bounds.Height / 2, 2))
 				{
 					topLinks.Add(inLink);
 				}
@@ -125,9 +125,9 @@ internal class GridLayoutRouter
 
 			foreach (IConnectorLink outLink in node.OutLinkSet)
 			{
-				ITreeMapNode n1 = outLink.OtherEnd(node);
+				ITreeMapNode neighbor = outLink.OtherEnd(node);
 
-				if (Math.Round(n1.Bounds.Y + n1.Bounds.Height / 2, 2) < Math.Round(node.Bounds.Y + node.Bounds.Height / 2, 2))
+				if (Math.Round(neighbor.Bounds.Y + neighbor.Bounds.Height / 2, 2) < Math.Round(node.Bounds.Y + node.Bounds.Height / 2, 2))
 				{
 					topLinks.Add(outLink);
 				}
@@ -172,9 +172,9 @@ internal class GridLayoutRouter
 
 			foreach (IConnectorLink inLink in node.styleInfo)
 			{
-				ITreeMapNode n1 = inLink.OtherEnd(node);
+				ITreeMapNode neighbor = inLink.OtherEnd(node);
 
-				if (Math.Round(n1.Bounds.X + n1.Bounds.Width / 2, 2) < Math.Round(node.Bounds.X + node.Bounds.Width / 2, 2))
+				if (Math.Round(neighbor.Bounds.X + neighbor.Bounds.Width / 2, 2) < Math.Round(node.Bounds.X + node.Bounds.Width / 2, 2))
 				{
 					leftLinks.Add(inLink);
 				}
@@ -186,8 +186,8 @@ internal class GridLayoutRouter
 
 			foreach (IConnectorLink outLink in node.OutLinkSet)
 			{
-				ITreeMapNode n1 = outLink.OtherEnd(node);
-				if (Math.Round(n1.Bounds.X + n1.Bounds.Width / 2, 2) < Math.Round(node.Bounds.X + node.Bounds.Width / 2, 2))
+				ITreeMapNode neighbor = outLink.OtherEnd(node);
+				if (Math.Round(neighbor.Bounds.X + neighbor.Bounds.Width / 2, 2) < Math.Round(node.Bounds.X + node.Bounds.Width / 2, 2))
 				{
 					leftLinks.Add(outLink);
 				}

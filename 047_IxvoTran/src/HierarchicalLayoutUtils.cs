@@ -54,24 +54,24 @@ class NodeRankComparer : IComparer<NodeBox>
 
 	public int Compare(NodeBox a, NodeBox b)
 	{
-		NodeBox nz1 = a;
-		NodeBox nz2 = b;
+		NodeBox firstBox = a;
+		NodeBox secondBox = b;
 
-		double startA = LayeredLayoutSolver.GetBarycenterValue(nz1);
-		double startB = LayeredLayoutSolver.GetBarycenterValue(nz2);
+		double startA = LayeredLayoutSolver.GetBarycenterValue(firstBox);
+		double startB = LayeredLayoutSolver.GetBarycenterValue(secondBox);
 
 		// Equal barycenters are ordered by edge count from high to low, then by Id when consLayers
 		// is set.
 		if (startA == startB)
 		{
-			if (nz1.EdgeCount == nz2.EdgeCount)
+			if (firstBox.EdgeCount == secondBox.EdgeCount)
 			{
 				if (!_consLayers)
 					return 0;
 
-				return (nz1.Tag as NodeMetrics).Id.CompareTo((nz2.Tag as NodeMetrics).Id);
+				return (firstBox.Tag as NodeMetrics).Id.CompareTo((secondBox.Tag as NodeMetrics).Id);
 			}
-			if (nz1.EdgeCount < nz2.EdgeCount)
+			if (firstBox.EdgeCount < secondBox.EdgeCount)
 				return 1;
 			return -1;
 		}
@@ -88,7 +88,7 @@ class NodeRankComparer : IComparer<NodeBox>
 			if (!_consLayers)
 				return 0;
 
-			return (nz1.Tag as NodeMetrics).Id.CompareTo((nz2.Tag as NodeMetrics).Id);
+			return (firstBox.Tag as NodeMetrics).Id.CompareTo((secondBox.Tag as NodeMetrics).Id);
 		}
 	}
 }

@@ -25,25 +25,25 @@ class HorizontalOrderComparer : IComparer<BoxEdge>
 	/// <returns>A value indicating the order of the two links.</returns>
 	public int Compare(BoxEdge x, BoxEdge y)
 	{
-		double val1 = 0;
+		double firstPosition = 0;
 		// This is the axis across the flow: X for Forward and Y otherwise, the opposite of
 		// VerticalOrderComparer.
 		if (this.orientation == FlowDirection.Forward)
-			val1 = x.Source.Bounds.X;
+			firstPosition = x.Source.Bounds.X;
 		else
-			val1 = x.Source.Bounds.Y;
+			firstPosition = x.Source.Bounds.Y;
 
-		double val2 = 0;
+		double secondPosition = 0;
 		if (this.orientation == FlowDirection.Forward)
-			val2 = y.Source.Bounds.X;
+			secondPosition = y.Source.Bounds.X;
 		else
-			val2 = y.Source.Bounds.Y;
+			secondPosition = y.Source.Bounds.Y;
 
 		// Links whose sources share the same coordinate compare equal, so the sort leaves their
 		// order unspecified.
-		if (val1 < val2)
+		if (firstPosition < secondPosition)
 			return -1;
-		if (val1 > val2)
+		if (firstPosition > secondPosition)
 			return 1;
 		return 0;
 	}

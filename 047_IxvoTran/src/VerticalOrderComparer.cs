@@ -25,25 +25,25 @@ class VerticalOrderComparer : IComparer<BoxEdge>
 	/// <returns>A value indicating the order of the two links.</returns>
 	public int Compare(BoxEdge x, BoxEdge y)
 	{
-		double val1 = 0;
+		double firstPosition = 0;
 		// Forward flow stacks nodes along Y, so Y orders sources along the flow; any other
 		// direction uses X.
 		if (this.orientation == FlowDirection.Forward)
-			val1 = x.Source.Bounds.Y;
+			firstPosition = x.Source.Bounds.Y;
 		else
-			val1 = x.Source.Bounds.X;
+			firstPosition = x.Source.Bounds.X;
 
-		double val2 = 0;
+		double secondPosition = 0;
 		if (this.orientation == FlowDirection.Forward)
-			val2 = y.Source.Bounds.Y;
+			secondPosition = y.Source.Bounds.Y;
 		else
-			val2 = y.Source.Bounds.X;
+			secondPosition = y.Source.Bounds.X;
 
 		// Only the source node's position is compared, so links from sources at the same
 		// coordinate compare equal and a List.Sort may leave them in any order.
-		if (val1 < val2)
+		if (firstPosition < secondPosition)
 			return -1;
-		if (val1 > val2)
+		if (firstPosition > secondPosition)
 			return 1;
 		return 0;
 	}
