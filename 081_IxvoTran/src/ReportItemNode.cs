@@ -35,30 +35,30 @@ internal class ReportItemNode : LayoutNode
         ReportItem ri = Item as ReportItem;
         // Resolve the item's design rectangle against the available size, then shift it by the
         // left and top margin plus the extra vertical Offset.
-        RectangleF available2 = ri.GetBounds(available, s.Report);
+        RectangleF bounds = ri.GetBounds(available, s.Report);
         Margins margin = Margin;
-        available2.X += margin.Left;
-        available2.Y += margin.Top + Offset;
+        bounds.X += margin.Left;
+        bounds.Y += margin.Top + Offset;
 
         // Keep the unexpanded rectangle; Growth is measured against it below.
-        RectangleF designBounds = available2;
+        RectangleF designBounds = bounds;
         SizeF? desiredSize = ri.MeasureText(s.MeasureGraphics,
-            s.FontName, s.FontSize, s.FontStyle, available2);
+            s.FontName, s.FontSize, s.FontStyle, bounds);
 
         // Text may only enlarge the item: height grows when needed, width only when
         // AutoIncreaseWidth allows, and neither ever shrinks.
         if (desiredSize != null)
         {
-            if (available2.Height < desiredSize.Value.Height)
+            if (bounds.Height < desiredSize.Value.Height)
             {
-                available2.Height = desiredSize.Value.Height;
+                bounds.Height = desiredSize.Value.Height;
             }
 
             if (this.AutoIncreaseWidth)
             {
-                if (available2.Width < desiredSize.Value.Width)
+                if (bounds.Width < desiredSize.Value.Width)
                 {
-                    available2.Width = desiredSize.Value.Width;
+                    bounds.Width = desiredSize.Value.Width;
                 }
             }
         }
@@ -74,32 +74,32 @@ internal class ReportItemNode : LayoutNode
         // untransformed rectangle for drawing.
         if (HasTransform)
         {
-            PointF[] bp = Utilities2.GetCorners(available2);
+            PointF[] bp = Utilities2.GetCorners(bounds);
 
             RotateBounds(bp, Utilities2.GetCenter(designBounds));
 
-            available2 = Utilities2.GetBoundsOfPoints(bp);
+            bounds = Utilities2.GetBoundsOfPoints(bp);
 
-            if (available2.X < availableBounds.X)
+            if (bounds.X < availableBounds.X)
             {
                 Utilities2.OffsetPoints(bp,
-                    availableBounds.X - available2.X, 0);
+                    availableBounds.X - bounds.X, 0);
 
-                available2.X +=
-                    availableBounds.X - available2.X;
+                bounds.X +=
+                    availableBounds.X - bounds.X;
             }
 
-            if (available2.Y < availableBounds.Y)
+            if (bounds.Y < availableBounds.Y)
             {
                 Utilities2.OffsetPoints(bp,
-                    0, availableBounds.Y - available2.Y);
+                    0, availableBounds.Y - bounds.Y);
 
-                available2.Y +=
-                    availableBounds.Y - available2.Y;
+                bounds.Y +=
+                    availableBounds.Y - bounds.Y;
             }
 
             // Unrotate about the new center so the unrotated box matches the shifted rotated one.
-            UnrotateBounds(bp, Utilities2.GetCenter(available2));
+            UnrotateBounds(bp, Utilities2.GetCenter(bounds));
 
             this.UntransformedDesignBounds =
 				Utilities2.GetBoundsOfPoints(bp);
@@ -107,9 +107,9 @@ internal class ReportItemNode : LayoutNode
 
         // Extra height beyond the design; EndArrange adds it to the cursor so later items move
         // down. Example: design bottom 40, grown bottom 55 gives Growth 15.
-        Growth = available2.Bottom - availableBounds.Bottom;
+        Growth = bounds.Bottom - availableBounds.Bottom;
 
-        DesignBounds = available2;
+        DesignBounds = bounds;
         base.Measure(DesignBounds.Size, s);
     }
 
