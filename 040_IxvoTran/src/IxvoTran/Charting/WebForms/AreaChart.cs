@@ -150,15 +150,15 @@ namespace IxvoTran.Charting.WebForms
                 // even if they also convert to AreaRenderer.
                 if (areaRenderer is StepAreaRenderer)
                 {                
-            var acAreaRenderer1 = areaRenderer as StepAreaRenderer;
-            if (acAreaRenderer1 != null)
-                return acAreaRenderer1.AreaOpacity;
+            var stepAreaRenderer = areaRenderer as StepAreaRenderer;
+            if (stepAreaRenderer != null)
+                return stepAreaRenderer.AreaOpacity;
                 }
                 else
                 {
-                    var stepAreaRenderer1 = areaRenderer as AreaRenderer;
-                    if (stepAreaRenderer1 != null)
-                        return stepAreaRenderer1.AreaOpacity;
+                    var plainAreaRenderer = areaRenderer as AreaRenderer;
+                    if (plainAreaRenderer != null)
+                        return plainAreaRenderer.AreaOpacity;
                 }
                 
                 // A renderer matching neither cast reports the 1.0 default.

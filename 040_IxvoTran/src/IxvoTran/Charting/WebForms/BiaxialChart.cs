@@ -306,15 +306,15 @@ namespace IxvoTran.Charting.WebForms
         {
             get
             {
-                Plot2D p2 = Plot as Plot2D;
+                Plot2D plot2D = Plot as Plot2D;
                 // A plot that is not a Plot2D reports that panning is off and ignores the setter.
-                return (p2 == null) ? false : p2.AllowPan;
+                return (plot2D == null) ? false : plot2D.AllowPan;
             }
             set
             {
-                Plot2D p2 = Plot as Plot2D;
-                if (p2 != null && p2.AllowPan != value)
-                    p2.AllowPan = value;
+                Plot2D plot2D = Plot as Plot2D;
+                if (plot2D != null && plot2D.AllowPan != value)
+                    plot2D.AllowPan = value;
             }
         }
 
