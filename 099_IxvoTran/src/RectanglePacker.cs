@@ -53,10 +53,10 @@ internal static class RectanglePacker
 
 		// The right half of the preferred area; wide items that land mostly inside it are aligned
 		// to the right edge of their space.
-		SizeF size1 = new SizeF(comp.PreferedArea.Width / 2, comp.PreferedArea.Height);
-		PointF point1 = new
+		SizeF rightHalfSize = new SizeF(comp.PreferedArea.Width / 2, comp.PreferedArea.Height);
+		PointF rightHalfLocation = new
 			PointF(comp.PreferedArea.X + comp.PreferedArea.Width / 2, comp.PreferedArea.Y);
-		RectangleF emptyRect1 = new RectangleF(point1, size1);
+		RectangleF rightHalf = new RectangleF(rightHalfLocation, rightHalfSize);
 
 		ArrayList tmpSpaces;
 		ArrayList placements = new ArrayList();
@@ -89,10 +89,10 @@ internal static class RectanglePacker
 				float cornerY = placement.Y;
 				float cornerX;
 				if (nodeSizes.Width > nodeSizes.Height &&
-					placement.Width < emptyRect1.Width && placement.IntersectsWith(emptyRect1))
+					placement.Width < rightHalf.Width && placement.IntersectsWith(rightHalf))
 				{
 					RectangleF intersection = placement;
-					intersection.Intersect(emptyRect1);
+					intersection.Intersect(rightHalf);
 
 					if (intersection.Width > placement.Width / 2)
 					{
@@ -286,7 +286,7 @@ internal class SizeComparer : IComparer
 		if (!(y is ShapeNode) && !(y is RectangleF) && !(y is PackNode) && !(y is PackItem))
 			return -1;
 
-		RectangleF rct1 = x is ShapeNode || x is ShapeNode
+		RectangleF xBounds = x is ShapeNode || x is ShapeNode
 			? (x as ShapeNode).Bounds
 			: x is PackNode
 				? (x as PackNode).Bounds
@@ -294,7 +294,7 @@ internal class SizeComparer : IComparer
 					? (RectangleF)x
 					: ((PackItem)x).bounds;
 
-		RectangleF rct2 = y is ShapeNode
+		RectangleF yBounds = y is ShapeNode
 			? (y as ShapeNode).Bounds
 			: y is PackNode
 				? (y as PackNode).Bounds
@@ -303,21 +303,21 @@ internal class SizeComparer : IComparer
 					: ((PackItem)y).bounds;
 
 
-		float area1 = rct1.Width * rct1.Height;
-		float area2 = rct2.Width * rct2.Height;
+		float xArea = xBounds.Width * xBounds.Height;
+		float yArea = yBounds.Width * yBounds.Height;
 
 		if (type == SizeComparerMode.Area)
-			return Comparer.Default.Compare(area1, area2);
+			return Comparer.Default.Compare(xArea, yArea);
 		else if (type == SizeComparerMode.AreaDescending)
-			return Comparer.Default.Compare(area2, area1);
+			return Comparer.Default.Compare(yArea, xArea);
 		else if (type == SizeComparerMode.Width)
-			return Comparer.Default.Compare(rct1.Width, rct2.Width);
+			return Comparer.Default.Compare(xBounds.Width, yBounds.Width);
 		else if (type == SizeComparerMode.WidthDescending)
-			return Comparer.Default.Compare(rct2.Width, rct1.Width);
+			return Comparer.Default.Compare(yBounds.Width, xBounds.Width);
 		else if (type == SizeComparerMode.Height)
-			return Comparer.Default.Compare(rct1.Height, rct2.Height);
+			return Comparer.Default.Compare(xBounds.Height, yBounds.Height);
 		else
-			return Comparer.Default.Compare(rct2.Height, rct1.Height);
+			return Comparer.Default.Compare(yBounds.Height, xBounds.Height);
 	}
 }
 
@@ -354,7 +354,7 @@ internal class TopLeftComparer : IComparer
 		if (!(y is ShapeNode) && !(y is PackNode) && !(y is RectangleF) && !(y is PackItem))
 			return -1;
 
-		RectangleF rct1 = x is ShapeNode
+		RectangleF xBounds = x is ShapeNode
 			? (x as ShapeNode).Bounds
 			: x is PackNode
 				? (x as PackNode).Bounds
@@ -362,7 +362,7 @@ internal class TopLeftComparer : IComparer
 					? (RectangleF)x
 					: ((PackItem)x).bounds;
 
-		RectangleF rct2 = y is ShapeNode
+		RectangleF yBounds = y is ShapeNode
 			? (y as ShapeNode).Bounds
 			: y is PackNode
 				? (y as PackNode).Bounds
@@ -372,10 +372,10 @@ internal class TopLeftComparer : IComparer
 
 		// Despite the variable names, Y is the primary key and X the tie-breaker. Rounding to two
 		// decimals makes nearly equal coordinates compare as equal.
-		float sPosy = (float)Math.Round(rct1.X, 2);
-		float bPosy = (float)Math.Round(rct2.X, 2);
-		float sPosx = (float)Math.Round(rct1.Y, 2);
-		float bPosx = (float)Math.Round(rct2.Y, 2);
+		float sPosy = (float)Math.Round(xBounds.X, 2);
+		float bPosy = (float)Math.Round(yBounds.X, 2);
+		float sPosx = (float)Math.Round(xBounds.Y, 2);
+		float bPosx = (float)Math.Round(yBounds.Y, 2);
 
 		if (type == TopLeftSortOrder.Ascending)
 			if (sPosx == bPosx)
@@ -425,7 +425,7 @@ internal class LeftTopComparer : IComparer
 			!(y is PackItem))
 			return -1;
 
-		RectangleF rct1 = x is ShapeNode
+		RectangleF xBounds = x is ShapeNode
 			? (x as ShapeNode).Bounds
 			: x is PackNode
 				? (x as PackNode).Bounds
@@ -433,7 +433,7 @@ internal class LeftTopComparer : IComparer
 					? (RectangleF)x
 					: ((PackItem)x).bounds;
 
-		RectangleF rct2 = y is ShapeNode
+		RectangleF yBounds = y is ShapeNode
 			? (y as ShapeNode).Bounds
 			: y is PackNode
 				? (y as PackNode).Bounds
@@ -442,10 +442,10 @@ internal class LeftTopComparer : IComparer
 					: ((PackItem)y).bounds;
 
 		// X is the primary key and Y the tie-breaker; in Descending mode only X is reversed.
-		float sPosy = (float)Math.Round(rct1.Y, 2);
-		float bPosy = (float)Math.Round(rct2.Y, 2);
-		float sPosx = (float)Math.Round(rct1.X, 2);
-		float bPosx = (float)Math.Round(rct2.X, 2);
+		float sPosy = (float)Math.Round(xBounds.Y, 2);
+		float bPosy = (float)Math.Round(yBounds.Y, 2);
+		float sPosx = (float)Math.Round(xBounds.X, 2);
+		float bPosx = (float)Math.Round(yBounds.X, 2);
 
 		if (type == LeftTopSortOrder.Ascending)
 			if (sPosx == bPosx)
