@@ -572,16 +572,16 @@ internal class ScrollBarManipulator
 		RectangleF bounds = GetScrollRect();
 
 		SizeF bSize = Constants.GetVScrollButtonSize(Item.MeasureUnit);
-		RectangleF button1 = GetRectangle1(bounds, bSize);
-		RectangleF button2 = GetRectangle2(bounds, bSize);
+		RectangleF backButton = GetRectangle1(bounds, bSize);
+		RectangleF forwardButton = GetRectangle2(bounds, bSize);
 
 		if (isHorizontal)
 			return new RectangleF(
-					bounds.X, button1.Bottom,
-					bounds.Width, bounds.Height - (button2.Height + button1.Height));
+					bounds.X, backButton.Bottom,
+					bounds.Width, bounds.Height - (forwardButton.Height + backButton.Height));
 		else
-			return new RectangleF(button1.Right, bounds.Y,
-					bounds.Width - (button2.Width + button1.Width), bounds.Height);
+			return new RectangleF(backButton.Right, bounds.Y,
+					bounds.Width - (forwardButton.Width + backButton.Width), bounds.Height);
 	}
 
 	internal RectangleF GetScrollRect()
@@ -1490,20 +1490,20 @@ internal class ScrollBarManipulator
 			// The vertical-scroll button size is used for hit testing in both orientations, the
 			// same as GetScrollBounds does.
 			SizeF bSize = Constants.GetVScrollButtonSize(Item.MeasureUnit);
-			RectangleF button1 = GetRectangle1(bounds, bSize);
-			if (button1.Contains(pt.X, pt.Y))
+			RectangleF backButton = GetRectangle1(bounds, bSize);
+			if (backButton.Contains(pt.X, pt.Y))
 			{
 				scrolling = sc.CreateScrollCommand();
-				this.OnButtonClickBack(button1, null);
+				this.OnButtonClickBack(backButton, null);
 			}
 			else
 			{
-				RectangleF button2 =
+				RectangleF forwardButton =
 					GetRectangle2(bounds, bSize);
-				if (button2.Contains(pt.X, pt.Y))
+				if (forwardButton.Contains(pt.X, pt.Y))
 				{
 					scrolling = sc.CreateScrollCommand();
-					this.OnButtonClickForward(button2, null);
+					this.OnButtonClickForward(forwardButton, null);
 				}
 			}
 		}
