@@ -98,11 +98,11 @@ internal class CellGrid : IPersists
 		               stream.CanSeek ? stream.Length - stream.Position : long.MaxValue);
 		Lanes.ICell[,] oldCells =
 		    this.cells;
-		int stop0 = oldCells.GetUpperBound(0);
-		int stop1 = oldCells.GetUpperBound(1);
-		for (int i = oldCells.GetLowerBound(0); i <= stop0; i++)
+		int lastColumn = oldCells.GetUpperBound(0);
+		int lastRow = oldCells.GetUpperBound(1);
+		for (int i = oldCells.GetLowerBound(0); i <= lastColumn; i++)
 		{
-			for (int j = oldCells.GetLowerBound(1); j <= stop1; j++)
+			for (int j = oldCells.GetLowerBound(1); j <= lastRow; j++)
 			{
 				CellContent ce = (CellContent)oldCells[i, j];
 				ce.Changed -= this.OnCellContentChanged;
@@ -137,11 +137,11 @@ internal class CellGrid : IPersists
 
 		Lanes.ICell[,] oldCells =
 		    this.cells;
-		int stop0 = oldCells.GetUpperBound(0);
-		int stop1 = oldCells.GetUpperBound(1);
-		for (int i = oldCells.GetLowerBound(0); i <= stop0; i++)
+		int lastColumn = oldCells.GetUpperBound(0);
+		int lastRow = oldCells.GetUpperBound(1);
+		for (int i = oldCells.GetLowerBound(0); i <= lastColumn; i++)
 		{
-			for (int j = oldCells.GetLowerBound(1); j <= stop1; j++)
+			for (int j = oldCells.GetLowerBound(1); j <= lastRow; j++)
 			{
 				CellContent ce = (CellContent)oldCells[i, j];
 				ce.Changed -= this.OnCellContentChanged;
@@ -199,11 +199,11 @@ internal class CellGrid : IPersists
 		    item["Cells"].ToArrayList();
 		CheckCellCount(columnCount, rowCount, jsonCells.Count);
 		Lanes.ICell[,] oldCells = this.cells;
-		int stop0 = oldCells.GetUpperBound(0);
-		int stop1 = oldCells.GetUpperBound(1);
-		for (int i = oldCells.GetLowerBound(0); i <= stop0; i++)
+		int lastColumn = oldCells.GetUpperBound(0);
+		int lastRow = oldCells.GetUpperBound(1);
+		for (int i = oldCells.GetLowerBound(0); i <= lastColumn; i++)
 		{
-			for (int j = oldCells.GetLowerBound(1); j <= stop1; j++)
+			for (int j = oldCells.GetLowerBound(1); j <= lastRow; j++)
 			{
 				CellContent ce = (CellContent)oldCells[i, j];
 				ce.Changed -= this.OnCellContentChanged;
@@ -367,11 +367,11 @@ internal class CellGrid : IPersists
 			// grid's defaults.
 			for (int j = column; j < column + count; j++)
 			{
-				CellContent ref0 =
+				CellContent removedCell =
 				    (this.cells[j, i] as CellContent);
-				ref0.Changed -= this.OnCellContentChanged;
-				ref0.QueryDefaultFont -= this.OnQueryDefaultFont;
-				ref0.QueryDefaultFormat -= this.OnQueryDefaultFormat;
+				removedCell.Changed -= this.OnCellContentChanged;
+				removedCell.QueryDefaultFont -= this.OnQueryDefaultFont;
+				removedCell.QueryDefaultFormat -= this.OnQueryDefaultFormat;
 			}
 		}
 
@@ -405,11 +405,11 @@ internal class CellGrid : IPersists
 
 			for (int j = row; j < row + count; j++)
 			{
-				CellContent ref0 =
+				CellContent removedCell =
 				    (this.cells[i, j] as CellContent);
-				ref0.Changed -= this.OnCellContentChanged;
-				ref0.QueryDefaultFont -= this.OnQueryDefaultFont;
-				ref0.QueryDefaultFormat -= this.OnQueryDefaultFormat;
+				removedCell.Changed -= this.OnCellContentChanged;
+				removedCell.QueryDefaultFont -= this.OnQueryDefaultFont;
+				removedCell.QueryDefaultFormat -= this.OnQueryDefaultFormat;
 			}
 		}
 
