@@ -15,20 +15,20 @@ internal class OrientationComparer : IComparer<LayoutEdge>
 
 	public int Compare(LayoutEdge left, LayoutEdge right)
 	{
-		float l0 = 0;
+		float leftPosition = 0;
 		if (lo == RouteMode.Top)
-			l0 = left.Origin.Bounds.Y;
+			leftPosition = left.Origin.Bounds.Y;
 		else
-			l0 = left.Origin.Bounds.X;
+			leftPosition = left.Origin.Bounds.X;
 
-		float l1 = 0;
+		float rightPosition = 0;
 		if (lo == RouteMode.Top)
-			l1 = right.Origin.Bounds.Y;
+			rightPosition = right.Origin.Bounds.Y;
 		else
-			l1 = right.Origin.Bounds.X;
+			rightPosition = right.Origin.Bounds.X;
 
-		if (l0 < l1) return -1;
-		if (l0 > l1) return 1;
+		if (leftPosition < rightPosition) return -1;
+		if (leftPosition > rightPosition) return 1;
 		return 0;
 	}
 }

@@ -34,9 +34,9 @@ internal class RouteFinder
 	{
 		ITileGrid grid = request.Grid;
 		Point source = request.Source;
-		int side1 = request.StartDirection;
+		int startDirection = request.StartDirection;
 		Point target = request.Target;
-		int side2 = request.TargetDirection;
+		int targetDirection = request.TargetDirection;
 		RouteHeuristics H = request.Heuristic;
 		RoutingOptions options = request.Options;
 		int h;
@@ -47,7 +47,7 @@ internal class RouteFinder
 		Point originalTarget = target;
 		// Runs before the endpoints are cleared, because it walls off the cells behind each anchor
 		// and may move source or target one cell outward.
-		MakeSpace(cells, ref source, side1, ref target, side2, grid.ColumnCount, grid.RowCount, options);
+		MakeSpace(cells, ref source, startDirection, ref target, targetDirection, grid.ColumnCount, grid.RowCount, options);
 		
 		// Endpoint cells are forced passable so a wall written by MakeSpace cannot block the start
 		// or the goal.
@@ -95,14 +95,14 @@ internal class RouteFinder
 				if (smellFactor != 0xff) {
 					int newG = next.PathCost + lenCost + smellFactor;
 					// A move is straight only if it continues along the axis the node was entered
-					// on; the first move counts as straight unless side1 says otherwise.
+					// on; the first move counts as straight unless startDirection says otherwise.
 					bool adjMove = next.Parent == null ||
 						(!((next.Parent.Row != next.Row || shift[h, 1] != 0) && (next.Parent.Column != next.Column || shift[h, 0] != 0)));
 					
 					// For the first step, sides 0 and 1 demand vertical leaving and sides 2 and 3
 					// horizontal; other moves are charged as a turn.
-					if (next.Parent == null && side1 >= 0) {
-						if (side1 < 2 && shift[h, 1] == 0 || side1 >= 2 && shift[h, 1] != 0)
+					if (next.Parent == null && startDirection >= 0) {
+						if (startDirection < 2 && shift[h, 1] == 0 || startDirection >= 2 && shift[h, 1] != 0)
 							adjMove = false;
 					}
 					
