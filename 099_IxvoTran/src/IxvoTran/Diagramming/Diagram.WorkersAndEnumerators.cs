@@ -925,10 +925,10 @@ namespace IxvoTran.Diagramming
 							// Example: Center (10,20) with Radius 5 gives the rectangle from
 							// (5,15) to (15,25). A negative Radius yields a rectangle with
 							// negative width and height.
-							RectangleF rectangleF = RectangleF.FromLTRB(center.X - radius, center.Y - radius, center.X + radius, center.Y + radius);
+							RectangleF searchRect = RectangleF.FromLTRB(center.X - radius, center.Y - radius, center.X + radius, center.Y + radius);
 							Func<DiagramItem, DiagramItem> key = IdentityKeys.NearDescKey ??
 								(IdentityKeys.NearDescKey = IdentityKeys.Instance.SelectNearDesc);
-							sortedEnumerator = Owner.spatialIndex.GetItemsIntersecting(rectangleF)
+							sortedEnumerator = Owner.spatialIndex.GetItemsIntersecting(searchRect)
 								.OrderByDescending(key, new DiagramItemComparer(Owner)).GetEnumerator();
 							state = -3;
 						}
