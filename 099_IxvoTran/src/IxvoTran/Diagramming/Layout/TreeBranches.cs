@@ -919,37 +919,37 @@ namespace IxvoTran.Diagramming.Layout
 		/// </summary>
 		private List<TreeBranch> GroupByMergeNode(List<TreeBranch> children)
 		{
-			Dictionary<NodeItem, List<TreeBranch>> dictionary = new Dictionary<NodeItem, List<TreeBranch>>();
+			Dictionary<NodeItem, List<TreeBranch>> branchesByMergeNode = new Dictionary<NodeItem, List<TreeBranch>>();
 
 			foreach (TreeBranch child in children)
 			{
 				if (linkMergeNodes.ContainsKey(child.IncomingLink))
 				{
 					NodeItem mergeNode = linkMergeNodes[child.IncomingLink];
-					if (!dictionary.ContainsKey(mergeNode))
+					if (!branchesByMergeNode.ContainsKey(mergeNode))
 					{
-						dictionary[mergeNode] = new List<TreeBranch>();
+						branchesByMergeNode[mergeNode] = new List<TreeBranch>();
 					}
 
-					dictionary[mergeNode].Add(child);
+					branchesByMergeNode[mergeNode].Add(child);
 				}
 			}
 
-			List<TreeBranch> list = new List<TreeBranch>();
-			foreach (var entry in dictionary)
+			List<TreeBranch> grouped = new List<TreeBranch>();
+			foreach (var entry in branchesByMergeNode)
 			{
-				list.AddRange(entry.Value);
+				grouped.AddRange(entry.Value);
 			}
 
 			foreach (TreeBranch child in children)
 			{
 				if (!linkMergeNodes.ContainsKey(child.IncomingLink))
 				{
-					list.Add(child);
+					grouped.Add(child);
 				}
 			}
 
-			return list;
+			return grouped;
 		}
 
 		/// <summary>
