@@ -485,8 +485,8 @@ namespace IxvoTran.Reporting
 		/// <returns>An XmlElement object representing the new element.</returns>
 		public XmlElement WriteSizeF(SizeF value, string elementName, XmlElement parentElement)
 		{
-			String sizeF = ValueConverter.FormatFloat(value.Width) + ", " + ValueConverter.FormatFloat(value.Height);
-			return AddChildElement(elementName, parentElement, sizeF);
+			String text = ValueConverter.FormatFloat(value.Width) + ", " + ValueConverter.FormatFloat(value.Height);
+			return AddChildElement(elementName, parentElement, text);
 		}
 		
 		/// <summary>
