@@ -410,21 +410,21 @@ internal class PartitionLayoutEngine
     Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2)
   {
     IxvoTran.Graphs.Graph graph = new IxvoTran.Graphs.Graph();
-    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> dictionary = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
+    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> vertexOfNode = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
     // Only links with both ends in the given nodes become edges; all edges weigh 1.
     foreach (ITreeMapNode node in collectionBase)
     {
-      IxvoTran.Graphs.Vertex key = new IxvoTran.Graphs.Vertex();
-      graph.Vertices.Add(key);
-      dictionary1[key] = node;
-      dictionary[node] = key;
+      IxvoTran.Graphs.Vertex vertex = new IxvoTran.Graphs.Vertex();
+      graph.Vertices.Add(vertex);
+      dictionary1[vertex] = node;
+      vertexOfNode[node] = vertex;
     }
     foreach (IConnectorLink link in diagram.layers)
     {
-      if (dictionary.ContainsKey(link.Origin) && dictionary.ContainsKey(link.Destination))
+      if (vertexOfNode.ContainsKey(link.Origin) && vertexOfNode.ContainsKey(link.Destination))
       {
-        IxvoTran.Graphs.Vertex source = dictionary[link.Origin];
-        IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
+        IxvoTran.Graphs.Vertex source = vertexOfNode[link.Origin];
+        IxvoTran.Graphs.Vertex target = vertexOfNode[link.Destination];
         IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
         dictionary2[edge] = link;
         edge.Weight = 1.0f;
@@ -442,26 +442,26 @@ internal class PartitionLayoutEngine
     Dictionary<IxvoTran.Graphs.Edge, IConnectorLink> dictionary2)
   {
     IxvoTran.Graphs.Graph graph = new IxvoTran.Graphs.Graph();
-    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> dictionary = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
+    Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex> vertexOfNode = new Dictionary<ITreeMapNode, IxvoTran.Graphs.Vertex>();
     // Nodes are added in a first pass so every link in the second pass can find both ends.
     foreach (IAnnotatedElement element in items)
     {
       ITreeMapNode node = element as ITreeMapNode;
       if (node != null)
       {
-        IxvoTran.Graphs.Vertex key = new IxvoTran.Graphs.Vertex();
-        graph.Vertices.Add(key);
-        dictionary1[key] = node;
-        dictionary[node] = key;
+        IxvoTran.Graphs.Vertex vertex = new IxvoTran.Graphs.Vertex();
+        graph.Vertices.Add(vertex);
+        dictionary1[vertex] = node;
+        vertexOfNode[node] = vertex;
       }
     }
     foreach (IAnnotatedElement element in items)
     {
       IConnectorLink link = element as IConnectorLink;
-      if (link != null && dictionary.ContainsKey(link.Origin) && dictionary.ContainsKey(link.Destination))
+      if (link != null && vertexOfNode.ContainsKey(link.Origin) && vertexOfNode.ContainsKey(link.Destination))
       {
-        IxvoTran.Graphs.Vertex source = dictionary[link.Origin];
-        IxvoTran.Graphs.Vertex target = dictionary[link.Destination];
+        IxvoTran.Graphs.Vertex source = vertexOfNode[link.Origin];
+        IxvoTran.Graphs.Vertex target = vertexOfNode[link.Destination];
         IxvoTran.Graphs.Edge edge = graph.AddEdge(source, target);
         dictionary2[edge] = link;
         edge.Weight = 1.0f;
@@ -540,29 +540,29 @@ internal class PartitionLayoutEngine
     }
     foreach (IConnectorLink clusterLink in linksOfClusterLink.Keys)
     {
-      List<IConnectorLink> list = linksOfClusterLink[clusterLink];
+      List<IConnectorLink> bundled = linksOfClusterLink[clusterLink];
       // sameOrigin stays true when all gathered links share one origin, sameDestination when they share one
       // destination; the connector end is then moved onto that node so the layout sees where the
       // links really meet.
       bool sameOrigin = true;
       bool sameDestination = true;
-      for (int index = 0; index < list.Count - 1; ++index)
+      for (int index = 0; index < bundled.Count - 1; ++index)
       {
-        if (list[index].Origin != list[index + 1].Origin)
+        if (bundled[index].Origin != bundled[index + 1].Origin)
           sameOrigin = false;
-        if (list[index].Destination != list[index + 1].Destination)
+        if (bundled[index].Destination != bundled[index + 1].Destination)
           sameDestination = false;
         if (!sameOrigin && !sameDestination)
           break;
       }
       if (sameOrigin)
       {
-        clusterLink.Points.First = list[0].Origin.position;
+        clusterLink.Points.First = bundled[0].Origin.position;
         clusterLink.Dirty = true;
       }
       if (sameDestination)
       {
-        clusterLink.Points.Last = list[0].Destination.position;
+        clusterLink.Points.Last = bundled[0].Destination.position;
         clusterLink.Dirty = true;
       }
       if (clusterLink.Dirty)
@@ -637,13 +637,13 @@ internal class PartitionLayoutEngine
     // it is made for one.
     foreach (IConnectorLink clusterLink in createdLinks)
     {
-      List<IConnectorLink> list = linksOfClusterLink[clusterLink];
-      foreach (IConnectorLink link in list)
+      List<IConnectorLink> bundled = linksOfClusterLink[clusterLink];
+      foreach (IConnectorLink link in bundled)
       {
         ((IAnnotatedElement) link).Refresh();
         link.Dirty = true;
       }
-      List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) list);
+      List<IConnectorLink> sorted = new List<IConnectorLink>((IEnumerable<IConnectorLink>) bundled);
       if (sorted.Count > 1)
         sorted.Sort((IComparer<IConnectorLink>) new EdgeAngleComparer(reversedLinks, clusterLink));
       // Links are spread across the connector 5 * Scale apart, centred on it: with 3 links and
@@ -888,36 +888,36 @@ internal class PartitionLayoutEngine
       double offset = -spacing * (double) (sorted.Count - 1) / 2.0;
       foreach (IConnectorLink link in sorted)
       {
-        List<Microsoft.Maui.Graphics.Point> list = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
+        List<Microsoft.Maui.Graphics.Point> points = new List<Microsoft.Maui.Graphics.Point>((IEnumerable<Microsoft.Maui.Graphics.Point>) clusterLink.Points);
         bool reversed = reversedLinks.Contains(link);
         double segmentAngle = 0.0;
         double distance = 0.0;
         Microsoft.Maui.Graphics.Point point = IxvoTran.Empty.Point;
-        IxvoTran.Geometry.CartesianToPolar(list[1], list[0], ref segmentAngle, ref distance);
+        IxvoTran.Geometry.CartesianToPolar(points[1], points[0], ref segmentAngle, ref distance);
         double startDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list[1], segmentAngle, startDistance, ref point);
-        list[0] = point;
-        IxvoTran.Geometry.CartesianToPolar(list[list.Count - 2], list[list.Count - 1], ref segmentAngle, ref distance);
+        IxvoTran.Geometry.PolarToCartesian(points[1], segmentAngle, startDistance, ref point);
+        points[0] = point;
+        IxvoTran.Geometry.CartesianToPolar(points[points.Count - 2], points[points.Count - 1], ref segmentAngle, ref distance);
         double endDistance = Math.Max(distance / 3.0, distance - 10.0 * this.settings.Scale);
-        IxvoTran.Geometry.PolarToCartesian(list[list.Count - 2], segmentAngle, endDistance, ref point);
-        list[list.Count - 1] = point;
+        IxvoTran.Geometry.PolarToCartesian(points[points.Count - 2], segmentAngle, endDistance, ref point);
+        points[points.Count - 1] = point;
         double angle = segmentAngle - 90.0;
         ((IAnnotatedElement) link).Refresh();
         link.Dirty = true;
         if (((IAnnotatedElement) link).isFlagged)
         {
           link.Points.Clear();
-          link.Points.AddRange((ICollection) list);
+          link.Points.AddRange((ICollection) points);
           if (reversed)
             link.Points.Reverse();
         }
         else
         {
           link.Points.RemoveRange(1, link.Points.Count - 2);
-          for (int index1 = 0; index1 < list.Count; ++index1)
+          for (int index1 = 0; index1 < points.Count; ++index1)
           {
             Microsoft.Maui.Graphics.Point p = IxvoTran.Empty.Point;
-            IxvoTran.Geometry.PolarToCartesian(list[index1], angle, offset, ref p);
+            IxvoTran.Geometry.PolarToCartesian(points[index1], angle, offset, ref p);
             if (reversed)
               link.Points.Insert(1, p);
             else
