@@ -311,14 +311,14 @@ namespace IxvoTran.Diagramming
 
                                     // Only segments with 0 < Index < Path.Count - 1 are ever added
                                     // to a group, so both neighbours always exist here.
-                                    var s1 = fixableSegment.Path[fixableSegment.Index - 1];
-                                    var s2 = fixableSegment.Path[fixableSegment.Index + 1];
+                                    var previousSegment = fixableSegment.Path[fixableSegment.Index - 1];
+                                    var nextSegment = fixableSegment.Path[fixableSegment.Index + 1];
 
                                     // Moving a middle segment by delta lengthens the segment
                                     // before it and shortens the one after by the same amount, so
                                     // the link's endpoints stay where they are.
-                                    s1.Offset += delta;
-                                    s2.Offset -= delta;
+                                    previousSegment.Offset += delta;
+                                    nextSegment.Offset -= delta;
 
                                     coord += groupStep;
                                 }
@@ -565,38 +565,38 @@ namespace IxvoTran.Diagramming
         {
             var graph = new Graph();
             var vertices = new List<Vertex>();
-            var dictionary = new Dictionary<Vertex, Segment>();
+            var segmentOfVertex = new Dictionary<Vertex, Segment>();
 
             foreach (var segment in segments)
             {
                 var vertex = new Vertex();
                 vertices.Add(vertex);
                 graph.Vertices.Add(vertex);
-                dictionary[vertex] = segment;
+                segmentOfVertex[vertex] = segment;
             }
 
             for (var i = 0; i < segments.Count - 1; i++)
             {
                 for (var j = i + 1; j < segments.Count; j++)
                 {
-                    var seg1 = segments[i].Interval;
-                    var seg2 = segments[j].Interval;
+                    var firstInterval = segments[i].Interval;
+                    var secondInterval = segments[j].Interval;
 
-                    if (IntervalsOverlap(seg1, seg2))
+                    if (IntervalsOverlap(firstInterval, secondInterval))
                         graph.AddEdge(vertices[i], vertices[j]);
                 }
             }
 
-            var g = graph.GetConnectedComponents();
+            var components = graph.GetConnectedComponents();
 
             var sets = new List<List<Segment>>();
-            foreach (var component in g)
+            foreach (var component in components)
             {
-                var list = new List<Segment>();
+                var componentSegments = new List<Segment>();
                 foreach (var vertex in component.Vertices)
-                    list.Add(dictionary[vertex]);
+                    componentSegments.Add(segmentOfVertex[vertex]);
 
-                sets.Add(list);
+                sets.Add(componentSegments);
             }
 
             return sets;
