@@ -786,25 +786,25 @@ internal class PathFinder
             link.Priority = 0;
         }
 
-        IConnectorLink r = remainingLinks[0];
+        IConnectorLink firstLink = remainingLinks[0];
 
-        ITreeMapNode i0 = r.Origin, current = i0;
-        IConnectorLink link1 = r;
+        ITreeMapNode start = firstLink.Origin, current = start;
+        IConnectorLink currentLink = firstLink;
         while (true)
         {
-            if (link1.Priority > 0)
+            if (currentLink.Priority > 0)
             {
                 return null;
             }
 
             route.Nodes.Append(current);
-            route.Links.Append(link1);
+            route.Links.Append(currentLink);
             route.Sequence.Add(current);
-            route.Sequence.Add(link1);
-            ++link1.Priority;
-            current = GetNextInCycle(current, link1);
-            link1 = GetNextLink(current, link1, nodeToLink);
-            if (current == i0)
+            route.Sequence.Add(currentLink);
+            ++currentLink.Priority;
+            current = GetNextInCycle(current, currentLink);
+            currentLink = GetNextLink(current, currentLink, nodeToLink);
+            if (current == start)
             {
                 break;
             }
