@@ -31,15 +31,15 @@ namespace App.About
             DropDownItem ddItem = obj as DropDownItem;
             if (ddItem != null)
             {
-                IDictionary<string, object> dictionary = new Dictionary<string, object>();
-                dictionary.Add("id", ddItem.ItemKey);
-                dictionary.Add("value", ddItem.Value);
-                dictionary.Add("text", ddItem.Text);
-                dictionary.Add("tooltip", ddItem.ToolTip);
-                dictionary.Add("index", ddItem.Index);
+                IDictionary<string, object> result = new Dictionary<string, object>();
+                result.Add("id", ddItem.ItemKey);
+                result.Add("value", ddItem.Value);
+                result.Add("text", ddItem.Text);
+                result.Add("tooltip", ddItem.ToolTip);
+                result.Add("index", ddItem.Index);
 
-                if (dictionary.Count > 0)
-                    return dictionary;
+                if (result.Count > 0)
+                    return result;
             }
 
             return null;
