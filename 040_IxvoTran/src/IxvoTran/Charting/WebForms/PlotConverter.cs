@@ -67,14 +67,14 @@ namespace IxvoTran.Charting.WebForms
 			dic.Add("highlightStrokeDashStyle", plot.HighlightStrokeDashStyle);
 			dic.Add("highlightStrokeThickness", plot.HighlightStrokeThickness);
 
-			List<object> list = new List<object>();
+			List<object> rendererReferences = new List<object>();
 			// Each renderer is sent as a registered reference rather than inline, so the browser
 			// can resolve it by identity through the dashboard.
 			for (int i = 0; i < plot.SeriesRenderers.Count; i++)
 			{
-				list.Add(chart.RegisterObjectReference(plot.SeriesRenderers[i]));
+				rendererReferences.Add(chart.RegisterObjectReference(plot.SeriesRenderers[i]));
 			}
-			dic.Add("seriesRenderers", list);
+			dic.Add("seriesRenderers", rendererReferences);
 			dic.Add("seriesStyle", plot.SeriesStyle);
 
 			return dic;

@@ -733,127 +733,127 @@ namespace IxvoTran.Charting.WebForms
 			// Dictionary.Add throws on a duplicate key, so each key may be added only once. Key
 			// names must match the strings Deserialize looks up, or the value is lost on the way
 			// back.
-			IDictionary<string, object> dictionary = new Dictionary<string, object>();
+			IDictionary<string, object> result = new Dictionary<string, object>();
 			// Only Theme is listed in SupportedTypes, so the serializer hands only themes to this
 			// method. Any other object would throw InvalidCastException here.
 			Theme theme = (Theme)obj;
 			// Brushes are stored as objects, and the serializer writes them through its own
 			// conversion. A null brush is emitted as null, which Deserialize skips.
-			dictionary.Add("AxisLabelsBrush", theme.AxisLabelsBrush);
-			dictionary.Add("AxisLabelsFontName", theme.AxisLabelsFontName);
-			dictionary.Add("AxisLabelsFontSize", theme.AxisLabelsFontSize);
+			result.Add("AxisLabelsBrush", theme.AxisLabelsBrush);
+			result.Add("AxisLabelsFontName", theme.AxisLabelsFontName);
+			result.Add("AxisLabelsFontSize", theme.AxisLabelsFontSize);
 			// The enum is stored as is. JavaScriptSerializer writes it as its integer value, which
 			// is what Deserialize reads with Convert.ToInt32.
-			dictionary.Add("AxisLabelsFontStyle", theme.AxisLabelsFontStyle);
-			dictionary.Add("AxisStroke", theme.AxisStroke);
-			dictionary.Add("AxisStrokeDashStyle", theme.AxisStrokeDashStyle);
-			dictionary.Add("AxisStrokeThickness", theme.AxisStrokeThickness);
-			dictionary.Add("AxisTitleBrush", theme.AxisTitleBrush);
-			dictionary.Add("AxisTitleFontName", theme.AxisTitleFontName);
-			dictionary.Add("AxisTitleFontSize", theme.AxisTitleFontSize);
-			dictionary.Add("AxisTitleFontStyle", theme.AxisTitleFontStyle);
+			result.Add("AxisLabelsFontStyle", theme.AxisLabelsFontStyle);
+			result.Add("AxisStroke", theme.AxisStroke);
+			result.Add("AxisStrokeDashStyle", theme.AxisStrokeDashStyle);
+			result.Add("AxisStrokeThickness", theme.AxisStrokeThickness);
+			result.Add("AxisTitleBrush", theme.AxisTitleBrush);
+			result.Add("AxisTitleFontName", theme.AxisTitleFontName);
+			result.Add("AxisTitleFontSize", theme.AxisTitleFontSize);
+			result.Add("AxisTitleFontStyle", theme.AxisTitleFontStyle);
 			// The series collections are written only when they are set. When one is absent,
 			// Deserialize leaves the corresponding default on the rebuilt theme.
 			if (theme.CommonSeriesFills != null)
 			{
-				dictionary.Add("CommonSeriesFills", theme.CommonSeriesFills);
+				result.Add("CommonSeriesFills", theme.CommonSeriesFills);
 			}
 
 			if (theme.CommonSeriesStrokeDashStyles != null)
 			{
-				dictionary.Add("CommonSeriesStrokeDashStyles", theme.CommonSeriesStrokeDashStyles);
+				result.Add("CommonSeriesStrokeDashStyles", theme.CommonSeriesStrokeDashStyles);
 			}
 
 			if (theme.CommonSeriesStrokes != null)
 			{
-				dictionary.Add("CommonSeriesStrokes", theme.CommonSeriesStrokes);
+				result.Add("CommonSeriesStrokes", theme.CommonSeriesStrokes);
 			}
 
 			if (theme.CommonSeriesStrokeThicknesses != null)
 			{
-				dictionary.Add("CommonSeriesStrokeThicknesses", theme.CommonSeriesStrokeThicknesses);
+				result.Add("CommonSeriesStrokeThicknesses", theme.CommonSeriesStrokeThicknesses);
 			}
 
-			dictionary.Add("DataLabelsBrush", theme.DataLabelsBrush);
-			dictionary.Add("DataLabelsFontName", theme.DataLabelsFontName);
-			dictionary.Add("DataLabelsFontSize", theme.DataLabelsFontSize);
-			dictionary.Add("DataLabelsFontStyle", theme.DataLabelsFontStyle);
-			dictionary.Add("GaugeBackground", theme.GaugeBackground);
-			dictionary.Add("GaugeFontName", theme.GaugeFontName);
-			dictionary.Add("GaugeFontSize", theme.GaugeFontSize);
-			dictionary.Add("GaugeFontStyle", theme.GaugeFontStyle);
-			dictionary.Add("GaugePointerBackground", theme.GaugePointerBackground);
-			dictionary.Add("GaugePointerStroke", theme.GaugePointerStroke);
-			dictionary.Add("GaugePointerStrokeThickness", theme.GaugePointerStrokeThickness);
-			dictionary.Add("GaugeScaleBackground", theme.GaugeScaleBackground);
-			dictionary.Add("GaugeScaleStroke", theme.GaugeScaleStroke);
-			dictionary.Add("GaugeScaleStrokeThickness", theme.GaugeScaleStrokeThickness);
-			dictionary.Add("GaugeStroke", theme.GaugeStroke);
-			dictionary.Add("GaugeStrokeThickness", theme.GaugeStrokeThickness);
-			dictionary.Add("GaugeTickBackground", theme.GaugeTickBackground);
-			dictionary.Add("GaugeTickStroke", theme.GaugeTickStroke);
-			dictionary.Add("GaugeTickStrokeThickness", theme.GaugeTickStrokeThickness);
+			result.Add("DataLabelsBrush", theme.DataLabelsBrush);
+			result.Add("DataLabelsFontName", theme.DataLabelsFontName);
+			result.Add("DataLabelsFontSize", theme.DataLabelsFontSize);
+			result.Add("DataLabelsFontStyle", theme.DataLabelsFontStyle);
+			result.Add("GaugeBackground", theme.GaugeBackground);
+			result.Add("GaugeFontName", theme.GaugeFontName);
+			result.Add("GaugeFontSize", theme.GaugeFontSize);
+			result.Add("GaugeFontStyle", theme.GaugeFontStyle);
+			result.Add("GaugePointerBackground", theme.GaugePointerBackground);
+			result.Add("GaugePointerStroke", theme.GaugePointerStroke);
+			result.Add("GaugePointerStrokeThickness", theme.GaugePointerStrokeThickness);
+			result.Add("GaugeScaleBackground", theme.GaugeScaleBackground);
+			result.Add("GaugeScaleStroke", theme.GaugeScaleStroke);
+			result.Add("GaugeScaleStrokeThickness", theme.GaugeScaleStrokeThickness);
+			result.Add("GaugeStroke", theme.GaugeStroke);
+			result.Add("GaugeStrokeThickness", theme.GaugeStrokeThickness);
+			result.Add("GaugeTickBackground", theme.GaugeTickBackground);
+			result.Add("GaugeTickStroke", theme.GaugeTickStroke);
+			result.Add("GaugeTickStrokeThickness", theme.GaugeTickStrokeThickness);
 			// Colors are written as rgba text rather than as objects so that the browser can use
 			// them directly and ParseColor can read them back.
-			dictionary.Add("GridColor1", ConversionHelper.FormatColorAsRgba(theme.GridColor1));
-			dictionary.Add("GridColor2", ConversionHelper.FormatColorAsRgba(theme.GridColor2));
-			dictionary.Add("GridLineColor", ConversionHelper.FormatColorAsRgba(theme.GridLineColor));
-			dictionary.Add("GridLineStyle", theme.GridLineStyle);
-			dictionary.Add("GridLineThickness", theme.GridLineThickness);
-			dictionary.Add("HighlightStroke", theme.HighlightStroke);
-			dictionary.Add("HighlightStrokeDashStyle", theme.HighlightStrokeDashStyle);
-			dictionary.Add("HighlightStrokeThickness", theme.HighlightStrokeThickness);
-			dictionary.Add("LegendBackground", theme.LegendBackground);
-			dictionary.Add("LegendBorderStroke", theme.LegendBorderStroke);
-			dictionary.Add("LegendBorderStrokeDashStyle", theme.LegendBorderStrokeDashStyle);
-			dictionary.Add("LegendBorderStrokeThickness", theme.LegendBorderStrokeThickness);
-			dictionary.Add("LegendTitleBrush", theme.LegendTitleBrush);
-			dictionary.Add("LegendTitleFontName", theme.LegendTitleFontName);
-			dictionary.Add("LegendTitleFontSize", theme.LegendTitleFontSize);
-			dictionary.Add("LegendTitleFontStyle", theme.LegendTitleFontStyle);
-			dictionary.Add("PlotBackground", theme.PlotBackground);
-			dictionary.Add("PlotBorderStroke", theme.PlotBorderStroke);
-			dictionary.Add("PlotBorderStrokeDashStyle", theme.PlotBorderStrokeDashStyle);
-			dictionary.Add("PlotBorderStrokeThickness", theme.PlotBorderStrokeThickness);
+			result.Add("GridColor1", ConversionHelper.FormatColorAsRgba(theme.GridColor1));
+			result.Add("GridColor2", ConversionHelper.FormatColorAsRgba(theme.GridColor2));
+			result.Add("GridLineColor", ConversionHelper.FormatColorAsRgba(theme.GridLineColor));
+			result.Add("GridLineStyle", theme.GridLineStyle);
+			result.Add("GridLineThickness", theme.GridLineThickness);
+			result.Add("HighlightStroke", theme.HighlightStroke);
+			result.Add("HighlightStrokeDashStyle", theme.HighlightStrokeDashStyle);
+			result.Add("HighlightStrokeThickness", theme.HighlightStrokeThickness);
+			result.Add("LegendBackground", theme.LegendBackground);
+			result.Add("LegendBorderStroke", theme.LegendBorderStroke);
+			result.Add("LegendBorderStrokeDashStyle", theme.LegendBorderStrokeDashStyle);
+			result.Add("LegendBorderStrokeThickness", theme.LegendBorderStrokeThickness);
+			result.Add("LegendTitleBrush", theme.LegendTitleBrush);
+			result.Add("LegendTitleFontName", theme.LegendTitleFontName);
+			result.Add("LegendTitleFontSize", theme.LegendTitleFontSize);
+			result.Add("LegendTitleFontStyle", theme.LegendTitleFontStyle);
+			result.Add("PlotBackground", theme.PlotBackground);
+			result.Add("PlotBorderStroke", theme.PlotBorderStroke);
+			result.Add("PlotBorderStrokeDashStyle", theme.PlotBorderStrokeDashStyle);
+			result.Add("PlotBorderStrokeThickness", theme.PlotBorderStrokeThickness);
 			// The nested series lists are written as arrays of arrays, which is the shape
 			// Deserialize expects when it casts them to ArrayList.
 			if (theme.SeriesFills != null)
 			{
-				dictionary.Add("SeriesFills", theme.SeriesFills);
+				result.Add("SeriesFills", theme.SeriesFills);
 			}
 
 			if (theme.SeriesStrokeDashStyles != null)
 			{
-				dictionary.Add("SeriesStrokeDashStyles", theme.SeriesStrokeDashStyles);
+				result.Add("SeriesStrokeDashStyles", theme.SeriesStrokeDashStyles);
 			}
 
 			if (theme.SeriesStrokes != null)
 			{
-				dictionary.Add("SeriesStrokes", theme.SeriesStrokes);
+				result.Add("SeriesStrokes", theme.SeriesStrokes);
 			}
 
 			if (theme.SeriesStrokeThicknesses != null)
 			{
-				dictionary.Add("SeriesStrokeThicknesses", theme.SeriesStrokeThicknesses);
+				result.Add("SeriesStrokeThicknesses", theme.SeriesStrokeThicknesses);
 			}
 
-			dictionary.Add("SubtitleBrush", theme.SubtitleBrush);
-			dictionary.Add("SubtitleFontName", theme.SubtitleFontName);
-			dictionary.Add("SubtitleFontSize", theme.SubtitleFontSize);
-			dictionary.Add("SubtitleFontStyle", theme.SubtitleFontStyle);
-			dictionary.Add("TitleBrush", theme.TitleBrush);
-			dictionary.Add("TitleFontName", theme.TitleFontName);
-			dictionary.Add("TitleFontSize", theme.TitleFontSize);
-			dictionary.Add("TitleFontStyle", theme.TitleFontStyle);
-			dictionary.Add("UniformSeriesFill", theme.UniformSeriesFill);
-			dictionary.Add("UniformSeriesStroke", theme.UniformSeriesStroke);
-			dictionary.Add("UniformSeriesStrokeDashStyle", theme.UniformSeriesStrokeDashStyle);
-			dictionary.Add("UniformSeriesStrokeThickness", theme.UniformSeriesStrokeThickness);
-			dictionary.Add("WidgetBrush", theme.WidgetBrush);
-			dictionary.Add("WidgetFontName", theme.WidgetFontName);
-			dictionary.Add("WidgetFontSize", theme.WidgetFontSize);
-			dictionary.Add("WidgetFontStyle", theme.WidgetFontStyle);
-			return dictionary;
+			result.Add("SubtitleBrush", theme.SubtitleBrush);
+			result.Add("SubtitleFontName", theme.SubtitleFontName);
+			result.Add("SubtitleFontSize", theme.SubtitleFontSize);
+			result.Add("SubtitleFontStyle", theme.SubtitleFontStyle);
+			result.Add("TitleBrush", theme.TitleBrush);
+			result.Add("TitleFontName", theme.TitleFontName);
+			result.Add("TitleFontSize", theme.TitleFontSize);
+			result.Add("TitleFontStyle", theme.TitleFontStyle);
+			result.Add("UniformSeriesFill", theme.UniformSeriesFill);
+			result.Add("UniformSeriesStroke", theme.UniformSeriesStroke);
+			result.Add("UniformSeriesStrokeDashStyle", theme.UniformSeriesStrokeDashStyle);
+			result.Add("UniformSeriesStrokeThickness", theme.UniformSeriesStrokeThickness);
+			result.Add("WidgetBrush", theme.WidgetBrush);
+			result.Add("WidgetFontName", theme.WidgetFontName);
+			result.Add("WidgetFontSize", theme.WidgetFontSize);
+			result.Add("WidgetFontStyle", theme.WidgetFontStyle);
+			return result;
 		}
 	}
 }
