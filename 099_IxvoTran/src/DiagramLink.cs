@@ -221,29 +221,29 @@ internal class BezierLinkBehavior : LinkBehavior
         PointF[][] subds = InternalUtils.SplitBezier(pts, InternalUtils.FindBezierParameter(pts, pos, ct));
         index *= 3;
 
-        PointF[] subd1 = subds[0];
-        PointF[] subd2 = subds[1];
+        PointF[] firstHalf = subds[0];
+        PointF[] secondHalf = subds[1];
 
-        PointCollection list = link.ControlPoints;
+        PointCollection controlPoints = link.ControlPoints;
         // The end anchor is saved first because the next line overwrites that slot with the new
         // anchor, and the saved value is re-inserted after the new segment's handles.
-        PointF lastOne = list[index + 3];
+        PointF lastOne = controlPoints[index + 3];
 
-        list[index + 1] = subd1[1];
-        list[index + 2] = subd1[2];
-        list[index + 3] = pos;
+        controlPoints[index + 1] = firstHalf[1];
+        controlPoints[index + 2] = firstHalf[2];
+        controlPoints[index + 3] = pos;
 
-        list.Insert(index + 4, subd2[1]);
-		list.Insert(index + 5, subd2[2]);
-        list.Insert(index + 6, lastOne);
+        controlPoints.Insert(index + 4, secondHalf[1]);
+		controlPoints.Insert(index + 5, secondHalf[2]);
+        controlPoints.Insert(index + 6, lastOne);
 
         // The new anchor's outgoing handle is mirrored from its incoming handle, so the split
         // point becomes a smooth joint.
-        list[index + 4] = InternalUtils.MirrorPoint(list[index + 2], list[index + 3]);
+        controlPoints[index + 4] = InternalUtils.MirrorPoint(controlPoints[index + 2], controlPoints[index + 3]);
 		// If another segment follows, the next anchor's outgoing handle is mirrored so that joint
 		// stays smooth too.
-		if (index + 7 < list.Count)
-		    list[index + 5] = InternalUtils.MirrorPoint(list[index + 7], list[index + 6]);
+		if (index + 7 < controlPoints.Count)
+		    controlPoints[index + 5] = InternalUtils.MirrorPoint(controlPoints[index + 7], controlPoints[index + 6]);
 
         if (link.SubordinateGroup != null)
             link.SubordinateGroup.UpdatePointIndices(true, index + 4, 3);
@@ -376,7 +376,7 @@ internal class BezierLinkBehavior : LinkBehavior
 	/// </summary>
 	public override PointF GetSegmentMidpoint(DiagramLink link, int segment)
 	{
-		PointCollection list = link.Points;
+		PointCollection points = link.Points;
 		int index = segment * 3;
 
         // These are the Bernstein weights at t = 0.5: 1/8, 3/8, 3/8 and 1/8. This is the
@@ -388,10 +388,10 @@ internal class BezierLinkBehavior : LinkBehavior
         double c2 = 3.0 * sgm * sgm * sgmInverse;
         double c3 = sgm * sgm * sgm;
 
-        return new PointF((float)(c0 * list[index + 0].X + c1 * list[index + 1].X +
-            c2 * list[index + 2].X + c3 * list[index + 3].X),
-            (float)(c0 * list[index + 0].Y + c1 * list[index + 1].Y +
-            c2 * list[index + 2].Y + c3 * list[index + 3].Y));
+        return new PointF((float)(c0 * points[index + 0].X + c1 * points[index + 1].X +
+            c2 * points[index + 2].X + c3 * points[index + 3].X),
+            (float)(c0 * points[index + 0].Y + c1 * points[index + 1].Y +
+            c2 * points[index + 2].Y + c3 * points[index + 3].Y));
     }
 
 	/// <summary>
@@ -399,9 +399,9 @@ internal class BezierLinkBehavior : LinkBehavior
 	/// </summary>
 	internal override void ApplyPoints(DiagramLink link, PointCollection points, float radius)
 	{
-		PointCollection list = new PointCollection(0);
+		PointCollection result = new PointCollection(0);
 
-		list.Add(points[0]);
+		result.Add(points[0]);
 		// The first handle lies on the first leg, at distance radius from the start. If the leg
 		// has zero length, the handle sits on the start point itself.
 		Vector v1 = new Vector(points[0], points[1]);
@@ -411,7 +411,7 @@ internal class BezierLinkBehavior : LinkBehavior
 			v1 *= radius;
 		}
 
-		list.Add(points[0] + v1);
+		result.Add(points[0] + v1);
 		for (int i = 0; i < points.Count - 2; i ++)
 		{
 			PointF pt1 = points[i];
@@ -444,9 +444,9 @@ internal class BezierLinkBehavior : LinkBehavior
 			PointF cp2 = pt2 + 2 * v;
 
 			// append points
-			list.Add(cp1);
-			list.Add(a1);
-			list.Add(cp2);
+			result.Add(cp1);
+			result.Add(a1);
+			result.Add(cp2);
 		}
 
 		// The last handle mirrors the first, lying a radius back along the final leg. This gives
@@ -459,9 +459,9 @@ internal class BezierLinkBehavior : LinkBehavior
 			v2 *= radius;
 		}
 
-		list.Add(points[index] + v2);
-		list.Add(points[index]);
-		link.Points = list;
+		result.Add(points[index] + v2);
+		result.Add(points[index]);
+		link.Points = result;
 		link.UpdateFromPoints(false);
 	}
 }
