@@ -19,24 +19,24 @@ internal class StraightLinkBehavior : LinkBehavior
     /// </summary>
     public override bool TryRemovePoint(DiagramLink link, int anchor)
     {
-        PointCollection p = link.Points;
+        PointCollection points = link.Points;
 
         // anchor must be an inner point; the first and last points have no neighbour on one side.
-        PointF pt0 = p[anchor - 1];
-        PointF pt1 = p[anchor];
-        PointF pt2 = p[anchor + 1];
+        PointF previous = points[anchor - 1];
+        PointF point = points[anchor];
+        PointF next = points[anchor + 1];
 
-        PointCollection list = new PointCollection(2);
-        list.SetAt(0, pt0);
-        list.SetAt(1, pt2);
-        float a = pt2.X - pt0.X;
-        float b = pt2.Y - pt0.Y;
+        PointCollection chord = new PointCollection(2);
+        chord.SetAt(0, previous);
+        chord.SetAt(1, next);
+        float dx = next.X - previous.X;
+        float dy = next.Y - previous.Y;
 
-        float c = (float)Math.Sqrt((double)(a * a + b * b));
+        float chordLength = (float)Math.Sqrt((double)(dx * dx + dy * dy));
 
-        if (InternalUtils.DistToPolyline(pt1, list, 2) * 35 < c)
+        if (InternalUtils.DistToPolyline(point, chord, 2) * 35 < chordLength)
         {
-            p.RemoveAt(anchor);
+            points.RemoveAt(anchor);
             // The subordinate group is told one point was removed at anchor so it stays in step
             // with the point indices.
             if (link.SubordinateGroup != null)
