@@ -26,12 +26,12 @@ namespace A {
 
         public double E()
         {
-            return 2.718281828459045;
+            return Math.E;
         }
 
         public double Pi()
         {
-            return 3.141592653589793;
+            return Math.PI;
         }
 
         public DateTime Today()
