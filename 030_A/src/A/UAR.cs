@@ -165,11 +165,11 @@ namespace A {
 		}
 		
 		public double U() {
-			return 2.718281828459045;
+			return Math.E;
 		}
 		
 		public double K() {
-			return 3.141592653589793;
+			return Math.PI;
 		}
 		
 		public DateTime W() {
