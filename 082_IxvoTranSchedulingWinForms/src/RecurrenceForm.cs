@@ -714,12 +714,12 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// Truncate to whole minutes, where 600,000,000 ticks is one minute. The largest unit that
 		// divides the span evenly is shown: 48 hours gives "2 Days", 90 minutes gives "90
 		// Minutes", and a zero span gives "0 Weeks".
-		diff = (diff / 600000000) * 600000000;
+		diff = (diff / TimeSpan.TicksPerMinute) * TimeSpan.TicksPerMinute;
 
 		long partTicks = 24*3600*7;
 		// The multiplication is done in long: 604,800 seconds times 10,000,000 ticks is far beyond
 		// Int32.
-		partTicks *= 10000000;
+		partTicks *= TimeSpan.TicksPerSecond;
 
 		if (diff % partTicks == 0)
 		{
@@ -731,7 +731,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		}
 
 		partTicks = 24*3600;
-		partTicks *= 10000000;
+		partTicks *= TimeSpan.TicksPerSecond;
 
 		if (diff % partTicks == 0)
 		{
@@ -744,7 +744,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		}
 
 		partTicks = 3600;
-		partTicks *= 10000000;
+		partTicks *= TimeSpan.TicksPerSecond;
 
 		if (diff % partTicks == 0)
 		{
@@ -757,7 +757,7 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		}
 
 		partTicks = 60;
-		partTicks *= 10000000;
+		partTicks *= TimeSpan.TicksPerSecond;
 
 		long minutes = diff / partTicks;
 		String m = minutes == 1 ? (localizationInfo != null) ? localizationInfo.MinuteValue : "Minute" :
@@ -792,23 +792,23 @@ public class RecurrenceForm : System.Windows.Forms.Form
 		// the unit word matches none of the four letters below. Units are told apart by first
 		// letter only, tested in the order week, day, hour, minute. A unit whose first letter
 		// matches an earlier one resolves to the earlier unit.
-		long additive = 36000000000;
+		long additive = TimeSpan.TicksPerHour;
 
 		if (add.StartsWith((localizationInfo != null) ? localizationInfo.WeekValue[0].ToString() : "W",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = (long)(i * (864000000000 * 7));
+			additive = (long)(i * (TimeSpan.TicksPerDay * 7));
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.DayValue[0].ToString() : "D",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = (long)(i * 864000000000);
+			additive = (long)(i * TimeSpan.TicksPerDay);
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.HourValue[0].ToString() : "H",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = (long)(i * 36000000000);
+			additive = (long)(i * TimeSpan.TicksPerHour);
 
 		else if (add.StartsWith((localizationInfo != null) ? localizationInfo.MinuteValue[0].ToString() : "M",
 			StringComparison.InvariantCultureIgnoreCase))
-			additive = (long)(i * 600000000);
+			additive = (long)(i * TimeSpan.TicksPerMinute);
 
 		// Setting the end picker raises OnEndChanged, which rewrites the combo text through
 		// InitDurationCombo, so a typed "60 Minutes" comes back as "1 Hour".
