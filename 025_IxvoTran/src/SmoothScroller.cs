@@ -82,7 +82,7 @@ internal class VelocityTracker
 			// 100,000 ticks of 200,000 in total, gives 50 * 1/2 * 2 * 0.5 / 0.01 = 2500 units per
 			// second.
 			double len = v.Length * (1.0 / queue.Count) * (i + 1) * p.Second / sum;
-			len /= p.Second / 10000000;
+			len /= p.Second / TimeSpan.TicksPerSecond;
 			v.Normalize();
 			v *= len;
 			res += v;
