@@ -135,7 +135,7 @@ namespace IxvoTran.Spreadsheet
 				// ticks. On overflow the result stays at its earlier value and false is
 				// returned.
 				result = new TimeSpan(wholeDays, hours, minutes, 0).Add(
-					TimeSpan.FromTicks((long)(secFraction * 10000000)));
+					TimeSpan.FromTicks((long)(secFraction * TimeSpan.TicksPerSecond)));
 			}
 			catch (OverflowException)
 			{
