@@ -515,7 +515,7 @@ namespace IxvoTran.Scheduling.Wpf
                 {
                     case TimeUnit.Second:
                         {
-                            System.TimeSpan span = new System.TimeSpan(10000000L * count);
+                            System.TimeSpan span = new System.TimeSpan(System.TimeSpan.TicksPerSecond * count);
                             // Snaps back to the nearest unit boundary counted from start, not from
                             // midnight. With start at 08:00, a 15-minute span and cell at 08:37,
                             // the remainder is 7 minutes, giving 08:30. A cell earlier than start
@@ -530,7 +530,7 @@ namespace IxvoTran.Scheduling.Wpf
 
                     case TimeUnit.Minute:
                         {
-                            System.TimeSpan span = new System.TimeSpan(600000000L * count);
+                            System.TimeSpan span = new System.TimeSpan(System.TimeSpan.TicksPerMinute * count);
                             date = new System.DateTime(cell.Ticks - (cell.Ticks - start.Ticks) % span.Ticks);
                             if (mode == DragMode.End)
                                 date += span;
@@ -539,7 +539,7 @@ namespace IxvoTran.Scheduling.Wpf
 
                     case TimeUnit.Hour:
                         {
-                            System.TimeSpan span = new System.TimeSpan(36000000000L * count);
+                            System.TimeSpan span = new System.TimeSpan(System.TimeSpan.TicksPerHour * count);
                             date = new System.DateTime(cell.Ticks - (cell.Ticks - start.Ticks) % span.Ticks);
                             if (mode == DragMode.End)
                                 date += span;
@@ -548,7 +548,7 @@ namespace IxvoTran.Scheduling.Wpf
 
                     case TimeUnit.Day:
                         {
-                            System.TimeSpan span = new System.TimeSpan(864000000000L * count);
+                            System.TimeSpan span = new System.TimeSpan(System.TimeSpan.TicksPerDay * count);
                             date = new System.DateTime(cell.Ticks - (cell.Ticks - start.Ticks) % span.Ticks);
                             if (mode == DragMode.End)
                                 date += span;
