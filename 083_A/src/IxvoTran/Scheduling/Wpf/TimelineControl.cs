@@ -124,7 +124,7 @@ namespace IxvoTran.Scheduling.Wpf
 				{
 					// Outside the range the marker gets huge opposite margins and no border,
 					// pushing it far out of view instead of changing its visibility.
-					NowMargin = new Thickness(-2147483647, -2147483647, 2147483647, 2147483647);
+					NowMargin = new Thickness(-int.MaxValue, -int.MaxValue, int.MaxValue, int.MaxValue);
 					NowBorderThickness = new Thickness(0);
 				}
 			}
