@@ -713,7 +713,7 @@ namespace IxvoTran.Scheduling
 				// The lower bound is 10000000 ticks, which is one second. Anything shorter throws,
 				// except the -1-tick marker.
 				if (
-					-1 != value.Ticks && (10000000 > value.Ticks || value.Ticks > 864000000000))
+					-1 != value.Ticks && (TimeSpan.TicksPerSecond > value.Ticks || value.Ticks > TimeSpan.TicksPerDay))
 					throw new ArgumentOutOfRangeException(
 					"value",
 					String.Format(
@@ -1820,7 +1820,7 @@ namespace IxvoTran.Scheduling
 				// 10000000 ticks is one second and 36000000000 ticks is one hour. -1 ticks remains
 				// the unset marker.
 				if (
-					-1 != value.Ticks && (10000000 > value.Ticks || value.Ticks > 36000000000))
+					-1 != value.Ticks && (TimeSpan.TicksPerSecond > value.Ticks || value.Ticks > TimeSpan.TicksPerHour))
 					throw new ArgumentOutOfRangeException(
 					"value",
 					String.Format(
