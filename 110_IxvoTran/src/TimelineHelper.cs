@@ -171,11 +171,11 @@ internal static class TimelineHelper
         {
             // One tick is 100 ns, so a second is 10,000,000 ticks. Tick-based units are aligned to
             // multiples counted from DateTime tick zero, not from any local day or week start.
-            case IxvoTran.Scheduling.WinForms.TimeUnit.Second: unitTicks = count * 10000000L; break;
-            case IxvoTran.Scheduling.WinForms.TimeUnit.Minute: unitTicks = count * 600000000L; break;
-            case IxvoTran.Scheduling.WinForms.TimeUnit.Hour: unitTicks = count * 36000000000L; break;
-            case IxvoTran.Scheduling.WinForms.TimeUnit.Day: unitTicks = count * 864000000000L; break;
-            case IxvoTran.Scheduling.WinForms.TimeUnit.Week: unitTicks = count * 864000000000L * 7L; break;
+            case IxvoTran.Scheduling.WinForms.TimeUnit.Second: unitTicks = count * System.TimeSpan.TicksPerSecond; break;
+            case IxvoTran.Scheduling.WinForms.TimeUnit.Minute: unitTicks = count * System.TimeSpan.TicksPerMinute; break;
+            case IxvoTran.Scheduling.WinForms.TimeUnit.Hour: unitTicks = count * System.TimeSpan.TicksPerHour; break;
+            case IxvoTran.Scheduling.WinForms.TimeUnit.Day: unitTicks = count * System.TimeSpan.TicksPerDay; break;
+            case IxvoTran.Scheduling.WinForms.TimeUnit.Week: unitTicks = count * System.TimeSpan.TicksPerDay * 7L; break;
             case IxvoTran.Scheduling.WinForms.TimeUnit.Month:
                 {
                     int year = calendar.GetYear(date), month = calendar.GetMonth(date);
