@@ -575,7 +575,7 @@ internal class TimetableView : ViewElementBase
                 string hourText = new DateTime(1, 1, 1, hour, 0, 0).ToString(settings.GetHourFormatText(), Calendar.GetFormatInfo()).Trim();
                 // 36000000000 ticks is one hour, so this rounds the time down to the start of its
                 // hour.
-                TimeSpan hourStart = new TimeSpan(time.Ticks - time.Ticks % 36000000000L);
+                TimeSpan hourStart = new TimeSpan(time.Ticks - time.Ticks % TimeSpan.TicksPerHour);
                 TimeSpan hourEnd = hourStart + TimeSpanFactory.OneHour;
                 hourText = Calendar.GetElementText(CalendarTextElements.TimetableTimelineHour, hourText, 0, DateTime.MinValue, hourStart, hourEnd);
                 Rectangle hourBounds = Rectangle.Empty;
@@ -936,7 +936,7 @@ internal class TimetableView : ViewElementBase
                 int minutes = (int)time.TotalMinutes % groupMinutes;
                 int hour = time.Hours;
                 string hourText = new DateTime(1, 1, 1, hour, 0, 0).ToString(settings.GetHourFormatText(), Calendar.GetFormatInfo()).Trim();
-                TimeSpan hourStart = new TimeSpan(time.Ticks - time.Ticks % 36000000000L);
+                TimeSpan hourStart = new TimeSpan(time.Ticks - time.Ticks % TimeSpan.TicksPerHour);
                 TimeSpan hourEnd = hourStart + TimeSpanFactory.OneHour;
                 // Unlike the vertical variant, this passes the segment index as the element index.
                 hourText = Calendar.GetElementText(CalendarTextElements.TimetableTimelineHour, hourText, i, DateTime.MinValue, hourStart, hourEnd);
