@@ -90,11 +90,11 @@ namespace Converters
 
                 //If the time span is longer than one day, Item query takes too long
                 //setting a limit here..
-                if (timetableEnd.Ticks - timetableStart.Ticks > 864000000000)
+                if (timetableEnd.Ticks - timetableStart.Ticks > TimeSpan.TicksPerDay)
                 {
                     // 864000000000 ticks is exactly one day (10,000,000 ticks per second × 86,400
                     // seconds), so the query window never exceeds 24 hours.
-                    timetableEnd = new DateTime(timetableStart.Ticks + 864000000000);
+                    timetableEnd = new DateTime(timetableStart.Ticks + TimeSpan.TicksPerDay);
                 }
 
                 //We must extend selection to the ending from timetable settings
