@@ -20,37 +20,37 @@ namespace IxvoTran.Scheduling
         /// <summary>
         /// Time span of one day.
         /// </summary>
-        public readonly static TimeSpan Day = new TimeSpan(864000000000);
+        public readonly static TimeSpan Day = new TimeSpan(TimeSpan.TicksPerDay);
 
         /// <summary>
         /// Time span of one day in negative value.
         /// </summary>
-        public readonly static TimeSpan MinusDay = new TimeSpan(-864000000000);
+        public readonly static TimeSpan MinusDay = new TimeSpan(-TimeSpan.TicksPerDay);
 
         /// <summary>
         /// Time span of one week.
         /// </summary>
-        public readonly static TimeSpan Week = new TimeSpan(6048000000000);
+        public readonly static TimeSpan Week = new TimeSpan(TimeSpan.TicksPerDay * 7);
 
         /// <summary>
         /// Time span of one week in negative value.
         /// </summary>
-        public readonly static TimeSpan MinusWeek = new TimeSpan(-6048000000000);
+        public readonly static TimeSpan MinusWeek = new TimeSpan(-TimeSpan.TicksPerDay * 7);
 
         /// <summary>
         /// Time span of one hour.
         /// </summary>
-        public readonly static TimeSpan Hour = new TimeSpan(36000000000);
+        public readonly static TimeSpan Hour = new TimeSpan(TimeSpan.TicksPerHour);
 
         /// <summary>
         /// Time span of one minute.
         /// </summary>
-        public readonly static TimeSpan Minute = new TimeSpan(600000000);
+        public readonly static TimeSpan Minute = new TimeSpan(TimeSpan.TicksPerMinute);
 
         /// <summary>
         /// Time span of one second.
         /// </summary>
-        public readonly static TimeSpan Second = new TimeSpan(10000000);
+        public readonly static TimeSpan Second = new TimeSpan(TimeSpan.TicksPerSecond);
 
         /// <summary>
         /// Time span of one tick.
