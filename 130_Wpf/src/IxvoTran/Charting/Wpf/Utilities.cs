@@ -2490,7 +2490,7 @@ namespace IxvoTran.Charting.Wpf
 		public static Point ComputeCartesianCoordinate(double angle, double radiusX, double radiusY)
 		{
 			// Degrees to radians. 180 gives π.
-			double rad = 0.0174532925199432957 * angle; //pi/180 in order to convert to radians
+			double rad = Math.PI / 180 * angle; //pi/180 in order to convert to radians
 
 			double x = radiusX * Math.Cos(rad);
 			double y = radiusY * Math.Sin(rad);
