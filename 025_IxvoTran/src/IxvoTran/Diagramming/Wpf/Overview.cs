@@ -854,7 +854,7 @@ namespace IxvoTran.Diagramming.Wpf
 					if (_timer == null)
 					{
 						_timer = new DispatcherTimer();
-						_timer.Interval = TimeSpan.FromTicks(10000); // 1ms
+						_timer.Interval = TimeSpan.FromTicks(TimeSpan.TicksPerMillisecond); // 1ms
 						_timer.Tick += new EventHandler(Timer_Click);
 						_timer.IsEnabled = true;
 					}
