@@ -114,7 +114,7 @@ namespace IxvoTran.Layout
 
             // Ticks divided by 10000 gives milliseconds, so timeLimit is in milliseconds; zero or
             // less means no limit.
-            long startTime = DateTime.Now.Ticks / 10000;
+            long startTime = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             bool found = false;
             do
             {
@@ -162,7 +162,7 @@ namespace IxvoTran.Layout
 
                 if (timeLimit > 0)
                 {
-                    if (DateTime.Now.Ticks / 10000 - startTime > timeLimit)
+                    if (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - startTime > timeLimit)
                         break;
                 }
             }
