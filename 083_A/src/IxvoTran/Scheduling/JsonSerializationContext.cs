@@ -209,7 +209,7 @@ namespace IxvoTran.Scheduling
 					// The stored string counts milliseconds since 1970-01-01 UTC; 10000 ticks make
 					// one millisecond, so "1000" becomes the epoch plus one second. The result
 					// stays UTC, while the fallback below converts to local time.
-					ticks = ticks * 10000 + toTicks; //TimeSpan.TicksPerMillisecond
+					ticks = ticks * TimeSpan.TicksPerMillisecond + toTicks;
 					return new DateTime(ticks, DateTimeKind.Utc);
 				}
 			}
