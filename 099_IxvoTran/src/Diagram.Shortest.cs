@@ -140,7 +140,7 @@ internal class GraphCycles
 
         // Dividing ticks by 10000 gives milliseconds, so the timeout is compared in milliseconds.
         // For example, 25,000,000 ticks is 2,500 ms.
-        var start = DateTime.Now.Ticks / 10000;
+        var start = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
         var extended = false;
         do
         {
@@ -190,7 +190,7 @@ internal class GraphCycles
             // When the timeout stops the loop, the walks from the last finished round are
             // returned. These need not be the longest possible.
             if (timeout > 0)
-                if (DateTime.Now.Ticks / 10000 - start > timeout)
+                if (DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - start > timeout)
                     break;
         } while (extended);
 
