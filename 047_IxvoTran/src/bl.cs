@@ -142,7 +142,7 @@ internal class PointMath
 // Returns a partition of the (A, B) distance, s.t. its length is D
     public static Point OffsetAlongSegment(Point source, Point target, double distance, bool fromSource) {
         // eps is e^-12, about 6.1e-6. It is used as the tolerance for a near-vertical segment.
-        double eps = Math.Pow(2.718281828459045, -12);
+        double eps = Math.Pow(Math.E, -12);
         double x = 0, y = 0, slope = 0;
         if (Math.Abs(target.X - source.X) < eps) {
             // Vertical segment: x stays fixed and y moves distance units in the direction given by
@@ -219,7 +219,7 @@ internal class SegmentMath
 {
     public static bool TryIntersectSegment(bool solveForX, Point start, Point end, Point probe, out double result) {
         // Same tolerance as OffsetAlongSegment, e^-12.
-        double eps = Math.Pow(2.718281828459045, -12);
+        double eps = Math.Pow(Math.E, -12);
         result = 0;
         double deltaX = end.X - start.X;
         double deltaY = end.Y - start.Y;
