@@ -73,20 +73,20 @@ namespace IxvoTran.Graphs
             double angle = 0.0;
             if (vertex != this.root)
             {
-                angle = angle + 0.04363323129985824;
+                angle = angle + (5 * System.Math.PI) / 360;
             }
 
-            double available = 6.283185307179586;
+            double available = 2 * System.Math.PI;
             for (int i = 0; i < children.Count; i++)
             {
                 LayoutNode child = children[i];
                 double span = available * child.Shift / totalSize;
                 // A child may take at most half a turn. The remaining children then split the
                 // other half by size.
-                if (span > 3.1415926535897931)
+                if (span > System.Math.PI)
                 {
-                    span = 3.1415926535897931;
-                    available = 3.1415926535897931;
+                    span = System.Math.PI;
+                    available = System.Math.PI;
                     totalSize = totalSize - child.Shift;
                 }
 
@@ -134,7 +134,7 @@ namespace IxvoTran.Graphs
             double angle = rotation;
             if (node.Owner != root)
             {
-                angle = angle + (3.1415926535897931 - node.Extent);
+                angle = angle + (System.Math.PI - node.Extent);
             }
 
             // position is the centre of the subtree circle, so subtracting the stored offset gives
