@@ -653,7 +653,7 @@ namespace A
 				}
 				if (lower1 == ELV.K(3787))
 				{
-					return (Convert.ToDouble(p[0], CultureInfo) % 6.283185307179586 + 6.283185307179586) % 6.283185307179586;
+					return (Convert.ToDouble(p[0], CultureInfo) % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 				}
 				if (lower1 == ELV.K(3800) || lower1 == ELV.K(3829))
 				{
