@@ -1030,7 +1030,7 @@ namespace A
 						case 19:
 						{
 							double value3 = Convert.ToDouble(p[0], base.CultureInfo);
-							return (value3 % 6.283185307179586 + 6.283185307179586) % 6.283185307179586;
+							return (value3 % (2 * Math.PI) + 2 * Math.PI) % (2 * Math.PI);
 						}
 						case 20:
 							// These functions return their first argument, or a fixed value,
