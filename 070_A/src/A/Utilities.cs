@@ -27,12 +27,12 @@ namespace A
 
 		public static double ToDegrees(double radians)
 		{
-			return radians * 180.0 / 3.141592653589793;
+			return radians * 180.0 / Math.PI;
 		}
 
 		public static double ToRadians(double degrees)
 		{
-			return degrees * 3.141592653589793 / 180.0;
+			return degrees * Math.PI / 180.0;
 		}
 
 		public static object ReadValue(XmlNode node)
@@ -302,8 +302,8 @@ namespace A
 			}
 			// The angle is in degrees, counterclockwise with Y pointing down, hence the
 			// subtraction. For example, angle 90 and distance 10 from (0, 0) give about (0, -10).
-			newPoint.X = sourcePoint.X + Math.Cos(angle * 3.141592653589793 / 180.0) * distance;
-			newPoint.Y = sourcePoint.Y - Math.Sin(angle * 3.141592653589793 / 180.0) * distance;
+			newPoint.X = sourcePoint.X + Math.Cos(angle * Math.PI / 180.0) * distance;
+			newPoint.Y = sourcePoint.Y - Math.Sin(angle * Math.PI / 180.0) * distance;
 		}
 
 		public static void GetAngleAndDistance(Point p1, Point p2, ref double angle, ref double distance)
@@ -324,7 +324,7 @@ namespace A
 			// Same convention as MovePoint. Atan covers only -90 to 90, so leftward vectors add
 			// 180; dx -1, dy 0 gives 180. For dx 0, Atan of infinity gives ±90. The results range
 			// from -90 to 270.
-			angle = Math.Atan(-dy / dx) * 180.0 / 3.141592653589793;
+			angle = Math.Atan(-dy / dx) * 180.0 / Math.PI;
 			if (dx < 0.0)
 			{
 				angle += 180.0;
