@@ -18,11 +18,11 @@ namespace A
 		public const double PointsPerInch = 72.0;
 		public static double RadiansToDegrees(double radians)
 		{
-			return radians * 180.0 / 3.1415926535897931;
+			return radians * 180.0 / Math.PI;
 		}
 		public static double DegreesToRadians(double degrees)
 		{
-			return degrees * 3.1415926535897931 / 180.0;
+			return degrees * Math.PI / 180.0;
 		}
 		public static object ParseValue(XmlNode node)
 		{
@@ -279,10 +279,10 @@ namespace A
 				result = origin;
 				return;
 			}
-			result.X = origin.X + Math.Cos(angle * 3.1415926535897931 / 180.0) * distance;
+			result.X = origin.X + Math.Cos(angle * Math.PI / 180.0) * distance;
 			// Y is subtracted, so positive angles point upward on a y-down plane. For example,
 			// origin (0,0) at 90 degrees with distance 10 gives (0,-10).
-			result.Y = origin.Y - Math.Sin(angle * 3.1415926535897931 / 180.0) * distance;
+			result.Y = origin.Y - Math.Sin(angle * Math.PI / 180.0) * distance;
 		}
 		public static void GetAngleAndDistance(Point from, Point to, ref double angle, ref double distance)
 		{
@@ -297,7 +297,7 @@ namespace A
 			distance = Math.Sqrt(Math.Pow(num, 2.0) + Math.Pow(num2, 2.0));
 			// Atan covers only -90 to 90. With a zero dx, -dy/0 is infinite, which yields ±90. For
 			// example, (0,0) to (0,-10) gives 90.
-			angle = Math.Atan(-num2 / num) * 180.0 / 3.1415926535897931;
+			angle = Math.Atan(-num2 / num) * 180.0 / Math.PI;
 			// Points to the left move into the 90 to 270 range. For example, (0,0) to (-1,0) gives
 			// 180.
 			if (num < 0.0)
