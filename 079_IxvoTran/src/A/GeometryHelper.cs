@@ -14,7 +14,7 @@ namespace A
         /// </summary>
         public static double DegreesToRadians(double degrees)
         {
-            double result = 0.017453292519943295 * degrees;
+            double result = Math.PI / 180 * degrees;
             return result;
         }
 
@@ -98,12 +98,12 @@ namespace A
 
         private double SinDegrees(double x)
         {
-            return Math.Sin(x / 180.0 * 3.141592653589793);
+            return Math.Sin(x / 180.0 * Math.PI);
         }
 
         private double CosDegrees(double x)
         {
-            return Math.Cos(x / 180.0 * 3.141592653589793);
+            return Math.Cos(x / 180.0 * Math.PI);
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace A
             double x = (double)(to.X - from.X);
             double y = (double)(to.Y - from.Y);
             double a = Math.Atan2(y, x);
-            return (float)(a * 180.0 / 3.1415926535897931);
+            return (float)(a * 180.0 / Math.PI);
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace A
             length = (float)Math.Sqrt(Math.Pow((double)dx, 2.0) + Math.Pow((double)dy, 2.0));
             // Atan only covers -90 to 90, so leftward segments get 180 added. A vertical segment
             // divides by zero, giving an infinity whose Atan is plus or minus 90.
-            angle = (float)(Math.Atan((double)(-dy / dx)) * 180.0 / 3.1415926535897931);
+            angle = (float)(Math.Atan((double)(-dy / dx)) * 180.0 / Math.PI);
             if (dx < 0f)
             {
                 angle += 180f;
@@ -201,8 +201,8 @@ namespace A
                 result = origin;
                 return;
             }
-            result.X = (float)(origin.X + Math.Cos(angle * 3.1415926535897931 / 180.0) * distance);
-            result.Y = (float)(origin.Y - Math.Sin(angle * 3.1415926535897931 / 180.0) * distance);
+            result.X = (float)(origin.X + Math.Cos(angle * Math.PI / 180.0) * distance);
+            result.Y = (float)(origin.Y - Math.Sin(angle * Math.PI / 180.0) * distance);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace A
         /// </summary>
         public static System.Drawing.PointF LineIntersection(System.Drawing.PointF a1, System.Drawing.PointF a2, System.Drawing.PointF b1, System.Drawing.PointF b2)
         {
-            System.Drawing.PointF result = new System.Drawing.PointF(-3.40282347E+38f, -3.40282347E+38f);
+            System.Drawing.PointF result = new System.Drawing.PointF(float.MinValue, float.MinValue);
             if (a1.X == a2.X && b1.X == b2.X)
             {
                 return result;
