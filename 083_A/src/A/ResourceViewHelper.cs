@@ -204,20 +204,20 @@ namespace A
 			switch (unit)
 			{
 			case TimeUnit.Second:
-				unitTicks = (long)unitCount * 10000000L;
+				unitTicks = (long)unitCount * TimeSpan.TicksPerSecond;
 				break;
 			case TimeUnit.Minute:
-				unitTicks = (long)unitCount * 600000000L;
+				unitTicks = (long)unitCount * TimeSpan.TicksPerMinute;
 				break;
 			case TimeUnit.Hour:
-				unitTicks = (long)unitCount * 36000000000L;
+				unitTicks = (long)unitCount * TimeSpan.TicksPerHour;
 				break;
 			case TimeUnit.Day:
-				unitTicks = (long)unitCount * 864000000000L;
+				unitTicks = (long)unitCount * TimeSpan.TicksPerDay;
 				break;
 			case TimeUnit.Week:
 				// Weeks are counted from tick zero, not from a fixed day of the week.
-				unitTicks = (long)unitCount * 864000000000L * 7L;
+				unitTicks = (long)unitCount * TimeSpan.TicksPerDay * 7L;
 				break;
 			case TimeUnit.Month:
 			{
