@@ -8,13 +8,13 @@ namespace A
 		/// TimeSpan ticks are 100 ns. These are one day, minus one day, one week, minus one week,
 		/// one hour, one minute, one second and one tick.
 		/// </summary>
-		public static readonly TimeSpan OneDay = new TimeSpan(864000000000L);
-		public static readonly TimeSpan NegativeOneDay = new TimeSpan(-864000000000L);
-		public static readonly TimeSpan OneWeek = new TimeSpan(6048000000000L);
-		public static readonly TimeSpan NegativeOneWeek = new TimeSpan(-6048000000000L);
-		public static readonly TimeSpan OneHour = new TimeSpan(36000000000L);
-		public static readonly TimeSpan OneMinute = new TimeSpan(600000000L);
-		public static readonly TimeSpan OneSecond = new TimeSpan(10000000L);
+		public static readonly TimeSpan OneDay = new TimeSpan(TimeSpan.TicksPerDay);
+		public static readonly TimeSpan NegativeOneDay = new TimeSpan(-TimeSpan.TicksPerDay);
+		public static readonly TimeSpan OneWeek = new TimeSpan(TimeSpan.TicksPerDay * 7);
+		public static readonly TimeSpan NegativeOneWeek = new TimeSpan(-TimeSpan.TicksPerDay * 7);
+		public static readonly TimeSpan OneHour = new TimeSpan(TimeSpan.TicksPerHour);
+		public static readonly TimeSpan OneMinute = new TimeSpan(TimeSpan.TicksPerMinute);
+		public static readonly TimeSpan OneSecond = new TimeSpan(TimeSpan.TicksPerSecond);
 		public static readonly TimeSpan OneTick = new TimeSpan(1L);
 		/// <summary>
 		/// Multiplies by ticks per unit with no overflow check. For example, FromDays(2) returns
@@ -22,22 +22,22 @@ namespace A
 		/// </summary>
 		public static TimeSpan FromSeconds(long seconds)
 		{
-			return new TimeSpan(seconds * 10000000L);
+			return new TimeSpan(seconds * TimeSpan.TicksPerSecond);
 		}
 
 		public static TimeSpan FromMinutes(long minutes)
 		{
-			return new TimeSpan(minutes * 600000000L);
+			return new TimeSpan(minutes * TimeSpan.TicksPerMinute);
 		}
 
 		public static TimeSpan FromHours(long hours)
 		{
-			return new TimeSpan(hours * 36000000000L);
+			return new TimeSpan(hours * TimeSpan.TicksPerHour);
 		}
 
 		public static TimeSpan FromDays(long days)
 		{
-			return new TimeSpan(days * 864000000000L);
+			return new TimeSpan(days * TimeSpan.TicksPerDay);
 		}
 	}
 }
