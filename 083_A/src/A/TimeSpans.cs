@@ -10,37 +10,37 @@ namespace A
         /// <summary>
         /// Represents one day.
         /// </summary>
-        public static readonly TimeSpan Day = new TimeSpan(864000000000L); 
+        public static readonly TimeSpan Day = new TimeSpan(TimeSpan.TicksPerDay); 
 
         /// <summary>
         /// Represents minus one day.
         /// </summary>
-        public static readonly TimeSpan MinusDay = new TimeSpan(-864000000000L);
+        public static readonly TimeSpan MinusDay = new TimeSpan(-TimeSpan.TicksPerDay);
 
         /// <summary>
         /// Represents one week.
         /// </summary>
-        public static readonly TimeSpan Week = new TimeSpan(6048000000000L);
+        public static readonly TimeSpan Week = new TimeSpan(TimeSpan.TicksPerDay * 7);
 
         /// <summary>
         /// Represents minus one week.
         /// </summary>
-        public static readonly TimeSpan MinusWeek = new TimeSpan(-6048000000000L); 
+        public static readonly TimeSpan MinusWeek = new TimeSpan(-TimeSpan.TicksPerDay * 7); 
 
         /// <summary>
         /// Represents an hour.
         /// </summary>
-        public static readonly TimeSpan Hour = new TimeSpan(36000000000L);
+        public static readonly TimeSpan Hour = new TimeSpan(TimeSpan.TicksPerHour);
 
         /// <summary>
         /// Represents a minute.
         /// </summary>
-        public static readonly TimeSpan Minute = new TimeSpan(600000000L);
+        public static readonly TimeSpan Minute = new TimeSpan(TimeSpan.TicksPerMinute);
 
         /// <summary>
         /// Represents a second.
         /// </summary>
-        public static readonly TimeSpan Second = new TimeSpan(10000000L);
+        public static readonly TimeSpan Second = new TimeSpan(TimeSpan.TicksPerSecond);
 
         /// <summary>
         /// Represents a single tick.
@@ -55,7 +55,7 @@ namespace A
         {
             // One second is 10,000,000 ticks of 100 ns each. The product is a plain long
             // multiplication, so inputs above about 922,337,203,685 seconds overflow.
-            return new TimeSpan(seconds * 10000000L);
+            return new TimeSpan(seconds * TimeSpan.TicksPerSecond);
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace A
         {
             // One minute is 60 × 10,000,000 = 600,000,000 ticks. Unlike TimeSpan.FromMinutes, this
             // takes whole minutes only, and no rounding is applied.
-            return new TimeSpan(minutes * 600000000L);
+            return new TimeSpan(minutes * TimeSpan.TicksPerMinute);
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace A
         {
             // One hour is 3,600 × 10,000,000 = 36,000,000,000 ticks. The result is exact for whole
             // hours.
-            return new TimeSpan(hours * 36000000000L);
+            return new TimeSpan(hours * TimeSpan.TicksPerHour);
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace A
         {
             // One day is 86,400 × 10,000,000 = 864,000,000,000 ticks. Inputs beyond about
             // ±10,675,199 days exceed the long range.
-            return new TimeSpan(days * 864000000000L);
+            return new TimeSpan(days * TimeSpan.TicksPerDay);
         }
     }
 }
