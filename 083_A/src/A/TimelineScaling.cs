@@ -166,19 +166,19 @@ namespace A
 				case TimeUnit.Second:
 					// Tick constants are 10,000,000 per second; count is an int, so the product is
 					// taken in long arithmetic.
-					step = count * 10000000L;
+					step = count * TimeSpan.TicksPerSecond;
 					break;
 				case TimeUnit.Minute:
-					step = count * 600000000L;
+					step = count * TimeSpan.TicksPerMinute;
 					break;
 				case TimeUnit.Hour:
-					step = count * 36000000000;
+					step = count * TimeSpan.TicksPerHour;
 					break;
 				case TimeUnit.Day:
-					step = count * 864000000000;
+					step = count * TimeSpan.TicksPerDay;
 					break;
 				case TimeUnit.Week:
-					step = count * 864000000000 * 7L;
+					step = count * TimeSpan.TicksPerDay * 7L;
 					break;
 				case TimeUnit.Month:
 					{
