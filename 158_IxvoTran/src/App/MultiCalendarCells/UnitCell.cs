@@ -45,13 +45,13 @@ namespace App.MultiCalendarCells
 				else
 				{
 					// Drops the sub-second ticks; for example 10:15:42.7 becomes 10:15:42.
-					this.startTime = new DateTime(date.Ticks - date.Ticks % 10000000L);
+					this.startTime = new DateTime(date.Ticks - date.Ticks % TimeSpan.TicksPerSecond);
 					this.endTime = new DateTime(Math.Min(this.startTime.Ticks + calendar.TimetableSettings.CellTime.Ticks, DateTime.MaxValue.Ticks));
 				}
 			}
 			else if (this.timeUnit == IxvoTran.Scheduling.Silverlight.TimeUnit.Second)
 			{
-				this.startTime = new DateTime(date.Ticks - date.Ticks % 10000000L);
+				this.startTime = new DateTime(date.Ticks - date.Ticks % TimeSpan.TicksPerSecond);
 				ticks = this.startTime.Ticks + new TimeSpan(TimeSpanHelpers.Second.Ticks).Ticks;
 				ticks = Math.Min(ticks, DateTime.MaxValue.Ticks);
 				this.endTime = new DateTime(ticks);
@@ -59,7 +59,7 @@ namespace App.MultiCalendarCells
 			else if (this.timeUnit == IxvoTran.Scheduling.Silverlight.TimeUnit.Minute)
 			{
 				// There are 600,000,000 ticks in a minute, so 10:15:42 snaps to 10:15:00.
-				this.startTime = new DateTime(date.Ticks - date.Ticks % 600000000L);
+				this.startTime = new DateTime(date.Ticks - date.Ticks % TimeSpan.TicksPerMinute);
 				ticks = this.startTime.Ticks + new TimeSpan(TimeSpanHelpers.Minute.Ticks).Ticks;
 				ticks = Math.Min(ticks, DateTime.MaxValue.Ticks);
 				this.endTime = new DateTime(ticks);
@@ -67,7 +67,7 @@ namespace App.MultiCalendarCells
 			else if (this.timeUnit == IxvoTran.Scheduling.Silverlight.TimeUnit.Hour)
 			{
 				// There are 36,000,000,000 ticks in an hour, so 10:15:42 snaps to 10:00:00.
-				this.startTime = new DateTime(date.Ticks - date.Ticks % 36000000000L);
+				this.startTime = new DateTime(date.Ticks - date.Ticks % TimeSpan.TicksPerHour);
 				ticks = this.startTime.Ticks + new TimeSpan(TimeSpanHelpers.Hour.Ticks).Ticks;
 				ticks = Math.Min(ticks, DateTime.MaxValue.Ticks);
 				this.endTime = new DateTime(ticks);
