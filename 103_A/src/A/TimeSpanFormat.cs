@@ -128,7 +128,7 @@ namespace A
                     var span = new TimeSpan(hours, minutes, seconds, 0);
                     // The last token is read as seconds: 0.25 becomes 2,500,000 ticks, which is
                     // 250 ms.
-                    result = span.Add(TimeSpan.FromTicks((long)(milliseconds * 10000000)));
+                    result = span.Add(TimeSpan.FromTicks((long)(milliseconds * TimeSpan.TicksPerSecond)));
                 }
                 catch (OverflowException)
                 {
@@ -156,7 +156,7 @@ namespace A
                 try
                 {
                     var span = new TimeSpan(hours, minutes, seconds, 0);
-                    result = span.Add(TimeSpan.FromTicks((long)(milliseconds * 10000000)));
+                    result = span.Add(TimeSpan.FromTicks((long)(milliseconds * TimeSpan.TicksPerSecond)));
                 }
                 catch (OverflowException)
                 {
@@ -207,19 +207,19 @@ namespace A
 
             // The remainder is taken from the magnitude so that the time parts of a negative span
             // are never negative. The day part keeps the sign.
-            long remainder = value.Ticks % 864000000000;
+            long remainder = value.Ticks % TimeSpan.TicksPerDay;
             if (value.Ticks < 0)
                 remainder = -remainder;
 
-            int day = (int)(value.Ticks / 864000000000);
-            int hour = (int)((remainder / 36000000000) % 24);
+            int day = (int)(value.Ticks / TimeSpan.TicksPerDay);
+            int hour = (int)((remainder / TimeSpan.TicksPerHour) % 24);
             // This is the total hours including days, and only "%h" uses it. "h" and "hh" use the
             // hour within the day.
-            int hours = (int)(value.Ticks / 36000000000);
-            int minutes = (int)((remainder / 600000000) % 60);
-            int seconds = (int)((remainder / 10000000) % 60);
+            int hours = (int)(value.Ticks / TimeSpan.TicksPerHour);
+            int minutes = (int)((remainder / TimeSpan.TicksPerMinute) % 60);
+            int seconds = (int)((remainder / TimeSpan.TicksPerSecond) % 60);
             // Despite the name, this holds the sub-second part in ticks, from 0 to 9,999,999.
-            int milliseconds = (int)((remainder) % 10000000);
+            int milliseconds = (int)((remainder) % TimeSpan.TicksPerSecond);
 
             int i = 0;
             var builder = new StringBuilder(16);
