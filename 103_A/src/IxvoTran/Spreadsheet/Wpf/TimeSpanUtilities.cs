@@ -135,7 +135,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 				// On overflow false is returned.
 				try
 				{
-					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
+					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * TimeSpan.TicksPerSecond)));
 				}
 				catch (OverflowException) { return false; }
 				catch (ArgumentOutOfRangeException) { return false; }
@@ -155,7 +155,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 
 				try
 				{
-					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * 10000000)));
+					result = new TimeSpan(int1, int2, int3, 0).Add(TimeSpan.FromTicks((long)(double2 * TimeSpan.TicksPerSecond)));
 				}
 				catch (OverflowException) { return false; }
 				catch (ArgumentOutOfRangeException) { return false; }
