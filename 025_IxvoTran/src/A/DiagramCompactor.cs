@@ -163,7 +163,7 @@ namespace A
               // and it is left at the position whose link span to the main component is smallest.
               // If the main component spans less than one step, only its left or top edge is
               // tried.
-              double num = 1.7976931348623157E+308;
+              double num = double.MaxValue;
               double num2 = 0.0;
               if (flag)
               {
@@ -203,7 +203,7 @@ namespace A
           while (enumerator4.MoveNext())
           {
             Graph current4 = enumerator4.Current;
-            double num7 = 1.7976931348623157E+308;
+            double num7 = double.MaxValue;
             double num8 = 0.0;
             if (flag)
             {
