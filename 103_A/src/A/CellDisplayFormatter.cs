@@ -290,7 +290,7 @@ namespace A {
                 }
                 long lastNumerator = numerator;
                 numerator = (long)(value * denominator + 0.5);
-                if (numerator == -9223372036854775808L || numerator == 9223372036854775807L) {
+                if (numerator == long.MinValue || numerator == long.MaxValue) {
                     denominator = lastDenominator;
                     numerator = lastNumerator;
                     break;
