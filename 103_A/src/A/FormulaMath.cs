@@ -343,7 +343,7 @@ namespace A
 
         public static double NaturalLog(double value)
         {
-            return Math.Log(value, 2.7182818284590451d);
+            return Math.Log(value, Math.E);
         }
 
         /// <summary>
