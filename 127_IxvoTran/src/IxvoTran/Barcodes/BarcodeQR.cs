@@ -1108,7 +1108,7 @@ namespace IxvoTran.Barcodes
 		/// </summary>
 		private int ChooseMask(List<bool> bits)
 		{
-			int minPenalty = 2147483647;
+			int minPenalty = int.MaxValue;
 			int bestMask = -1;
 			for (int mask = 0; mask < 8; mask++)
 			{
