@@ -40,7 +40,7 @@ namespace App.VisualBasic
         /// </summary>
         public double EulerNumber()
         {
-            return 2.7182818284590452354;
+            return Math.E;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace App.VisualBasic
         /// </summary>
         public double PI()
         {
-            return 3.14159265358979323846; 
+            return Math.PI; 
         }
 
         /// <summary>
