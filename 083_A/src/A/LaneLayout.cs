@@ -745,8 +745,8 @@ namespace A
 						{
 							ToolTipService.SetToolTip(border, string.Format("{0} - {1}", timeRanges[j].ToString(calendar.SelectionToolTipFormat), timeRanges[j + 1].ToString(calendar.SelectionToolTipFormat)));
 						}
-						Utilities.SetGridRowSpan(border, 2147483647);
-						Utilities.SetGridColumnSpan(border, 2147483647);
+						Utilities.SetGridRowSpan(border, int.MaxValue);
+						Utilities.SetGridColumnSpan(border, int.MaxValue);
 						border.Margin = this.GetSelectionMargin(calendar, border, grid, start, end);
 					}
 				}
