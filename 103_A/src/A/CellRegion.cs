@@ -657,18 +657,18 @@ namespace A
 			// The complement covers the whole int plane: a band above the first line, a band for
 			// each gap between lines, each line inverted, and a band below the last. At least one
 			// scan line is required.
-			ScanLine head = ScanLine.FromRectangle(KOM.U(-2147483648, -2147483648, 2147483647, this.scanLines[0].Span.Start));
+			ScanLine head = ScanLine.FromRectangle(KOM.U(int.MinValue, int.MinValue, int.MaxValue, this.scanLines[0].Span.Start));
 			list.Add(head);
 			foreach (ScanLine current in this.scanLines)
 			{
 				if (list.Last<ScanLine>().Span.End != current.Span.Start)
 				{
-					ScanLine gap = ScanLine.FromRectangle(KOM.U(-2147483648, list.Last<ScanLine>().Span.End, 2147483647, current.Span.Start));
+					ScanLine gap = ScanLine.FromRectangle(KOM.U(int.MinValue, list.Last<ScanLine>().Span.End, int.MaxValue, current.Span.Start));
 					list.Add(gap);
 				}
 				list.Add(current.Invert());
 			}
-			ScanLine tail = ScanLine.FromRectangle(KOM.U(-2147483648, this.scanLines.Last<ScanLine>().Span.End, 2147483647, 2147483647));
+			ScanLine tail = ScanLine.FromRectangle(KOM.U(int.MinValue, this.scanLines.Last<ScanLine>().Span.End, int.MaxValue, int.MaxValue));
 			list.Add(tail);
 			return new CellRegion
 			{
