@@ -172,10 +172,10 @@ namespace A
 
 		public void ExcludeColumns(int start, int end)
 		{
-			Edge item = new Edge(-2147483648, true);
+			Edge item = new Edge(int.MinValue, true);
 			Edge item2 = new Edge(start, false);
 			Edge item3 = new Edge(end, true);
-			Edge item4 = new Edge(2147483647, false);
+			Edge item4 = new Edge(int.MaxValue, false);
 			this.Intersect(new Edge[]
 			{
 				item,
@@ -249,13 +249,13 @@ namespace A
 			{
 				Span = this.Span.Clone()
 			};
-			result.Edges.Add(new Edge(-2147483648, true));
+			result.Edges.Add(new Edge(int.MinValue, true));
 			for (int i = 0; i < this.Edges.Count; i++)
 			{
 				Edge edge = this.Edges[i];
 				result.Edges.Add(new Edge(edge.Position, !edge.IsStart));
 			}
-			result.Edges.Add(new Edge(2147483647, false));
+			result.Edges.Add(new Edge(int.MaxValue, false));
 			return result;
 		}
 
