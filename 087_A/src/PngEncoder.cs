@@ -79,7 +79,7 @@ class PngEncoder
 		MemoryStream idatchunk = new MemoryStream();
 
 		/* Start size of this IDAT chunk - Maximum 65535 */
-		uint maximum = 65535 / bytesPerRow * bytesPerRow;
+		uint maximum = MaxBlockSize / bytesPerRow * bytesPerRow;
 
 		uint numChunks;
 
