@@ -53,7 +53,7 @@ internal class PngEncoder
         uint adler = Adler32(pixels); // adler32
 
         MemoryStream zlib = new MemoryStream();
-        uint blockSize = 65535 / rowLength * rowLength;
+        uint blockSize = MaxBlockSize / rowLength * rowLength;
         uint blockCount, chunkLength;
         uint remaining = dataLength;
         blockCount = dataLength % blockSize == 0 ? dataLength / blockSize : dataLength / blockSize + 1;
