@@ -827,7 +827,7 @@ namespace IxvoTran.Barcodes
 					{
 						// 0xff marks a free module here. A centre already covered by a finder
 						// pattern is skipped, so alignment patterns never overwrite the corners.
-						if (this.matrix[x, y] == 0xff)
+						if (this.matrix[x, y] == Unset)
 						{
 							this.PlaceAlignmentPattern(x - 2, y - 2);
 						}
@@ -854,11 +854,11 @@ namespace IxvoTran.Barcodes
 				// Index 8 is even, so it gets 0... wait, (8 + 1) % 2 = 1, so even indexes are dark
 				// and the modules alternate dark and light from there.
 				byte value = (byte)((i + 1) % 2);
-				if (this.matrix[i, 6] == 0xff)
+				if (this.matrix[i, 6] == Unset)
 				{
 					this.matrix[i, 6] = value;
 				}
-				if (this.matrix[6, i] == 0xff)
+				if (this.matrix[6, i] == Unset)
 				{
 					this.matrix[6, i] = value;
 				}
@@ -986,7 +986,7 @@ namespace IxvoTran.Barcodes
 					{
 						// Only modules still at 0xff take data. Patterns, format bits and version
 						// bits were written first, so this order in BuildMatrix is required.
-						if (this.matrix[x, row] == 0xff)
+						if (this.matrix[x, row] == Unset)
 						{
 							byte value = 0;
 							// Modules left over once the bits run out get 0 before masking, so
@@ -1088,7 +1088,7 @@ namespace IxvoTran.Barcodes
 			{
 				for (int x = 0; x < this.matrix.c119a6ee12e9b1ca80e3fcc99828a30ba; x++)
 				{
-					this.matrix[x, y] = 0xff;
+					this.matrix[x, y] = Unset;
 				}
 			}
 		}
