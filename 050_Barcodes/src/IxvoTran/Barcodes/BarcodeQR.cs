@@ -161,9 +161,9 @@ namespace IxvoTran.Barcodes
 		/// <summary>Loads format information db from resources.</summary>
 		private void LoadFormatData()
 		{
-			dt = new int[40];
-			du = new int[40];
-			dw = new int[40];
+			dt = new int[MaxVersions];
+			du = new int[MaxVersions];
+			dw = new int[MaxVersions];
 
 			var assembly = Assembly.GetExecutingAssembly();
 			string resourceId = "IxvoTran.Barcodes.QR.FormatInformation.txt";
@@ -189,8 +189,8 @@ namespace IxvoTran.Barcodes
 		/// <summary>Loads capacity information db from resources.</summary>
 		private void LoadCapacityData()
 		{
-			dx = new int[40];
-			dy = new int[40][];
+			dx = new int[MaxVersions];
+			dy = new int[MaxVersions][];
 
 			var assembly = Assembly.GetExecutingAssembly();
 			string resourceId = "IxvoTran.Barcodes.QR.CapacityData.txt";
@@ -228,7 +228,7 @@ namespace IxvoTran.Barcodes
 			using (var s = assembly.GetManifestResourceStream(resourceId))
 			using (var sr = new StreamReader(s))
 			{
-				for(int version = 1; version <= 40; version++)
+				for(int version = 1; version <= MaxVersions; version++)
 				{
 					foreach(string ecLevel in ecLevels)
 					{
@@ -246,7 +246,7 @@ namespace IxvoTran.Barcodes
 		/// <summary>loads error correction db from resources.</summary>
 		private void LoadAlignmentData()
 		{
-			dv = new int[40];
+			dv = new int[MaxVersions];
 			ea = new Dictionary<string, BlockGroup[]>();
 					
 			string[] ecLevels = {"-L", "-M", "-Q", "-H"};
@@ -256,7 +256,7 @@ namespace IxvoTran.Barcodes
 			using (var s = assembly.GetManifestResourceStream(resourceId))
 			using (var sr = new StreamReader(s))
 			{
-				for(int version = 1; version <= 40; version++)
+				for(int version = 1; version <= MaxVersions; version++)
 				{
 					// Each version starts with one header line, of which only the second field is
 					// kept. It is followed by exactly one line per level, in L, M, Q, H order.
@@ -482,7 +482,7 @@ namespace IxvoTran.Barcodes
 			EncodeByte(1, 4, bits);
 
 			version = 1;
-			while (version <= 40)
+			while (version <= MaxVersions)
 			{
 				// Finds the smallest version whose required bit count fits in its data codewords.
 				// The count indicator width depends on the version, so the bit count is recomputed
@@ -491,7 +491,7 @@ namespace IxvoTran.Barcodes
 					<= dz[version.ToString() + ECKey] * 8)
 					break;
 
-				if (version == 40)
+				if (version == MaxVersions)
 					return null;
 
 				version++;
@@ -541,13 +541,13 @@ namespace IxvoTran.Barcodes
 			EncodeByte(0x2, 4, bits);
 
 			version = 1;
-			while (version <= 40)
+			while (version <= MaxVersions)
 			{
 				if (GetCapacityForAlphaNum(input.Length, version)
 					<= dz[version.ToString() + ECKey] * 8)
 					break;
 
-				if (version == 40)
+				if (version == MaxVersions)
 					return null;
 
 				version++;
@@ -604,13 +604,13 @@ namespace IxvoTran.Barcodes
 			var bytes = Encoding.UTF8.GetBytes(input);
 
 			version = 1;
-			while (version <= 40)
+			while (version <= MaxVersions)
 			{
 				if (GetCapacityForByte(bytes.Length, version) 
 					<= dz[version.ToString() + ECKey] * 8)
 					break;
 
-				if (version == 40)
+				if (version == MaxVersions)
 					return null;
 
 				version++;
