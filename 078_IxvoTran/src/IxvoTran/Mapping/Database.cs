@@ -201,7 +201,7 @@ namespace IxvoTran.Mapping
 
          // Header is 32 fixed bytes plus a terminator byte, then one 32-byte descriptor per
          // column; e.g. a header length of 97 gives (97 - 33) / 32 = 2 columns.
-         int columnCount = (headerLength - 33) / 32;
+         int columnCount = (headerLength - HEADER_FIXED) / COLUMN_STRUCT_SIZE;
          int dataOffset = 1; // preceding deletion flag byte
 
          Columns = new List<Column>(columnCount);
@@ -253,7 +253,7 @@ namespace IxvoTran.Mapping
 
          // Skips any extra header bytes beyond the descriptors so that row data starts at the
          // position the header length declares.
-         int remainingData = headerLength - 33 - 32 * Columns.Count;
+         int remainingData = headerLength - HEADER_FIXED - COLUMN_STRUCT_SIZE * Columns.Count;
          if (remainingData > 0)
             reader.ReadBytes(remainingData);
       }
@@ -277,7 +277,7 @@ namespace IxvoTran.Mapping
          uint rows = (uint)Rows.Count;
          writer.Write(rows);
          // Length of the file header structure
-         ushort length = (ushort)(33 + ColumnCount * 32);
+         ushort length = (ushort)(HEADER_FIXED + ColumnCount * COLUMN_STRUCT_SIZE);
          writer.Write(length);
          // Length of a Attribute record
          writer.Write((ushort)RowLength);
