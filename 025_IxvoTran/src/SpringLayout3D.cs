@@ -384,9 +384,9 @@ internal class SpringLayout3D : LayoutAlgorithmBase
                 bool clustered = options.EnableClusters && ((origin.LinkCount > 4) && (destination.LinkCount > 4));
                 double factor = clustered ? 4 : link.Link.Weight;
                 restLength *= factor;
-                double fx = 0.15 * (length - restLength) * dx / length;
-                double fy = 0.15 * (length - restLength) * dy / length;
-                double fz = 0.15 * (length - restLength) * dz / length;
+                double fx = SpringFactor * (length - restLength) * dx / length;
+                double fy = SpringFactor * (length - restLength) * dy / length;
+                double fz = SpringFactor * (length - restLength) * dz / length;
                 NodeForces originForces = origin.GetData(ForcesKey) as NodeForces;
                 originForces.EdgeDX = originForces.EdgeDX + fx;
                 originForces.EdgeDY = originForces.EdgeDY + fy;
