@@ -74,7 +74,7 @@ internal class PrintPreviewForm : System.Windows.Forms.Form
 		fitToWidthButton.ImageIndex = 13;
 		// Starts on image 11 (portrait), matching PortraitImageIndex; SetLandscape later switches
 		// between 11 and 12 once a document is set.
-		orientationButton.ImageIndex = 11;
+		orientationButton.ImageIndex = PortraitImageIndex;
 
 		// Each custom text replaces the default tooltip only when its key is present; absent keys
 		// keep the designer text.
@@ -248,7 +248,7 @@ internal class PrintPreviewForm : System.Windows.Forms.Form
 			{
 				orientationButton.ToolTipText = StringLookup.GetString(29935);
 			}
-			orientationButton.ImageIndex = 11;
+			orientationButton.ImageIndex = PortraitImageIndex;
 		}
 		else
 		{
@@ -262,7 +262,7 @@ internal class PrintPreviewForm : System.Windows.Forms.Form
 			{
 				orientationButton.ToolTipText = StringLookup.GetString(30423);
 			}
-			orientationButton.ImageIndex = 12;
+			orientationButton.ImageIndex = LandscapeImageIndex;
 		}
 		// The preview is cached, so it is invalidated to re-render pages in the new orientation.
 		previewControl.InvalidatePreview();
