@@ -17,23 +17,23 @@ namespace IxvoTran.Spreadsheet
 		{
 			base.OnMouseDown(e);
 			lastInputTime = DateTime.Now;
-			if (bwd == null || !Enabled)
+			if (worksheet == null || !Enabled)
 				return;
 
-			if (!Focused && !(bws != null && bws.ContainsFocus))
+			if (!Focused && !(inputControl != null && inputControl.ContainsFocus))
 				Focus();
 
-			if (bxz != null && bxz.IsInteracting)
+			if (currentInteraction != null && currentInteraction.IsInteracting)
 				return;
 
-			bya = e.Clicks;
-			byb = e.Location;
-			bxz = HitTest(e.Location);
-			if (bxz != null)
+			mouseDownClicks = e.Clicks;
+			mouseDownLocation = e.Location;
+			currentInteraction = HitTest(e.Location);
+			if (currentInteraction != null)
 			{
-				bxz.OnMouseDown(e.Location, e.Button);
-				if (!bxz.IsInteracting)
-					bxz = null;
+				currentInteraction.OnMouseDown(e.Location, e.Button);
+				if (!currentInteraction.IsInteracting)
+					currentInteraction = null;
 			}
 			Invalidate();
 		}
@@ -41,14 +41,14 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 
-			if (bxz != null && bxz.IsInteracting)
+			if (currentInteraction != null && currentInteraction.IsInteracting)
 			{
-				bxz.OnMouseMove(e.Location);
-				if (bxz != null && bxz.SupportsAutoScroll())
-					UpdateScrollZone(e.Location, bxz.SupportsHorizontalAutoScroll(), bxz.SupportsVerticalAutoScroll());
+				currentInteraction.OnMouseMove(e.Location);
+				if (currentInteraction != null && currentInteraction.SupportsAutoScroll())
+					UpdateScrollZone(e.Location, currentInteraction.SupportsHorizontalAutoScroll(), currentInteraction.SupportsVerticalAutoScroll());
 				Invalidate();
 			}
 
@@ -58,11 +58,11 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 
-			Interaction interaction = bxz;
-			bxz = null;
+			Interaction interaction = currentInteraction;
+			currentInteraction = null;
 			if (interaction != null && interaction.IsInteracting)
 				interaction.OnMouseUp(e.Location, e.Button);
 			StopAutoScroll();
@@ -73,14 +73,14 @@ namespace IxvoTran.Spreadsheet
 
 		private void RaiseClickEvents(MouseEventArgs e)
 		{
-			if (Math.Abs(e.X - byb.X) > 2 || Math.Abs(e.Y - byb.Y) > 2)
+			if (Math.Abs(e.X - mouseDownLocation.X) > 2 || Math.Abs(e.Y - mouseDownLocation.Y) > 2)
 				return;
 
 			if (e.X <= EffectiveRowHeaderWidth && e.Y > EffectiveColumnHeaderHeight)
 			{
 				int row = RowFromPoint(e.Y);
 				if (row != -1)
-					OnRowClicked(new IndexMouseEventArgs(row, e.Button, e.X, e.Y, bya));
+					OnRowClicked(new IndexMouseEventArgs(row, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
@@ -88,26 +88,26 @@ namespace IxvoTran.Spreadsheet
 			{
 				int column = ColumnFromPoint(e.X);
 				if (column != -1)
-					OnColumnClicked(new IndexMouseEventArgs(column, e.Button, e.X, e.Y, bya));
+					OnColumnClicked(new IndexMouseEventArgs(column, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
 			InteractiveObject obj = GetObjectAt(e.X, e.Y);
 			if (obj != null)
 			{
-				OnObjectClicked(new GenericMouseEventArgs<InteractiveObject>(obj, e.Button, e.X, e.Y, bya));
+				OnObjectClicked(new GenericMouseEventArgs<InteractiveObject>(obj, e.Button, e.X, e.Y, mouseDownClicks));
 				return;
 			}
 
 			Cell cell = GetCellAt(e.Location);
 			if (cell != null)
-				OnCellClicked(new GenericMouseEventArgs<Cell>(cell, e.Button, e.X, e.Y, bya));
+				OnCellClicked(new GenericMouseEventArgs<Cell>(cell, e.Button, e.X, e.Y, mouseDownClicks));
 		}
 
 		protected override void OnMouseDoubleClick(MouseEventArgs e)
 		{
 			base.OnMouseDoubleClick(e);
-			if (bwd == null || e.Button != MouseButtons.Left)
+			if (worksheet == null || e.Button != MouseButtons.Left)
 				return;
 			if (e.X <= EffectiveRowHeaderWidth || e.Y <= EffectiveColumnHeaderHeight)
 				return;
@@ -118,30 +118,30 @@ namespace IxvoTran.Spreadsheet
 
 			bxb = false;
 			BeginEdit(EffectiveActiveCell);
-			if (bws != null)
+			if (inputControl != null)
 			{
-				if (bwt != null)
-					bwt.SelectionStart = bwt.Text.Length;
-				bws.Focus();
+				if (inputTextBox != null)
+					inputTextBox.SelectionStart = inputTextBox.Text.Length;
+				inputControl.Focus();
 			}
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
 			base.OnMouseWheel(e);
-			if (bwd == null)
+			if (worksheet == null)
 				return;
 			int rows = -Math.Sign(e.Delta) * 3;
 			if ((ModifierKeys & Keys.Shift) != 0)
-				SetScrollX(Math.Max(0, bwg + rows));
+				SetScrollX(Math.Max(0, scrollX + rows));
 			else
-				SetScrollY(Math.Max(0, bwh + rows));
+				SetScrollY(Math.Max(0, scrollY + rows));
 		}
 
 		protected override void OnMouseLeave(EventArgs e)
 		{
 			base.OnMouseLeave(e);
-			if (bxz == null || !bxz.IsInteracting)
+			if (currentInteraction == null || !currentInteraction.IsInteracting)
 				Cursor = GetCursor(CursorHint.Pointer);
 		}
 	}

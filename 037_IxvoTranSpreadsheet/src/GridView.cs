@@ -15,134 +15,134 @@ namespace IxvoTran.Spreadsheet
 		bool bum;
 		Brush bun;
 		Brush buo;
-		EventHandler bup;
-		EventHandler buq;
-		EventHandler<GenericMouseEventArgs<Cell>> bur;
-		EventHandler<GenericMouseEventArgs<InteractiveObject>> bus;
-		EventHandler<IndexMouseEventArgs> but;
-		EventHandler<IndexMouseEventArgs> buu;
-		EventHandler buv;
-		EventHandler buw;
-		EventHandler<InplaceEditValidationEventArgs> bux;
-		EventHandler<InplaceEditEventArgs> buy;
-		EventHandler<InplaceEditValidationEventArgs> buz;
-		EventHandler<InplaceEditEventArgs> bva;
-		EventHandler<RequestWorksheetEventArgs> bvb;
-		EventHandler<ObjectInteractionValidationEventArgs> bvc;
-		EventHandler<ObjectInteractionValidationEventArgs> bvd;
-		EventHandler<ObjectInteractionEventArgs> bve;
-		EventHandler<ObjectInteractionEventArgs> bvf;
-		EventHandler<ObjectInteractionValidationEventArgs> bvg;
-		EventHandler<ObjectEventArgs> bvh;
-		EventHandler<ObjectEventArgs> bvi;
-		EventHandler<ObjectValidationEventArgs> bvj;
-		EventHandler<ObjectEventArgs> bvk;
-		EventHandler<CellEventArgs> bvl;
-		EventHandler<OutlineEventArgs> bvm;
-		EventHandler<OutlineEventArgs> bvn;
-		EventHandler<ColumnEventArgs> bvo;
-		EventHandler<ColumnEventArgs> bvp;
-		EventHandler<RowEventArgs> bvq;
-		EventHandler<RowEventArgs> bvr;
-		EventHandler<DrawColumnEventArgs> bvs;
-		EventHandler<DrawRowEventArgs> bvt;
-		EventHandler<ColumnRangeEventArgs> bvu;
-		EventHandler<RowRangeEventArgs> bvv;
-		EventHandler<ColumnRangeEventArgs> bvw;
-		EventHandler<RowRangeEventArgs> bvx;
-		EventHandler<ColumnRangeMovingEventArgs> bvy;
-		EventHandler<RowRangeMovingEventArgs> bvz;
-		EventHandler<ColumnRangeResizingEventArgs> bwa;
-		EventHandler<RowRangeResizingEventArgs> bwb;
-		Worksheet bwd;
-		WorksheetMeasurer bwe;
-		CultureInfo bwf;
-		int bwg;
-		int bwh;
-		int? bwi;
-		int? bwj;
-		int? bwk;
-		int? bwl;
-		int? bwm;
-		Cell bwn;
-		bool bwo;
-		bool bwp;
-		bool bwq;
-		IInplaceEditable bwr;
-		Control bws;
-		TextBoxBase bwt;
-		Panel bwu;
-		Cell bwv;
-		CellRef bww;
-		int bwx;
-		int bwy;
-		bool bwz;
-		bool bxa;
+		EventHandler activeCellChangedHandler;
+		EventHandler cellSelectionChangedHandler;
+		EventHandler<GenericMouseEventArgs<Cell>> cellClickedHandler;
+		EventHandler<GenericMouseEventArgs<InteractiveObject>> objectClickedHandler;
+		EventHandler<IndexMouseEventArgs> columnClickedHandler;
+		EventHandler<IndexMouseEventArgs> rowClickedHandler;
+		EventHandler scrollXChangedHandler;
+		EventHandler scrollYChangedHandler;
+		EventHandler<InplaceEditValidationEventArgs> inplaceEditStartingHandler;
+		EventHandler<InplaceEditEventArgs> inplaceEditStartedHandler;
+		EventHandler<InplaceEditValidationEventArgs> inplaceEditEndingHandler;
+		EventHandler<InplaceEditEventArgs> inplaceEditEndedHandler;
+		EventHandler<RequestWorksheetEventArgs> requestWorksheetHandler;
+		EventHandler<ObjectInteractionValidationEventArgs> objectStartModifyingHandler;
+		EventHandler<ObjectInteractionValidationEventArgs> objectModifyingHandler;
+		EventHandler<ObjectInteractionEventArgs> objectModifiedHandler;
+		EventHandler<ObjectInteractionEventArgs> objectModifyCancelledHandler;
+		EventHandler<ObjectInteractionValidationEventArgs> objectSelectingHandler;
+		EventHandler<ObjectEventArgs> objectSelectedHandler;
+		EventHandler<ObjectEventArgs> objectDeselectedHandler;
+		EventHandler<ObjectValidationEventArgs> objectDeletingHandler;
+		EventHandler<ObjectEventArgs> objectDeletedHandler;
+		EventHandler<CellEventArgs> hyperlinkClickedHandler;
+		EventHandler<OutlineEventArgs> columnOutlineLevelToggledHandler;
+		EventHandler<OutlineEventArgs> rowOutlineLevelToggledHandler;
+		EventHandler<ColumnEventArgs> columnGroupExpandedHandler;
+		EventHandler<ColumnEventArgs> columnGroupCollapsedHandler;
+		EventHandler<RowEventArgs> rowGroupExpandedHandler;
+		EventHandler<RowEventArgs> rowGroupCollapsedHandler;
+		EventHandler<DrawColumnEventArgs> drawColumnHandler;
+		EventHandler<DrawRowEventArgs> drawRowHandler;
+		EventHandler<ColumnRangeEventArgs> columnsResizedHandler;
+		EventHandler<RowRangeEventArgs> rowsResizedHandler;
+		EventHandler<ColumnRangeEventArgs> columnsMovedHandler;
+		EventHandler<RowRangeEventArgs> rowsMovedHandler;
+		EventHandler<ColumnRangeMovingEventArgs> columnsMovingHandler;
+		EventHandler<RowRangeMovingEventArgs> rowsMovingHandler;
+		EventHandler<ColumnRangeResizingEventArgs> columnsResizingHandler;
+		EventHandler<RowRangeResizingEventArgs> rowsResizingHandler;
+		Worksheet worksheet;
+		WorksheetMeasurer worksheetMeasurer;
+		CultureInfo locale;
+		int scrollX;
+		int scrollY;
+		int? cachedFirstColumn;
+		int? cachedFirstRow;
+		int? cachedVisibleColumns;
+		int? cachedVisibleRows;
+		int? cachedEffectiveRowHeaderWidth;
+		Cell activeCell;
+		bool showActiveCell;
+		bool showSelection;
+		bool showAutoFilterRange;
+		IInplaceEditable editedItem;
+		Control inputControl;
+		TextBoxBase inputTextBox;
+		Panel editPanel;
+		Cell inplaceRangeOriginCell;
+		CellRef inplaceRangeCurrent;
+		int insertedRangeStart;
+		int insertedRangeLength;
+		bool isEditing;
+		bool isEndingEdit;
 		bool bxb;
-		bool bxc;
-		bool bxd;
-		int bxe;
-		int bxf;
-		int? bxg;
-		int? bxh;
-		int? bxi;
-		int? bxj;
-		bool bxk;
-		bool bxl;
-		bool bxm;
-		StateButton bxn;
-		Region bxo;
-		ListBox bxp;
-		List<AutoFilterButton> bxq;
-		bool bxr;
-		ToolTip bxs;
-		ToolTip bxt;
+		bool showHeaders;
+		bool showHiddenHeaderIndicators;
+		int rowHeaderWidth;
+		int columnHeaderHeight;
+		int? cachedGroupRowHeaderWidth;
+		int? cachedGroupColumnHeaderHeight;
+		int? cachedMaxRowOutlineLevel;
+		int? cachedMaxColumnOutlineLevel;
+		bool allowAutoFill;
+		bool allowMoveHeaders;
+		bool allowMoveCells;
+		StateButton dropDownButton;
+		Region dropDownButtonRegion;
+		ListBox dropDownList;
+		List<AutoFilterButton> autoFilterButtons;
+		bool showToolTips;
+		ToolTip toolTipControl;
+		ToolTip resizeToolTip;
 		ToolTip bxu;
-		bool bxv;
-		string bxw;
-		string bxx;
+		bool showResizeHeaderToolTips;
+		string resizeColumnToolTipFormat;
+		string resizeRowToolTipFormat;
 		bool bxy;
-		Interaction bxz;
-		int bya;
-		Point byb;
+		Interaction currentInteraction;
+		int mouseDownClicks;
+		Point mouseDownLocation;
 		Worksheet byc;
-		Cursor byd;
-		Cursor bye;
-		Cursor byf;
-		Cursor byg;
-		Cursor byh;
-		Cursor byi;
-		Cursor byj;
-		Cursor byk;
-		Cursor byl;
-		Cursor bym;
-		Cursor byn;
-		int byo;
-		IxvoTran.Drawing.Brush byp;
-		Color byr;
-		int bys;
-		int byt;
-		Color byu;
-		Color byv;
-		Color byw;
-		Scroller byx;
-		bool byy;
-		int byz;
-		int bza;
-		Timer bzb;
+		Cursor pointerCursor;
+		Cursor disallowCursor;
+		Cursor moveCursor;
+		Cursor horizontalResizeCursor;
+		Cursor verticalResizeCursor;
+		Cursor horizontalSplitCursor;
+		Cursor verticalSplitCursor;
+		Cursor diagonalResizeCursor;
+		Cursor counterDiagonalResizeCursor;
+		Cursor autoFillCursor;
+		Cursor hyperlinkCursor;
+		int adjustmentHandlesSize;
+		IxvoTran.Drawing.Brush adjustmentHandleBrush;
+		Color adjustmentHandleLineColor;
+		int outlineLaneSize;
+		int outlinePadding;
+		Color frozenLineColor;
+		Color hyperlinkTextColor;
+		Color errorTextColor;
+		Scroller scroller;
+		bool autoScroll;
+		int scrollZoneOffsetX;
+		int scrollZoneOffsetY;
+		Timer scrollTimer;
 		CellAnnotation bzc;
 		Point bzd;
 		Timer bze;
-		RepaintQueue bzf;
-		dp bzg;
-		bool bzh;
-		bool bzi;
-		Font bzj;
-		List<VisibleOutline> bzk;
+		RepaintQueue repaintQueue;
+		DrawingLayerPainter drawingLayerPainter;
+		bool drawGridLines;
+		bool drawFilledCellBorders;
+		Font smallFont;
+		List<VisibleOutline> visibleOutlines;
 		bool bzl;
 		bool bzm;
 		string bzo;
-		IContainer bzp;
+		IContainer components;
 
 		internal Color[] CellRangeColors = new Color[] {
 			Color.DarkOrange,
@@ -166,7 +166,7 @@ namespace IxvoTran.Spreadsheet
 		/// </summary>
 		public GridView()
 		{
-			cfn();
+			InitializeComponent();
 
 			// The DesignMode property cannot be relied on inside a constructor because no site has
 			// been assigned yet, so design time is detected through LicenseManager instead.
@@ -189,33 +189,33 @@ namespace IxvoTran.Spreadsheet
 			// The state button and the auto-filter list are created once and kept hidden. They are
 			// added as child controls so they can be shown and positioned on demand without being
 			// rebuilt.
-			bxn = new StateButton();
-			bxn.Visible = false;
-			bxn.StateChanged += cfo;
-			Controls.Add(bxn);
+			dropDownButton = new StateButton();
+			dropDownButton.Visible = false;
+			dropDownButton.StateChanged += OnDropDownButtonStateChanged;
+			Controls.Add(dropDownButton);
 
-			bxq = new List<AutoFilterButton>();
-			bxp = new ListBox();
-			bxp.Visible = false;
+			autoFilterButtons = new List<AutoFilterButton>();
+			dropDownList = new ListBox();
+			dropDownList.Visible = false;
 			// The filter list reacts to losing focus, mouse release and keys, which covers every
 			// way a user can leave or pick from the drop-down.
-			bxp.LostFocus += cfp;
-			bxp.MouseUp += cfq;
-			bxp.KeyDown += cfr;
-			Controls.Add(bxp);
+			dropDownList.LostFocus += OnDropDownListLostFocus;
+			dropDownList.MouseUp += OnDropDownListMouseUp;
+			dropDownList.KeyDown += OnDropDownListKeyDown;
+			Controls.Add(dropDownList);
 
-			bxr = true;
-			bxs = new ToolTip();
+			showToolTips = true;
+			toolTipControl = new ToolTip();
 			// Each tooltip's Active flag mirrors its show flag, so the stored setting and the
 			// tooltip start out consistent.
-			bxs.Active = bxr;
+			toolTipControl.Active = showToolTips;
 
-			bxv = true;
-			bxt = new ToolTip();
+			showResizeHeaderToolTips = true;
+			resizeToolTip = new ToolTip();
 			// Fading is turned off so validation messages appear and disappear immediately while
 			// editing.
-			bxt.UseFading = false;
-			bxt.Active = bxv;
+			resizeToolTip.UseFading = false;
+			resizeToolTip.Active = showResizeHeaderToolTips;
 
 			// An alpha of 100 out of 255 gives roughly 39% opacity, so the cells stay visible
 			// under the resize and move indicators.
@@ -225,91 +225,91 @@ namespace IxvoTran.Spreadsheet
 			bxu = new ToolTip();
 			bxu.UseFading = false;
 
-			this.bxw = "Double-click or hit Enter to edit the text.";
+			this.resizeColumnToolTipFormat = "Double-click or hit Enter to edit the text.";
 			// The {0} placeholder is filled in with the action word by string formatting before
 			// display.
-			this.bxx = "Double-click or hit Enter to {0} the range.";
+			this.resizeRowToolTipFormat = "Double-click or hit Enter to {0} the range.";
 
 			// apply default cursors
 
-			this.byd = Cursors.Arrow;
-			this.bye = Cursors.No;
-			this.byf = Cursors.SizeAll;
-			this.byg = Cursors.SizeWE;
-			this.byh = Cursors.SizeNS;
-			this.byi = Cursors.HSplit;
-			this.byj = Cursors.VSplit;
-			this.byk = Cursors.SizeNWSE;
-			this.byl = Cursors.SizeNESW;
-			this.bym = Cursors.Cross;
-			this.byn = Cursors.Hand;
+			this.pointerCursor = Cursors.Arrow;
+			this.disallowCursor = Cursors.No;
+			this.moveCursor = Cursors.SizeAll;
+			this.horizontalResizeCursor = Cursors.SizeWE;
+			this.verticalResizeCursor = Cursors.SizeNS;
+			this.horizontalSplitCursor = Cursors.HSplit;
+			this.verticalSplitCursor = Cursors.VSplit;
+			this.diagonalResizeCursor = Cursors.SizeNWSE;
+			this.counterDiagonalResizeCursor = Cursors.SizeNESW;
+			this.autoFillCursor = Cursors.Cross;
+			this.hyperlinkCursor = Cursors.Hand;
 
 			// apply default appearance attributes
 
-			this.byo = 7;
-			this.byp = GridView.byq;
-			this.byr = Color.Black;
-			this.bys = 13;
-			this.byt = 2;
-			this.byu = Color.Black;
-			this.byv = Color.Blue;
-			this.byw = Color.Gray;
+			this.adjustmentHandlesSize = 7;
+			this.adjustmentHandleBrush = GridView.defaultAdjustmentHandleBrush;
+			this.adjustmentHandleLineColor = Color.Black;
+			this.outlineLaneSize = 13;
+			this.outlinePadding = 2;
+			this.frozenLineColor = Color.Black;
+			this.hyperlinkTextColor = Color.Blue;
+			this.errorTextColor = Color.Gray;
 
-			this.bxc = true;
-			this.bxd = true;
-			this.bxe = 0;
-			this.bxf = 0;
-			this.bxk = true;
-			this.bxl = true;
-			this.bxm = true;
-			this.bwo = true;
-			this.bwp = true;
-			this.bwq = true;
+			this.showHeaders = true;
+			this.showHiddenHeaderIndicators = true;
+			this.rowHeaderWidth = 0;
+			this.columnHeaderHeight = 0;
+			this.allowAutoFill = true;
+			this.allowMoveHeaders = true;
+			this.allowMoveCells = true;
+			this.showActiveCell = true;
+			this.showSelection = true;
+			this.showAutoFilterRange = true;
 
-			this.byx = new Scroller(this);
+			this.scroller = new Scroller(this);
 
-			this.byy = true;
+			this.autoScroll = true;
 			this.ScrollZoneSize = 8;
-			this.bzh = true;
-			this.bzi = false;
+			this.drawGridLines = true;
+			this.drawFilledCellBorders = false;
 
-			this.bzf = new RepaintQueue(this);
-			this.bzf.Completed += cfs;
-			this.bzg = new dp(this);
+			this.repaintQueue = new RepaintQueue(this);
+			this.repaintQueue.Completed += OnRepaintQueueCompleted;
+			this.drawingLayerPainter = new DrawingLayerPainter(this);
 
 			// Assigning through the Selection property happens before the handlers are attached,
 			// so creating the buk raises no Changed or Updating callbacks here.
 			this.Selection = new Selection(this);
-			Selection.Changed += cft;
-			Selection.Updating += cfu;
+			Selection.Changed += OnSelectionChanged;
+			Selection.Updating += OnSelectionUpdating;
 		}
 
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
 			{
-				if (bzp != null)
+				if (components != null)
 				{
-					bzp.Dispose();
-					bzf.Dispose();
-					bxt.Dispose();
+					components.Dispose();
+					repaintQueue.Dispose();
+					resizeToolTip.Dispose();
 					bxu.Dispose();
-					bxs.Dispose();
+					toolTipControl.Dispose();
 
 					// The clip region may never have been created, so it is disposed only when
 					// present and then nulled to prevent a second dispose.
-					if (bxo != null)
+					if (dropDownButtonRegion != null)
 					{
-						bxo.Dispose();
-						bxo = null;
+						dropDownButtonRegion.Dispose();
+						dropDownButtonRegion = null;
 					}
 
 					// The header font is also optional. It is cleared after disposal for the same
 					// reason.
-					if (bzj != null)
+					if (smallFont != null)
 					{
-						bzj.Dispose();
-						bzj = null;
+						smallFont.Dispose();
+						smallFont = null;
 					}
 				}
 			}
@@ -320,10 +320,10 @@ namespace IxvoTran.Spreadsheet
 		protected override void OnSizeChanged(EventArgs e)
 		{
 			base.OnSizeChanged(e);
-			// The viewport must reflect the new size before the repaint, otherwise the bzf
+			// The viewport must reflect the new size before the repaint, otherwise the repaintQueue
 			// renders with the previous bounds.
 			UpdateViewport();
-			bzf.RepaintFromScroll();
+			repaintQueue.RepaintFromScroll();
 		}
 
 		protected override void OnFontChanged(EventArgs e)
@@ -332,10 +332,10 @@ namespace IxvoTran.Spreadsheet
 
 			// The header font is disposed and cleared whenever Font changes, so nothing keeps
 			// drawing with a font built from the old value.
-			if (this.bzj != null)
+			if (this.smallFont != null)
 			{
-				this.bzj.Dispose();
-				this.bzj = null;
+				this.smallFont.Dispose();
+				this.smallFont = null;
 			}
 		}
 	}

@@ -1,16 +1,16 @@
 using static IxvoTran.Spreadsheet.WinForms.SortForm;
 
 /// <summary>
-/// Dialog for selecting a <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/>.
+/// Dialog for selecting a <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/>.
 /// </summary>
 internal partial class SortDialog : System.Windows.Forms.Form
 {
 	private System.ComponentModel.BindingList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> fieldList;
 
 	/// <summary>
-	/// Initializes a new instance showing the specified list of <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.
+	/// Initializes a new instance showing the specified list of <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> objects.
 	/// </summary>
-	/// <param name="parameters">A list of text / value pairs represented by <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> objects.</param>
+	/// <param name="parameters">A list of text / value pairs represented by <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> objects.</param>
 	public SortDialog(System.Collections.Generic.IList<IxvoTran.Spreadsheet.WinForms.SortForm.SortItem> parameters)
 	{
 		InitializeComponent();
@@ -24,7 +24,7 @@ internal partial class SortDialog : System.Windows.Forms.Form
 	}
 
 	/// <summary>
-	/// Gets the selected <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.ac"/> object.
+	/// Gets the selected <see cref="T:IxvoTran.Spreadsheet.WinForms.SortForm.SortItem"/> object.
 	/// </summary>
 	public SortItem SelectedField
 	{
@@ -45,30 +45,30 @@ internal partial class SortDialog : System.Windows.Forms.Form
 		e.DrawBackground();
 		e.DrawFocusRectangle();
 		System.Drawing.Brush brush;
-		System.Drawing.Brush brush2;
+		System.Drawing.Brush textBrush;
 		// Disabled is tested before Selected, so a disabled entry keeps the grey colours even
 		// while selected.
 		if ((e.State & System.Windows.Forms.DrawItemState.Disabled) == System.Windows.Forms.DrawItemState.Disabled)
 		{
 			brush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.Control);
-			brush2 = new System.Drawing.SolidBrush(System.Drawing.SystemColors.ControlDark);
+			textBrush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.ControlDark);
 		}
 		else if ((e.State & System.Windows.Forms.DrawItemState.Selected) == System.Windows.Forms.DrawItemState.Selected)
 		{
 			brush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.Highlight);
-			brush2 = new System.Drawing.SolidBrush(System.Drawing.SystemColors.HighlightText);
+			textBrush = new System.Drawing.SolidBrush(System.Drawing.SystemColors.HighlightText);
 		}
 		else
 		{
 			brush = new System.Drawing.SolidBrush(comboBox.BackColor);
-			brush2 = new System.Drawing.SolidBrush(comboBox.ForeColor);
+			textBrush = new System.Drawing.SolidBrush(comboBox.ForeColor);
 		}
 		e.Graphics.FillRectangle(brush, e.Bounds);
 		SortItem field = comboBox.Items[e.Index] as SortItem;
 		// Draws with the form's font, not the combo box font.
-		e.Graphics.DrawString(field.Text, this.Font, brush2, e.Bounds);
+		e.Graphics.DrawString(field.Text, this.Font, textBrush, e.Bounds);
 		// Brushes are created per draw call, so both are disposed here.
-		brush2.Dispose();
+		textBrush.Dispose();
 		brush.Dispose();
 	}
 }

@@ -69,9 +69,9 @@ class ResourceWeekRow : CalendarViewBase
 
 		// Only ItemPresenter entries are checked; the foreach cast assumes ItemCollection holds
 		// nothing else.
-		foreach (ItemPresenter item1 in presenter.ItemCollection)
-			if (item1.Item == item)
-				items.Add(item1);
+		foreach (ItemPresenter itemPresenter in presenter.ItemCollection)
+			if (itemPresenter.Item == item)
+				items.Add(itemPresenter);
 
 		return items;
 	}
@@ -232,13 +232,13 @@ class ResourceWeekRow : CalendarViewBase
 			if (dayCount > children.Count - 1)
 				dayCount = children.Count - 1;
 
-			DateTime value = children[dayCount].FirstVisibleDate() +
+			DateTime selectedDate = children[dayCount].FirstVisibleDate() +
 				TimeSpan.FromDays((int)Calendar.GetVScrollBar.Value * 7);
 			// The result never goes past the start of the last cell, even when the scroll offset
 			// pushes it further.
-			if (value > children[children.Count - 1].FirstVisibleDate())
-				value = children[children.Count - 1].FirstVisibleDate();
-			return value;
+			if (selectedDate > children[children.Count - 1].FirstVisibleDate())
+				selectedDate = children[children.Count - 1].FirstVisibleDate();
+			return selectedDate;
 		}
 		else
 		{

@@ -79,7 +79,7 @@ class PngEncoder
 		MemoryStream idatchunk = new MemoryStream();
 
 		/* Start size of this IDAT chunk - Maximum 65535 */
-		uint maximum = 65535 / bytesPerRow * bytesPerRow;
+		uint maximum = MaxBlockSize / bytesPerRow * bytesPerRow;
 
 		uint numChunks;
 
@@ -151,15 +151,15 @@ class PngEncoder
 	private static void writeBigEndian(Stream png, byte[] b)
 	{
 		int len = b.Length;
-		byte[] b1 = new byte[len];
+		byte[] reversed = new byte[len];
 
 		for (int i = 0; i < len; i++)
 		{
-			b1[i] = b[len - i - 1];
+			reversed[i] = b[len - i - 1];
 		}
 
 		/* Write it */
-		png.Write(b1, 0, len);
+		png.Write(reversed, 0, len);
 	}
 
 	private static void WriteChunk(Stream png, byte[] chunkType, byte[] data)

@@ -75,23 +75,23 @@ internal class PointFConverter : TypeConverter
             // The culture's list separator splits the text, so text written under one culture may
             // not parse under another whose separator differs.
             char sep = culture.TextInfo.ListSeparator[0];
-            string?[] textArray1 = text.Split(sep);
-            float[]? numArray1 = new float[textArray1.Length];
+            string?[] parts = text.Split(sep);
+            float[]? values = new float[parts.Length];
             TypeConverter? converter = TypeDescriptor.GetConverter(typeof(float));
-            for (int num2 = 0; num2 < numArray1.Length; num2++)
+            for (int i = 0; i < values.Length; i++)
             {
                 // Each part is parsed before the count is checked, so a bad number raises a parse
                 // error even when the count is also wrong.
-                numArray1[num2] = (float)converter.ConvertFromString(context, culture, textArray1[num2]);
+                values[i] = (float)converter.ConvertFromString(context, culture, parts[i]);
             }
 
             // Exactly two values are required; "1;2;3" or a single value throws ArgumentException.
-            if (numArray1.Length != 2)
+            if (values.Length != 2)
             {
                 throw new ArgumentException();
             }
 
-            return new PointF(numArray1[0], numArray1[1]);
+            return new PointF(values[0], values[1]);
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ internal class PointFConverter : TypeConverter
         /// <returns></returns>
         public override object? ConvertTo(ITypeDescriptorContext? context, CultureInfo? culture, object? value, System.Type destinationType)
         {
-            if (destinationType == (Type?)null)
+            if (destinationType == null)
             {
                 throw new System.ArgumentNullException(StringTable.Get(7504));
             }
@@ -128,22 +128,22 @@ internal class PointFConverter : TypeConverter
                     // as a float.
                     string? text = culture.TextInfo.ListSeparator + StringTable.Get(7839);
                     TypeConverter? converter = TypeDescriptor.GetConverter(typeof(float));
-                    string?[] textArray1 = new string[2];
-                    int num1 = 0;
-                    textArray1[num1++] = converter.ConvertToString(context, culture, point.X);
-                    textArray1[num1++] = converter.ConvertToString(context, culture, point.Y);
-                    return string.Join(text, textArray1);
+                    string?[] parts = new string[2];
+                    int index = 0;
+                    parts[index++] = converter.ConvertToString(context, culture, point.X);
+                    parts[index++] = converter.ConvertToString(context, culture, point.Y);
+                    return string.Join(text, parts);
                 }
 
                 if (destinationType == typeof(InstanceDescriptor))
                 {
-                    PointF point1 = (PointF)value;
-                    ConstructorInfo? ctor1 = typeof(PointF).GetConstructor(new Type[] { typeof(float), typeof(float) });
+                    PointF point = (PointF)value;
+                    ConstructorInfo? ctor = typeof(PointF).GetConstructor(new Type[] { typeof(float), typeof(float) });
                     // If no (float, float) constructor is found, control falls through to the base
                     // converter.
-                    if (ctor1 != null)
+                    if (ctor != null)
                     {
-                        return new InstanceDescriptor(ctor1, new object[] { point1.X, point1.Y });
+                        return new InstanceDescriptor(ctor, new object[] { point.X, point.Y });
                     }
                 }
             }

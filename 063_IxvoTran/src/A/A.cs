@@ -654,7 +654,7 @@ namespace A
         /// A top-level font creates its descendant with isDescendant true, which stops the
         /// recursion. Only the top-level font loads a CMap.
         /// </summary>
-        public CompositeFont(Font font, YYQ page, bool isDescendant, Encoding encoding) : base(font, page, encoding)
+        public CompositeFont(Font font, PdfPage page, bool isDescendant, Encoding encoding) : base(font, page, encoding)
         {
             this.IsDescendant = isDescendant;
             // Enc must be set before the GlyphWidth line below, because its setter hands
@@ -665,8 +665,8 @@ namespace A
             {
                 this.Subtype = StringTable.Get(8116);
                 this.Descendant = new CompositeFont(font, page, true, encoding);
-                base.Page.HN.V(this.Descendant);
-                base.Page.LK(this.Descendant);
+                base.Page._fonts.V(this.Descendant);
+                base.Page.AddObject(this.Descendant);
                 base.CMap = base.EV.GetCMap(encoding);
             }
             else
@@ -675,7 +675,7 @@ namespace A
                 // 1252.
                 this.Subtype = ((encoding.WindowsCodePage == 1252) ? StringTable.Get(8163) : StringTable.Get(8138));
                 this.TQ = new CompositeFontDescriptor(this);
-                base.EV.ActivePage.LK(this.TQ);
+                base.EV.ActivePage.AddObject(this.TQ);
             }
             this.chineseEncoder = new ChineseEncoder(font);
             this.GlyphWidth = string.Format(base.EV.Context, StringTable.Get(8188), new object[]
@@ -785,7 +785,7 @@ namespace A
         /// GlyphWidth is non-empty. An empty FontEncoding is replaced by a default, and the CMap
         /// reference appears only when HasCMap is true.
         /// </summary>
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             StringBuilder stringBuilder = new StringBuilder();
             string text = string.Empty;
@@ -862,7 +862,7 @@ namespace A
             this.BaseFontName = font.SystemFont.Name;
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             string text = "";
             // The font-file reference is written only when a font was embedded for this system
@@ -917,7 +917,7 @@ namespace A
             }
         }
 
-        public override byte[] AH()
+        public override byte[] GetContent()
         {
             return OOQ.QV(new object[]
             {
@@ -1074,7 +1074,7 @@ namespace A
             }
         }
 
-        public YYQ ActivePage
+        public PdfPage ActivePage
         {
             get
             {
@@ -1110,7 +1110,7 @@ namespace A
 
         public void Reset()
         {
-            this.Pages = new OYQ();
+            this.Pages = new PdfPageCollection();
             PdfGlobals.SetupTransform(PdfGlobals.PageBounds, PdfGlobals.FormatContext.Scale);
             this.Objects = new UYQ();
             this.cmap = null;
@@ -1126,20 +1126,20 @@ namespace A
         public int AddPage(RectangleF bounds, PageOrientation orientation)
         {
             // Landscape swaps width and height but keeps the top-left corner.
-            YYQ item = new YYQ(this, (orientation == PageOrientation.Landscape) ? new RectangleF(new PointF(bounds.Left, bounds.Top), new SizeF(bounds.Height, bounds.Width)) : bounds);
-            this.PageId = this.Pages.V(item);
+            PdfPage item = new PdfPage(this, (orientation == PageOrientation.Landscape) ? new RectangleF(new PointF(bounds.Left, bounds.Top), new SizeF(bounds.Height, bounds.Width)) : bounds);
+            this.PageId = this.Pages.Add(item);
             return this.PageId;
         }
 
         public int AddPage(RectangleF bounds)
         {
-            this.PageId = this.Pages.V(new YYQ(this, bounds));
+            this.PageId = this.Pages.Add(new PdfPage(this, bounds));
             return this.PageId;
         }
 
         public int AddPage()
         {
-            this.PageId = this.Pages.V(new YYQ(this));
+            this.PageId = this.Pages.Add(new PdfPage(this));
             return this.PageId;
         }
 
@@ -1203,7 +1203,7 @@ namespace A
             writer.P((PYQ)this[2L]);
             foreach (object page in this.Pages)
             {
-                ((YYQ)page).IH(writer);
+                ((PdfPage)page).Save(writer);
             }
             using (Dictionary<string, QYQ>.ValueCollection.Enumerator enumerator = this.fontsByHash.Values.GetEnumerator())
             {
@@ -1212,7 +1212,7 @@ namespace A
                     QYQ qyq = enumerator.Current;
                     if (qyq != null)
                     {
-                        qyq.IH(writer);
+                        qyq.Save(writer);
                     }
                 }
             }
@@ -1239,7 +1239,7 @@ namespace A
             if (this.cmap == null)
             {
                 this.cmap = new CMapObject(encoding, this);
-                this.ActivePage.LK(this.cmap);
+                this.ActivePage.AddObject(this.cmap);
             }
             return this.cmap;
         }
@@ -1248,7 +1248,7 @@ namespace A
 
         private IGraphics graphics;
 
-        public OYQ Pages;
+        public PdfPageCollection Pages;
 
         public UYQ Objects;
 

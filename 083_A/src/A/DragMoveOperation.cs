@@ -117,11 +117,11 @@ namespace A
 		/// Updates the start and the end times of the selected items.
 		/// </summary>
 		/// <param name="e">Current state of the pointing device and mouse buttons.</param>
-		public override void Advance(MouseEventArgs e, XEJ arg)
+		public override void Advance(MouseEventArgs e, HitTestRecord arg)
 		{
 			ItemSelection selection = this.calendar.ItemSelection;
 			DateTime mouseTime = arg.SnapDate;
-			XSJ cell = arg.Cell;
+			CalendarViewBase cell = arg.Cell;
 
 			this.calendar.HA = false;
 			this.calendar.KA = true;
@@ -140,7 +140,7 @@ namespace A
 
 			Item activeItem = GetActiveItem;
 
-			Resource res = arg.O(arg.CellElement).BB();
+			Resource res = arg.O(arg.CellElement).GetResource();
 
 			if (this.calendar.GA)
 			{
@@ -337,18 +337,18 @@ namespace A
 							// keeps its original length, or fills the cell if it was all-day.
 							if (item.EndTime - item.StartTime < TimeSpan.FromDays(1))
 							{
-								if (cell.QF() - cell.HF() >= TimeSpan.FromDays(1))
+								if (cell.LastVisibleDate() - cell.FirstVisibleDate() >= TimeSpan.FromDays(1))
 								{
-									newStart = cell.HF();
-									newEnd = cell.QF();
+									newStart = cell.FirstVisibleDate();
+									newEnd = cell.LastVisibleDate();
 								}
 							}
 							else
 							{
-								if (cell.QF() - cell.HF() < TimeSpan.FromDays(1))
+								if (cell.LastVisibleDate() - cell.FirstVisibleDate() < TimeSpan.FromDays(1))
 								{
-									newStart = cell.HF();
-									newEnd = this.IsAllDay[i] ? cell.QF() : cell.HF() + (this.ItemOldEndTime[i] - this.ItemOldStartTime[i]);
+									newStart = cell.FirstVisibleDate();
+									newEnd = this.IsAllDay[i] ? cell.LastVisibleDate() : cell.FirstVisibleDate() + (this.ItemOldEndTime[i] - this.ItemOldStartTime[i]);
 								}
 							}
 						}
@@ -403,7 +403,7 @@ namespace A
 					// when the drag began.
 					bool changed = item.StartTime != newStartDates[i] || item.EndTime != newEndDates[i];
 
-					Resource resource = cell.BB();
+					Resource resource = cell.GetResource();
 					if (resources[i] != null && resource != null)
 					{
 						// A single previous resource counts as changed only if it differs from the
@@ -463,7 +463,7 @@ namespace A
 
 			if (needsRefresh)
 			{
-				this.calendar.IR(WZJ.U, this.Items);
+				this.calendar.IR(LayoutChangeKind.U, this.Items);
 			}
 		}
 
@@ -552,7 +552,7 @@ namespace A
 
 				this.calendar.KA = false;
 
-				bool needsRefresh = this.calendar.IR(WZJ.U, null);
+				bool needsRefresh = this.calendar.IR(LayoutChangeKind.U, null);
 			}
 			else
 			{
@@ -689,7 +689,7 @@ namespace A
 			// the same order and length as the lists captured at construction.
 			for (int i = 0; i < selection.Items.Length; i++)
 			{
-				YSJ itemStatus = this.calendar.RG(selection.Items[i]);
+				ItemLayoutState itemStatus = this.calendar.RG(selection.Items[i]);
 
 				itemStatus.ListLane = this.OldLane[i];
 				itemStatus.ActualListLane = this.OldLane[i];

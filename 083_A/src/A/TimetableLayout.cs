@@ -9,28 +9,28 @@ using IxvoTran.Scheduling.Wpf;
 namespace A
 {
   /// <summary>
-  /// Lays out the timetable view as one TimetableColumnLayout per date, or per date and resource
+  /// Lays out the timetable view as one AllDayHost per date, or per date and resource
   /// when a resource collection is present, and answers row, column and visible-range queries over
   /// those columns.
   /// </summary>
-  internal class TimetableLayout : XSJ
+  internal class TimetableLayout : CalendarViewBase
   {
     private int rangeStart = -1;
     private int rangeEnd = -1;
-    private List<MSJ> columns;
+    private List<ICalendarLayout> columns;
     private ScheduleCellPresenter presenter;
 
-    public TimetableLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, MSJ parent)
+    public TimetableLayout(IxvoTran.Scheduling.Wpf.Calendar calendar, ICalendarLayout parent)
       : base(calendar, parent)
     {
-      this.columns = new List<MSJ>();
+      this.columns = new List<ICalendarLayout>();
     }
 
-    internal void OnLayoutChanged(object sender, DZJ e)
+    internal void OnLayoutChanged(object sender, LayoutChangeEventArgs e)
     {
       if (this.presenter != null)
         this.presenter.UJ();
-      foreach (TimetableColumnLayout current in this.Children)
+      foreach (AllDayHost current in this.Children)
       {
         if (current.Presenter != null)
           current.Presenter.NJ();
@@ -39,25 +39,25 @@ namespace A
 
     internal bool HasResourceGroups()
     {
-      bool flag = false;
+      bool hasGroups = false;
       if (this.Calendar.GroupType == GroupType.GroupByContacts || this.Calendar.GroupType == GroupType.GroupByLocations || this.Calendar.GroupType == GroupType.GroupByResources || this.Calendar.GroupType == GroupType.GroupByTasks)
       {
         if (this.Calendar.GV() != null)
         {
           if (this.Calendar.GV().Count > 0)
-            flag = true;
+            hasGroups = true;
         }
       }
-      return flag;
+      return hasGroups;
     }
 
-    public override void VF(WZJ change, object value)
+    public override void NotifyChanged(LayoutChangeKind change, object value)
     {
       if (this.presenter == null)
         return;
       this.presenter.TJ(change, value);
       foreach (FrameworkElement childrenElement in this.presenter.ChildrenElements)
-        ((ScheduleColumnPresenter) childrenElement).Cell.VF(change, value);
+        ((ScheduleColumnPresenter) childrenElement).Cell.NotifyChanged(change, value);
     }
 
     public override Orientation Orientation => this.Calendar.TimetableSettings.Orientation;
@@ -84,11 +84,11 @@ namespace A
       {
         // A null resource collection counts as one resource, so the date count alone decides the
         // column count.
-        int num = 1;
+        int resourceCount = 1;
         ICollection resources = this.Calendar.GV();
         if (resources != null)
-          num = resources.Count;
-        return num;
+          resourceCount = resources.Count;
+        return resourceCount;
       }
     }
 
@@ -124,7 +124,7 @@ namespace A
       }
     }
 
-    public override void XF(ICollection items)
+    public override void FillList(ICollection items)
     {
       foreach (Item objB in items)
       {
@@ -132,7 +132,7 @@ namespace A
         // being iterated.
         for (int index = this.presenter.ItemCollection.Count - 1; index >= 0; --index)
         {
-          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && XSJ.XB(itemCollection.Item, objB))
+          if (this.presenter.ItemCollection[index] is ItemPresenter itemCollection && CalendarViewBase.IsSameOrRecurrenceMaster(itemCollection.Item, objB))
           {
             // The projection is removed from the grid before the presenter itself, while the
             // presenter is still reachable through the collection.
@@ -144,34 +144,34 @@ namespace A
       }
       // Deleted items are then passed to every column, since each column keeps its own item
       // presenters.
-      foreach (MSJ child in this.Children)
-        child.XF(items);
+      foreach (ICalendarLayout child in this.Children)
+        child.FillList(items);
     }
 
-    public override List<FrameworkElement> MF() => new List<FrameworkElement>()
+    public override List<FrameworkElement> GetSelectedElements() => new List<FrameworkElement>()
     {
       (FrameworkElement) this.presenter.ChildrenGrid
     };
 
     internal FrameworkElement GetScrollViewer() => this.Calendar.TimetableSettings.Orientation != Orientation.Vertical ? (FrameworkElement) this.presenter.ScrollViewerHorizontal : (FrameworkElement) this.presenter.ScrollViewerVertical;
 
-    public override List<FrameworkElement> DF(Item item)
+    public override List<FrameworkElement> GetItemElements(Item item)
     {
       List<FrameworkElement> frameworkElementList = new List<FrameworkElement>();
       for (int index = 0; index < this.columns.Count; ++index)
       {
-        foreach (FrameworkElement frameworkElement in this.columns[index].DF(item))
+        foreach (FrameworkElement frameworkElement in this.columns[index].GetItemElements(item))
           frameworkElementList.Add(frameworkElement);
       }
       return frameworkElementList;
     }
 
-    public override List<FrameworkElement> WF()
+    public override List<FrameworkElement> GetHeaderElements()
     {
       List<FrameworkElement> frameworkElementList = new List<FrameworkElement>();
       for (int index = 0; index < this.columns.Count; ++index)
       {
-        foreach (FrameworkElement frameworkElement in this.columns[index].WF())
+        foreach (FrameworkElement frameworkElement in this.columns[index].GetHeaderElements())
           frameworkElementList.Add(frameworkElement);
       }
       return frameworkElementList;
@@ -181,7 +181,7 @@ namespace A
 
     public override Size MainHeaderBounds => this.presenter == null ? new Size() : new Size(this.presenter.HeaderGrid.ActualWidth, this.presenter.HeaderGrid.ActualHeight);
 
-    public override FrameworkElement KF()
+    public override FrameworkElement ContentElement()
     {
       this.presenter = new ScheduleCellPresenter(this.Calendar, this);
       return (FrameworkElement) this.presenter;
@@ -191,10 +191,10 @@ namespace A
     /// Rebuilds the column list from scratch on every layout pass. Column order drives the index
     /// used by LF and YF and the first and last columns used by HF and QF.
     /// </summary>
-    public override void PF()
+    public override void Arrange()
     {
       TimetableSettings timetableSettings = this.Calendar.TimetableSettings;
-      this.columns = new List<MSJ>();
+      this.columns = new List<ICalendarLayout>();
       ICollection resources = this.Calendar.GV();
       // With no dates set, the view falls back to today, with one column per resource or a single
       // column when there are no resources.
@@ -202,17 +202,17 @@ namespace A
       {
         if (resources == null)
         {
-          TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, DateTime.Now.Date, null, this.columns.Count);
+          AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, null, this.columns.Count);
           this.columns.Add(column);
-          column.FB(this.rangeStart, this.rangeEnd);
+          column.ScrollToCell(this.rangeStart, this.rangeEnd);
         }
         else
         {
           foreach (Resource resource in resources)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, DateTime.Now.Date, resource, this.columns.Count);
+            AllDayHost column = new AllDayHost(this.Calendar, this, DateTime.Now.Date, resource, this.columns.Count);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -220,9 +220,9 @@ namespace A
       {
         for (int index = 0; index < timetableSettings.Dates.Count; ++index)
         {
-          TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], null, index);
+          AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], null, index);
           this.columns.Add(column);
-          column.FB(this.rangeStart, this.rangeEnd);
+          column.ScrollToCell(this.rangeStart, this.rangeEnd);
         }
       }
       else if (timetableSettings.ReverseGrouping && this.Calendar.GroupType != default(GroupType))
@@ -231,9 +231,9 @@ namespace A
         {
           for (int index = 0; index < timetableSettings.Dates.Count; ++index)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], resource, index);
+            AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -244,9 +244,9 @@ namespace A
         {
           foreach (Resource resource in resources)
           {
-            TimetableColumnLayout column = new TimetableColumnLayout(this.Calendar, this, timetableSettings.Dates[index], resource, index);
+            AllDayHost column = new AllDayHost(this.Calendar, this, timetableSettings.Dates[index], resource, index);
             this.columns.Add(column);
-            column.FB(this.rangeStart, this.rangeEnd);
+            column.ScrollToCell(this.rangeStart, this.rangeEnd);
           }
         }
       }
@@ -256,32 +256,32 @@ namespace A
     /// An empty layout reports MinValue as its start and MaxValue as its end, so range checks
     /// against it never exclude a time.
     /// </summary>
-    public override DateTime HF() => this.columns == null || this.columns.Count == 0 ? DateTime.MinValue : this.columns[0].HF();
+    public override DateTime FirstVisibleDate() => this.columns == null || this.columns.Count == 0 ? DateTime.MinValue : this.columns[0].FirstVisibleDate();
 
-    public override DateTime QF() => this.columns == null || this.columns.Count == 0 ? DateTime.MaxValue : this.columns[this.columns.Count - 1].QF();
+    public override DateTime LastVisibleDate() => this.columns == null || this.columns.Count == 0 ? DateTime.MaxValue : this.columns[this.columns.Count - 1].LastVisibleDate();
 
-    public override DateTime LF()
+    public override DateTime TodayDate()
     {
       if (this.columns == null || this.columns.Count == 0)
         return DateTime.MinValue;
-      int num;
+      int columnIndex;
       // Vertical layout scrolls columns along X and horizontal layout scrolls along Y. The scroll
       // position is used as a column index, so it has to be less than the column count.
       if (this.Calendar.TimetableSettings.IsVertical)
-        num = (int) this.ScrollPosition.X;
+        columnIndex = (int) this.ScrollPosition.X;
       else
-        num = (int) this.ScrollPosition.Y;
-      return this.columns[num].LF();
+        columnIndex = (int) this.ScrollPosition.Y;
+      return this.columns[columnIndex].TodayDate();
     }
 
-    public override DateTime YF()
+    public override DateTime SelectedDate()
     {
       // The last visible column is the scroll offset plus the visible count minus one.
       if (this.columns == null || this.columns.Count == 0 || this.VisibleColumnCount == 0 || (!this.Calendar.TimetableSettings.IsVertical && this.VisibleRowCount == 0))
         return DateTime.MaxValue;
       if (this.Calendar.TimetableSettings.IsVertical)
-        return this.columns[(int) this.ScrollPosition.X + this.VisibleColumnCount - 1].YF();
-      return this.columns[(int) this.ScrollPosition.Y + this.VisibleRowCount - 1].YF();
+        return this.columns[(int) this.ScrollPosition.X + this.VisibleColumnCount - 1].SelectedDate();
+      return this.columns[(int) this.ScrollPosition.Y + this.VisibleRowCount - 1].SelectedDate();
     }
 
     /// <summary>
@@ -289,13 +289,13 @@ namespace A
     /// matches. With an item, focuses the first item presenter that starts exactly at the time.
     /// Returns true in both cases.
     /// </summary>
-    public override bool EF(DateTime time, Resource resource, Item item)
+    public override bool CanPlaceItem(DateTime time, Resource resource, Item item)
     {
       if (item == null)
       {
-        foreach (MSJ child in this.Children)
+        foreach (ICalendarLayout child in this.Children)
         {
-          List<FrameworkElement> cellGridChildren = (child as TimetableColumnLayout).CellGridChildren;
+          List<FrameworkElement> cellGridChildren = (child as AllDayHost).CellGridChildren;
           // A column with no presenter yet stops the search, so later columns are not checked.
           if (cellGridChildren == null)
             break;
@@ -304,7 +304,7 @@ namespace A
           {
             // The ends are inclusive on both sides. A null resource on either the request or the
             // cell matches any resource.
-            if (element.Tag is VZJ cell && time >= cell.HF() && time <= cell.QF() && (cell.BB() == resource || resource == null || cell.BB() == null))
+            if (element.Tag is CellInfo cell && time >= cell.FirstVisibleDate() && time <= cell.LastVisibleDate() && (cell.GetResource() == resource || resource == null || cell.GetResource() == null))
             {
               this.presenter.OJ(element);
               found = true;
@@ -322,7 +322,7 @@ namespace A
         {
           if (current.Tag == null)
             continue;
-          foreach (FrameworkElement element in (current.Tag as TimetableColumnLayout).ItemCollection)
+          foreach (FrameworkElement element in (current.Tag as AllDayHost).ItemCollection)
           {
             ItemPresenter itemPresenter = (ItemPresenter) element;
             if (time != itemPresenter.Item.StartTime)
@@ -377,8 +377,8 @@ namespace A
       return true;
     }
 
-    public override List<MSJ> Children => this.columns;
+    public override List<ICalendarLayout> Children => this.columns;
 
-    public override void SF(OSJ visitor) => visitor.IJ(this);
+    public override void Accept(ILayoutVisitor visitor) => visitor.VisitTimetableLayout(this);
   }
 }

@@ -43,8 +43,8 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             do
             {
                 eventHandler = handler;
-                EventHandler value2 = (EventHandler)System.Delegate.Combine(eventHandler, value);
-                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, value2, eventHandler);
+                EventHandler combined = (EventHandler)System.Delegate.Combine(eventHandler, value);
+                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, combined, eventHandler);
             }
             while ((object)handler != eventHandler);
         }
@@ -55,8 +55,8 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             do
             {
                 eventHandler = handler;
-                EventHandler value2 = (EventHandler)System.Delegate.Remove(eventHandler, value);
-                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, value2, eventHandler);
+                EventHandler remaining = (EventHandler)System.Delegate.Remove(eventHandler, value);
+                handler = System.Threading.Interlocked.CompareExchange(ref CerrarArchivoEvent, remaining, eventHandler);
             }
             while ((object)handler != eventHandler);
         }
@@ -137,10 +137,10 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
 
     private void InitializeGalleryPallete()
     {
-        GalleryDropDownPopupMenu obj = (GalleryDropDownPopupMenu)btnColorPalette.PopupControl;
-        obj.Opening += OnColorPalletePopupOpening;
+        GalleryDropDownPopupMenu galleryMenu = (GalleryDropDownPopupMenu)btnColorPalette.PopupControl;
+        galleryMenu.Opening += OnColorPalletePopupOpening;
         // Only gallery items that exist at this point get the binding.
-        foreach (GalleryItem item in obj.Gallery.Groups.SelectMany((GalleryItemGroup g) => g.Items))
+        foreach (GalleryItem item in galleryMenu.Gallery.Groups.SelectMany((GalleryItemGroup g) => g.Items))
         {
             Binding binding = new();
             // This yields "SelectedReportViewModel.SelectedPanelViewModel.PredefinedPalette". An
@@ -152,8 +152,7 @@ public partial class MainWindow : MainWindowBase, IControlWithCatalogView
             // The source is the view model captured now. A later DataContext change is not
             // followed.
             binding.Source = DataContext;
-            Binding binding2 = binding;
-            item.SetBinding(GalleryItem.IsCheckedProperty, binding2);
+            item.SetBinding(GalleryItem.IsCheckedProperty, binding);
         }
     }
 

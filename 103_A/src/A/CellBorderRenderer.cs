@@ -125,7 +125,7 @@ namespace A
         public CellBorderRenderer():base()
         {
         }
-        public void NQ(VDV view, double offsetX, double offsetY, RQV layout)
+        public void Render(VDV view, double offsetX, double offsetY, RQV layout)
         {
             DrawingContext drawingContext = this.TQ();
             Pen pen = new Pen(new SolidColorBrush(Color.FromArgb(0xff, 0xD4, 0xD4, 0xD4)), 1);
@@ -792,8 +792,7 @@ namespace A
             {
                 if (interval.O(column, row))
                 {
-                    Style style = (Style)interval.Data;
-                    return style;
+                    return (Style)interval.Data;
                 }
             }
             return null;

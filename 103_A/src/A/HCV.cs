@@ -8,11 +8,11 @@ internal interface HCV
     bool V(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K);
 
     /// <summary>
-    /// Converts value J from unit V to unit K, using a VCV mode and an extra context object.
+    /// Converts value J from unit V to unit K, using a ConversionAxis mode and an extra context object.
     /// </summary>
-    double K(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, VCV W, object U);
+    double K(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, ConversionAxis W, object U);
 
     bool J(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K);
 
-    double W(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, VCV W, object U);
+    double W(IxvoTran.Spreadsheet.Wpf.MeasureUnit V, IxvoTran.Spreadsheet.Wpf.MeasureUnit K, double J, ConversionAxis W, object U);
 }

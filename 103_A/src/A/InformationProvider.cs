@@ -11,14 +11,14 @@ namespace A
 	/// <summary>
 	/// Provides information about functions defined in an embedded XML resource.
 	/// </summary>
-	internal class JIP : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
+	internal class XmlResourceInformationProvider : IxvoTran.Spreadsheet.Wpf.Expressions.IInformationProvider
 	{
 		private IxvoTran.Spreadsheet.Wpf.Expressions.XmlInformationProvider provider;
 
 		/// <summary>
 		/// Initializes the provider from the embedded resource.
 		/// </summary>
-		public JIP()
+		public XmlResourceInformationProvider()
 		{
 			// If the named resource is not embedded, the stream is null and constructing the
 			// reader fails, so the provider cannot be created.
@@ -67,7 +67,7 @@ namespace A
 	/// parameters. The name and the parameter list are fixed once constructed. The list itself is
 	/// mutable, and it starts empty rather than null.
 	/// </summary>
-	internal class IIP
+	internal class FunctionHelpData
 	{
 		private string name;
 		private string summary;
@@ -75,7 +75,7 @@ namespace A
 		private bool isAggregate;
 		private IList<XIP> parameters;
 
-		public IIP(string name)
+		public FunctionHelpData(string name)
 		{
 			Name = name;
 			Parameters = new List<XIP>();

@@ -18,7 +18,7 @@ namespace A
 			return LOP.W(4778);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 			SideBySideContainer container=Item as SideBySideContainer;
 			target.RenderTarget.Render(new Border()
@@ -55,7 +55,7 @@ namespace A
 			HM(false);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			QOP copy=new QOP(Item as SideBySideContainer,parent);
 			copy.VM(this);

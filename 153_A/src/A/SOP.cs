@@ -28,7 +28,7 @@ namespace A
 			return LOP.W(2031);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 			(Item as ReportItem).QP(Bounds,target);
 		}
@@ -52,7 +52,7 @@ namespace A
 			this.QM(new FIP<object>(PositionChild),null,true);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			ReportItem source=Item as ReportItem;
 			// Each page gets a separate copy of the header or footer item, built under a scope

@@ -27,7 +27,7 @@ namespace A
 			return LOP.W(4823);
 		}
 
-		public override void BP(IAP target)
+		public override void BP(RenderTargetOptions target)
 		{
 		}
 
@@ -55,7 +55,7 @@ namespace A
 			HM(false);
 		}
 
-		public override EIP GP(MOP context,EIP parent)
+		public override EIP GP(PaginationState context,EIP parent)
 		{
 			WOP copy=new WOP(Item as ReportItem,parent,keepOffset);
 			copy.VM(this);

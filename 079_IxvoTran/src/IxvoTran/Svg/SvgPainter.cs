@@ -12,7 +12,7 @@ namespace IxvoTran.Svg
 	internal class SvgPainter
 	{
 		Svg svg;
-		JVM textPainter;
+		TextPainter textPainter;
 
 		public SvgPainter(Svg svg)
 		{
@@ -24,7 +24,7 @@ namespace IxvoTran.Svg
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
 
-			textPainter = new JVM(this.svg);
+			textPainter = new TextPainter(this.svg);
 			foreach (SvgElement element in this.svg.VisibleElements)
 				if (element.Visible)
 				{
@@ -36,7 +36,7 @@ namespace IxvoTran.Svg
         {
 			if (element is SvgText)
 			{
-				this.textPainter.YE(graphics, element);
+				this.textPainter.DrawText(graphics, element);
 				return;
 			}
 
@@ -164,19 +164,19 @@ namespace IxvoTran.Svg
             Matrix matrix = SVM.U(gradient, true, false);
             matrix.Multiply(transform, MatrixOrder.Append);
     
-            PointF focus = new PointF(gradient.CX, gradient.CY);
-            PointF point2 = new PointF(gradient.FX, gradient.FY);
-            PointF point3 = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
-            PointF point4 = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
+            PointF center = new PointF(gradient.CX, gradient.CY);
+            PointF focus = new PointF(gradient.FX, gradient.FY);
+            PointF topLeft = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
+            PointF bottomRight = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
             
-            RectangleF rect = RectangleF.FromLTRB(point3.X, point3.Y, point4.X, point4.Y);
+            RectangleF rect = RectangleF.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
             GraphicsPath path = new GraphicsPath();
             path.AddEllipse(rect);
-            PointF[] pts = { point2, focus };
+            PointF[] pts = { focus, center };
     
             matrix.TransformPoints(pts);
-            point2 = pts[0];
-            focus = pts[1];
+            focus = pts[0];
+            center = pts[1];
             
             path.Transform(matrix);
 
@@ -184,9 +184,9 @@ namespace IxvoTran.Svg
             matrix = null;
 
             RectangleF bounds2 = path.GetBounds();
-            // The ellipse is scaled about its own center by a factor from ZVM.W so it can cover
+            // The ellipse is scaled about its own center by a factor from GeometryHelper.ComputeFitScale so it can cover
             // the element bounds; CreateSpreadBlend then remaps the stops to the larger radius.
-            float scale = ZVM.W(path, bounds);
+            float scale = GeometryHelper.ComputeFitScale(path, bounds);
             matrix = new Matrix();
             // Translating by (-w/2 - x) * (s - 1) before the scale keeps the center fixed. For x =
             // 0, w = 10, s = 2 the shift is -5, and the center at 5 maps to 2 * 5 - 5 = 5.
@@ -211,7 +211,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush brush = new PathGradientBrush(path);
-            brush.CenterPoint = focus;
+            brush.CenterPoint = center;
             // PathGradientBrush puts the center color at offset 0, and the interpolation colors
             // set below take over the ramp.
             brush.CenterColor = gradient.GradientColors[0];
@@ -227,9 +227,9 @@ namespace IxvoTran.Svg
                 length = gradient.GradientColors.Length;
             }
 
-            Color[] destinationArray = new Color[length];
-            Array.Copy(gradient.GradientColors, destinationArray, length);
-            brush.SurroundColors = destinationArray;
+            Color[] surroundColors = new Color[length];
+            Array.Copy(gradient.GradientColors, surroundColors, length);
+            brush.SurroundColors = surroundColors;
             brush.InterpolationColors = blend;
             return brush;
         }
@@ -248,27 +248,27 @@ namespace IxvoTran.Svg
             matrix.Dispose();
             matrix = null;
 
-            Matrix matrix2 = SVM.U(gradient, true, false);
-            matrix2.Multiply(transform, MatrixOrder.Append);
+            Matrix gradientMatrix = SVM.U(gradient, true, false);
+            gradientMatrix.Multiply(transform, MatrixOrder.Append);
 
-            PointF point = new PointF(gradient.FX, gradient.FY);
-            PointF point2 = new PointF(gradient.CX, gradient.CY);
-            PointF point3 = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
-            PointF point4 = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
-            RectangleF rect = RectangleF.FromLTRB(point3.X, point3.Y, point4.X, point4.Y);
+            PointF focus = new PointF(gradient.FX, gradient.FY);
+            PointF center = new PointF(gradient.CX, gradient.CY);
+            PointF topLeft = new PointF(gradient.CX - gradient.R, gradient.CY - gradient.R);
+            PointF bottomRight = new PointF(gradient.CX + gradient.R, gradient.CY + gradient.R);
+            RectangleF rect = RectangleF.FromLTRB(topLeft.X, topLeft.Y, bottomRight.X, bottomRight.Y);
             GraphicsPath path = new GraphicsPath();
             path.AddEllipse(rect);
-            PointF[] pts = { point, point2 };
-            matrix2.TransformPoints(pts);
-            point = pts[0];
-            point2 = pts[1];
-            path.Transform(matrix2);
+            PointF[] pts = { focus, center };
+            gradientMatrix.TransformPoints(pts);
+            focus = pts[0];
+            center = pts[1];
+            path.Transform(gradientMatrix);
 
-            matrix2.Dispose();
-            matrix2 = null;
+            gradientMatrix.Dispose();
+            gradientMatrix = null;
 
             RectangleF bounds2 = path.GetBounds();
-            float scale = ZVM.W(path, bounds);
+            float scale = GeometryHelper.ComputeFitScale(path, bounds);
             matrix = new Matrix();
             matrix.Translate((((-bounds2.Width / 2f) - bounds2.X) * (scale - 1f)), (((-bounds2.Height / 2f) - bounds2.Y) * (scale - 1f)));
             matrix.Scale(scale, scale);
@@ -293,7 +293,7 @@ namespace IxvoTran.Svg
             }
 
             PathGradientBrush brush = new PathGradientBrush(path);
-            brush.CenterPoint = point2;
+            brush.CenterPoint = center;
             brush.CenterColor = gradient.GradientColors[0];
             int length = 0;
             if (gradient.GradientColors.Length > 10)
@@ -304,9 +304,9 @@ namespace IxvoTran.Svg
             {
                 length = gradient.GradientColors.Length;
             }
-            Color[] destinationArray = new Color[length];
-            Array.Copy(gradient.GradientColors, destinationArray, length);
-            brush.SurroundColors = destinationArray;
+            Color[] surroundColors = new Color[length];
+            Array.Copy(gradient.GradientColors, surroundColors, length);
+            brush.SurroundColors = surroundColors;
             brush.InterpolationColors = blend;
             return brush;
         }
@@ -336,8 +336,8 @@ namespace IxvoTran.Svg
             PointF scaledEdge = new PointF(scaledX + scaledWidth / 2f, scaledY + scaledHeight);
             PointF[] originalPoints = { center, edge }, newPoints = { scaledCenter, scaledEdge };
 
-            float newRadius = (float)ZVM.J(newPoints[0], newPoints[1]);
-            float radius = (float)ZVM.J(originalPoints[0], originalPoints[1]);
+            float newRadius = (float)GeometryHelper.Distance(newPoints[0], newPoints[1]);
+            float radius = (float)GeometryHelper.Distance(originalPoints[0], originalPoints[1]);
             // Ratio of the widened ellipse radius to the gradient's own radius. Repeat and reflect
             // use it to decide how many copies of the stops are laid out before GDI+ clamps at the
             // edge.
@@ -352,7 +352,7 @@ namespace IxvoTran.Svg
                     for (int k = 0; k < positions.Length; k++)
                     {
                         PointF point = new PointF(line[0].X, line[0].Y + ((height / 2f) * positions[k]));
-                        double distance = ZVM.J(newPoints[0], point);
+                        double distance = GeometryHelper.Distance(newPoints[0], point);
                         double offset = distance / ((double)newRadius);
                         // Offsets are relative to the widened radius, so only stops inside the
                         // ellipse are kept; a SortedList key collision keeps the first color for a
@@ -429,13 +429,13 @@ namespace IxvoTran.Svg
                     // The points are built from a new, zeroed array, so this is the vertical gap
                     // between the first two stops measured from the origin: (height / 2) *
                     // (stops[1] - stops[0]).
-                    float stopDistance = (float)ZVM.J(new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[0])), new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[1])));
+                    float stopDistance = (float)GeometryHelper.Distance(new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[0])), new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[1])));
                     line[0] = new PointF(originalPoints[0].X, originalPoints[0].Y + ((radius * step) + ((step * stopDistance) * stops[1])));
                     step++;
                     for (int s = 0; s < stops.Length; s++)
                     {
                         PointF point = new PointF(line[0].X, line[0].Y + ((height / 2f) * stops[s]));
-                        double distance = ZVM.J(newPoints[0], point);
+                        double distance = GeometryHelper.Distance(newPoints[0], point);
                         double offset = Math.Round(distance / ((double)newRadius), 4);
                         if ((offset >= 0.0) && (offset <= 1.0))
                         {
@@ -464,7 +464,7 @@ namespace IxvoTran.Svg
                 for (int i = 0; i < positions.Length; i++)
                 {
                     PointF point = new PointF(originalPoints[0].X, originalPoints[0].Y + ((height / 2f) * positions[i]));
-                    double distance = ZVM.J(newPoints[0], point);
+                    double distance = GeometryHelper.Distance(newPoints[0], point);
                     double offset = distance / ((double)newRadius);
                     if ((offset >= 0.0) && (offset <= 1.0))
                     {
@@ -570,11 +570,11 @@ namespace IxvoTran.Svg
 				}
 			}
             LinearGradientBrush brush = new LinearGradientBrush(new PointF(x1, y1), new PointF(x2, y2), gradient.GradientColors[0], gradient.GradientColors[1]);
-            Matrix matrix4 = brush.Transform;
-            matrix4.Multiply(transform, MatrixOrder.Append);
-            brush.Transform = matrix4;
-            matrix4.Dispose();
-            matrix4 = null;
+            Matrix brushTransform = brush.Transform;
+            brushTransform.Multiply(transform, MatrixOrder.Append);
+            brush.Transform = brushTransform;
+            brushTransform.Dispose();
+            brushTransform = null;
 
 			string spreadMethod = gradient.SpreadMethod;
 			if (spreadMethod == YQM.U(45))
@@ -594,10 +594,10 @@ namespace IxvoTran.Svg
 				float length = 0.0f;
 				// With pad, the angle is rounded to whole degrees and the end point rebuilt from
 				// it, so near-axis vectors become exact before the intersections are found.
-				ZVM.K(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
+				GeometryHelper.ToPolar(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
 				angle = (float)Math.Round(angle);
 				PointF end = PointF.Empty;
-				ZVM.YE(new PointF(x1, y1), angle, length, ref end);
+				GeometryHelper.FromPolar(new PointF(x1, y1), angle, length, ref end);
 				x2 = end.X;
 				y2 = end.Y;
 
@@ -624,7 +624,7 @@ namespace IxvoTran.Svg
 				PointF[] intersections = new PointF[corners.Length];
 				for (int i = 0; i < intersections.Length; i++)
 				{
-					intersections[i] = ZVM.EE(corners[i], corners[(i + 1) % corners.Length], origin, destination);
+					intersections[i] = GeometryHelper.LineIntersection(corners[i], corners[(i + 1) % corners.Length], origin, destination);
 				}
 				List<PointF> list = new List<PointF>(intersections);
 				if (intersections[0].X == intersections[1].X)
@@ -668,9 +668,9 @@ namespace IxvoTran.Svg
 						first = f;
 					}
 				}
-				float startOffset = (float)ZVM.J(first, origin);
-				float lineLength = (float)ZVM.J(origin, destination);
-				float endOffset = (float)ZVM.J(destination, second);
+				float startOffset = (float)GeometryHelper.Distance(first, origin);
+				float lineLength = (float)GeometryHelper.Distance(origin, destination);
+				float endOffset = (float)GeometryHelper.Distance(destination, second);
 				float totalLength = (startOffset + lineLength) + endOffset;
 
 				//new Colorblend
@@ -697,21 +697,21 @@ namespace IxvoTran.Svg
 				}
 				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
-				Matrix matrix3 = brush.Transform;
-				matrix3.Multiply(transform, MatrixOrder.Append);
-				brush.Transform = matrix3;
-				matrix3.Dispose();
-				matrix3 = null;
+				Matrix padBrushTransform = brush.Transform;
+				padBrushTransform.Multiply(transform, MatrixOrder.Append);
+				brush.Transform = padBrushTransform;
+				padBrushTransform.Dispose();
+				padBrushTransform = null;
 
 				blend = padBlend;
 			}
 
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix5 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix5, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix elementBrushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			elementBrushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = elementBrushTransform;
+			elementBrushTransform.Dispose();
+			elementBrushTransform = null;
 
 			brush.InterpolationColors = blend;
 			return brush;
@@ -732,11 +732,11 @@ namespace IxvoTran.Svg
 				}
 			}
             LinearGradientBrush brush = new LinearGradientBrush(new PointF(x1, y1), new PointF(x2, y2), gradient.GradientColors[0], gradient.GradientColors[1]);
-            Matrix matrix4 = brush.Transform;
-            matrix4.Multiply(transform, MatrixOrder.Append);
-            brush.Transform = matrix4;
-            matrix4.Dispose();
-            matrix4 = null;
+            Matrix brushTransform = brush.Transform;
+            brushTransform.Multiply(transform, MatrixOrder.Append);
+            brush.Transform = brushTransform;
+            brushTransform.Dispose();
+            brushTransform = null;
 
 			string spreadMethod = gradient.SpreadMethod;
 			if (spreadMethod == YQM.U(45))
@@ -753,10 +753,10 @@ namespace IxvoTran.Svg
 
 				float angle = 0.0f;
 				float length = 0.0f;
-				ZVM.K(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
+				GeometryHelper.ToPolar(new PointF(x1, y1), new PointF(x2, y2), ref angle, ref length);
 				angle = (float)Math.Round(angle);
 				PointF end = PointF.Empty;
-				ZVM.YE(new PointF(x1, y1), angle, length, ref end);
+				GeometryHelper.FromPolar(new PointF(x1, y1), angle, length, ref end);
 				x2 = end.X;
 				y2 = end.Y;
 
@@ -782,7 +782,7 @@ namespace IxvoTran.Svg
 				PointF[] intersections = new PointF[corners.Length];
 				for (int i = 0; i < intersections.Length; i++)
 				{
-					intersections[i] = ZVM.EE(corners[i], corners[(i + 1) % corners.Length], origin, destination);
+					intersections[i] = GeometryHelper.LineIntersection(corners[i], corners[(i + 1) % corners.Length], origin, destination);
 				}
 				List<PointF> list = new List<PointF>(intersections);
 				if (intersections[0].X == intersections[1].X)
@@ -821,9 +821,9 @@ namespace IxvoTran.Svg
 						first = f;
 					}
 				}
-				float startOffset = (float)ZVM.J(first, origin);
-				float lineLength = (float)ZVM.J(origin, destination);
-				float endOffset = (float)ZVM.J(destination, second);
+				float startOffset = (float)GeometryHelper.Distance(first, origin);
+				float lineLength = (float)GeometryHelper.Distance(origin, destination);
+				float endOffset = (float)GeometryHelper.Distance(destination, second);
 				float totalLength = (startOffset + lineLength) + endOffset;
 
 				//new Colorblend
@@ -844,21 +844,21 @@ namespace IxvoTran.Svg
 				}
 				brush.Dispose();
 				brush = new LinearGradientBrush(first, second, Color.Empty, Color.Empty);
-				Matrix matrix3 = brush.Transform;
-				matrix3.Multiply(transform, MatrixOrder.Append);
-				brush.Transform = matrix3;
-				matrix3.Dispose();
-				matrix3 = null;
+				Matrix padBrushTransform = brush.Transform;
+				padBrushTransform.Multiply(transform, MatrixOrder.Append);
+				brush.Transform = padBrushTransform;
+				padBrushTransform.Dispose();
+				padBrushTransform = null;
 
 				blend = padBlend;
 			}
 
-            Matrix matrix2 = brush.Transform;
-            Matrix matrix5 = SVM.U(element, true, false);
-            matrix2.Multiply(matrix5, MatrixOrder.Append);
-            brush.Transform = matrix2;
-            matrix2.Dispose();
-            matrix2 = null;
+            Matrix elementBrushTransform = brush.Transform;
+            Matrix elementTransform = SVM.U(element, true, false);
+            elementBrushTransform.Multiply(elementTransform, MatrixOrder.Append);
+            brush.Transform = elementBrushTransform;
+            elementBrushTransform.Dispose();
+            elementBrushTransform = null;
 
 			brush.InterpolationColors = blend;
 			return brush;
@@ -907,14 +907,14 @@ namespace IxvoTran.Svg
 			TextureBrush brush = new TextureBrush(image);
 			image.Dispose();
 			brush.TranslateTransform(pattern.X, pattern.Y);
-			Matrix matrix4 = SVM.U(pattern, true, false);
-			brush.MultiplyTransform(matrix4, MatrixOrder.Append);
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix3 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix3, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix patternTransform = SVM.U(pattern, true, false);
+			brush.MultiplyTransform(patternTransform, MatrixOrder.Append);
+			Matrix brushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			brushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = brushTransform;
+			brushTransform.Dispose();
+			brushTransform = null;
 			return brush;
 		}
 
@@ -942,12 +942,12 @@ namespace IxvoTran.Svg
 			brush.TranslateTransform(bounds.X + (bounds.Width * pattern.X), bounds.Y + (bounds.Height * pattern.Y));
 			Matrix matrix = SVM.U(pattern, true, false);
 			brush.MultiplyTransform(matrix, MatrixOrder.Append);
-			Matrix matrix2 = brush.Transform;
-			Matrix matrix3 = SVM.U(element, true, false);
-			matrix2.Multiply(matrix3, MatrixOrder.Append);
-			brush.Transform = matrix2;
-			matrix2.Dispose();
-			matrix2 = null;
+			Matrix brushTransform = brush.Transform;
+			Matrix elementTransform = SVM.U(element, true, false);
+			brushTransform.Multiply(elementTransform, MatrixOrder.Append);
+			brush.Transform = brushTransform;
+			brushTransform.Dispose();
+			brushTransform = null;
 			return brush;
 		}
 

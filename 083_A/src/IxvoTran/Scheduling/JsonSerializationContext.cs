@@ -58,9 +58,9 @@ namespace IxvoTran.Scheduling
 			// own factory is used only when none exists or the instance is not an Item.
 			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
-				if (c != null)
-					deserializedItem = c.Invoke(new object[] { }) as Item;
+				ConstructorInfo constructor = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				if (constructor != null)
+					deserializedItem = constructor.Invoke(new object[] { }) as Item;
 			}
 
 			if (deserializedItem == null)
@@ -99,9 +99,9 @@ namespace IxvoTran.Scheduling
 			// own factory is used only when none exists or the instance is not a Resource.
 			if (Schedule.itemTypes.ContainsKey(mappedTag))
 			{
-				ConstructorInfo c = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
-				if (c != null)
-					deserializedItem = c.Invoke(new object[] { }) as Resource;
+				ConstructorInfo constructor = Schedule.itemTypes[mappedTag].ClassType.GetConstructor(Type.EmptyTypes);
+				if (constructor != null)
+					deserializedItem = constructor.Invoke(new object[] { }) as Resource;
 			}
 
 			if (deserializedItem == null)
@@ -209,7 +209,7 @@ namespace IxvoTran.Scheduling
 					// The stored string counts milliseconds since 1970-01-01 UTC; 10000 ticks make
 					// one millisecond, so "1000" becomes the epoch plus one second. The result
 					// stays UTC, while the fallback below converts to local time.
-					ticks = ticks * 10000 + toTicks; //TimeSpan.TicksPerMillisecond
+					ticks = ticks * TimeSpan.TicksPerMillisecond + toTicks;
 					return new DateTime(ticks, DateTimeKind.Utc);
 				}
 			}

@@ -9,7 +9,7 @@ namespace IxvoTran.Diagramming
 	// file adds the properties its callers read and write (the item model, the persistence code,
 	// the WinForms view, Fluent/DiagramExtensions) over the fields Diagram.cs declares, and the
 	// members the item model calls to repaint and to keep the drawing order. Written from those
-	// callers; the rest of Diagram's surface is still to be written (see the notes of issue 4).
+	// callers; the rest of Diagram's surface is still to be written.
 	public partial class Diagram
 	{
 		#region Items
@@ -155,7 +155,7 @@ namespace IxvoTran.Diagramming
 
 		/// <summary>
 		/// Converts the diagram's coordinates to the specified unit of measure and makes it the
-		/// diagram's MeasureUnit. Ported from the WPF copy (025 Diagram.2.cs), geometry only.
+		/// diagram's MeasureUnit. Ported from the WPF copy (025 Diagram.Rendering.cs), geometry only.
 		/// </summary>
 		public void ChangeUnit(MeasureUnit newUnit)
 		{
@@ -541,7 +541,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void Invalidate(RectangleF rect)
 		{
-			var handler = dog;
+			var handler = repaintHandler;
 			if (handler != null)
 				handler(this, new RepaintEventArgs(rect));
 		}

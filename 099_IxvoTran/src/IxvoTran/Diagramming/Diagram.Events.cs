@@ -10,9 +10,9 @@ namespace IxvoTran.Diagramming
 	/// The events of Diagram that DiagramBase does not declare, and the methods the items, the
 	/// commands, the manipulators and the view call to raise events and report undo and redo.
 	/// Written from those callers (Diagram.cs's handlers of the layer, lane and effect
-	/// collections; ContainerNode, TableNode, TreeViewNode; the Cmd classes' cyw and cyx;
-	/// TableRowToggleManipulator's cyh; ColumnResizeManipulator; the async save and load
-	/// workers of Diagram.3.cs).
+	/// collections; ContainerNode, TableNode, TreeViewNode; the Cmd classes' RaiseActionUndone and RaiseActionRedone;
+	/// TableRowToggleManipulator's RaiseTableSectionToggled; ColumnResizeManipulator; the async save and load
+	/// workers of Diagram.WorkersAndEnumerators.cs).
 	/// </summary>
 	public partial class Diagram
 	{
@@ -134,7 +134,7 @@ namespace IxvoTran.Diagramming
 
 		internal void OnSerializeTag(SerializeTagEventArgs e)
 		{
-			var handler = don;
+			var handler = serializeTagHandler;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -147,7 +147,7 @@ namespace IxvoTran.Diagramming
 
 		internal void OnJsonSerializeTag(JsonSerializeTagEventArgs e)
 		{
-			var handler = doo;
+			var handler = jsonSerializeTagHandler;
 			if (handler != null)
 				handler(this, e);
 		}
@@ -224,7 +224,7 @@ namespace IxvoTran.Diagramming
 		/// Reports that the header row of a table was expanded or collapsed
 		/// (TableRowToggleManipulator).
 		/// </summary>
-		internal void cyh(TableNode table, int row, bool expanded)
+		internal void RaiseTableSectionToggled(TableNode table, int row, bool expanded)
 		{
 			EventHandler<RowEventArgs> handler = expanded ? TableSectionExpanded : TableSectionCollapsed;
 			if (handler != null)
@@ -262,7 +262,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		internal void RaiseNodeTextEdited(DiagramNode node, string oldText, string newText, NodeLabel label)
 		{
-			var handler = doc;
+			var handler = nodeTextEditedHandler;
 			if (handler != null)
 				handler(this, new EditNodeTextEventArgs(node, oldText, newText));
 		}
@@ -305,7 +305,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void RaiseModified(DiagramNode node, PointF mousePosition, AdjustmentHandles handle)
 		{
-			var handler = dns;
+			var handler = nodeModifiedHandler;
 			if (handler != null)
 				handler(this, new NodeEventArgs(node, mousePosition, handle));
 			dirtyByChange();
@@ -328,7 +328,7 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public bool RaiseNodeModifying(NodeValidationEventArgs e)
 		{
-			var handler = dnu;
+			var handler = nodeModifyingHandler;
 			if (handler != null)
 				handler(this, e);
 			return !e.Cancel;
@@ -342,7 +342,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reports that a command was undone (the Cmd classes call it from Undo).
 		/// </summary>
-		internal void cyw(Commands.Command command)
+		internal void RaiseActionUndone(Commands.Command command)
 		{
 			modified = true;
 			Invalidate();
@@ -353,7 +353,7 @@ namespace IxvoTran.Diagramming
 		/// <summary>
 		/// Reports that a command was redone (the Cmd classes call it from Redo).
 		/// </summary>
-		internal void cyx(Commands.Command command)
+		internal void RaiseActionRedone(Commands.Command command)
 		{
 			modified = true;
 			Invalidate();

@@ -8,7 +8,7 @@ namespace IxvoTran.Diagramming
 	public partial class Diagram
 	{
 		/// <summary>
-		/// The members of Diagram.3.cs's LinkRectEnumerable that stand nowhere: the current link,
+		/// The members of Diagram.WorkersAndEnumerators.cs's LinkRectEnumerable that stand nowhere: the current link,
 		/// Reset, GetEnumerator and the disposal of the links enumerator, written after the same
 		/// members of the other enumerators beside it (ItemsAtPointEnumerator and its kin).
 		/// </summary>
@@ -42,18 +42,18 @@ namespace IxvoTran.Diagramming
 			[DebuggerHidden]
 			IEnumerator<DiagramLink> IEnumerable<DiagramLink>.GetEnumerator()
 			{
-				LinkRectEnumerable obj;
+				LinkRectEnumerable enumerator;
 				if (state == -2 && threadId == Environment.CurrentManagedThreadId)
 				{
 					state = 0;
-					obj = this;
+					enumerator = this;
 				}
 				else
 				{
-					obj = new LinkRectEnumerable(0) { Owner = Owner };
+					enumerator = new LinkRectEnumerable(0) { Owner = Owner };
 				}
-				obj.rect = Rect;
-				return obj;
+				enumerator.rect = Rect;
+				return enumerator;
 			}
 
 			[DebuggerHidden]

@@ -15,8 +15,8 @@ namespace IxvoTran.Diagramming
 	/// <summary>
 	/// Saving and loading of the whole diagram: the binary format through PersistContext
 	/// (SaveToStream, LoadFromStream, their file and async forms in Diagram.cs), XML through
-	/// XmlPersistContext and JSON through JsonPersistContext (the forms Diagram.3.cs's workers
-	/// and Diagram.4.cs's async methods call), and the helpers Diagram.2.cs's SaveToJson and
+	/// XmlPersistContext and JSON through JsonPersistContext (the forms Diagram.WorkersAndEnumerators.cs's workers
+	/// and Diagram.AsyncPersistence.cs's async methods call), and the helpers Diagram.Json.cs's SaveToJson and
 	/// LoadFromJson call. Written from those callers and the item model's own persistence.
 	/// </summary>
 	public partial class Diagram
@@ -482,10 +482,10 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public string SaveToJsonString()
 		{
-			JsonObject obj = new JsonObject();
+			JsonObject json = new JsonObject();
 			JsonPersistContext context = new JsonPersistContext(this, JsonPersistContext.LatestFormat);
-			SaveToJson(obj, context);
-			return obj.ToString();
+			SaveToJson(json, context);
+			return json.ToString();
 		}
 
 		/// <summary>
@@ -510,11 +510,11 @@ namespace IxvoTran.Diagramming
 		/// </summary>
 		public void LoadFromJsonString(string json)
 		{
-			JsonObject obj = JsonValue.Parse(json) as JsonObject;
-			if (obj == null)
+			JsonObject root = JsonValue.Parse(json) as JsonObject;
+			if (root == null)
 				throw new InvalidOperationException("The text does not hold a diagram.");
 			JsonPersistContext context = new JsonPersistContext(this, JsonPersistContext.LatestFormat);
-			LoadFromJson(obj, context);
+			LoadFromJson(root, context);
 		}
 
 		/// <summary>

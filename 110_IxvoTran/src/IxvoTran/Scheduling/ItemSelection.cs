@@ -1,205 +1,163 @@
-using System;
-using System.Timers;
-using System.Drawing.Printing;
-using System.Windows.Forms;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace IxvoTran.Scheduling
 {
-	namespace WinForms
+	public sealed class ItemSelection
 	{
-		#region Selection
+		private global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> selectionChanged;
 
 		/// <summary>
-		/// Provides access to the collection of items that are selected.
+		/// Holds ItemSelectionEntry wrappers rather than items. Lookups therefore go through ItemSelectionEntry.Equals, and Items
+		/// projects each wrapper back through ReportedItem.
 		/// </summary>
-		public sealed class ItemSelection
+		private readonly global::System.Collections.Generic.List<global::ItemSelectionEntry> entries;
+
+		internal ItemSelection()
 		{
-			#region Public methods
-
-			/// <summary>
-			/// Adds an item to the selection.
-			/// </summary>
-			public void Add(Item item)
-			{
-				// Items are matched through RecurrenceKey equality, not by reference. A duplicate
-				// add is ignored and raises no event.
-				if (this.Contains(item))
-					return;
-
-				this.items.Add(new RecurrenceKey(item));
-
-				this.NotifyItemsChanged(new NotifyCollectionChangedEventArgs<Item>()
-				{
-					Action = NotifyCollectionChangedAction.Add,
-					NewItems = new Item[] { item }
-				});
-			}
-
-			/// <summary>
-			/// Removes the specified item from the calendar selection.
-			/// </summary>
-			public void Remove(Item item)
-			{
-				// Removes only the first matching entry and raises one event. The loop stops right
-				// after the removal, so enumerating the modified list does not throw.
-				foreach (var wrapper in this.items)
-				{
-					if (wrapper.Equals(item))
-					{
-						this.items.Remove(wrapper);
-
-						this.NotifyItemsChanged(new NotifyCollectionChangedEventArgs<Item>()
-						{
-							Action = NotifyCollectionChangedAction.Remove,
-							OldItems = new Item[] { item }
-						});
-
-						break;
-					}
-				}
-			}
-
-			/// <summary>
-			/// Removes every entry whose Item is the given item, which can cover several
-			/// occurrences. The event reports the TrueItem of each entry and is raised only if
-			/// something was removed.
-			/// </summary>
-			internal void RemoveItemEntries(Item item)
-			{
-				var removedItems = new List<Item>();
-
-				int i = 0;
-
-				// The index advances only when nothing was removed, because RemoveAt shifts the
-				// next entry into slot i.
-				while (i < this.items.Count)
-				{
-					var wrapper = this.items[i];
-
-					if (wrapper.Item == item)
-					{
-						this.items.RemoveAt(i);
-						removedItems.Add(wrapper.TrueItem);
-					}
-					else
-					{
-						++i;
-					}
-				}
-
-				if (removedItems.Count > 0)
-				{
-					this.NotifyItemsChanged(new NotifyCollectionChangedEventArgs<Item>()
-					{
-						Action = NotifyCollectionChangedAction.Remove,
-						OldItems = removedItems.ToArray()
-					});
-				}
-			}
-
-			/// <summary>
-			/// Checks whether the specified item is contained in the selection.
-			/// </summary>
-			public bool Contains(Item item)
-			{
-				foreach (var wrapper in this.items)
-				{
-					if (wrapper.Equals(item))
-					{
-						return true;
-					}
-				}
-
-				return false;
-			}
-
-			/// <summary>
-			/// Clears the selection.
-			/// </summary>
-			public void Clear()
-			{
-				// Raises a Remove event even when the selection is already empty, in that case
-				// with an empty OldItems array.
-				var removedItems = new List<Item>();
-
-				foreach (var wrapper in this.items)
-				{
-					removedItems.Add(wrapper.TrueItem);
-				}
-
-				this.items.Clear();
-
-				this.NotifyItemsChanged(new NotifyCollectionChangedEventArgs<Item>()
-				{
-					Action = NotifyCollectionChangedAction.Remove,
-					OldItems = removedItems.ToArray()
-				});
-			}
-
-			#endregion
-
-			#region Internal operation
-
-			internal ItemSelection()
-			{
-				this.items = new List<RecurrenceKey>();
-			}
-
-			private void NotifyItemsChanged(NotifyCollectionChangedEventArgs<Item> args)
-			{
-				if (this.Changed != null)
-					this.Changed(this, args);
-			}
-
-			#endregion
-
-			#region Collection members
-
-			/// <summary>
-			/// Returns the items from the selection.
-			/// </summary>
-			public Item[] Items
-			{
-				get
-				{
-					// Returns a new array of TrueItem values, so changing it leaves the selection
-					// unchanged.
-					Item[] items = new Item[this.items.Count];
-
-					for (int i = 0; i < items.Length; ++i)
-						items[i] = this.items[i].TrueItem;
-
-					return items;
-				}
-			}
-
-			/// <summary>
-			/// Returns the number of items in the selection.
-			/// </summary>
-			public int Count
-			{
-				get { return this.items.Count; }
-			}
-
-			#endregion
-
-			#region Internal members
-
-			/// <summary>
-			/// Raised after the list has already been changed.
-			/// </summary>
-			internal event EventHandler<NotifyCollectionChangedEventArgs<Item>> Changed;
-
-			#endregion
-
-			#region Fields
-
-			private List<RecurrenceKey> items;
-
-			#endregion
+			entries = new global::System.Collections.Generic.List<global::ItemSelectionEntry>();
 		}
 
-		#endregion
+		public void Add(global::IxvoTran.Scheduling.Item item)
+		{
+			// A duplicate add does nothing and raises no event.
+			if (Contains(item))
+			{
+				return;
+			}
+			entries.Add(new global::ItemSelectionEntry(item));
+			global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Add, new global::IxvoTran.Scheduling.Item[] { item });
+			OnSelectionChanged(e);
+		}
+
+		public void Remove(global::IxvoTran.Scheduling.Item item)
+		{
+			foreach (global::ItemSelectionEntry entry in entries)
+			{
+				if (!entry.Equals(item))
+				{
+					continue;
+				}
+				// Changing the list inside the foreach is allowed here only because the method
+				// returns at once, before the enumerator moves on.
+				entries.Remove(entry);
+				global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Remove, new global::IxvoTran.Scheduling.Item[] { item });
+				OnSelectionChanged(e);
+				return;
+			}
+		}
+
+		/// <summary>
+		/// Removes every entry whose SelectedItem is the given item and reports the matching ReportedItem values
+		/// together in one Remove event. No event is raised when nothing matches.
+		/// </summary>
+		internal void RemoveItemEntries(global::IxvoTran.Scheduling.Item item)
+		{
+			global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item> removed = new global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item>();
+			int index = 0;
+			while (index < entries.Count)
+			{
+				global::ItemSelectionEntry entry = entries[index];
+				if (entry.SelectedItem != item)
+				{
+					index++;
+					continue;
+				}
+				// The index is not advanced after a removal, because the next entry shifts into
+				// the same slot.
+				entries.RemoveAt(index);
+				removed.Add(entry.ReportedItem);
+			}
+			if (removed.Count > 0)
+			{
+				global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Remove, removed);
+				OnSelectionChanged(e);
+			}
+		}
+
+		public bool Contains(global::IxvoTran.Scheduling.Item item)
+		{
+			foreach (global::ItemSelectionEntry entry in entries)
+			{
+				if (entry.Equals(item))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Raises a Remove event even when the selection is already empty. In that case the list of
+		/// removed items is empty.
+		/// </summary>
+		public void Clear()
+		{
+			global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item> removed = new global::System.Collections.Generic.List<global::IxvoTran.Scheduling.Item>();
+			foreach (global::ItemSelectionEntry entry in entries)
+			{
+				removed.Add(entry.ReportedItem);
+			}
+			entries.Clear();
+			global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e = new global::System.Collections.Specialized.NotifyCollectionChangedEventArgs(global::System.Collections.Specialized.NotifyCollectionChangedAction.Remove, removed.ToArray());
+			OnSelectionChanged(e);
+		}
+
+		private void OnSelectionChanged(global::System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			// The handler is called with no local copy. If another thread unsubscribes between the
+			// check and the call, the field can become null.
+			if (selectionChanged != null)
+			{
+				selectionChanged(this, e);
+			}
+		}
+
+		public global::IxvoTran.Scheduling.Item[] Items
+		{
+			get
+			{
+				// Returns a new array on each call, so later changes to the selection do not
+				// affect an array already returned.
+				return entries.Select<global::ItemSelectionEntry, global::IxvoTran.Scheduling.Item>(entry => entry.ReportedItem).ToArray();
+			}
+		}
+
+		public int Count
+		{
+			get
+			{
+				return entries.Count;
+			}
+		}
+
+		internal event global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> CollectionChanged
+		{
+			add
+			{
+				// A compare-and-swap loop retries until no other thread has changed the handler
+				// field between reading it and writing the combined delegate.
+				global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> current = selectionChanged;
+				global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> previous;
+				do
+				{
+					previous = current;
+					global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> combined = (global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs>)global::System.Delegate.Combine(previous, value);
+					current = global::System.Threading.Interlocked.CompareExchange<global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs>>(ref selectionChanged, combined, previous);
+				}
+				while (current != previous);
+			}
+			remove
+			{
+				global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> current = selectionChanged;
+				global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> previous;
+				do
+				{
+					previous = current;
+					global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs> reduced = (global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs>)global::System.Delegate.Remove(previous, value);
+					current = global::System.Threading.Interlocked.CompareExchange<global::System.EventHandler<global::System.Collections.Specialized.NotifyCollectionChangedEventArgs>>(ref selectionChanged, reduced, previous);
+				}
+				while (current != previous);
+			}
+		}
 	}
 }

@@ -269,7 +269,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// <summary>
 		/// Replaces the path shape and the points of the link, without arranging the points.
 		/// </summary>
-		internal void ehp(LinkShape newShape, PointCollection newPoints)
+		internal void ReplaceShapeAndPoints(LinkShape newShape, PointCollection newPoints)
 		{
 			shape = newShape;
 			points = newPoints;
@@ -282,7 +282,7 @@ namespace IxvoTran.Diagramming.Wpf
 		/// </summary>
 		public void SetPoints(LinkShape newShape, PointCollection newPoints)
 		{
-			ehp(newShape, newPoints);
+			ReplaceShapeAndPoints(newShape, newPoints);
 		}
 
 		/// <summary>
@@ -317,7 +317,7 @@ namespace IxvoTran.Diagramming.Wpf
 			PointCollection route = link.points.Clone();
 			if (link.Origin == Destination && link.Destination == Origin && Origin != Destination)
 				route = Reversed(route);
-			ehp(link.shape, route);
+			ReplaceShapeAndPoints(link.shape, route);
 		}
 
 		/// <summary>
@@ -642,7 +642,7 @@ namespace IxvoTran.Diagramming.Wpf
 			{
 				int index = -1;
 				Point p = originConnection.Node.EffectiveAnchorPattern != null ?
-					originConnection.Node.aiv(points[0], true, this, false, ref index) : points[0];
+					originConnection.Node.GetNearestAnchorPoint(points[0], true, this, false, ref index) : points[0];
 				if (index >= 0)
 				{
 					originAnchor = index;
@@ -656,7 +656,7 @@ namespace IxvoTran.Diagramming.Wpf
 				int last = points.Count - 1;
 				int index = -1;
 				Point p = destinationConnection.Node.EffectiveAnchorPattern != null ?
-					destinationConnection.Node.aiv(points[last], true, this, true, ref index) : points[last];
+					destinationConnection.Node.GetNearestAnchorPoint(points[last], true, this, true, ref index) : points[last];
 				if (index >= 0)
 				{
 					destinationAnchor = index;
@@ -1628,13 +1628,13 @@ namespace IxvoTran.Diagramming.Wpf
 					if (IsAdded)
 						connection.AddLinkToNode();
 				}
-				ConnectionPoint end2 = incoming ? destinationConnection : originConnection;
-				if (!(end2 is DummyConnectionPoint))
+				ConnectionPoint finalConnection = incoming ? destinationConnection : originConnection;
+				if (!(finalConnection is DummyConnectionPoint))
 				{
 					int anchor = -1;
-					points[modifyIndex] = end2.Node.aiv(points[modifyIndex], true, this, incoming, ref anchor);
+					points[modifyIndex] = finalConnection.Node.GetNearestAnchorPoint(points[modifyIndex], true, this, incoming, ref anchor);
 					if (anchor != (incoming ? destinationAnchor : originAnchor) && Parent != null)
-						Parent.RaiseAnchorChanged(this, end2.Node, anchor, incoming);
+						Parent.RaiseAnchorChanged(this, finalConnection.Node, anchor, incoming);
 					if (incoming)
 						destinationAnchor = anchor;
 					else
@@ -1651,7 +1651,7 @@ namespace IxvoTran.Diagramming.Wpf
 		}
 
 		/// <summary>Restores the link as it was before the modification started.</summary>
-		internal override void ahw(InteractionState ist)
+		internal override void CancelModify(InteractionState ist)
 		{
 			if (modifyPoints != null)
 			{
@@ -1664,7 +1664,7 @@ namespace IxvoTran.Diagramming.Wpf
 				modifyPoints = null;
 				UpdateFromPoints(true, true);
 			}
-			base.ahw(ist);
+			base.CancelModify(ist);
 		}
 
 		/// <summary>

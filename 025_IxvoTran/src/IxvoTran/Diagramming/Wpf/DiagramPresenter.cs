@@ -617,9 +617,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double w = ViewportSize.Width / csc;
 			double h = ViewportSize.Height / csc;
 
-			Rect vp = new Rect(x, y, w, h);
-
-			return vp;
+			return new Rect(x, y, w, h);
 		}
 
 		/// <summary>
@@ -1170,7 +1168,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 			double zoom = CoordinateMultiplier;
 
-			// #6084 - Fix for loosing precision when max size is set
+			// Fix for loosing precision when max size is set
 			// If we are at the edges of the diagram, we want the fit to be exact
 			if (ViewportWidth != 0 && HorizontalOffset != 0
 				&& HorizontalOffset + ViewportWidth + 1 >= ExtentWidth)

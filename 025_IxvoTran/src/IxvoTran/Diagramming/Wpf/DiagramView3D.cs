@@ -749,9 +749,7 @@ namespace IxvoTran.Diagramming.Wpf
 			double len = Vector3D.DotProduct(triangle[0] - rayParams.Origin, v1) / Vector3D.DotProduct(v2, v1);
 			// v2 is already unit length, so v2mag is 1 and this division leaves len unchanged.
 			Vector3D vec = v2 * (len / v2mag);
-			Point3D ret = rayParams.Origin + vec;
-
-			return ret;
+			return rayParams.Origin + vec;
 		}
 		private RayHitTestParameters RayFromViewportPoint(Viewport3D viewport, Point point)
 		{
@@ -760,8 +758,7 @@ namespace IxvoTran.Diagramming.Wpf
 			MethodInfo mi = typeof(Camera).GetMethod("RayFromViewportPoint", BindingFlags.Instance | BindingFlags.NonPublic);
 			double hitTestForwardDistance = 0;
 			object[] paramsArray = new object[] { point, new Size(viewport.ActualWidth, viewport.ActualHeight), null, hitTestForwardDistance };
-			RayHitTestParameters hitTestParams = (RayHitTestParameters)mi.Invoke(viewport.Camera, paramsArray);
-			return hitTestParams;
+			return (RayHitTestParameters)mi.Invoke(viewport.Camera, paramsArray);
 		}
 		private double Get3DDistance(Point3D p1, Point3D p2)
 		{
@@ -969,17 +966,17 @@ namespace IxvoTran.Diagramming.Wpf
 			else if (view.NodeRotationType == NodeRotationType.Animated)
 			{
 				Duration duration = view.AnimationDuration;
-				DoubleAnimation animation1 = new DoubleAnimation(
+				DoubleAnimation angleAnimation = new DoubleAnimation(
 					view.finalSceneRotation.Angle, view.sceneRotation.Angle, duration);
-				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, animation1);
+				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AngleProperty, angleAnimation);
 
-				Vector3DAnimation animation2 = new Vector3DAnimation(
+				Vector3DAnimation axisAnimation = new Vector3DAnimation(
 					view.finalSceneRotation.Axis, view.sceneRotation.Axis, duration);
 				// Link ends depend on node rotation, so links are rebuilt on every animation tick
 				// and once more when it ends.
-				animation2.CurrentTimeInvalidated += (s, a) => view.UpdateLinks();
-				animation2.Completed += (s, a) => view.UpdateLinks();
-				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AxisProperty, animation2);
+				axisAnimation.CurrentTimeInvalidated += (s, a) => view.UpdateLinks();
+				axisAnimation.Completed += (s, a) => view.UpdateLinks();
+				view.finalSceneRotation.BeginAnimation(AxisAngleRotation3D.AxisProperty, axisAnimation);
 			}
 			else
 			{

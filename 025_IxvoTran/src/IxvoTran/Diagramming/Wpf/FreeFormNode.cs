@@ -301,7 +301,7 @@ public class FreeFormNode : DiagramNode
 			// The pointer position is turned back into the unrotated space the points are stored
 			// in.
 			if (RotationAngle != 0)
-				current = InternalUtils.fnw(current, GetCenter(), -RotationAngle);
+				current = InternalUtils.RotatePointAt(current, GetCenter(), -RotationAngle);
 
 			points[index] = new StylusPoint(current.X, current.Y);
             
@@ -313,7 +313,7 @@ public class FreeFormNode : DiagramNode
         }
     }
 
-	internal override void ahw(InteractionState e)
+	internal override void CancelModify(InteractionState e)
 	{
 		if (e.AdjustmentHandle is FreeFormHandle)
         {     
@@ -327,7 +327,7 @@ public class FreeFormNode : DiagramNode
 			SetBoundsFromStroke(false);
 		}
 
-        base.ahw(e);
+        base.CancelModify(e);
     }
 
     /// <summary>
@@ -485,7 +485,7 @@ public class FreeFormNode : DiagramNode
     private int? HitTestPoint(Point point, double tolerance)
     {
         if (RotationAngle != 0)
-            point = InternalUtils.fnw(point, GetCenter(), -RotationAngle);
+            point = InternalUtils.RotatePointAt(point, GetCenter(), -RotationAngle);
 
         double minDist = double.MaxValue;
         int? result = null;
@@ -515,7 +515,7 @@ public class FreeFormNode : DiagramNode
     /// Returns the points relative to the bounds' top-left, the same space MatchShape uses for
     /// shape outlines.
     /// </summary>
-    internal override PointCollection aij()
+    internal override PointCollection GetLocalOutline()
     {
         Rect bounds = Bounds;
         var result = new PointCollection(0);
@@ -547,7 +547,7 @@ public class FreeFormNode : DiagramNode
         foreach (var s in shapes)
         {
             shapeNode.Shape = s;
-            PointCollection points = shapeNode.aij();
+            PointCollection points = shapeNode.GetLocalOutline();
 
             double avgDist = 0;
             foreach (var point in Points)

@@ -362,10 +362,10 @@ namespace IxvoTran.Diagramming.Wpf
 					Point centerPoint = Convert.PolarToCartesian(c, incoming_node_aagle + arc_directed_angle / 2, ctrcnr_len);
 
 					// arc in between which drawing is to be done
-					double start_Angle = 0, end_Angle = 0, temp1 = 0, temp2 = 0;
+					double start_Angle = 0, end_Angle = 0, startRadius = 0, endRadius = 0;
 
-					Convert.CartesianToPolar(centerPoint, curveStart, ref start_Angle, ref temp1);
-					Convert.CartesianToPolar(centerPoint, curveEnd, ref end_Angle, ref temp2);
+					Convert.CartesianToPolar(centerPoint, curveStart, ref start_Angle, ref startRadius);
+					Convert.CartesianToPolar(centerPoint, curveEnd, ref end_Angle, ref endRadius);
 
 					// Both angles are kept within 180° of each other so the arc spans the short
 					// way between the tangent points.
@@ -481,7 +481,7 @@ namespace IxvoTran.Diagramming.Wpf
 
 		private static double Radians(double degrees)
 		{
-			return (double)((degrees * Math.PI) / 180.0);
+			return (degrees * Math.PI) / 180.0;
 		}
 
 		private void DrawPolylineWithCrossings(
@@ -518,16 +518,16 @@ namespace IxvoTran.Diagramming.Wpf
 
 			for (int i = 0; i < pointCount; i++)
 			{
-				var pts2 = (PointCollection)sc.SegmentCrossings[i];
+				var segmentPoints = (PointCollection)sc.SegmentCrossings[i];
 
-				if (pts2.Count > 0)
+				if (segmentPoints.Count > 0)
 				{
-					for (int j = 0; j < pts2.Count - 1; j++)
+					for (int j = 0; j < segmentPoints.Count - 1; j++)
 					{
-						var p1 = skipSegment ? curveStart : pts2[j];
+						var p1 = skipSegment ? curveStart : segmentPoints[j];
 						skipSegment = false;
 
-						var p2 = pts2[j + 1];
+						var p2 = segmentPoints[j + 1];
 
 						// Even pieces are the visible parts of a segment. Odd pieces are the gaps
 						// where another link is crossed, and they get a hop or a break.
@@ -536,7 +536,7 @@ namespace IxvoTran.Diagramming.Wpf
 							if (link.Parent.RoundedLinks)
 							{
 								// hard to tell whether the last point is in an arc
-								if (j == pts2.Count - 2 && i != pointCount - 1)
+								if (j == segmentPoints.Count - 2 && i != pointCount - 1)
 								{
 									// check if anchor point continues
 									// search for next link point different from anchor point

@@ -896,17 +896,17 @@ public class Visio2013Exporter
 			geometry.Transform(transform);
 
 		sb.AppendFormat(Invariant, ExportShape.FormulaShapeXml
-		, id++, parentId, VISIO, width, height, locx, locy, pinx, piny, GraphicsExtensions.PathToSvg(geometry, null, (v, flag) =>
+		, id++, parentId, VISIO, width, height, locx, locy, pinx, piny, GraphicsExtensions.PathToSvg(geometry, null, (v, relative) =>
 		{
-			if (!flag)
+			if (!relative)
 				return Scale(v);
 
 			return Scale(v) / Scale(parentRect.Width);
 		}
-		, (v, flag) =>
+		, (v, relative) =>
 		{
 
-			if (!flag)
+			if (!relative)
 				return parentHeightInVisio - Scale(v);
 
 			return (parentHeightInVisio - Scale(v)) / parentHeightInVisio;
@@ -1032,14 +1032,14 @@ public class Visio2013Exporter
 			row_ixO.Attributes.Append(doc.CreateAttribute("IX"));
 			row_ixO.Attributes["IX"].Value = "0";
 
-			XmlNode colorElem2 = row_ixO.AppendChild(doc.CreateElement("Cell", VISIO));
-			colorElem2.Attributes.Append(doc.CreateAttribute("N"));
-			colorElem2.Attributes.Append(doc.CreateAttribute("V"));
-			colorElem2.Attributes["N"].Value = "Color";
+			XmlNode colorElem = row_ixO.AppendChild(doc.CreateElement("Cell", VISIO));
+			colorElem.Attributes.Append(doc.CreateAttribute("N"));
+			colorElem.Attributes.Append(doc.CreateAttribute("V"));
+			colorElem.Attributes["N"].Value = "Color";
 
-			SolidBrush color2 = color as SolidBrush;
-			if (color2 != null)
-				colorElem2.Attributes["V"].Value = ConvertGdiColorToString(color2.Color);
+			SolidBrush brush = color as SolidBrush;
+			if (brush != null)
+				colorElem.Attributes["V"].Value = ConvertGdiColorToString(brush.Color);
 
 		}
 		else
@@ -1545,8 +1545,8 @@ public class Visio2013Exporter
 	static string HeadShape(Shape s)
 	{
 		string arrow = "0";
-		if (s != null && VisioExporter.shape_to_head_style.ContainsKey(s))
-			arrow = VisioExporter.shape_to_head_style[s];
+		if (s != null && VisioExporter.ShapeToHeadStyle.ContainsKey(s))
+			arrow = VisioExporter.ShapeToHeadStyle[s];
 		return arrow;
 	}
 

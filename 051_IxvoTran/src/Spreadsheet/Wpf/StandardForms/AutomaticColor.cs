@@ -1,17 +1,17 @@
 using System.Windows.Media;
+using IxvoTran.Spreadsheet;
 
 namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 {
-	/// <summary>
-	/// The Automatic property is listed first in the colour picker and resolves to black.
-	/// </summary>
-	internal class AutomaticColor
-	{
-		public AutomaticColor() { }
-		
-		public static Color Automatic
-		{
-			get { return Colors.Black; }
-		}
-	}
+    /// <summary>
+    /// Holds the colour entry that means "automatic" and is looked up by property name. It
+    /// currently resolves to black.
+    /// </summary>
+    internal class AutomaticColor
+    {
+        public static Color Automatic
+        {
+            get { return Colors.Black; }
+        }
+    }
 }

@@ -1,17 +1,16 @@
 using System.Windows.Media;
+using IxvoTran.Spreadsheet;
 
 namespace IxvoTran.Spreadsheet.Wpf.StandardForms
 {
-	/// <summary>
-	/// Automatic stands for a solid line.
-	/// </summary>
-	internal class AutomaticDashStyle
-	{
-		public AutomaticDashStyle() { }
-		
-		public static DashStyle Automatic
-		{
-			get { return DashStyles.Solid; }
-		}
-	}
+    /// <summary>
+    /// The dash style entry that means "automatic", drawn as solid.
+    /// </summary>
+    internal class AutomaticDashStyle
+    {
+        public static DashStyle Automatic
+        {
+            get { return DashStyles.Solid; }
+        }
+    }
 }

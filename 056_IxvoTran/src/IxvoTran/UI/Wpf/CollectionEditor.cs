@@ -355,9 +355,7 @@ namespace IxvoTran.UI.Wpf
 				{
 					// The key is the text typed in the prompt. Using the indexer replaces the
 					// value of an existing key instead of throwing, and cancelling adds nothing.
-					TextBox textBox1 = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
-
-					TextBox tb = textBox1;
+					TextBox tb = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
 					if (PromptForName(tb).ShowDialog() == true)
 					{
 						if (t == typeof(bool))
@@ -464,9 +462,7 @@ namespace IxvoTran.UI.Wpf
 
 				if (interfaces.Contains(typeof(IDictionary)))
 				{
-					TextBox textBox1 = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
-
-					TextBox tb = textBox1;
+					TextBox tb = new System.Windows.Controls.TextBox() { Margin = new Thickness(4.0) };
 					if (PromptForName(tb).ShowDialog() == true)
 					{
 						try
@@ -524,19 +520,19 @@ namespace IxvoTran.UI.Wpf
 			Grid.SetColumn(tb, 1);
 			grid.Children.Add(tb);
 
-			Button b1 = new Button() { Content = "OK", Margin = new Thickness(4.0) };
-			Grid.SetColumn(b1, 0);
-			Grid.SetRow(b1, 1);
-			grid.Children.Add(b1);
-			b1.Click += delegate (object s, RoutedEventArgs re)
+			Button okButton = new Button() { Content = "OK", Margin = new Thickness(4.0) };
+			Grid.SetColumn(okButton, 0);
+			Grid.SetRow(okButton, 1);
+			grid.Children.Add(okButton);
+			okButton.Click += delegate (object s, RoutedEventArgs re)
 			{
 				(grid.Parent as Window).DialogResult = true;
 			};
-			Button b2 = new Button() { Content = "Cancel", Margin = new Thickness(4.0) };
-			Grid.SetColumn(b2, 1);
-			Grid.SetRow(b2, 1);
-			grid.Children.Add(b2);
-			b2.Click += delegate (object s, RoutedEventArgs re)
+			Button cancelButton = new Button() { Content = "Cancel", Margin = new Thickness(4.0) };
+			Grid.SetColumn(cancelButton, 1);
+			Grid.SetRow(cancelButton, 1);
+			grid.Children.Add(cancelButton);
+			cancelButton.Click += delegate (object s, RoutedEventArgs re)
 			{
 				(grid.Parent as Window).DialogResult = false;
 			};

@@ -43,7 +43,7 @@ namespace IxvoTran.Scheduling.Wpf
             this.unit = timeUnit;
 
             long ticks = 0;
-            long tmp;
+            long endTicks;
             long max;
 
 			if (owner.CurrentView == CalendarView.Timetable)
@@ -52,11 +52,11 @@ namespace IxvoTran.Scheduling.Wpf
 				{
                     this.start = day.Date;
 
-                    tmp =
+                    endTicks =
                         (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
                     max = DateTime.MaxValue.Ticks;
         
-                    ticks = Math.Min(tmp, max);
+                    ticks = Math.Min(endTicks, max);
 
                     this.end = new DateTime( ticks );
 				}
@@ -67,9 +67,9 @@ namespace IxvoTran.Scheduling.Wpf
 					this.start = new DateTime( day.Ticks - day.Ticks % TimeSpan.TicksPerSecond );
                     max = DateTime.MaxValue.Ticks;
 
-                    tmp = this.start.Ticks + owner.TimetableSettings.CellTime.Ticks; 
+                    endTicks = this.start.Ticks + owner.TimetableSettings.CellTime.Ticks; 
 
-                    this.end = new DateTime(Math.Min(tmp, max));
+                    this.end = new DateTime(Math.Min(endTicks, max));
 				}
 			}
 			else
@@ -80,10 +80,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerSecond);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Second.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Second.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -93,10 +93,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerMinute);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Minute.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Minute.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -106,10 +106,10 @@ namespace IxvoTran.Scheduling.Wpf
 
                         this.start = new DateTime(day.Ticks - day.Ticks % TimeSpan.TicksPerHour);
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Hour.Ticks).Ticks;
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Hour.Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );
 
@@ -119,10 +119,10 @@ namespace IxvoTran.Scheduling.Wpf
 
 						this.start = day.Date;
 
-                        tmp = (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
+                        endTicks = (this.start.Ticks + new TimeSpan(Durations.Day.Ticks).Ticks);
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime( ticks );                      
 
@@ -151,10 +151,9 @@ namespace IxvoTran.Scheduling.Wpf
                         ticks = Math.Max(ticks, DateTime.MinValue.Ticks);
 
 						this.start = new DateTime(ticks);
-                        long tmp1 = this.start.Ticks + new TimeSpan(Durations.Days(7).Ticks).Ticks;
-                        long max1 = DateTime.MaxValue.Ticks;
+                        long weekEndTicks = this.start.Ticks + new TimeSpan(Durations.Days(7).Ticks).Ticks;
 
-                        ticks = Math.Min(tmp1, max1);
+                        ticks = Math.Min(weekEndTicks, DateTime.MaxValue.Ticks);
 
                         this.end = new DateTime(ticks);
                         					
@@ -167,11 +166,11 @@ namespace IxvoTran.Scheduling.Wpf
 						this.start = new DateTime(day.Date.Year, day.Date.Month, 1);
 						this.end = this.start;
 
-                        tmp = this.start.Ticks + new TimeSpan(Durations.Days(
+                        endTicks = this.start.Ticks + new TimeSpan(Durations.Days(
                             DateTime.DaysInMonth( this.end.Year, this.end.Month ) ).Ticks).Ticks;
                         max = DateTime.MaxValue.Ticks;
 
-                        ticks = Math.Min(tmp, max);
+                        ticks = Math.Min(endTicks, max);
 
                         this.end = new DateTime(ticks);
 						
@@ -205,8 +204,8 @@ namespace IxvoTran.Scheduling.Wpf
         /// </summary>
         private void CreateBrushes()
         {
-            Color c1 = Colors.Black;
-            Color c2 = Colors.Transparent;
+            Color baseColor = Colors.Black;
+            Color transparent = Colors.Transparent;
 
             if (Calendar.ResourceViewSettings.CellStyle.BorderBrush is SolidColorBrush)
             {
@@ -217,10 +216,10 @@ namespace IxvoTran.Scheduling.Wpf
                 int g = Math.Max(c.G - c.G / 2, 0);
                 int b = Math.Max(c.B - c.B / 2, 0);
 
-                c1 = Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
+                baseColor = Color.FromArgb((byte)a, (byte)r, (byte)g, (byte)b);
             }
  
-            topBrush = DrawBlockBuilder.GetGradientBrush(c1, c2, 0.0);
+            topBrush = DrawBlockBuilder.GetGradientBrush(baseColor, transparent, 0.0);
             topBrush.SpreadMethod = GradientSpreadMethod.Repeat;
             // Absolute mapping with a 2-pixel repeat gives a striped line one pixel on and one
             // off.
@@ -228,7 +227,7 @@ namespace IxvoTran.Scheduling.Wpf
             topBrush.StartPoint = new Point( 0, 0);
             topBrush.EndPoint = new Point( 0, 2 );
 
-            rightBrush = DrawBlockBuilder.GetGradientBrush(c1, c2, 0.0);
+            rightBrush = DrawBlockBuilder.GetGradientBrush(baseColor, transparent, 0.0);
             rightBrush.SpreadMethod = GradientSpreadMethod.Repeat;
             rightBrush.MappingMode = BrushMappingMode.Absolute;
             rightBrush.StartPoint = new Point(0, 0);

@@ -8,46 +8,46 @@ namespace IxvoTran.Spreadsheet.Wpf
 	using IxvoTran.Spreadsheet.Shapes.WpfViews;
 #endif
 	
-	internal class MeasureUnitConverterABSOLUTE : HCV
+	internal class MeasureUnitConverterABSOLUTE : IMeasureConverter
     {
         public MeasureUnitConverterABSOLUTE()
 		{ }
 
-		public bool V(MeasureUnit source, MeasureUnit destination)
+		public bool CanConvertTo(MeasureUnit source, MeasureUnit destination)
 		{
-			return destination.Type == QCV.V;
+			return destination.Type == MeasureUnitKind.V;
 		}
 
-		public double K(MeasureUnit source, MeasureUnit destination, double amount, 
-			VCV helper, object context)
+		public double ConvertTo(MeasureUnit source, MeasureUnit destination, double amount, 
+			ConversionAxis helper, object context)
 		{
-			if (destination.Type != QCV.V)
+			if (destination.Type != MeasureUnitKind.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
-			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
 			return (source.Amount / dpi) * amount / destination.Amount;
 		}
 
-		public bool J(MeasureUnit source, MeasureUnit destination)
+		public bool CanConvertFrom(MeasureUnit source, MeasureUnit destination)
 		{
-			return destination.Type == QCV.V;
+			return destination.Type == MeasureUnitKind.V;
 		}
 
-		public double W(MeasureUnit source, MeasureUnit destination, double amount,
-			VCV helper, object context)
+		public double ConvertFrom(MeasureUnit source, MeasureUnit destination, double amount,
+			ConversionAxis helper, object context)
 		{
-			if (destination.Type != QCV.V)
+			if (destination.Type != MeasureUnitKind.V)
 				throw new InvalidOperationException(AMV.K(34197));
 
-			double dpi = (helper == VCV.ToHorizontal) ? dpiX(context) : dpiY(context);
+			double dpi = (helper == ConversionAxis.ToHorizontal) ? dpiX(context) : dpiY(context);
 			return amount * dpi * destination.Amount / source.Amount;
 		}
 
 		private double dpiX(object context)
 		{
-			if (context is NCV)
+			if (context is IDisplayResolution)
 			{
-				return ((NCV)context).DpiX;
+				return ((IDisplayResolution)context).DpiX;
 			}
 
 			return 96;
@@ -55,9 +55,9 @@ namespace IxvoTran.Spreadsheet.Wpf
         
 		private double dpiY(object context)
 		{
-			if (context is NCV)
+			if (context is IDisplayResolution)
 			{
-				return ((NCV)context).DpiY;
+				return ((IDisplayResolution)context).DpiY;
 			}
 
 			return 96;

@@ -451,8 +451,7 @@ namespace IxvoTran.Charting.Wpf
 				yMaxValue = yAxis.labelValues[yAxis.labelValues.Count - 1];
 				//the value of the cross in relative to the series
 
-				double val = (yMaxValue - yMinValue) * percent + yMinValue;
-				return val;
+				return (yMaxValue - yMinValue) * percent + yMinValue;
 			}
 			return 0;
 		}
@@ -472,8 +471,7 @@ namespace IxvoTran.Charting.Wpf
 				xMinValue = xAxis.labelValues[0];
 				xMaxValue = xAxis.labelValues[xAxis.labelValues.Count - 1];
 
-				double val = (xMaxValue - xMinValue) * percent + xMinValue;
-				return val;
+				return (xMaxValue - xMinValue) * percent + xMinValue;
 			}
 			return 0;
 		}
@@ -1686,26 +1684,26 @@ namespace IxvoTran.Charting.Wpf
 						// Inner anchor at the bar centre. Top minus half the height is the middle
 						// because Top is the upper value.
 						Point p = new Point(r.Left + r.Width / 2, r.Top - r.Height / 2);
-						var tb = CreateLabel(theSeries.innerLabelTexts[i],
+						var innerLabel = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 						theSeries.LabelForeground);
-						tb.Tag = p;
+						innerLabel.Tag = p;
 
-						theSeries.innerLabelBlocks.Add(tb);
+						theSeries.innerLabelBlocks.Add(innerLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb);
+						Size size = Utilities.CalculateLabelSize(innerLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateInnerBarLabel(chart.Horizontal, location, size);
-						Rect r1;
+						Rect innerBounds;
 						if (chart.Horizontal)
-							r1 = new Rect(location, size);
+							innerBounds = new Rect(location, size);
 						else
-							r1 = new Rect(location, new Size(size.Height, size.Width));
+							innerBounds = new Rect(location, new Size(size.Height, size.Width));
 
-						labelsBBox = Rect.Union(r1, labelsBBox);
+						labelsBBox = Rect.Union(innerBounds, labelsBBox);
 					}
 
 					if (theSeries.topLabelTexts.Count > i)
@@ -1736,20 +1734,20 @@ namespace IxvoTran.Charting.Wpf
 							else
 								p = new Point(r.Left + r.Width / 2, r.BottomRight.Y);
 						}
-						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
+						var topLabel = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
-						tb2.Tag = p;
-						theSeries.topLabelBlocks.Add(tb2);
+						topLabel.Tag = p;
+						theSeries.topLabelBlocks.Add(topLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb2);
+						Size size = Utilities.CalculateLabelSize(topLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateTopBarLabel(chart.Horizontal, positiveValue, theSeries.TopLabelOffset, location, size);
-						Rect r2 = new Rect(location, size);
-						labelsBBox = Rect.Union(r2, labelsBBox);
+						Rect topBounds = new Rect(location, size);
+						labelsBBox = Rect.Union(topBounds, labelsBBox);
 					}
 				}
 			}
@@ -2172,27 +2170,27 @@ namespace IxvoTran.Charting.Wpf
 						CandleRect r = theSeries.candleElements[i];
 						// Inner label anchor midway between open and close.
 						Point p = new Point(r.Position, r.Open + (r.Close - r.Open) / 2);
-						var tb = CreateLabel(theSeries.innerLabelTexts[i],
+						var innerLabel = CreateLabel(theSeries.innerLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 							theSeries.LabelForeground);
 
-						tb.Tag = p;
+						innerLabel.Tag = p;
 
-						theSeries.innerLabelBlocks.Add(tb);
+						theSeries.innerLabelBlocks.Add(innerLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb);
+						Size size = Utilities.CalculateLabelSize(innerLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						location = LocateInnerBarLabel(chart.Horizontal, location, size);
-						Rect r1;
+						Rect innerBounds;
 						if (chart.Horizontal)
-							r1 = new Rect(location, size);
+							innerBounds = new Rect(location, size);
 						else
-							r1 = new Rect(location, new Size(size.Height, size.Width));
+							innerBounds = new Rect(location, new Size(size.Height, size.Width));
 
-						labelsBBox = Rect.Union(r1, labelsBBox);
+						labelsBBox = Rect.Union(innerBounds, labelsBBox);
 					}
 
 					if (theSeries.topLabelTexts.Count > i)
@@ -2200,22 +2198,22 @@ namespace IxvoTran.Charting.Wpf
 						CandleRect r = theSeries.candleElements[i];
 						Point p = new Point(r.Position, r.High);
 
-						var tb2 = CreateLabel(theSeries.topLabelTexts[i],
+						var topLabel = CreateLabel(theSeries.topLabelTexts[i],
 							theSeries.LabelFontFamily,
 							theSeries.LabelFontSize,
 							theSeries.LabelFontStyle,
 							theSeries.LabelFontWeight,
 						theSeries.LabelForeground);
 
-						tb2.Tag = p;
-						theSeries.topLabelBlocks.Add(tb2);
+						topLabel.Tag = p;
+						theSeries.topLabelBlocks.Add(topLabel);
 
-						Size size = Utilities.CalculateLabelSize(tb2);
+						Size size = Utilities.CalculateLabelSize(topLabel);
 						Point location = chart.NormalizePoint(p, xAxis, yAxis);
 						// Top labels always sit above the high, whatever the chart's orientation.
 						location = LocateTopBarLabel(true, true, theSeries.TopLabelOffset, location, size);
-						Rect r2 = new Rect(location, size);
-						labelsBBox = Rect.Union(r2, labelsBBox);
+						Rect topBounds = new Rect(location, size);
+						labelsBBox = Rect.Union(topBounds, labelsBBox);
 					}
 				}
 			}
@@ -2403,8 +2401,7 @@ namespace IxvoTran.Charting.Wpf
 			if (strokes == null || strokes.Count == 0)
 			{
 				var color = Color.FromArgb(255, 50, 50, 50);
-				SolidColorBrush b = new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
-				return b;
+				return new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
 			}
 			while (index >= strokes.Count)
 				index = index - strokes.Count;
@@ -2415,8 +2412,7 @@ namespace IxvoTran.Charting.Wpf
 			if (strokes == null || strokes.Count == 0)
 			{
 				var color = Color.FromArgb(255, 50, 50, 50);
-				SolidColorBrush b = new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
-				return b;
+				return new SolidColorBrush(Color.FromArgb(127, color.R, color.G, color.B));
 			}
 			while (index >= strokes.Count)
 				index = index - strokes.Count;
@@ -2494,7 +2490,7 @@ namespace IxvoTran.Charting.Wpf
 		public static Point ComputeCartesianCoordinate(double angle, double radiusX, double radiusY)
 		{
 			// Degrees to radians. 180 gives π.
-			double rad = 0.0174532925199432957 * angle; //pi/180 in order to convert to radians
+			double rad = Math.PI / 180 * angle; //pi/180 in order to convert to radians
 
 			double x = radiusX * Math.Cos(rad);
 			double y = radiusY * Math.Sin(rad);

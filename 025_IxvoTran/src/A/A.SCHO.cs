@@ -1,8 +1,0 @@
-namespace A
-{
-	/// <summary>
-	/// Predicate on a node and a related item.
-	/// </summary>
-	internal delegate bool TBO(IxvoTran.Diagramming.Wpf.DiagramNode node,
-		IxvoTran.Diagramming.Wpf.DiagramItem relatedItem);
-}

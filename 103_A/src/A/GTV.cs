@@ -1,9 +1,0 @@
-namespace A;
-
-/// <summary>
-/// Gives a track-changes command from the implementer.
-/// </summary>
-internal interface GTV
-{
-    IxvoTran.Spreadsheet.Wpf.TrackChangesCommand SB();
-}

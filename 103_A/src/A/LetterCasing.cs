@@ -1,0 +1,13 @@
+namespace A;
+
+/// <summary>
+/// Internal enumeration with five members.
+/// </summary>
+internal enum LetterCasing
+{
+    V,
+    K,
+    J,
+    W,
+    U
+}

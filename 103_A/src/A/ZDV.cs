@@ -1,9 +1,0 @@
-namespace A;
-
-/// <summary>
-/// Internal enumeration with a single member.
-/// </summary>
-internal enum ZDV
-{
-    V
-}
