@@ -171,8 +171,8 @@ internal static class ItemVisibility
 
 		public static bool W(CalendarView view, Calendar calendar, Resource resource)
 		{
-			// W and K apply the same rule; W tests a given view while K uses the calendar's
-			// current view.
+			// W and IsGridVisible apply the same rule; W tests a given view while IsGridVisible
+			// uses the calendar's current view.
 			GroupType groupType = calendar.RealGroupType;
 
 			// Month and week-range views and ungrouped calendars show every resource.
@@ -355,7 +355,7 @@ internal static class ItemVisibility
 					result = true;
 			}
 
-			// A true result from MD hides the item whatever the tests above decided.
+			// A true result from IsHiddenItem hides the item whatever the tests above decided.
 			if (calendar.IsHiddenItem(item)) return false;
 			return result;
 		}
