@@ -165,7 +165,7 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 
 		public override void NotifyChanged(LayoutChangeKind updateType, object change)
 		{
-			// Presenter VJ is skipped in the ResourceView and Timetable views.
+			// The presenter's UpdateSelection is skipped in the ResourceView and Timetable views.
 			if (updateType == LayoutChangeKind.UpdateSelection && Calendar.CurrentView != CalendarView.ResourceView)
 			{
 				if (Calendar.CurrentView != CalendarView.Timetable)
@@ -299,8 +299,8 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 			// Both Cell and Tag point back to this cell so either route can recover it from the
 			// presenter.
 			presenter.Tag = this;
-			// AJ runs after all properties are assigned, and the created event fires only after
-			// that.
+			// InitializeState runs after all properties are assigned, and the created event fires
+			// only after that.
 			presenter.InitializeState();
 			Calendar.OnCellPresenterCreated(new CellPresenterEventArgs(presenter));
 			return presenter;
@@ -309,7 +309,7 @@ using Calendar = IxvoTran.Scheduling.Wpf.Calendar;
 		public override void Invalidate()
 		{
 			base.Invalidate();
-			// presenter is null until KF has run.
+			// presenter is null until ContentElement has run.
 			if (presenter != null)
 			{
 				presenter.TryDispose();
