@@ -362,7 +362,7 @@ internal sealed partial class BlackTheme : Theme
 
     /// <summary>
     /// Builds the single shared theme object and fills it section by section. The object is created
-    /// first because every Configure and Build method writes through instance6, so calling any of
+    /// first because every Initialize method writes through instance6, so calling any of
     /// them before this assignment would dereference whatever instance6 held before. The item,
     /// default-style and control-style steps run last and each replaces its whole settings object,
     /// so anything an earlier step wrote into those same objects would be discarded.

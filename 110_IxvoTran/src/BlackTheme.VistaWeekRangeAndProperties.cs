@@ -172,7 +172,7 @@ sealed partial class BlackTheme : Theme
     /// </summary>
     static void InitializeVistaTheme()
     {
-        // This must stay first; each Apply, Init and Build call below dereferences instance4.
+        // This must stay first; each Initialize call below dereferences instance4.
         instance4 = new BlackTheme();
         InitializeVistaMonthSettings();
         InitializeVistaMonthRangeSettings();

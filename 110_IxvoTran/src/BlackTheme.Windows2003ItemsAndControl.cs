@@ -342,7 +342,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 	/// </summary>
 	private static void InitializeWindows2003Theme()
 	{
-		// Every Init method below writes through instance, so the theme object has to exist before
+		// Every Initialize method below writes through instance, so the theme object has to exist before
 		// any of them runs.
 		instance = new BlackTheme();
 		InitializeWindows2003MonthSettings();
@@ -352,7 +352,7 @@ internal sealed partial class BlackTheme : IxvoTran.Scheduling.WinForms.Theme
 		InitializeWindows2003TimetableSettings();
 		InitializeWindows2003ResourceViewSettings();
 		// These last three calls replace itemSettings, defaultStyle and controlStyle with new
-		// objects. Anything an earlier Build or Init step wrote into those objects is discarded,
+		// objects. Anything an earlier Initialize step wrote into those objects is discarded,
 		// so these calls must stay at the end.
 		InitializeWindows2003ItemSettings();
 		InitializeWindows2003Styles();
