@@ -1144,10 +1144,7 @@ namespace IxvoTran.Scheduling.WinForms
 			}
 
 			List<Item>
-				ordered = new List<Item>();
-
-			foreach (Item item in laidOut)
-				ordered.Add(item);
+				ordered = new List<Item>(laidOut);
 			ordered.Sort(new ItemListLaneComparer(this, true));
 
 			int
