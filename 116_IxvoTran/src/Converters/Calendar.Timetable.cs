@@ -292,8 +292,6 @@ namespace Converters
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, StringTable.GetString(42735));
 			writer.RenderBeginTag(HtmlTextWriterTag.Table);
 			time = IxvoTran.Scheduling.TimeSpans.FromMinutes(this.settings.StartTime);
-			// The value computed here is not read in this branch.
-			var hourCellCount = 60.0 / this.settings.CellTime.TotalMinutes;
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 			while (time < endTime)
 			{
