@@ -27,7 +27,6 @@ namespace IxvoTran.Spreadsheet.Design
 					WorksheetCollection worksheetCollection = worksheetsProperty.GetValue(workbook, null) as WorksheetCollection;
 					if (worksheetCollection != null)
 					{
-						int sheetIndex = 0;
 						// Each worksheet becomes a call on the workbook field's collection
 						// property, passing only the sheet name, in collection order.
 						foreach (Worksheet worksheet in worksheetCollection)
@@ -37,7 +36,6 @@ namespace IxvoTran.Spreadsheet.Design
 							};
 
 							codeStatementCollection.Add(new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodePropertyReferenceExpression(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), name), worksheetsProperty.Name), ig.fkn(64863)), codePrimitiveExpression));
-							sheetIndex++;
 						}
 					}
 
