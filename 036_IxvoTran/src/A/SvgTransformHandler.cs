@@ -204,7 +204,7 @@ namespace A
         }
 
         /// <summary>
-        /// Same as the other overload, but container steps are copied only on request and never
+        /// Same as ParseTransformCommands, but container steps are copied only on request and never
         /// from the root Svg element.
         /// </summary>
         public void ParseInheritedTransforms(string commands, bool includeContainer)
@@ -300,7 +300,7 @@ namespace A
             command = command.Trim(new char[] { ' ', ',' });
             string[] vals = ZYV.QQ(command.Substring(7, command.Length - 8)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
-            // The result keeps as many values as were read, which K uses to choose between
+            // The result keeps as many values as were read, which ComputeMatrix uses to choose between
             // rotating about the origin and rotating about a centre.
             float[] vs = new float[vals.Length];
 
