@@ -80,8 +80,8 @@ namespace A
 
         public int AddObject(GraphicsPath path, Brush brush)
         {
-            // An empty path adds nothing and returns 0 instead of an index. AK does not make this
-            // check.
+            // An empty path adds nothing and returns 0 instead of an index.
+            // AddDirectObject does not make this check.
             if (path.PointCount == 0)
             {
                 return 0;
