@@ -96,10 +96,7 @@ namespace IxvoTran.UI.WebForms
                 link.Href = cssUrl;
                 link.Attributes.Add("rel", "stylesheet");
                 link.Attributes.Add("type", "text/css");
-                if (this.Page.Header != null)
-                {
-                    this.Page.Header.Controls.Add(link);
-                }
+                this.Page.Header.Controls.Add(link);
             }
         }
 

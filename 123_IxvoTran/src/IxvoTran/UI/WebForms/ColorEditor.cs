@@ -137,8 +137,7 @@ namespace IxvoTran.UI.WebForms
 				link.Attributes.Add("type", "text/css");
 
 				// add the generated link controls to the header of the page
-				if (Page.Header != null)
-					Page.Header.Controls.Add(link);
+				Page.Header.Controls.Add(link);
 			}
 		}
 		#endregion

@@ -111,8 +111,7 @@ namespace IxvoTran.UI.WebForms
                 el.Href = commonCss;
                 el.Attributes.Add("rel", "stylesheet");
                 el.Attributes.Add("type", "text/css");
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(el);
+                Page.Header.Controls.Add(el);
             }
 
             el = new HtmlLink();
@@ -122,8 +121,7 @@ namespace IxvoTran.UI.WebForms
                 el.Href = themeCss;
                 el.Attributes.Add("rel", "stylesheet");
                 el.Attributes.Add("type", "text/css");
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(el);
+                Page.Header.Controls.Add(el);
             }
         }
         #endregion From !DataControl_Initialization

@@ -335,8 +335,7 @@ namespace IxvoTran.UI.WebForms
                 themeStyleSheetLink.Attributes.Add("type", "text/css");
                 themeStyleSheetLink.Attributes.Add("rel", "stylesheet");
 
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(themeStyleSheetLink);
+                Page.Header.Controls.Add(themeStyleSheetLink);
             }
         }
 

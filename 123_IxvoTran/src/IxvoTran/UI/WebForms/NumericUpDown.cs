@@ -232,8 +232,7 @@ namespace IxvoTran.UI.WebForms
                 style.Href = styleUrl;
                 style.Attributes.Add("type", "text/css");
                 style.Attributes.Add("rel", "stylesheet");
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(style);
+                Page.Header.Controls.Add(style);
             }
         }
         #endregion OnPreRender()

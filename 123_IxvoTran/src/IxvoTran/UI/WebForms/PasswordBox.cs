@@ -104,8 +104,7 @@ namespace IxvoTran.UI.WebForms
                 link.Attributes.Add("rel", "stylesheet");
                 link.Attributes.Add("type", "text/css");
 
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(link);
+                Page.Header.Controls.Add(link);
             }
         }
 

@@ -59,8 +59,7 @@ namespace IxvoTran.UI.WebForms
                 link.Href = sheetUrl;
                 link.Attributes.Add("type", "text/css");
                 link.Attributes.Add("rel", "stylesheet");
-                if (Page.Header != null)
-                    Page.Header.Controls.Add(link);
+                Page.Header.Controls.Add(link);
             }
         }
 

@@ -97,7 +97,7 @@ namespace IxvoTran.UI.WebForms
 				link.Href = defaultItems.StyleSheet;
 				link.Attributes.Add("rel", "stylesheet");
 				link.Attributes.Add("type", "text/css");
-				Page.Header?.Controls?.Add(link);
+				Page.Header.Controls.Add(link);
 			}
 		}
 

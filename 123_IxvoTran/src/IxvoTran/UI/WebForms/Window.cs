@@ -503,10 +503,7 @@ namespace IxvoTran.UI.WebForms
                 link.Attributes.Add("type", "text/css");
                 link.Attributes.Add("rel", "stylesheet");
 
-                if (this.Page.Header != null)
-                {
-                    this.Page.Header.Controls.Add(link);
-                }
+                this.Page.Header.Controls.Add(link);
             }
         }
 

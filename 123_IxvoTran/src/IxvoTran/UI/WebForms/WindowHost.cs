@@ -453,10 +453,7 @@ namespace IxvoTran.UI.WebForms
                 link.Attributes.Add("rel", "stylesheet");
                 link.Attributes.Add("type", "text/css");
 
-                if (this.Page.Header != null)
-                {
-                    this.Page.Header.Controls.Add(link);
-                }
+                this.Page.Header.Controls.Add(link);
             }
 
             link = new HtmlLink();
@@ -467,10 +464,7 @@ namespace IxvoTran.UI.WebForms
                 link.Attributes.Add("rel", "stylesheet");
                 link.Attributes.Add("type", "text/css");
 
-                if (this.Page.Header != null)
-                {
-                    this.Page.Header.Controls.Add(link);
-                }
+                this.Page.Header.Controls.Add(link);
             }
         }
 

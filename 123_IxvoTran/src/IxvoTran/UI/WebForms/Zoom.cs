@@ -117,8 +117,7 @@ namespace IxvoTran.UI.WebForms
 				cssLink.Attributes.Add("type", "text/css");
 				cssLink.Attributes.Add("rel", "stylesheet");
 
-				if (Page.Header != null)
-					Page.Header.Controls.Add(cssLink);
+				Page.Header.Controls.Add(cssLink);
 			}
 		}
 
