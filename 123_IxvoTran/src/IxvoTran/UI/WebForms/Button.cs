@@ -405,9 +405,7 @@ namespace IxvoTran.UI.WebForms
 			if (!string.IsNullOrEmpty(json))
 			{
 				JavaScriptSerializer js = new JavaScriptSerializer();
-				var state = js.Deserialize<Dictionary<string, object>>(json);
-
-				Dictionary<string, object> postedState = state;
+				Dictionary<string, object> postedState = js.Deserialize<Dictionary<string, object>>(json);
 
 				this.Enabled = this.Enabled && (bool)postedState["Enabled"];
 				this.Text = postedState["Text"].ToString();

@@ -551,13 +551,12 @@ namespace IxvoTran.UI.WebForms
 				JavaScriptSerializer serializer = new JavaScriptSerializer();
 
 				Dictionary<string, object> clientState = serializer.Deserialize<Dictionary<string, object>>(clientValue);
-				Dictionary<string, object> properties = clientState;
 
-				this.Enabled = (bool) properties["enabled"];
-				this.AutoPostBack = (bool)properties["autoPostBack"];
-				this.AutoComplete = (bool)properties["autoComplete"];
-				this.SubmitOnEnter = (bool)properties["submitOnEnter"];
-				int val = (int)properties["selectedIndex"];
+				this.Enabled = (bool) clientState["enabled"];
+				this.AutoPostBack = (bool)clientState["autoPostBack"];
+				this.AutoComplete = (bool)clientState["autoComplete"];
+				this.SubmitOnEnter = (bool)clientState["submitOnEnter"];
+				int val = (int)clientState["selectedIndex"];
 				
 				if (val < -1 || val >= Items.Count)
 					return recreate;

@@ -490,21 +490,20 @@ namespace IxvoTran.UI.WebForms {
 
                 JavaScriptSerializer serializer = new JavaScriptSerializer ();
                 var clientState = serializer.Deserialize<Dictionary<string, object>> (data);
-                var d = clientState;
-                AutoPostBack = (bool)d["autopostback"];
-                AllowEmptyInput = (bool)d["allowemptyinput"];
-                SubmitOnEnter = (bool)d["submitonenter"];
-                Interval = TimeSpan.FromMilliseconds(Double.Parse( d["interval"].ToString()));
-                ShowButton = (bool)d["showbutton"];
-                PopupAlignRight = (bool)d["popupalignright"];
-                PopupAlignTop = (bool)d["popupaligntop"];
-                DatePartSelect = (bool)d["datepartselect"];
-                AutoComplete = (bool)d["autocomplete"];
+                AutoPostBack = (bool)clientState["autopostback"];
+                AllowEmptyInput = (bool)clientState["allowemptyinput"];
+                SubmitOnEnter = (bool)clientState["submitonenter"];
+                Interval = TimeSpan.FromMilliseconds(Double.Parse( clientState["interval"].ToString()));
+                ShowButton = (bool)clientState["showbutton"];
+                PopupAlignRight = (bool)clientState["popupalignright"];
+                PopupAlignTop = (bool)clientState["popupaligntop"];
+                DatePartSelect = (bool)clientState["datepartselect"];
+                AutoComplete = (bool)clientState["autocomplete"];
                 
 
 
                 cachedValue = Value;
-                DateTime? posted = d["value"] == null ? null : (DateTime?)FromJavaScriptTime(Double.Parse(d["value"].ToString()));
+                DateTime? posted = clientState["value"] == null ? null : (DateTime?)FromJavaScriptTime(Double.Parse(clientState["value"].ToString()));
                 if (Enabled && (posted == null || (posted.Value.TimeOfDay >= MinTime && posted.Value.TimeOfDay <= MaxTime)))
                     Value = posted;
 
