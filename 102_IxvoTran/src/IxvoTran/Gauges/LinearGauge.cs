@@ -523,7 +523,7 @@ namespace IxvoTran.Gauges
 			}
 			else
 			{
-				location = Utils.OffsetPoint(location, -t.DesiredSize.Width / 2 + position, -t.DesiredSize.Height);
+				location = Utils.Offset(location, -t.DesiredSize.Width / 2 + position, -t.DesiredSize.Height);
 				transform.Translate(location.X, location.Y);
 				// Horizontal ticks are rotated a quarter turn about their own centre to point
 				// across the scale.

@@ -53,7 +53,7 @@ namespace IxvoTran.Gauges
 
             // The element's own transform is applied first and the X, Y offset after it, so the
             // offset ends up in the element's rotated or scaled coordinate space.
-            Matrix savedTransform = Utils.Translate(graphics);
+            Matrix savedTransform = Utils.SaveTransform(graphics);
             Matrix transform = graphics.Transform;
             if (Transform != null)
                 transform.Multiply(Transform);
@@ -83,7 +83,7 @@ namespace IxvoTran.Gauges
                 }
             }
             brush.Dispose();
-            Utils.Revert(graphics, savedTransform);
+            Utils.RestoreTransform(graphics, savedTransform);
 
             base.Paint(graphics);
         }

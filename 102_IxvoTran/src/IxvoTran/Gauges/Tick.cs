@@ -199,7 +199,7 @@ namespace IxvoTran.Gauges
             if (!IsVisible || !RaisePrepaint(graphics))
                 return;
 
-            Matrix savedTransform = Utils.Translate(graphics);
+            Matrix savedTransform = Utils.SaveTransform(graphics);
 
             graphics.Transform = ApplyFullTransform(graphics.Transform);
 
@@ -218,7 +218,7 @@ namespace IxvoTran.Gauges
                 }
             }
             brush.Dispose();
-            Utils.Revert(graphics, savedTransform);
+            Utils.RestoreTransform(graphics, savedTransform);
 
             base.Paint(graphics);
         }

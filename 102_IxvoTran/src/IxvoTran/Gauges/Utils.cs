@@ -43,14 +43,6 @@ namespace IxvoTran.Gauges
 		}
 
 		/// <summary>
-		/// Returns the point moved by dx and dy.
-		/// </summary>
-		internal static PointF OffsetPoint(PointF point, float dx, float dy)
-		{
-			return Offset(point, dx, dy);
-		}
-
-		/// <summary>
 		/// Returns a copy of the surface's current transform, to be given back to <see cref="RestoreTransform"/>.
 		/// </summary>
 		internal static Matrix SaveTransform(IGraphics graphics)
@@ -64,22 +56,6 @@ namespace IxvoTran.Gauges
 		internal static void RestoreTransform(IGraphics graphics, Matrix saved)
 		{
 			graphics.Transform = saved;
-		}
-
-		/// <summary>
-		/// Saves the surface's current transform; <see cref="Revert"/> sets it back.
-		/// </summary>
-		internal static Matrix Translate(IGraphics graphics)
-		{
-			return SaveTransform(graphics);
-		}
-
-		/// <summary>
-		/// Sets the surface's transform back to one saved by <see cref="Translate"/>.
-		/// </summary>
-		internal static void Revert(IGraphics graphics, Matrix saved)
-		{
-			RestoreTransform(graphics, saved);
 		}
 
 		/// <summary>
