@@ -8,11 +8,11 @@ internal interface IMeasureConverter
     bool CanConvertTo(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination);
 
     /// <summary>
-    /// Converts amount from unit source to unit destination, using a VCV mode and an extra context object.
+    /// Converts amount from unit source to unit destination, using a ConversionAxis mode and an extra context object.
     /// </summary>
-    double ConvertTo(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, VCV axis, object context);
+    double ConvertTo(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, ConversionAxis axis, object context);
 
     bool CanConvertFrom(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination);
 
-    double ConvertFrom(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, VCV axis, object context);
+    double ConvertFrom(IxvoTran.Spreadsheet.Wpf.MeasureUnit source, IxvoTran.Spreadsheet.Wpf.MeasureUnit destination, double amount, ConversionAxis axis, object context);
 }
