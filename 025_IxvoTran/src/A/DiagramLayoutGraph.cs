@@ -214,8 +214,8 @@ namespace A
         }
 
         /// <summary>
-        /// Adds a helper link between two vertices; it is flagged virtual, like NQ, and appended to
-        /// the link list.
+        /// Adds a helper link between two vertices; it is flagged virtual, like CreateVirtualNode, and
+        /// appended to the link list.
         /// </summary>
         public virtual YT CreateVirtualLink(TT origin, TT destination)
         {
