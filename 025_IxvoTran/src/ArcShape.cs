@@ -106,7 +106,7 @@ internal class ArcShape : OutlineVertex
 		Size rs = new Size(aux.Bounds.Width / 2, aux.Bounds.Height / 2);
 		// ArcSegment needs the large-arc flag to pick among the two candidate arcs once the sweep
 		// passes 180 degrees.
-		bool isLarge = aux.Sweep > 180;
+		bool isLarge = Math.Abs(aux.Sweep) > 180;
 		// The turn direction of the three handles decides which way the arc runs from p0 to p2.
 		SweepDirection sweepDir = 
 			Utilities.Ccw(p0, p1, p2) == 1 ? 

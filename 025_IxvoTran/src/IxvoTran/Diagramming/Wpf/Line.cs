@@ -119,7 +119,7 @@ namespace IxvoTran.Diagramming.Wpf
 			Size size = new Size( arc.Bounds.Width / 2, arc.Bounds.Height / 2 );
 			// ArcSegment needs this flag because two arcs of the same size join the same
 			// endpoints. Above 180 degrees the longer one is chosen.
-			bool large = arc.Sweep > 180;
+			bool large = Math.Abs( arc.Sweep ) > 180;
 			// The turn direction of start, control and end decides the sweep direction, so the
 			// drawn arc passes through the control point.
 			SweepDirection direction = Utilities.Ccw( startPoint, controlPoint, endPoint ) == 1
