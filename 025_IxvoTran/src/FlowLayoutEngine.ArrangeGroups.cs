@@ -8,9 +8,6 @@ internal partial class FlowLayoutEngine
 {
     private void ArrangeGroups()
     {
-        // Work queue of groups not yet placed; a shallow copy, so removing placed groups never
-        // touches this.Groups itself.
-        ArrayList pending = (ArrayList)this.Groups.Clone();
         NodeGroup group = new NodeGroup();
         double x = 0.0;
         double y = 0.0;
@@ -32,6 +29,9 @@ internal partial class FlowLayoutEngine
         // groups may lose the orientation order.
         this.Groups.Sort(new OrientationComparer(this.orientation));
         this.Groups.Sort(new GroupPriorityComparer());
+        // Work queue of groups not yet placed; a shallow copy, so removing placed groups never
+        // touches this.Groups itself.
+        ArrayList pending = (ArrayList)this.Groups.Clone();
         // Each pass places one group plus every subgroup reached from its end nodes, and removes
         // them all from pending. The loop therefore runs at most once per group.
         while (pending.Count > 0)

@@ -8,10 +8,6 @@ namespace IxvoTran.Layout
     {
         private void ArrangeGraphs()
         {
-            // Works on a copy so groups can be removed as they are placed while _graphGroups keeps
-            // every group for the lookups by start node.
-            ArrayList grps_ls = (ArrayList)_graphGroups.Clone();
-
             Group grp = new Group();
             double left = 0;
             double top = 0;
@@ -29,6 +25,10 @@ namespace IxvoTran.Layout
             // orientation order is not guaranteed to survive among groups of equal priority.
             _graphGroups.Sort(new GroupComparer(mcOrnttn));
             _graphGroups.Sort(new GroupPriorityComparer());
+
+            // Works on a copy so groups can be removed as they are placed while _graphGroups keeps
+            // every group for the lookups by start node.
+            ArrayList grps_ls = (ArrayList)_graphGroups.Clone();
 
             while (grps_ls.Count > 0)
             {
