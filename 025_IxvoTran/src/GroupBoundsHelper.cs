@@ -147,11 +147,10 @@ internal class GroupBoundsHelper
 						outerBondary = LayoutExtensions.GetLayoutBounds( tempNode );
 					}
 
-					// After the first node seeds the full rectangle, later nodes add only their
-					// top-right corner. Their left and bottom edges never widen it. With no
-					// matches the result is Rect.Empty.
+					// Each node's full rectangle widens the boundary. With no matches the result
+					// is Rect.Empty.
 					if ( tempNode != null )
-						outerBondary.Union( new Point( LayoutExtensions.GetLayoutBounds( tempNode ).Right, LayoutExtensions.GetLayoutBounds( tempNode ).Y ) );
+						outerBondary.Union( LayoutExtensions.GetLayoutBounds( tempNode ) );
 				}
 			}
 		}
