@@ -376,10 +376,10 @@ namespace IxvoTran.Diagramming.Wpf
                 }
             }
 
-			LoadBookmarks(obj, context);
-			// Bookmarks are read first and the storage is cleared after. Whatever LoadBookmarks
-			// leaves in BookmarkStorage is discarded at this point.
+			// The storage is cleared before the bookmarks are read, so the loaded diagram keeps
+			// the document's bookmarks.
 			BookmarkStorage.Clear();
+			LoadBookmarks(obj, context);
 			// A value of -1 means no zoom level is pending. It is overwritten below only when the
 			// document stores a zoom level, so a previously pending zoom never carries over into
 			// the loaded diagram.
