@@ -204,7 +204,6 @@ namespace IxvoTran.Diagramming.Export
             //create page links
             string backUrl = "xl/worksheets/_rels/sheet1.xml.rels";
             backUrl = Path.Combine(template, backUrl);
-            string nextUrl;
 
             //prepare drawings and rels of worksheets containing the pages
             string rel_string = "<Relationship Id=\"rId{0}\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/package\" Target=\"/xl/embeddings/drawing{1}.vdx\"/>";
@@ -223,21 +222,16 @@ namespace IxvoTran.Diagramming.Export
                 drawFile = Path.Combine(template, drawFile);
 
                 File.Copy(movedDrawFile, drawFile);
-                // Each sheet copy has its reference to the generic drawing part stripped out.
+                // The first sheet's copy has its reference to the generic drawing part stripped
+                // out; each later sheet's copy points it at that page's own drawing.
                 ReplaceFileText(drawFile, "../embeddings/drawing.vdx\"", "");
 
                 if (i > 0)
                 {
-                    nextUrl = @"..\embeddings\drawing.vdx";
-                    nextUrl = Path.Combine(template, nextUrl);
-
-                    string drawingFile = string.Format(CultureInfo.InvariantCulture, "..\\embeddings\\drawing{0}.vdx", i + 1);
-                    drawingFile = Path.Combine(template, drawingFile);
-
-                    File.Copy(nextUrl, drawingFile);                    
+                    File.Copy(movedDrawFile, drawFile, true);
                     string navigateTo = string.Format(CultureInfo.InvariantCulture, "../embeddings/drawing{0}.vdx\"", i + 1);
 
-                    ReplaceFileText(drawingFile, "../embeddings/drawing.vdx\"", navigateTo);
+                    ReplaceFileText(drawFile, "../embeddings/drawing.vdx\"", navigateTo);
                 }
 
                 // Page i gets relationship id rId(11+i) pointing at drawing(i+1).vdx; the workbook
