@@ -242,5 +242,23 @@ namespace IxvoTran.Graphs.Tests
 				root.Children.Add(new TreeNode<Vertex>(root, v));
 			Assert.NotNull(new ClusteredGraph(g, root).GetPlanarEmbedding());
 		}
+
+		[Fact]
+		public void FailedReductionKeepsTheTree()
+		{
+			PQTree<string> tree = new PQTree<string>();
+			PQTree<string>.Node a = new PQTree<string>.Node("a"), b = new PQTree<string>.Node("b"),
+				c = new PQTree<string>.Node("c"), d = new PQTree<string>.Node("d");
+			foreach (PQTree<string>.Node leaf in new[] { a, b, c, d })
+				tree.Root.AddChild(leaf);
+			Assert.NotNull(tree.Reduction(new List<PQTree<string>.Node> { a, b }));
+			Assert.NotNull(tree.Reduction(new List<PQTree<string>.Node> { b, c }));
+			PQTree<string>.Node before = tree.Root;
+
+			// a, b, c now stand in this order, so a and c cannot be brought together
+			Assert.Null(tree.Reduction(new List<PQTree<string>.Node> { a, c }));
+			Assert.Same(before, tree.Root);
+			Assert.NotNull(tree.Reduction(new List<PQTree<string>.Node> { c, d }));
+		}
 	}
 }

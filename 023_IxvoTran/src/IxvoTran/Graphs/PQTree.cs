@@ -48,7 +48,6 @@ namespace IxvoTran.Graphs
             }
 
             _reducedNodeList = new List<Node>();
-            // A failed Reduction ends here, so the root becomes a new P-node with no children.
             _root = new Node();
         }
         #endregion
@@ -81,7 +80,7 @@ namespace IxvoTran.Graphs
         public Node Reduction(List<Node> nodeList)
         {
             // Stored before Reinit so that this call's leaves are reset together with every node
-            // left over from earlier reductions; Init clears it again on failure.
+            // left over from earlier reductions.
             _blockedList = nodeList;
 
             // Clears labels, marks and pertinent counts left from earlier calls. Reduce enqueues a
@@ -99,11 +98,10 @@ namespace IxvoTran.Graphs
             // 115 END IF
             // 116 RETURN
 
-            // If nothing changed, re-init tree!
-            if (returnNode == null) { Init(); }
+            // If nothing changed, reset the marks and keep the tree!
+            if (returnNode == null) { Reinit(); }
 
-            // Null means Init has already run: the touched nodes are reset and Root now refers to
-            // a fresh node, not the tree built so far.
+            // Null means the touched nodes are reset and Root still refers to the tree built so far.
             return returnNode;
         }
 

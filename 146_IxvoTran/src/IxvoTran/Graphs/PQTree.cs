@@ -74,9 +74,8 @@ namespace IxvoTran.Graphs {
 
 			// rollback on failure of reduction
 			if (reducedList == null) {
-				// On failure the tree is reset: marks are cleared and a new empty root replaces
-				// the old one.
-				Init();
+				// On failure the marks are cleared and the tree keeps its root.
+				Reinit();
 			}
 			return reducedList;
 		}
