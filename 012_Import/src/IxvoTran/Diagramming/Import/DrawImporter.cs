@@ -120,7 +120,7 @@ namespace IxvoTran.Diagramming.Import
       try
       {
 
-      using (Stream str = zip.GetUnzipStream("docProps/thumbnail.jpeg"))
+      using (Stream str = zip.GetUnzipStream("visio/document.xml"))
         doc = ReadXmlDocument(str);
 
       nsm = new XmlNamespaceManager(doc.NameTable);
