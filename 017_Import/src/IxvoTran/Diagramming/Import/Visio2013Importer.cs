@@ -247,40 +247,40 @@ namespace IxvoTran.Diagramming.Import
                 }
             }
 
-            using (Stream stream = archive.GetUnzipStream("visio/pages/pages.xml"))
+            // A file without masters has no masters part; its pages are still built with this manager.
+            using (Stream stream = archive.GetUnzipStream("visio/masters/masters.xml"))
             {
                 XmlDocument document = new XmlDocument();
-                document.Load(stream);
+                if (stream != null)
+                    document.Load(stream);
                 nsmgr = new XmlNamespaceManager(document.NameTable);
                 nsmgr.AddNamespace("a", visioNamespace);
 
-                // Page part files are located by position, starting at 1, not by any attribute of
-                // the page element, so the Nth Page element is read from the Nth numbered file.
+                // Master part files are located by position, starting at 1, not by any attribute of
+                // the master element, so the Nth Master element is read from the Nth numbered file.
                 int fileIdCounter = 1;
-                foreach (XmlElement pageElement in document.SelectNodes("/a:Pages/a:Page", nsmgr))
+                foreach (XmlElement masterElement in document.SelectNodes("/a:Masters/a:Master", nsmgr))
                 {
-                    string pageName = "";
-                    if (pageElement.Attributes["Name"] != null)
-                        pageName = pageElement.Attributes["Name"].Value;
-                    else if (pageElement.Attributes["NameU"] != null)
-                        pageName = pageElement.Attributes["NameU"].Value;
+                    string masterName = "";
+                    if (masterElement.Attributes["Name"] != null)
+                        masterName = masterElement.Attributes["Name"].Value;
+                    else if (masterElement.Attributes["NameU"] != null)
+                        masterName = masterElement.Attributes["NameU"].Value;
 
-                    string pageFile = string.Format(ResourceStrings.hg(20222), fileIdCounter++);
-                    using (Stream pageStream = archive.GetUnzipStream(pageFile))
+                    string masterFile = string.Format(ResourceStrings.hg(20222), fileIdCounter++);
+                    using (Stream masterStream = archive.GetUnzipStream(masterFile))
                     {
-                        XmlDocument pageDocument = new XmlDocument();
-                        pageDocument.Load(pageStream);
-                        XmlElement pageShapes = (XmlElement)pageDocument.SelectSingleNode("/a:PageContents/a:Shapes", nsmgr);
-                        VisioShapeInfo pageInfo = pageShapes != null ? ParseMasterShape(pageShapes, pageName) : new VisioShapeInfo { Text = pageName };
-                        // Page contents are stored in the same master table under the page ID, so
-                        // a shape whose Master attribute names that ID resolves to this page's
-                        // info.
-                        masters[pageElement.Attributes["ID"].Value] = pageInfo;
-                        var backgroundAttribute = pageElement.Attributes["Background"];
-                        // A page with Background set to 1 is flagged, and every shape resolved
+                        XmlDocument masterDocument = new XmlDocument();
+                        masterDocument.Load(masterStream);
+                        XmlElement masterShape = (XmlElement)masterDocument.SelectSingleNode("/a:MasterContents/a:Shapes/a:Shape", nsmgr);
+                        VisioShapeInfo masterInfo = masterShape != null ? ParseMasterShape(masterShape, masterName) : new VisioShapeInfo { Text = masterName };
+                        // Keyed by the master ID, which a page shape names in its Master attribute.
+                        masters[masterElement.Attributes["ID"].Value] = masterInfo;
+                        var hiddenAttribute = masterElement.Attributes["Hidden"];
+                        // A master with Hidden set to 1 is flagged, and every shape resolved
                         // through it is later made invisible.
-                        if (backgroundAttribute != null && backgroundAttribute.Value == "1")
-                            pageInfo.IsFlipped = true;
+                        if (hiddenAttribute != null && hiddenAttribute.Value == "1")
+                            masterInfo.IsFlipped = true;
                     }
                 }
             }
