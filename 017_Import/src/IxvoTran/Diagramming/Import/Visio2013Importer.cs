@@ -315,7 +315,8 @@ namespace IxvoTran.Diagramming.Import
             info.Text = name;
             info.Element = e;
 
-            XmlAttribute masterAttr = e.Attributes["Name"];
+            // A shape inside a group names the master sub-shape it follows by this ID (MasterShape).
+            XmlAttribute masterAttr = e.Attributes["ID"];
             if (masterAttr != null)
             {
                 info.Name = masterAttr.Value;
