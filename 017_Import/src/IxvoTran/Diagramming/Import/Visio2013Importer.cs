@@ -324,15 +324,15 @@ namespace IxvoTran.Diagramming.Import
 
             foreach (XmlElement cell in e.SelectNodes("./a:Cell", nsmgr))
             {
-                // LockWidth is kept in IsHidden and LockHeight in IsLocked; connector building
-                // reads these two fields back as the X and Y inversion flags.
+                // FlipX is kept in IsHidden and FlipY in IsLocked; connector building reads these
+                // two fields back as the X and Y inversion flags.
                 if (cell.Attributes["N"].Value == "Width")
                     info.Width = GetLength(cell);
                 if (cell.Attributes["N"].Value == "Height")
                     info.Height = GetLength(cell);
-                if (cell.Attributes["N"].Value == "LockWidth")
+                if (cell.Attributes["N"].Value == "FlipX")
                     info.IsHidden = (cell.Attributes["V"].Value == "1");
-                if (cell.Attributes["N"].Value == "LockHeight")
+                if (cell.Attributes["N"].Value == "FlipY")
                     info.IsLocked = (cell.Attributes["V"].Value == "1");
                 if (cell.Attributes["N"].Value == "LocPinX")
                     info.OffsetX = GetLength(cell);
@@ -462,10 +462,10 @@ namespace IxvoTran.Diagramming.Import
 
                     foreach (XmlElement cell in shapeElem.SelectNodes("./a:Cell", nsmgr))
                     {
-                        if (cell.Attributes["N"].Value == "DynFeedback")
+                        if (cell.Attributes["N"].Value == "FlipX")
                             fromCellsXInverted = cell.Attributes["V"].Value == "1";
 
-                        if (cell.Attributes["N"].Value == "DynGlueType")
+                        if (cell.Attributes["N"].Value == "FlipY")
                             fromCellsYInverted = cell.Attributes["V"].Value == "1";
 
                         if (cell.Attributes["N"].Value == "BeginX")
@@ -523,14 +523,14 @@ namespace IxvoTran.Diagramming.Import
                             linkPinPosition.Y += linkpinOffsetY;
                         }
 
-                        if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetX")
+                        if (cell.Attributes["N"].Value == "LocPinX")
                         {
                             linkPinPosition.X += fromCellsXOffset;
                             fromCellsXOffset = GetLength(cell);
                             linkPinPosition.X -= fromCellsXOffset;
                         }
 
-                        if (cell.Attributes["N"].Value == "DynConnLineFormats_ConnectorOffsetY")
+                        if (cell.Attributes["N"].Value == "LocPinY")
                         {
                             linkPinPosition.Y -= fromCellsYOffset;
                             fromCellsYOffset = GetLength(cell);
@@ -556,7 +556,7 @@ namespace IxvoTran.Diagramming.Import
                     }
 
                     // When a flag is set the offset is applied twice more, mirroring the pin to
-                    // the other side of its connector offset.
+                    // the other side of its local pin.
                     linkPinPosition.X = linkPinPosition.X + (fromCellsXInverted ? fromCellsXOffset * 2 : 0);
                     linkPinPosition.Y = linkPinPosition.Y + (fromCellsYInverted ? -fromCellsYOffset * 2 : 0);
 
