@@ -874,7 +874,7 @@ namespace IxvoTran.Mapping.WebForms
                             {
                                 MapLayer mapLayer = new MapLayer();
                                 mapLayer.Visible = (bool)d["visible"];
-                                mapLayer.FileName = d["fileName"].ToString();
+                                mapLayer.FileName = InsideBaseDirectory(d["fileName"].ToString());
                                 mapLayer.LoadDatabase = (bool)d["loadDatabase"];
                                 if (d["labelField"] != null)
                                     mapLayer.LabelField = d["labelField"].ToString();
@@ -884,7 +884,7 @@ namespace IxvoTran.Mapping.WebForms
                             {
                                 StreetMapLayer streetMapLayer = new StreetMapLayer();
                                 streetMapLayer.Visible = (bool)d["visible"];
-                                streetMapLayer.FileName = d["fileName"].ToString();
+                                streetMapLayer.FileName = InsideBaseDirectory(d["fileName"].ToString());
                                 map.Layers.Add(streetMapLayer);
                             }
                             else if(type.Name == "DecorationLayer")
@@ -939,6 +939,18 @@ namespace IxvoTran.Mapping.WebForms
                     map.Button = (MouseButton)((Convert.ToInt32(o["Button"]) == 2) ? MouseButton.Right : MouseButton.Left);
                 else map.Button = MouseButton.Left;
             }
+        }
+
+        // A posted path is kept inside the application's base directory, the folder that Map
+        // resolves relative file names against and that holds the files the page loads.
+        private static string InsideBaseDirectory(string path)
+        {
+            string folder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
+            if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                folder += Path.DirectorySeparatorChar;
+            if (!Path.GetFullPath(Path.Combine(folder, path)).StartsWith(folder, StringComparison.OrdinalIgnoreCase))
+                throw new ArgumentException("The posted path is outside the application folder.", "path");
+            return path;
         }
 
         internal string SerializeToJson()

@@ -93,5 +93,35 @@ namespace IxvoTran.Mapping.WebForms.Tests
 					Assert.Equal(tile.EndsWith("x0x0png"), HasRed(image));
 				}
 		}
+
+		[Fact]
+		public void PostedLayerFileStaysInsideTheApplicationFolder()
+		{
+			// The page loads its layers from the application folder (Map.aspx from App_Data), and
+			// the client posts their names back; a posted name outside that folder is refused.
+			string inside = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "posted-" + Guid.NewGuid().ToString("N") + ".shp");
+			string outside = Path.Combine(folder, "area.shp");
+			foreach (string shp in new[] { inside, outside })
+				ShapefileWriter.WriteShp(shp, new double[] { 0, 0, 10, 10 },
+					ShapefileWriter.PolyRecord(5, new double[] { 0, 0, 0, 10, 10, 10, 10, 0, 0, 0 }));
+			try
+			{
+				MapView map = new MapView { ID = "map" };
+				map.LoadPostData("map", Posted(inside));
+				Assert.Single(((MapLayer)map.Layers.Single()).Map.Shapes);
+				Assert.Throws<ArgumentException>(() => new MapView { ID = "map" }.LoadPostData("map", Posted(outside)));
+			}
+			finally
+			{
+				File.Delete(inside);
+			}
+		}
+
+		static System.Collections.Specialized.NameValueCollection Posted(string fileName)
+		{
+			return new System.Collections.Specialized.NameValueCollection { { "map_cursorStorage",
+				"{\"Layers\":[{\"type\":\"IxvoTran.Mapping.WebForms.MapLayer\",\"visible\":true,\"fileName\":\"" +
+				fileName.Replace("\\", "\\\\") + "\",\"loadDatabase\":false,\"labelField\":null}]}" } };
+		}
 	}
 }
