@@ -68,6 +68,28 @@ public class UIPageTests : IClassFixture<WebFormsHost>
             Assert.Contains("App.About.StringPool..cctor", reader.ReadToEnd());
     }
 
+    [Fact]
+    public void PostedDateKeepsTheServersRange()
+    {
+        // The client posts back the whole state it was given; the server's range stands, and a
+        // picker disabled on the server keeps its date.
+        double noon = (new DateTime(2026, 8, 1, 12, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        var post = new NameValueCollection { { "Mdate_input_data",
+            "{\"enabled\":true,\"autopostback\":false,\"allowemptyinput\":true,\"submitonenter\":false,\"customdateformat\":\"\"," +
+            "\"mindate\":0,\"maxdate\":4102444800000,\"showbutton\":true,\"popupalignright\":false,\"popupaligntop\":false," +
+            "\"dateparts\":false,\"autocomplete\":false,\"value\":" + noon + "}" } };
+        var picker = new IxvoTran.UI.WebForms.DatePicker { ID = "date", MaxDate = new DateTime(2026, 12, 31) };
+        Assert.True(picker.LoadPostData("date", post));
+        Assert.Equal(new DateTime(2026, 8, 1, 12, 0, 0, DateTimeKind.Utc).ToLocalTime(), picker.Value);
+        Assert.Equal(new DateTime(2026, 12, 31), picker.MaxDate);
+        Assert.Equal(DateTime.MinValue, picker.MinDate);
+
+        var disabled = new IxvoTran.UI.WebForms.DatePicker { ID = "date", Enabled = false };
+        Assert.False(disabled.LoadPostData("date", post));
+        Assert.Null(disabled.Value);
+        Assert.False(disabled.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

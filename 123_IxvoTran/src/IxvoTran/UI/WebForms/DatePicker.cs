@@ -448,6 +448,9 @@ namespace IxvoTran.UI.WebForms
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             bool hasChanged = false;
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
             string data = postCollection[PostDataKey];
             if (!string.IsNullOrEmpty(data))
             {
@@ -459,8 +462,6 @@ namespace IxvoTran.UI.WebForms
                 this.AllowEmptyInput = (bool)values["allowemptyinput"];
                 this.SubmitOnEnter = (bool)values["submitonenter"];
                 this.CustomDateFormat = values["customdateformat"].ToString();
-                this.MinDate = FromJavaScriptTime(double.Parse(values["mindate"].ToString()));
-                this.MaxDate = FromJavaScriptTime(double.Parse(values["maxdate"].ToString()));
                 this.ShowButton = (bool)values["showbutton"];
                 this.PopupAlignRight = (bool)values["popupalignright"];
                 this.PopupAlignTop = (bool)values["popupaligntop"];
