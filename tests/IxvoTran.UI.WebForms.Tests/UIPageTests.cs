@@ -90,6 +90,25 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(disabled.Enabled);
     }
 
+    [Fact]
+    public void PostedNumberKeepsTheServersRange()
+    {
+        var post = new NameValueCollection { { "__numeric_SavedState",
+            "{\"isEnabled\":true,\"autoPostBack\":false,\"allowEmptyInput\":true,\"submitOnEnter\":true,\"minimum\":0,\"maximum\":1000," +
+            "\"smallChange\":1,\"decimalDigits\":2,\"autoReverse\":false,\"displayType\":\"Number\",\"showThousands\":true," +
+            "\"numberBase\":\"Base10\",\"showButtons\":true,\"value\":7}" } };
+        var numeric = new IxvoTran.UI.WebForms.NumericUpDown { ID = "numeric", Minimum = 1, Maximum = 10 };
+        ((System.Web.UI.IPostBackDataHandler)numeric).LoadPostData("numeric", post);
+        Assert.Equal(7, numeric.Value);
+        Assert.Equal(1, numeric.Minimum);
+        Assert.Equal(10, numeric.Maximum);
+
+        var disabled = new IxvoTran.UI.WebForms.NumericUpDown { ID = "numeric", Enabled = false, Value = 5 };
+        ((System.Web.UI.IPostBackDataHandler)disabled).LoadPostData("numeric", post);
+        Assert.Equal(5, disabled.Value);
+        Assert.False(disabled.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

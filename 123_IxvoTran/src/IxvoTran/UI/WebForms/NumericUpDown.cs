@@ -745,6 +745,10 @@ namespace IxvoTran.UI.WebForms
         {
             bool handled = false;
 
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             string hidden = postCollection[HiddenFieldName];
             if (!string.IsNullOrEmpty(hidden))
             {
@@ -758,8 +762,6 @@ namespace IxvoTran.UI.WebForms
                     AutoPostBack = (bool)values["autoPostBack"];
                     AllowEmptyInput = (bool)values["allowEmptyInput"];
                     SubmitOnEnter = (bool)values["submitOnEnter"];
-                    Minimum = double.Parse(values["minimum"].ToString());
-                    Maximum = double.Parse(values["maximum"].ToString());
                     SmallChange = double.Parse(values["smallChange"].ToString());
                     DecimalDigits = int.Parse(values["decimalDigits"].ToString());
                     AutoReverse = (bool)values["autoReverse"];
