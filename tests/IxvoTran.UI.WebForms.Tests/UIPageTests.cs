@@ -109,6 +109,20 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(disabled.Enabled);
     }
 
+    [Fact]
+    public void PostedWindowHandlersAreFunctionNames()
+    {
+        var window = new IxvoTran.UI.WebForms.Window { ID = "notes", DragStartScript = "onDragStart" };
+        window.LoadPostData("notes", new NameValueCollection { { "__Windownotes_State",
+            "{\"title\":\"Notes\",\"headerHeight\":24,\"enabledInteractions\":0,\"windowState\":0,\"visibility\":0,\"enabled\":true," +
+            "\"isThemed\":false,\"autoSize\":false,\"baseZIndex\":0,\"navigateUrl\":\"\",\"statusText\":\"\"," +
+            "\"bounds\":{\"X\":10,\"Y\":20,\"Width\":200,\"Height\":120},\"minSize\":{\"X\":0,\"Y\":0,\"Width\":0,\"Height\":0}," +
+            "\"clientDragStart\":\"onDragStart();\",\"clientDragEnd\":\"notes.dragEnd\",\"commands\":[]}" } });
+        Assert.Equal("onDragStart", window.DragStartScript);
+        Assert.Equal("notes.dragEnd", window.DragEndScript);
+        Assert.Equal(200, window.Width.Value);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

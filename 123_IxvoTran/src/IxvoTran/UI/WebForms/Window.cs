@@ -970,68 +970,68 @@ namespace IxvoTran.UI.WebForms
             MinWidth = new Unit(minSize.Width, UnitType.Pixel);
             MinHeight = new Unit(minSize.Height, UnitType.Pixel);
 
-            if (deserializedData.ContainsKey("clientDragStart"))
+            if (IsHandlerName(deserializedData, "clientDragStart"))
             {
                 DragStartScript = (string)deserializedData["clientDragStart"];
             }
-            if (deserializedData.ContainsKey("clientDrag"))
+            if (IsHandlerName(deserializedData, "clientDrag"))
             {
                 DragScript = (string)deserializedData["clientDrag"];
             }
-            if (deserializedData.ContainsKey("clientDragEnd"))
+            if (IsHandlerName(deserializedData, "clientDragEnd"))
             {
                 DragEndScript = (string)deserializedData["clientDragEnd"];
             }
 
-            if (deserializedData.ContainsKey("clientResizeStart"))
+            if (IsHandlerName(deserializedData, "clientResizeStart"))
             {
                 ResizeStartScript = (string)deserializedData["clientResizeStart"];
             }
-            if (deserializedData.ContainsKey("clientResize"))
+            if (IsHandlerName(deserializedData, "clientResize"))
             {
                 ResizeScript = (string)deserializedData["clientResize"];
             }
-            if (deserializedData.ContainsKey("clientResizeEnd"))
+            if (IsHandlerName(deserializedData, "clientResizeEnd"))
             {
                 ResizeEndScript = (string)deserializedData["clientResizeEnd"];
             }
 
-            if (deserializedData.ContainsKey("clientOpening"))
+            if (IsHandlerName(deserializedData, "clientOpening"))
             {
                 OpeningScript = (string)deserializedData["clientOpening"];
             }
-            if (deserializedData.ContainsKey("clientOpen"))
+            if (IsHandlerName(deserializedData, "clientOpen"))
             {
                 OpenScript = (string)deserializedData["clientOpen"];
             }
-            if (deserializedData.ContainsKey("clientClosing"))
+            if (IsHandlerName(deserializedData, "clientClosing"))
             {
                 ClosingScript = (string)deserializedData["clientClosing"];
             }
-            if (deserializedData.ContainsKey("clientClose"))
+            if (IsHandlerName(deserializedData, "clientClose"))
             {
                 CloseScript = (string)deserializedData["clientClose"];
             }
 
-            if (deserializedData.ContainsKey("clientStateChanging"))
+            if (IsHandlerName(deserializedData, "clientStateChanging"))
             {
                 StateChangingScript = (string)deserializedData["clientStateChanging"];
             }
-            if (deserializedData.ContainsKey("clientStateChanged"))
+            if (IsHandlerName(deserializedData, "clientStateChanged"))
             {
                 StateChangedScript = (string)deserializedData["clientStateChanged"];
             }
 
-            if (deserializedData.ContainsKey("clientControlLoaded"))
+            if (IsHandlerName(deserializedData, "clientControlLoaded"))
             {
                 ControlLoadedScript = (string)deserializedData["clientControlLoaded"];
             }
-            if (deserializedData.ContainsKey("clientFrameLoaded"))
+            if (IsHandlerName(deserializedData, "clientFrameLoaded"))
             {
                 FrameLoadedScript = (string)deserializedData["clientFrameLoaded"];
             }
 
-            if (deserializedData.ContainsKey("clientHeaderClick"))
+            if (IsHandlerName(deserializedData, "clientHeaderClick"))
             {
                 HeaderClickScript = (string)deserializedData["clientHeaderClick"];
             }
@@ -1042,6 +1042,14 @@ namespace IxvoTran.UI.WebForms
                 result = true;
             }
             return result;
+        }
+
+        // A posted handler is taken only as the name of a JavaScript function, as the server and the
+        // client script set it, since the descriptor writes it into the page's script as it stands.
+        private static bool IsHandlerName(Dictionary<string, object> deserializedData, string key)
+        {
+            return deserializedData.ContainsKey(key) && deserializedData[key] is string &&
+                System.Text.RegularExpressions.Regex.IsMatch((string)deserializedData[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
         }
 
         private void UpdateBounds()
