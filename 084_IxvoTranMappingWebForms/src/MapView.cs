@@ -857,7 +857,7 @@ namespace IxvoTran.Mapping.WebForms
                     if (o["ServiceLocation"] != null)
                         map.ServiceLocation = (o["ServiceLocation"]).ToString();
                 if (o.ContainsKey("ImageLocation"))
-                    if (o["ImageLocation"] != null)
+                    if (o["ImageLocation"] != null && IsInsideBaseDirectory((o["ImageLocation"]).ToString()))
                         map.ImageLocation = (o["ImageLocation"]).ToString();
                 if (o.ContainsKey("VirtualLocation"))
                     if (o["VirtualLocation"] != null)
@@ -943,12 +943,17 @@ namespace IxvoTran.Mapping.WebForms
 
         // A posted path is kept inside the application's base directory, the folder that Map
         // resolves relative file names against and that holds the files the page loads.
-        private static string InsideBaseDirectory(string path)
+        private static bool IsInsideBaseDirectory(string path)
         {
             string folder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
             if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 folder += Path.DirectorySeparatorChar;
-            if (!Path.GetFullPath(Path.Combine(folder, path)).StartsWith(folder, StringComparison.OrdinalIgnoreCase))
+            return Path.GetFullPath(Path.Combine(folder, path)).StartsWith(folder, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static string InsideBaseDirectory(string path)
+        {
+            if (!IsInsideBaseDirectory(path))
                 throw new ArgumentException("The posted path is outside the application folder.", "path");
             return path;
         }

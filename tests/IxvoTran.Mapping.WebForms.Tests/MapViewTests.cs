@@ -117,6 +117,19 @@ namespace IxvoTran.Mapping.WebForms.Tests
 			}
 		}
 
+		[Fact]
+		public void PostedImageFolderStaysInsideTheApplicationFolder()
+		{
+			// GenerateImages writes the tiles into ImageLocation; a posted folder outside the
+			// application folder leaves the server's own one in place.
+			MapView map = new MapView { ID = "map", ImageLocation = "tiles" };
+			map.LoadPostData("map", new System.Collections.Specialized.NameValueCollection { { "map_cursorStorage",
+				"{\"ImageLocation\":\"" + folder.Replace("\\", "\\\\") + "\"}" } });
+			Assert.Equal("tiles", map.ImageLocation);
+			map.LoadPostData("map", new System.Collections.Specialized.NameValueCollection { { "map_cursorStorage", "{\"ImageLocation\":\"images\"}" } });
+			Assert.Equal("images", map.ImageLocation);
+		}
+
 		static System.Collections.Specialized.NameValueCollection Posted(string fileName)
 		{
 			return new System.Collections.Specialized.NameValueCollection { { "map_cursorStorage",
