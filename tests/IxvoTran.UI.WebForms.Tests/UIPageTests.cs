@@ -110,6 +110,23 @@ public class UIPageTests : IClassFixture<WebFormsHost>
     }
 
     [Fact]
+    public void PostedSliderKeepsTheServersRange()
+    {
+        var post = new NameValueCollection { { "hfsliderSerialized",
+            "{\"enabled\":true,\"autoPostBack\":false,\"Minimum\":0,\"Maximum\":1000,\"step\":1,\"decimalDigits\":0,\"Value\":7}" } };
+        var slider = new IxvoTran.UI.WebForms.Slider { ID = "slider", Minimum = 1, Maximum = 10 };
+        ((System.Web.UI.IPostBackDataHandler)slider).LoadPostData("slider", post);
+        Assert.Equal(7, slider.Value);
+        Assert.Equal(1, slider.Minimum);
+        Assert.Equal(10, slider.Maximum);
+
+        var disabled = new IxvoTran.UI.WebForms.Slider { ID = "slider", Enabled = false, Value = 5 };
+        ((System.Web.UI.IPostBackDataHandler)disabled).LoadPostData("slider", post);
+        Assert.Equal(5, disabled.Value);
+        Assert.False(disabled.Enabled);
+    }
+
+    [Fact]
     public void PostedWindowHandlersAreFunctionNames()
     {
         var window = new IxvoTran.UI.WebForms.Window { ID = "notes", DragStartScript = "onDragStart" };

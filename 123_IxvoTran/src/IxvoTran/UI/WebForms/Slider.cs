@@ -37,6 +37,10 @@ namespace IxvoTran.UI.WebForms
         {
             bool valueChanged = false;
 
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             string result = values[HiddenFieldName];
             if (!string.IsNullOrEmpty(result))
             {
@@ -47,8 +51,6 @@ namespace IxvoTran.UI.WebForms
                 // Add to view state
                 Enabled    = (bool)data["enabled"];
                 AutoPostBack = (bool)data["autoPostBack"];
-                Minimum = double.Parse(data["Minimum"].ToString());
-                Maximum = double.Parse(data["Maximum"].ToString());
                 Step = double.Parse(data["step"].ToString());
                 DecimalDigits = int.Parse(data["decimalDigits"].ToString());
                 oldValue = Value;
