@@ -140,6 +140,18 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.Equal(200, window.Width.Value);
     }
 
+    [Fact]
+    public void PostedTabHandlersAreFunctionNames()
+    {
+        // A tab created in the browser comes back with its client handlers.
+        var tabs = new IxvoTran.UI.WebForms.TabControl { ID = "tabs" };
+        tabs.LoadPostData("tabs", new NameValueCollection { { "PostBackTriggertabs",
+            "{\"TabsPlusAlien\":[{\"Created\":{\"title\":\"Notes\",\"TabIndex\":0,\"ClientID\":\"notes\"," +
+            "\"ctrlLoadedHandler\":\"notes.loaded\",\"headerClickHandler\":\"notesClicked();\"}}],\"Tabs\":[],\"SelectedIndex\":0}" } });
+        Assert.Equal("notes.loaded", tabs.Tabs[0].ControlLoadedScript);
+        Assert.Null(tabs.Tabs[0].HeaderClickScript);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

@@ -257,18 +257,26 @@ namespace IxvoTran.UI.WebForms
 				this.NavigateUrl = (string)state["url"];
 
 			//... control loaded script
-			if (state.ContainsKey("ctrlLoadedHandler"))
+			if (IsHandlerName(state, "ctrlLoadedHandler"))
 				this.ControlLoadedScript = (string)state["ctrlLoadedHandler"];
 
 			//... frame loaded script
-			if (state.ContainsKey("frameLoadedHandler"))
+			if (IsHandlerName(state, "frameLoadedHandler"))
 				this.FrameLoadedScript = (string)state["frameLoadedHandler"];
 
 			//... header click script
-			if (state.ContainsKey("headerClickHandler"))
+			if (IsHandlerName(state, "headerClickHandler"))
 				this.HeaderClickScript = (string)state["headerClickHandler"];
 
 			return changed;
+		}
+
+		// A posted handler is taken only as the name of a JavaScript function, as the server and the
+		// client script set it, since the descriptor writes it into the page's script as it stands.
+		private static bool IsHandlerName(Dictionary<string, object> state, string key)
+		{
+			return state.ContainsKey(key) && state[key] is string &&
+				System.Text.RegularExpressions.Regex.IsMatch((string)state[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
 		}
 
 		#region State Persistance Code
