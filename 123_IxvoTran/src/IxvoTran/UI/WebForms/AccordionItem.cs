@@ -193,7 +193,7 @@ namespace IxvoTran.UI.WebForms
 		/// Reads item settings from a dictionary produced by JavaScriptSerializer. "title",
 		/// "headerHeight" and "navigateUrl" must be present, or the indexer throws
 		/// KeyNotFoundException. The three client script names are optional and are left unchanged
-		/// when absent. The return value is always false.
+		/// when absent or not a JavaScript function name. The return value is always false.
 		/// </summary>
 		internal bool LoadFromDictionary(Dictionary<string, object> depJSON, JavaScriptSerializer oSerializer)
 		{
@@ -212,11 +212,19 @@ namespace IxvoTran.UI.WebForms
 			// NullReferenceException, while a null title is accepted.
 			NavigateUrl = depJSON["navigateUrl"].ToString();
 
-			if (depJSON.ContainsKey("ControlLoadedScript")) ControlLoadedScript = (string)depJSON["ControlLoadedScript"];
-			if (depJSON.ContainsKey("FrameLoadedScript")) FrameLoadedScript = (string)depJSON["FrameLoadedScript"];
-			if (depJSON.ContainsKey("HeaderClickScript")) HeaderClickScript = (string)depJSON["HeaderClickScript"];
+			if (IsHandlerName(depJSON, "ControlLoadedScript")) ControlLoadedScript = (string)depJSON["ControlLoadedScript"];
+			if (IsHandlerName(depJSON, "FrameLoadedScript")) FrameLoadedScript = (string)depJSON["FrameLoadedScript"];
+			if (IsHandlerName(depJSON, "HeaderClickScript")) HeaderClickScript = (string)depJSON["HeaderClickScript"];
 
 			return bResult;
+		}
+
+		// A posted handler is taken only as the name of a JavaScript function, as the server and the
+		// client script set it, since the descriptor writes it into the page's script as it stands.
+		private static bool IsHandlerName(Dictionary<string, object> depJSON, string key)
+		{
+			return depJSON.ContainsKey(key) && depJSON[key] is string &&
+				System.Text.RegularExpressions.Regex.IsMatch((string)depJSON[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
 		}
 		#endregion
 
