@@ -212,19 +212,11 @@ namespace IxvoTran.UI.WebForms
 			// NullReferenceException, while a null title is accepted.
 			NavigateUrl = depJSON["navigateUrl"].ToString();
 
-			if (IsHandlerName(depJSON, "ControlLoadedScript")) ControlLoadedScript = (string)depJSON["ControlLoadedScript"];
-			if (IsHandlerName(depJSON, "FrameLoadedScript")) FrameLoadedScript = (string)depJSON["FrameLoadedScript"];
-			if (IsHandlerName(depJSON, "HeaderClickScript")) HeaderClickScript = (string)depJSON["HeaderClickScript"];
+			if (Window.IsHandlerName(depJSON, "ControlLoadedScript")) ControlLoadedScript = (string)depJSON["ControlLoadedScript"];
+			if (Window.IsHandlerName(depJSON, "FrameLoadedScript")) FrameLoadedScript = (string)depJSON["FrameLoadedScript"];
+			if (Window.IsHandlerName(depJSON, "HeaderClickScript")) HeaderClickScript = (string)depJSON["HeaderClickScript"];
 
 			return bResult;
-		}
-
-		// A posted handler is taken only as the name of a JavaScript function, as the server and the
-		// client script set it, since the descriptor writes it into the page's script as it stands.
-		private static bool IsHandlerName(Dictionary<string, object> depJSON, string key)
-		{
-			return depJSON.ContainsKey(key) && depJSON[key] is string &&
-				System.Text.RegularExpressions.Regex.IsMatch((string)depJSON[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
 		}
 		#endregion
 

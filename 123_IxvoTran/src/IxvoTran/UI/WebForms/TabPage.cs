@@ -257,26 +257,18 @@ namespace IxvoTran.UI.WebForms
 				this.NavigateUrl = (string)state["url"];
 
 			//... control loaded script
-			if (IsHandlerName(state, "ctrlLoadedHandler"))
+			if (Window.IsHandlerName(state, "ctrlLoadedHandler"))
 				this.ControlLoadedScript = (string)state["ctrlLoadedHandler"];
 
 			//... frame loaded script
-			if (IsHandlerName(state, "frameLoadedHandler"))
+			if (Window.IsHandlerName(state, "frameLoadedHandler"))
 				this.FrameLoadedScript = (string)state["frameLoadedHandler"];
 
 			//... header click script
-			if (IsHandlerName(state, "headerClickHandler"))
+			if (Window.IsHandlerName(state, "headerClickHandler"))
 				this.HeaderClickScript = (string)state["headerClickHandler"];
 
 			return changed;
-		}
-
-		// A posted handler is taken only as the name of a JavaScript function, as the server and the
-		// client script set it, since the descriptor writes it into the page's script as it stands.
-		private static bool IsHandlerName(Dictionary<string, object> state, string key)
-		{
-			return state.ContainsKey(key) && state[key] is string &&
-				System.Text.RegularExpressions.Regex.IsMatch((string)state[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
 		}
 
 		#region State Persistance Code

@@ -1046,7 +1046,7 @@ namespace IxvoTran.UI.WebForms
 
         // A posted handler is taken only as the name of a JavaScript function, as the server and the
         // client script set it, since the descriptor writes it into the page's script as it stands.
-        private static bool IsHandlerName(Dictionary<string, object> deserializedData, string key)
+        internal static bool IsHandlerName(Dictionary<string, object> deserializedData, string key)
         {
             return deserializedData.ContainsKey(key) && deserializedData[key] is string &&
                 System.Text.RegularExpressions.Regex.IsMatch((string)deserializedData[key], @"^[A-Za-z_$][\w$]*(\.[A-Za-z_$][\w$]*)*$");
