@@ -152,6 +152,17 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.Null(tabs.Tabs[0].HeaderClickScript);
     }
 
+    [Fact]
+    public void DisabledCalendarKeepsItsDate()
+    {
+        double noon = (new DateTime(2026, 8, 1, 12, 0, 0, DateTimeKind.Utc) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        var calendar = new IxvoTran.UI.WebForms.Calendar { ID = "calendar", Enabled = false, Date = new DateTime(2026, 3, 1) };
+        Assert.False(calendar.LoadPostData("calendar", new NameValueCollection { { "stat$calendar$state",
+            "{\"Enabled\":true,\"AutoPostBack\":false,\"SelectionMode\":0,\"CalendarStyle\":15,\"Date\":" + noon + ",\"Selection\":[]}" } }));
+        Assert.Equal(new DateTime(2026, 3, 1), calendar.Date);
+        Assert.False(calendar.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

@@ -640,6 +640,10 @@ namespace IxvoTran.UI.WebForms
         {
             bool raiseChangedOnPost = false;
 
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             // When the field is empty or missing, nothing is applied and the method returns false.
             string signature = postCollection[SelectionStateFieldName];
             if (!string.IsNullOrEmpty(signature))
