@@ -163,6 +163,16 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(calendar.Enabled);
     }
 
+    [Fact]
+    public void DisabledSlideshowKeepsItsState()
+    {
+        var show = new IxvoTran.UI.WebForms.Slideshow { ID = "show", Enabled = false };
+        Assert.False(((System.Web.UI.IPostBackDataHandler)show).LoadPostData("show", new NameValueCollection { { "ixvotran_slideshow_show_Data",
+            "{\"enabled\":true,\"autoPostBack\":false,\"autoStart\":false,\"autoReverse\":false,\"selectedIndex\":2,\"items\":[{\"click\":true}]}" } }));
+        Assert.Equal(0, show.SelectedIndex);
+        Assert.False(show.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

@@ -646,6 +646,11 @@ namespace IxvoTran.UI.WebForms
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             bool clicked = false;
+
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             // The posted JSON comes from serializeItemState in the submit script. A missing or
             // empty field leaves all properties unchanged and reports no click.
             string data = postCollection[HiddenFieldName];
