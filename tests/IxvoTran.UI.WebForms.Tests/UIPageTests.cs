@@ -173,6 +173,15 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(show.Enabled);
     }
 
+    [Fact]
+    public void DisabledWindowHostKeepsItsState()
+    {
+        var windows = new IxvoTran.UI.WebForms.WindowHost { ID = "host", Enabled = false };
+        Assert.False(windows.LoadPostData("host", new NameValueCollection { { "openNewWindowButtonhost_state",
+            "{\"enabled\":true,\"childDiff\":[],\"winDiff\":{}}" } }));
+        Assert.False(windows.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

@@ -554,6 +554,11 @@ namespace IxvoTran.UI.WebForms
             // Returns true when any window was created, deleted or changed. ASP.NET then calls
             // RaisePostDataChangedEvent.
             bool pdc = false;
+
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             string state = postCollection[PostDataFieldName];
             if (!string.IsNullOrEmpty(state))
             {
