@@ -182,6 +182,15 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(windows.Enabled);
     }
 
+    [Fact]
+    public void DisabledDockControlKeepsItsState()
+    {
+        var dock = new IxvoTran.UI.WebForms.DockControl { ID = "dock", Enabled = false };
+        Assert.False(dock.LoadPostData("dock", new NameValueCollection { { "openNewWindowButtondock_state",
+            "{\"enabled\":true,\"windowAdds\":[],\"windows\":{}}" } }));
+        Assert.False(dock.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

@@ -151,6 +151,11 @@ namespace IxvoTran.UI.WebForms
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             bool result = false;
+
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             string currentDataValue = postCollection[PostDataFieldName];
             if (!String.IsNullOrEmpty(currentDataValue))
             {
