@@ -191,6 +191,17 @@ public class UIPageTests : IClassFixture<WebFormsHost>
         Assert.False(dock.Enabled);
     }
 
+    [Fact]
+    public void DisabledZoomKeepsItsState()
+    {
+        var zoom = new IxvoTran.UI.WebForms.Zoom { ID = "zoom", Enabled = false, ImageUrl = "images/small.png" };
+        Assert.False(zoom.LoadPostData("zoom", new NameValueCollection { { "ZoomToolIDzoom_Info",
+            "{\"enabled\":true,\"imageUrl\":\"images/other.png\",\"zoomImageUrl\":\"\",\"popupWidth\":200,\"popupHeight\":200," +
+            "\"popupAlignRight\":false,\"popupAlignTop\":false,\"showFullSize\":false}" } }));
+        Assert.Equal("images/small.png", zoom.ImageUrl);
+        Assert.False(zoom.Enabled);
+    }
+
     string PostBack(string page, string field, string value)
     {
         return host.PostBack("UI.aspx", page, new NameValueCollection { { field, value } });

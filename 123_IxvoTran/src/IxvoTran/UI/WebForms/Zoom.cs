@@ -227,6 +227,10 @@ namespace IxvoTran.UI.WebForms
 		{
 			bool result = false;
 
+			// a control disabled on the server keeps its server-side state
+			if (!IsEnabled)
+				return false;
+
 			// HiddenFieldName depends on ClientID, so the control must keep the same naming
 			// container and ID across the postback, or the lookup returns null and nothing is
 			// loaded.
