@@ -341,6 +341,10 @@ namespace IxvoTran.UI.WebForms
             // which was populated on the client.
             bool changed = false;
 
+            // a control disabled on the server keeps its server-side state
+            if (!IsEnabled)
+                return false;
+
             string val = postCollection[HiddenFieldName];
 
             // An empty field means the client did not submit state, so the current view state
