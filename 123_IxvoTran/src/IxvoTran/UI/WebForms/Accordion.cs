@@ -354,6 +354,10 @@ namespace IxvoTran.UI.WebForms
 
       bool dataChanged = false;
 
+      // a control disabled on the server keeps its server-side state
+      if (!IsEnabled)
+        return false;
+
       string data = postCollection[StateFieldName];
 
       if (!String.IsNullOrEmpty(data))
