@@ -857,7 +857,7 @@ namespace IxvoTran.Mapping.WebForms
                     if (o["ServiceLocation"] != null)
                         map.ServiceLocation = (o["ServiceLocation"]).ToString();
                 if (o.ContainsKey("ImageLocation"))
-                    if (o["ImageLocation"] != null)
+                    if (o["ImageLocation"] != null && IsInsideBaseDirectory((o["ImageLocation"]).ToString()))
                         map.ImageLocation = (o["ImageLocation"]).ToString();
                 if (o.ContainsKey("VirtualLocation"))
                     if (o["VirtualLocation"] != null)
@@ -874,7 +874,7 @@ namespace IxvoTran.Mapping.WebForms
                             {
                                 MapLayer mapLayer = new MapLayer();
                                 mapLayer.Visible = (bool)d["visible"];
-                                mapLayer.FileName = d["fileName"].ToString();
+                                mapLayer.FileName = InsideBaseDirectory(d["fileName"].ToString());
                                 mapLayer.LoadDatabase = (bool)d["loadDatabase"];
                                 if (d["labelField"] != null)
                                     mapLayer.LabelField = d["labelField"].ToString();
@@ -884,7 +884,7 @@ namespace IxvoTran.Mapping.WebForms
                             {
                                 StreetMapLayer streetMapLayer = new StreetMapLayer();
                                 streetMapLayer.Visible = (bool)d["visible"];
-                                streetMapLayer.FileName = d["fileName"].ToString();
+                                streetMapLayer.FileName = InsideBaseDirectory(d["fileName"].ToString());
                                 map.Layers.Add(streetMapLayer);
                             }
                             else if(type.Name == "DecorationLayer")
@@ -939,6 +939,23 @@ namespace IxvoTran.Mapping.WebForms
                     map.Button = (MouseButton)((Convert.ToInt32(o["Button"]) == 2) ? MouseButton.Right : MouseButton.Left);
                 else map.Button = MouseButton.Left;
             }
+        }
+
+        // A posted path is kept inside the application's base directory, the folder that Map
+        // resolves relative file names against and that holds the files the page loads.
+        private static bool IsInsideBaseDirectory(string path)
+        {
+            string folder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
+            if (!folder.EndsWith(Path.DirectorySeparatorChar.ToString()))
+                folder += Path.DirectorySeparatorChar;
+            return Path.GetFullPath(Path.Combine(folder, path)).StartsWith(folder, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static string InsideBaseDirectory(string path)
+        {
+            if (!IsInsideBaseDirectory(path))
+                throw new ArgumentException("The posted path is outside the application folder.", "path");
+            return path;
         }
 
         internal string SerializeToJson()

@@ -257,15 +257,15 @@ namespace IxvoTran.UI.WebForms
 				this.NavigateUrl = (string)state["url"];
 
 			//... control loaded script
-			if (state.ContainsKey("ctrlLoadedHandler"))
+			if (Window.IsHandlerName(state, "ctrlLoadedHandler"))
 				this.ControlLoadedScript = (string)state["ctrlLoadedHandler"];
 
 			//... frame loaded script
-			if (state.ContainsKey("frameLoadedHandler"))
+			if (Window.IsHandlerName(state, "frameLoadedHandler"))
 				this.FrameLoadedScript = (string)state["frameLoadedHandler"];
 
 			//... header click script
-			if (state.ContainsKey("headerClickHandler"))
+			if (Window.IsHandlerName(state, "headerClickHandler"))
 				this.HeaderClickScript = (string)state["headerClickHandler"];
 
 			return changed;
