@@ -224,15 +224,8 @@ namespace IxvoTran.Diagramming.Export
                 File.Copy(movedDrawFile, drawFile);
                 // The first sheet's copy has its reference to the generic drawing part stripped
                 // out; each later sheet's copy points it at that page's own drawing.
-                ReplaceFileText(drawFile, "../embeddings/drawing.vdx\"", "");
-
-                if (i > 0)
-                {
-                    File.Copy(movedDrawFile, drawFile, true);
-                    string navigateTo = string.Format(CultureInfo.InvariantCulture, "../embeddings/drawing{0}.vdx\"", i + 1);
-
-                    ReplaceFileText(drawFile, "../embeddings/drawing.vdx\"", navigateTo);
-                }
+                string navigateTo = i > 0 ? string.Format(CultureInfo.InvariantCulture, "../embeddings/drawing{0}.vdx\"", i + 1) : "";
+                ReplaceFileText(drawFile, "../embeddings/drawing.vdx\"", navigateTo);
 
                 // Page i gets relationship id rId(11+i) pointing at drawing(i+1).vdx; the workbook
                 // entries below use the same 11+i numbering, so both offsets must change together.
