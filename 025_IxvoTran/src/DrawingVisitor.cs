@@ -51,8 +51,8 @@ internal class DrawingVisitor
   ShouldVisit(group, transform);
   foreach (Drawing child in group.Children)
    if (!VisitDrawing(child, transform))
-    return IxvoTran.Utilities.Pop(transform, true);
-  return IxvoTran.Utilities.Pop(transform, false);
+    return IxvoTran.Utilities.Pop(transform, false);
+  return IxvoTran.Utilities.Pop(transform, true);
  }
 
  public bool VisitGeometryDrawing(GeometryDrawing drawing, TransformGroup transform)

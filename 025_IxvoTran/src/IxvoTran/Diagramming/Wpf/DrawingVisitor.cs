@@ -77,9 +77,9 @@ namespace IxvoTran.Diagramming.Wpf
 			// stop.
 			foreach (Drawing d in gr.Children)
 				if (!Accept(d, tg))
-					return Utilities.Pop(tg, true);
+					return Utilities.Pop(tg, false);
 
-			return Utilities.Pop(tg, false);
+			return Utilities.Pop(tg, true);
 		}
 
 		/// <summary>
