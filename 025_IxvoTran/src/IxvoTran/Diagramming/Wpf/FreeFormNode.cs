@@ -279,6 +279,10 @@ public class FreeFormNode : DiagramNode
 		if (ist.AdjustmentHandle is FreeFormHandle handle)
         {
             int index = handle.PointIndex;
+			// The pointer position is turned back into the unrotated space the points are stored
+			// in.
+			if (RotationAngle != 0)
+				current = InternalUtils.RotatePointAt(current, GetCenter(), -RotationAngle);
 			double dx = current.X - originalPoints[index].X;
 			double dy = current.Y - originalPoints[index].Y;
 
@@ -297,11 +301,6 @@ public class FreeFormNode : DiagramNode
                 
 				Points[pair.Key] = original;
             }
-
-			// The pointer position is turned back into the unrotated space the points are stored
-			// in.
-			if (RotationAngle != 0)
-				current = InternalUtils.RotatePointAt(current, GetCenter(), -RotationAngle);
 
 			points[index] = new StylusPoint(current.X, current.Y);
             
