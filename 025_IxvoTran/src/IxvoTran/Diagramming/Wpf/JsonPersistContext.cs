@@ -1191,8 +1191,8 @@ namespace IxvoTran.Diagramming.Wpf
 				propName = "ForegroundProperty";
 			else if (propName == "Fill")
 				propName = "FillProperty";
-
-			propName += "Property";
+			else
+				propName += "Property";
 
 			if (propName == "TextDecorationsProperty")
 			{
@@ -1225,6 +1225,8 @@ namespace IxvoTran.Diagramming.Wpf
 			JsonObject obj = (JsonObject)value;
 			if (obj.GetValue("back") != null)
 				SetStyleValue(s, type, "Background", ReadBrush(obj["back"]));
+			if (obj.GetValue("fore") != null)
+				SetStyleValue(s, type, "Foreground", ReadBrush(obj["fore"]));
 			if (obj.GetValue("fill") != null) //Node
 				SetStyleValue(s, type, "Fill", ReadBrush(obj["fill"]));
 			if (obj.GetValue("brushColor") != null)
