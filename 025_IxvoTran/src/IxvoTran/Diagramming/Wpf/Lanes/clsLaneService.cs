@@ -410,13 +410,13 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                     rest = oldValue - newValue;
                 }
 
-                // Any rest is taken from FitContent children, scanning from the last, and each is
-                // kept at MinSize or more. If there are no FitContent children, rest is simply not
-                // applied.
+                // Any rest is taken from Fixed children, scanning from the last until none is left,
+                // and each is kept at MinSize or more. If there are no Fixed children, rest is simply
+                // not applied.
                 if (rest > 0)
                 {
                     // remove rest from parent header non proportional from the last
-                    for (int i = subHeaders.Count - 1; i >= 0; i--)
+                    for (int i = subHeaders.Count - 1; i >= 0 && rest > 0; i--)
                     {
                         Header lastheader = subHeaders[i];
                         if (lastheader.ResizeType == ResizeType.Fixed)
@@ -426,6 +426,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                             if (adjustedWidth < minSize)
                                 adjustedWidth = minSize;
 
+                            rest = adjustedWidth - (lastheader.Width - rest);
                             lastheader.SetWidth(adjustedWidth);
                         }
                     }
@@ -510,7 +511,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                 if (rest > 0)
                 {
                     // remove rest from parent header non proportional from the last
-                    for (int i = subHeaders.Count - 1; i >= 0; i--)
+                    for (int i = subHeaders.Count - 1; i >= 0 && rest > 0; i--)
                     {
                         Header lastheader = subHeaders[i];
                         if (lastheader.ResizeType == ResizeType.Fixed)
@@ -520,6 +521,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                             if (adjustedHeight < minSize)
                                 adjustedHeight = minSize;
 
+                            rest = adjustedHeight - (lastheader.Height - rest);
                             lastheader.SetHeight(adjustedHeight);
                         }
                     }
