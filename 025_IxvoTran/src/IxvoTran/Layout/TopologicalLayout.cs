@@ -184,8 +184,9 @@ namespace IxvoTran.Layout
 			if (info.Direction == Direction.Reversed)
 				sign = -1;
 
-			// Layout links
-			Orientation o = info.Orientation;
+			// Layout links. Tools takes L along y for Horizontal, while the nodes above are lined up
+			// along x for Horizontal, so Tools and PointFromBL are given the other orientation.
+			Orientation o = info.Orientation == Orientation.Horizontal ? Orientation.Vertical : Orientation.Horizontal;
 			Direction d = info.Direction;
 			foreach (Edge edge in graph.Edges)
 			{
@@ -247,14 +248,14 @@ namespace IxvoTran.Layout
 
 
 		/// <summary>
-		/// l runs along the line of nodes and b across it. Vertical orientation swaps them into y
-		/// and x.
+		/// l runs along the line of nodes and b across it, as Tools takes them: Horizontal puts b
+		/// in x and l in y, Vertical swaps them.
 		/// </summary>
 		private static Point PointFromBL(double l, double b, Orientation or)
 		{
 			if (or == Orientation.Horizontal)
-				return new Point(l, b);
-			return new Point(b, l);
+				return new Point(b, l);
+			return new Point(l, b);
 		}
 	}
 }
