@@ -58,6 +58,28 @@ namespace IxvoTran.Diagramming.Maui.Tests
 				Assert.True(point.X >= 40 && point.X <= 100 && point.Y >= 0 && point.Y <= 30, "outside the gap: " + point);
 		}
 
+		// A router routes each graph on its own: the nodes of a graph it routed before don't stay in
+		// the way of the next one.
+		[Fact]
+		public void SecondGraphIsRoutedWithoutTheFirstGraphsNodes()
+		{
+			var options = new DiagramOptions { NodeSize = new Size(20, 20) };
+			var router = new LayoutRouter();
+			var first = new TestGraph();
+			TestNode[] row = Row(first);
+			first.Link(row[0], row[2]);
+			router.RouteAllEdges(first, options, IxvoTran.Layout.BaseLayout.Custom, false, new RoutingOptions(null), null);
+			var second = new TestGraph();
+			TestLink link = second.Link(second.Node("a", 0, 0), second.Node("c", 200, 0));
+			var fresh = new TestGraph();
+			TestLink freshLink = fresh.Link(fresh.Node("a", 0, 0), fresh.Node("c", 200, 0));
+
+			router.RouteAllEdges(second, options, IxvoTran.Layout.BaseLayout.Custom, false, new RoutingOptions(null), null);
+			Route(fresh);
+
+			Assert.Equal(string.Join(" ", freshLink.Points), string.Join(" ", link.Points));
+		}
+
 		// The router steps along a link's segment with this; a segment running toward smaller X
 		// with a slope other than 1 is walked to its other end.
 		[Fact]

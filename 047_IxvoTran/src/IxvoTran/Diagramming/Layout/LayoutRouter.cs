@@ -65,6 +65,7 @@ namespace IxvoTran.Diagramming.Layout
             string[] sideKeys = new string[] {"AllSpaces", "Down", "Right", "Left", "Top"};
 
 			// remove spaces between objects saved after auto-layout or grid-resize
+            plannedNodes.Clear();
             foreach (ITreeMapNode node in model.nodes)
             {
                 plannedNodes.Append(node);
