@@ -121,6 +121,7 @@ namespace IxvoTran.Layout
 				"Top"
 			};
 
+			_nodes.Clear();
 			foreach ( INode n in fGraph.Nodes )
 			{
 				if ( _splitOnly || !_splitOnly )

@@ -108,6 +108,7 @@ namespace IxvoTran.Layout
 			string[] dataType = new string[]{"InitialAllSpaces","Down","InitialDown","Right","Left","Top","AllSpaces","InitialTop", "InitialRight","InitialLeft"}; 
 			string[] dataPossib = new string[]{"AllSpaces","Down","Right","Left","Top"};
 
+			_nodes.Clear();
 			foreach (INode fNode in fGraph.Nodes)
 			{
 				// This condition is always true, so every node is collected whatever SplitOnly

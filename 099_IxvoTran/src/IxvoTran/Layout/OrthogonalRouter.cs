@@ -60,6 +60,7 @@ namespace IxvoTran.Layout
         {
             //end nodes          
             string[] arr = new string[] { "north", "south", "west", "east", "any", "west", "any", "src_north", "src_south", "src_west", "src_east", "src_any" };
+            nodesWithData.Clear();
             foreach (INode t in a.Nodes)
             {
                 // This condition is always true, so every node is collected whatever the cascading
