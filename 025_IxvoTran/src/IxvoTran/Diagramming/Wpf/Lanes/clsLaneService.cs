@@ -397,7 +397,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                             double newheaderwidth = h.Width - delta * h.Width / subWidth;
                             if (newheaderwidth < minSize)
                             {
-                                rest = minSize - newheaderwidth;
+                                rest += minSize - newheaderwidth;
                                 newheaderwidth = minSize;
                             }
                             h.SetWidth(newheaderwidth);
@@ -495,7 +495,7 @@ namespace IxvoTran.Diagramming.Wpf.Lanes
                             double newheaderheight = h.Height - delta * h.Height / subHeight;
                             if (newheaderheight < minSize)
                             {
-                                rest = minSize - newheaderheight;
+                                rest += minSize - newheaderheight;
                                 newheaderheight = minSize;
                             }
                             h.SetHeight(newheaderheight);
