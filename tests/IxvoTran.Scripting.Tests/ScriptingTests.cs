@@ -23,6 +23,7 @@ public class ScriptingTests
 		Assert.Equal(30.0, Eval("Price * Qty"));
 		Assert.Equal("Ann", Eval("Customer.Name"));
 		Assert.Equal(4.0, Eval("Max(2, Sqrt(16))"));
+		Assert.Equal("yes", Eval("IIf(\"true\", \"yes\", \"no\")"));
 		Assert.Equal(3.0, Eval("Max (2, 3)"));
 	}
 

@@ -269,16 +269,16 @@ namespace IxvoTran.Scripting
 			if (value is bool)
 				return (bool)value;
 
+            bool parsedBool;
+            if (bool.TryParse(ToString(value), out parsedBool))
+                return parsedBool;
+
             try
 			{
 				return ToInt(value) != 0;
 			}
             catch 
 			{ }
-
-            bool parsedBool;
-            if (bool.TryParse(ToString(value), out parsedBool))
-                return parsedBool;
 
             return false;
 		}

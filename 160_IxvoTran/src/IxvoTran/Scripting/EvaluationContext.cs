@@ -270,9 +270,8 @@ namespace IxvoTran.Scripting
 		}
 
 		/// <summary>
-		/// A numeric value counts as true when non-zero; a string such as "True" only reaches
-		/// bool.Parse if GetInt did not already return, and GetInt returns 0 for non-numbers, so
-		/// strings end up false here.
+		/// A string such as "True" is parsed as a boolean; any other value counts as true when
+		/// GetInt gives non-zero.
 		/// </summary>
 		bool GetBool(object p)
 		{
@@ -284,8 +283,8 @@ namespace IxvoTran.Scripting
 			{
 				try
 				{
-					int b = GetInt(p);
-					return (b == 0 ? false : true);
+					string s = GetString(p);
+					return bool.Parse(s);
 				}
 				catch
 				{
@@ -293,8 +292,8 @@ namespace IxvoTran.Scripting
 
 				try
 				{
-					string s = GetString(p);
-					return bool.Parse(s);
+					int b = GetInt(p);
+					return (b == 0 ? false : true);
 				}
 				catch
 				{
