@@ -160,7 +160,7 @@ namespace QuanoRex
         public static void UpdateTable(this Excel.ListObject table, Query query, CatalogWithLocation cl, EngineContext engine = null)
         {
             // The configuration is saved only after the action has run.
-            engine.Execute(new UpdateTableAction(table, query, cl));
+            (engine ?? EngineContext.Default()).Execute(new UpdateTableAction(table, query, cl));
             table.Workbook().SaveConfiguration();
         }
 

@@ -114,6 +114,21 @@ namespace QuanoRex.Tests
         }
 
         [Fact]
+        public void UpdateTable_WithoutAnEngineRefillsTheTable()
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".db");
+            var catalog = SalesCatalog(path, "CREATE TABLE sales (customer TEXT, amount REAL); INSERT INTO sales VALUES ('Cid', 7.25)", "Customer", "Amount");
+            var sheet = NewSheet(out var wb);
+            sheet.ImportDataTable(wb, Result(), sheet.Range["A1"], NewQuery());
+            var table = sheet.ListObjects.Cast<ListObject>().Single();
+
+            table.UpdateTable(new Query(catalog, "SELECT Customer, Amount AS [Total amount]"), new CatalogWithLocation(catalog, new ReadableFileLocation(path)));
+
+            Assert.Equal("Cid", sheet.Range["A2"].Value);
+            System.IO.File.Delete(path);
+        }
+
+        [Fact]
         public void UpdateTable_AppendsANewQueryColumnBesideACustomColumnAndSavesToTheTablesWorkbook()
         {
             var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".db");
