@@ -68,13 +68,11 @@ internal class PathGeometryHelper
 			if (Math.Abs(sweepAngle) > 180)
 				sweepAngle = (360 - Math.Abs(sweepAngle)) * -Math.Sign(sweepAngle);
 		}
-		// Rotates the whole geometry about the centre (cx, cy); prepend order means the translate
-		// to the origin is applied first.
-		Matrix m = new Matrix();
-		m.TranslatePrepend(cx, cy);
-		m.RotatePrepend(rotationAngle);
-		m.TranslatePrepend(-cx, -cy);
-		pathGeom.Transform = new MatrixTransform(m);
+		// Adds the arc as a figure of its own; a positive sweep runs clockwise on screen, and the
+		// segment rotates the ellipse by rotationAngle about its centre (cx, cy).
+		PathFigure figure = new PathFigure { StartPoint = startPoint };
+		figure.Segments.Add(new ArcSegment(endPoint, new Size(rx, ry), rotationAngle, Math.Abs(sweepAngle) > 180, sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.Counterclockwise, true));
+		pathGeom.Figures.Add(figure);
 	}
 	double Sind(double angle)
 	{

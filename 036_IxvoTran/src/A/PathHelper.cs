@@ -26,8 +26,8 @@ namespace A
         }
 
         /// <summary>
-        /// Rotates the given path geometry around the center
-        /// of the elliptical arc between two points.
+        /// Adds to the given path geometry the elliptical arc
+        /// between two points.
         /// </summary>
         public void ApplyArcRotation(PathGeometry geometry, Point start, Point end, Point radius, double rotation, double largeArc, double sweep)
         {
@@ -96,21 +96,13 @@ namespace A
 
             Rect bbox = new Rect(centerX - rx, centerY - ry, rx * 2, ry * 2);
 
+            // A positive sweep runs clockwise on screen; the segment rotates the ellipse by
+            // rotation about its center.
             PathFigure pf = new PathFigure();
-            pf.StartPoint = new Point(0,
-            0);
-            pf.Segments.Add(new ArcSegment());
+            pf.StartPoint = start;
+            pf.Segments.Add(new ArcSegment(end, new Size(rx, ry), rotation, Math.Abs(dtheta) > 180, dtheta > 0 ? SweepDirection.Clockwise : SweepDirection.Counterclockwise, true));
 
-            Matrix T = new Matrix();
-
-            // Rotation about the center: with prepends, points are moved to the origin, rotated,
-            // then moved back. This replaces any existing transform on geometry.
-            T.TranslatePrepend(centerX, centerY);
-            T.RotatePrepend(rotation);
-            T.TranslatePrepend(-centerX, -centerY);
-
-            geometry.Transform = new
-            MatrixTransform(T);
+            geometry.Figures.Add(pf);
         }
 
         /// <summary>
