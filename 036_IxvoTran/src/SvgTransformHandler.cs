@@ -120,21 +120,18 @@ class SvgTransformHandler
         {
             StringBuilder sb = new StringBuilder(transformStr);
 
-            // Translate and matrix names are removed before marking, so those commands get no
-            // separator or name and can't be matched later.
-            sb.Replace(Svg.SvgHelper.TRANSFORM_TRANSLATE, "");
-            sb.Replace(Svg.SvgHelper.TRANSFORM_MATRIX, "");
+            sb.Replace("\n", "");
+            sb.Replace("\r", "");
 
             // mark the transform commands
             string[] markToms = new string[] { Svg.SvgHelper.TRANSFORM_MATRIX, Svg.SvgHelper.TRANSFORM_ROTATE, Svg.SvgHelper.TRANSFORM_SCALE, Svg.SvgHelper.TRANSFORM_TRANSLATE, Svg.SvgHelper.TRANSFORM_SKEWX, Svg.SvgHelper.TRANSFORM_SKEWY };
             foreach (string str in markToms)
             {
-                // Each command name is prefixed with a marker so every command begins a fresh
+                // Each command name is prefixed with a ':' so every command begins a fresh
                 // piece after splitting.
-                sb.Replace(str, "[*^*]" + str);
+                sb.Replace(str, ":" + str);
             }
 
-            // The text is split only on ':', which the marker doesn't contain.
             string[] splittedCommands = sb.ToString().Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             if ((this.activeElm.Container != null) && (this.activeElm.Container.TransformCommands != null))
             {                   
@@ -178,14 +175,14 @@ class SvgTransformHandler
         {
             StringBuilder sb = new StringBuilder(styleStr);
 
-            sb.Replace(Svg.SvgHelper.STYLE_TRANSLATE, "");
-            sb.Replace(Svg.SvgHelper.STYLE_MATRIX, "");
+            sb.Replace("\n", "");
+            sb.Replace("\r", "");
 
             // mark the transform commands
             string[] markToms = new string[] { Svg.SvgHelper.STYLE_MATRIX, Svg.SvgHelper.STYLE_ROTATE, Svg.SvgHelper.STYLE_SCALE, Svg.SvgHelper.STYLE_TRANSLATE, Svg.SvgHelper.STYLE_SKEWX, Svg.SvgHelper.STYLE_SKEWY };
             foreach (string str in markToms)
             {
-                sb.Replace(str, "[*^*]" + str);
+                sb.Replace(str, ":" + str);
             }
 
             string[] splittedCommands = sb.ToString().Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
