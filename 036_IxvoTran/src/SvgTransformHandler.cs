@@ -231,15 +231,15 @@ class SvgTransformHandler
         return new Matrix(Conversions.ParseSingle(values[0]), Conversions.ParseSingle(values[1]), Conversions.ParseSingle(values[2]), Conversions.ParseSingle(values[3]), Conversions.ParseSingle(values[4]), Conversions.ParseSingle(values[5]));
     }
 
-    private float[] GetRotate(string commandStr)
+    private float[] GetTranslate(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         string[] values = PathParser.Normalize(commandStr.Substring(10, commandStr.Length - 11)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         float x = Conversions.ParseSingle(values[0]);
         float y = 0f;
-        // A single value is copied into the second slot, so scale(2) becomes 2,2.
+        // A single value moves along x only, so translate(5) becomes 5,0.
         if (values.Length == 1)
-            y = x;
+            y = 0f;
         else
             y = Conversions.ParseSingle(values[1]);
         return new float[] { x, y }; ;
@@ -258,7 +258,7 @@ class SvgTransformHandler
         return new float[] { x, y };
     }
 
-    private float[] GetTranslate(string commandStr)
+    private float[] GetRotate(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         // With one value the array has length 1; with more, index 2 is written, which needs three
