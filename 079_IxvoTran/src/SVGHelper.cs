@@ -100,16 +100,18 @@ class GeometryHelper
         // AddArc needs the axis-aligned bounding box of the unrotated ellipse.
         RectangleF rec = new RectangleF((float)(centerX - R.X), (float)(centerY - R.Y), R.X * 2, R.Y * 2);
 
-        path.AddArc(rec, startAngle, sweepAngle);
+        GraphicsPath arc = new GraphicsPath();
+        arc.AddArc(rec, startAngle, sweepAngle);
         // The translate, rotate and translate-back steps rotate by teta about the centre, not
         // about the origin.
         Matrix matrix = new Matrix();
         matrix.Translate((float)centerX, (float)centerY);
         matrix.Rotate(teta);
         matrix.Translate((float)(-centerX), (float)(-centerY));
-        // This rotates every figure already in path about the arc centre, not only the arc just
-        // added.
-        path.Transform(matrix);
+        // Only the arc is rotated; it then joins the figure open in path.
+        arc.Transform(matrix);
+        path.AddPath(arc, true);
+        arc.Dispose();
         matrix.Dispose();
     }
 

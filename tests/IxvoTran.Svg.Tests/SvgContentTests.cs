@@ -30,4 +30,16 @@ public class SvgContentTests
 			Assert.All(outline, p => Assert.True(p.X == 5 || p.X == 15 || p.Y == 5 || p.Y == 15));
 		}
 	}
+
+	[Fact]
+	public void ARotatedArcLeavesTheFiguresBeforeItInPlace()
+	{
+		object helper = System.Activator.CreateInstance(typeof(Convex).Assembly.GetType("GeometryHelper"), true);
+		using (var path = new System.Drawing.Drawing2D.GraphicsPath())
+		{
+			path.AddLine(0, 0, 10, 0);
+			helper.GetType().GetMethod("AppendArc").Invoke(helper, new object[] { path, new PointF(10, 0), new PointF(30, 0), new PointF(5, 10), 90f, 0, 1 });
+			Assert.Equal(new PointF(0, 0), path.PathPoints[0]);
+		}
+	}
 }

@@ -82,17 +82,19 @@ namespace A
             {
                 sweepAngle = (360f - Math.Abs(sweepAngle)) * -Math.Sign(sweepAngle);
             }
-            // The arc is added unrotated around the computed centre.
+            // The arc is built unrotated around the computed centre.
             System.Drawing.RectangleF arcRect = new System.Drawing.RectangleF((float)(centerX - rx), (float)(centerY - ry), rx * 2f, ry * 2f);
-            path.AddArc(arcRect, startAngle, sweepAngle);
-            // The rotation is applied about the arc centre (translate, rotate, translate back).
-            // Because it transforms the whole path, any figures already in the path are rotated as
-            // well.
+            System.Drawing.Drawing2D.GraphicsPath arc = new System.Drawing.Drawing2D.GraphicsPath();
+            arc.AddArc(arcRect, startAngle, sweepAngle);
+            // The rotation is applied about the arc centre (translate, rotate, translate back) to
+            // the arc alone, which then joins the figure open in the path.
             System.Drawing.Drawing2D.Matrix matrix = new System.Drawing.Drawing2D.Matrix();
             matrix.Translate((float)centerX, (float)centerY);
             matrix.Rotate(rotation);
             matrix.Translate((float)(-centerX), (float)(-centerY));
-            path.Transform(matrix);
+            arc.Transform(matrix);
+            path.AddPath(arc, true);
+            arc.Dispose();
             matrix.Dispose();
         }
 

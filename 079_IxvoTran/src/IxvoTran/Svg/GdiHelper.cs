@@ -117,17 +117,20 @@ namespace IxvoTran.Svg
 				rX * 2,
 				rY * 2);
 			
-			path.AddArc(rect, 
+			GraphicsPath arc = new GraphicsPath();
+			arc.AddArc(rect, 
 				fiStart, 							
 				sweepAngle);
 			
-			// path.Transform moves every point already in path, not only the arc just added,
-			// rotating it by fi degrees about the centre.
+			// Only the arc is rotated by fi degrees about the centre; it then joins the figure
+			// open in path.
 			Matrix transform = new Matrix();
 			transform.Translate((float)cx, (float)cy);
 			transform.Rotate(fi);
 			transform.Translate(-(float)cx, -(float)cy);
-			path.Transform(transform);
+			arc.Transform(transform);
+			path.AddPath(arc, true);
+			arc.Dispose();
 			transform.Dispose();
 		  
 			       
