@@ -160,8 +160,8 @@ namespace IxvoTran.Spreadsheet
         }
 
         /// <summary>
-        /// Brackets are written here for absolute parts. The parser treats bracketed parts as
-        /// relative, so the absolute flags do not survive a round trip through this format.
+        /// Brackets are written here for relative parts, as the parser reads them, so the
+        /// absolute flags survive a round trip through this format.
         /// </summary>
         public string ToOldStringFormat()
         {
@@ -169,15 +169,15 @@ namespace IxvoTran.Spreadsheet
 
             sb.Append("R");
 
-            if (rowAbsolute) sb.Append("[");
+            if (!rowAbsolute) sb.Append("[");
             sb.Append(row + 1);
-            if (rowAbsolute) sb.Append("]");
+            if (!rowAbsolute) sb.Append("]");
 
             sb.Append("C");
 
-            if (columnAbsolute) sb.Append("[");
+            if (!columnAbsolute) sb.Append("[");
             sb.Append(column + 1);
-            if (columnAbsolute) sb.Append("]");
+            if (!columnAbsolute) sb.Append("]");
 
             return sb.ToString();
         }

@@ -122,6 +122,14 @@ public class FormulaTests
 	}
 
 	[Fact]
+	public void OldFormatReferencesKeepTheirAbsoluteParts()
+	{
+		var index = new CellIndex(1, true, 2, false);
+		Assert.Equal("R[3]C2", index.ToOldStringFormat());
+		Assert.True(index.Equals(new CellIndex(index.ToOldStringFormat())));
+	}
+
+	[Fact]
 	public void CriteriaCompareWithTheirOperator()
 	{
 		var culture = System.Globalization.CultureInfo.InvariantCulture;
