@@ -235,17 +235,18 @@ namespace IxvoTran.Spreadsheet
 						if (i == line.Length)
 						{
 							// Reaching the end of a line closes the field only if the last
-							// character is the quote.
-							if (i > 0 && line[i - 1] == Quote)
+							// character is a closing quote, one not doubled.
+							if (i > 0 && line[i - 1] == Quote && part.ToString().Split(Quote).Length % 2 == 1)
 							{
 								isEnd = true;
 							}
 							break;
 						}
 
-						// A separator ends the field only when a quote comes directly before it,
-						// so in "a,b",c the first field is a,b.
-						if ((line[i] == Separator) && (i > 0) && (line[i - 1] == Quote))
+						// A separator ends the field only when a closing quote comes directly
+						// before it, so in "a,b",c the first field is a,b, and in "a"",b",c it is
+						// a",b: the doubled quote before the first comma leaves the field open.
+						if ((line[i] == Separator) && (i > 0) && (line[i - 1] == Quote) && part.ToString().Split(Quote).Length % 2 == 1)
 						{
 							isEnd = true;
 							break;

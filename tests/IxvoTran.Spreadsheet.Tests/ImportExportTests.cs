@@ -104,6 +104,17 @@ public class ImportExportTests : IDisposable
 		Assert.Equal(14.5, Convert.ToDouble(sheet.Cells["B4"].Value));
 	}
 
+	[Fact]
+	public void CsvImportKeepsADoubledQuoteBeforeASeparatorOrLineEndInTheField()
+	{
+		string path = Path.Combine(folder, "quotes.csv");
+		File.WriteAllText(path, "\"say \"\",hi\",x\n\"line \"\"\nend\",y\n");
+		Worksheet sheet = new Workbook().Worksheets.Add("Imported");
+		Assert.True(new CsvImporter().Import(path, sheet));
+		Assert.Equal(new object[] { "say \",hi", "x" }, new[] { sheet.Cells["A1"].Value, sheet.Cells["B1"].Value });
+		Assert.Equal(new object[] { "line \"" + Environment.NewLine + "end", "y" }, new[] { sheet.Cells["A2"].Value, sheet.Cells["B2"].Value });
+	}
+
 	static System.Xml.Linq.XDocument Part(IxvoTran.Zip.Archive archive, string name)
 	{
 		using (Stream stream = archive.GetUnzipStream(name))
