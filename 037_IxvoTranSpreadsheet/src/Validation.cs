@@ -581,13 +581,13 @@ namespace IxvoTran.Spreadsheet
             {
                 string firstValueStr = firstValue.ToString();
                 // First throws if no name matches, but NamedRangeExists has already checked the
-                // match, so the null test below never rejects a result.
+                // match. A name whose worksheet no longer stands gives no entries.
                 var name = workbook.NamedRanges.Where(n => firstValueStr == n.Name).First();
-                if (name != null)
+                var sheet = workbook.Worksheets[name.WorksheetName];
+                if (sheet != null)
                 {
-                    // The named range is read from the cell's own worksheet, using the name's
-                    // bounds regardless of which sheet the name refers to.
-                    var range = cell.Worksheet.CellStorage.GetRange(name.CellRef.Left, name.CellRef.Top, name.CellRef.Right, name.CellRef.Bottom);
+                    // The named range is read from the worksheet the name refers to.
+                    var range = sheet.CellStorage.GetRange(name.CellRef.Left, name.CellRef.Top, name.CellRef.Right, name.CellRef.Bottom);
                     foreach (CellStorage storage in range)
                     {
                         // Empty cells in the named range add no entry.

@@ -131,6 +131,21 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void ListValidationReadsANamedRangeFromItsWorksheet()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = "Other";
+		Worksheet lists = workbook.Worksheets.Add("Lists");
+		lists.Cells["A1"].Data = "Red";
+		lists.Cells["A2"].Data = "Blue";
+		workbook.NamedRanges.Add(new NamedRange("Colours", "Lists!A1:A2"));
+		sheet.Cells["C2"].Validation.Type = ValidationType.List;
+		sheet.Cells["C2"].Validation.First = "Colours";
+		Assert.Equal(new[] { "Red", "Blue" }, Validator.GetValidationList(sheet.Cells["C2"].GetValidation(), workbook, sheet.Cells["C2"]));
+	}
+
+	[Fact]
 	public void EqualValidationsAreOneEntryInASet()
 	{
 		var workbook = new Workbook();
