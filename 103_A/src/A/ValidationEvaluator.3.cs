@@ -223,11 +223,13 @@ namespace A
             {
                 string name = data.ToString();
                 NamedRange namedRange = workbook.NamedRanges.Where(range => name.Equals(range.Name)).First();
-                if (namedRange != null)
+                Worksheet rangeSheet = workbook.Worksheets[namedRange.WorksheetName];
+                if (rangeSheet != null)
                 {
-                    // Cells are read from the current worksheet's storage, using the named range's
-                    // bounds; empty cells are skipped.
-                    foreach (WPA storedCell in cell.Worksheet.CellStorage.K(namedRange.CellRef.Left, namedRange.CellRef.Top, namedRange.CellRef.Right, namedRange.CellRef.Bottom))
+                    // Cells are read from the storage of the worksheet the name refers to, using
+                    // the named range's bounds; empty cells are skipped, and a name whose
+                    // worksheet no longer stands gives no entries.
+                    foreach (WPA storedCell in rangeSheet.CellStorage.K(namedRange.CellRef.Left, namedRange.CellRef.Top, namedRange.CellRef.Right, namedRange.CellRef.Bottom))
                     {
                         if (storedCell.Data != null)
                         {

@@ -188,9 +188,12 @@ namespace A {
 
                     var range = workbook.NamedRanges.Where(r => name.Equals(r.Name))
                         .First();
-                    if (range != null) {
+                    // The cells are read from the worksheet the name refers to; a name whose
+                    // worksheet no longer stands gives no entries.
+                    var rangeSheet = workbook.Worksheets[range.WorksheetName];
+                    if (rangeSheet != null) {
                         foreach (var rangeCell in
-                            cell.Worksheet.CellStorage.I(range.CellRef.Left,
+                            rangeSheet.CellStorage.I(range.CellRef.Left,
                             range.CellRef.Top, range.CellRef.Right,
                             range.CellRef.Bottom)) {
                             // Empty cells in the range contribute no entry.

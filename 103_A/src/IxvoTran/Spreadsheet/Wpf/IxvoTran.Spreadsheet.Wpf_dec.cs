@@ -595,13 +595,14 @@ namespace IxvoTran.Spreadsheet.Wpf {
 			}else if(list != null &&
 				IsNameOfRange(workbook, list)
 				){
-				// The range cells are read from the validated cell's worksheet, using the named
-				// range's bounds.
+				// The range cells are read from the worksheet the name refers to; a name whose
+				// worksheet no longer stands gives no entries.
 				NamedRange	nameRange = workbook.NamedRanges.Where(
 					name => list.ToString().Equals(name.Name)).First();
+				Worksheet	rangeSheet = workbook.Worksheets[nameRange.WorksheetName];
 	
-				if(nameRange != null){
-					foreach(CellStorage	cellStorage in cell.Worksheet.CellStorage.GetRange(
+				if(rangeSheet != null){
+					foreach(CellStorage	cellStorage in rangeSheet.CellStorage.GetRange(
 						nameRange.CellRef.Left, nameRange.CellRef.Top,
 						nameRange.CellRef.Right, nameRange.CellRef.Bottom
 						)){
