@@ -57,6 +57,15 @@ namespace IxvoTran.Common.Maui.Tests
 		}
 
 		[Fact]
+		public void FullArcAwayFromTheOriginKeepsItsSize()
+		{
+			SKBitmap png = Render(graphics => graphics.DrawArc(new Pen(Colors.Blue, 3), 60, 40, 20, 20, 0, 360));
+
+			Assert.Equal(new SKColor(0, 0, 255), png.GetPixel(80, 50));
+			Assert.Equal(new SKColor(0, 0, 255), png.GetPixel(70, 40));
+		}
+
+		[Fact]
 		public void RegisteredFontFromAStreamIsUsedForText()
 		{
 			// A monospaced face registered under a name of its own: its narrow and wide letters

@@ -826,7 +826,7 @@ namespace IxvoTran.Drawing
             // end stops just short of a full turn.
             if (sweepAngle == 360)
                 this.canvas.DrawArc(
-                    (float)x, (float)y, (float)(x + width), (float)(y + height),
+                    (float)x, (float)y, (float)width, (float)height,
                     -(float)startAngle, -(float)(startAngle + 359.999), true, false);
             else
                 this.canvas.DrawArc(new Rect(x, y, width, height),
