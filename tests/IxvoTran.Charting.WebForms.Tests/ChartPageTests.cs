@@ -60,5 +60,12 @@ namespace IxvoTran.Charting.WebForms.Tests
 			Assert.Equal("Units", bar["title"]);
 			Assert.Equal(new object[] { 2, 4, 1, 6 }, ((ArrayList)bar["data"]).ToArray());
 		}
+
+		[Fact]
+		public void BarChartMadeWithALayoutSerializesItsLayout()
+		{
+			Assert.Contains("\"BarLayout\":1", new BarChart3D(BarLayout.Stack).ToJson());
+			Assert.Contains("\"BarLayout\":1", new BarChart(BarLayout.Stack).ToJson());
+		}
 	}
 }

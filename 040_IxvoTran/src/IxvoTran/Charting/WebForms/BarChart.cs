@@ -29,9 +29,6 @@ namespace IxvoTran.Charting.WebForms
 		public BarChart()
             : this(BarLayout.SideBySide)
         {
-            // The converter is added after the delegated constructors finish, so it exists before
-            // FromJson registers the list.
-            Converters.Add(new BarChartConverter());
         }
 
         /// <summary>
@@ -43,6 +40,9 @@ namespace IxvoTran.Charting.WebForms
             // The field is assigned after construction, so it matches the renderer that
             // CreateRenderer built for this layout.
             this.barLayout = barLayout;
+            // The converter is added after the delegated constructors finish, so it exists before
+            // FromJson registers the list.
+            Converters.Add(new BarChartConverter());
         }
 
 		/// <summary>

@@ -29,9 +29,6 @@ namespace IxvoTran.Charting.WebForms
 		public BarChart3D()
             : this(BarLayout.SideBySide)
         {
-            // The converter is added after the other constructors finish, so it is present when
-            // FromJson registers the list.
-            Converters.Add(new BarChart3DConverter());
         }
 
         /// <summary>
@@ -41,6 +38,9 @@ namespace IxvoTran.Charting.WebForms
             : this(CreateRenderer(new ObservableCollection<Series>(), barLayout))
         {
             this.barLayout = barLayout;
+            // The converter is added after the other constructors finish, so it is present when
+            // FromJson registers the list.
+            Converters.Add(new BarChart3DConverter());
         }
 
         private Renderer2D barRenderer;
