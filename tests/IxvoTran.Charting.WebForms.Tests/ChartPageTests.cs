@@ -67,5 +67,19 @@ namespace IxvoTran.Charting.WebForms.Tests
 			Assert.Contains("\"BarLayout\":1", new BarChart3D(BarLayout.Stack).ToJson());
 			Assert.Contains("\"BarLayout\":1", new BarChart(BarLayout.Stack).ToJson());
 		}
+
+		[Fact]
+		public void ZAxisSharedByTwoPlotsIsWrittenOnceThenByReference()
+		{
+			var dashboard = new Dashboard();
+			var axis = new Axis();
+			dashboard.LayoutPanel.Children.Add(new Plot3D { ZAxis = axis });
+			dashboard.LayoutPanel.Children.Add(new Plot3D { ZAxis = axis });
+
+			var json = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(dashboard.ToJson());
+			List<object> zAxes = Objects(json).Where(o => o.ContainsKey("zAxis")).Select(o => o["zAxis"]).ToList();
+			Assert.Equal(2, zAxes.Count);
+			Assert.Equal(((Dictionary<string, object>)zAxes[0])["hashCode"], zAxes[1]);
+		}
 	}
 }

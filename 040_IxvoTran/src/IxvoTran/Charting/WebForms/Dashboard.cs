@@ -109,6 +109,7 @@ namespace IxvoTran.Charting.WebForms
 				//
 				new PlotConverter(this),
                 new Plot2DConverter(this),
+                new Plot3DConverter(this),
                 new PolarPlotConverter(this),
                 new RadarPlotConverter(this),
 

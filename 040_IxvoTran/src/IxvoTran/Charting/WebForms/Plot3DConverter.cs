@@ -62,9 +62,8 @@ namespace IxvoTran.Charting.WebForms
 			IDictionary<string, object> dic = base.Serialize(obj, serializer);
 
 			Plot3D plot = (Plot3D)obj;
-			// The z axis is passed as the object itself for the serializer to expand, unlike xAxis
-			// and yAxis, which go out as registered references.
-			dic.Add("zAxis", plot.ZAxis);
+			// Like xAxis and yAxis, the z axis goes out as a registered reference.
+			dic.Add("zAxis", chart.RegisterObjectReference(plot.ZAxis));
 			return dic;
 		}
 	}
