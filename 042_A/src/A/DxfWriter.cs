@@ -90,9 +90,8 @@ namespace A
 
             private static bool IsNumeric(System.Type type)
             {
-                // True for the listed integral types, char and float. Double is not in the list,
-                // so double arguments skip the scaled numeric branch and reach the IFormattable
-                // fallback at the end of Format.
+                // True for the listed integral types, char and float, and for double through the
+                // test's last term, so double arguments take the scaled numeric branch too.
                 if (!(((((((type == typeof(int)) || (type == typeof(uint))) || ((type == typeof(long)) || (type == typeof(ulong)))) || ((type == typeof(short)) || (type == typeof(ushort)))) || ((type == typeof(byte)) || (type == typeof(sbyte)))) || (type == typeof(char))) || (type == typeof(float))) && (type != typeof(double)))
                 {
                     return false;
