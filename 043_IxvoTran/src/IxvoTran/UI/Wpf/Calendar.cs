@@ -274,12 +274,12 @@ namespace IxvoTran.UI.Wpf
 		}
 		private void OnNextButtonClick(object sender, EventArgs e)
 		{
-			StepToPreviousView();
+			StepToNextView();
 		}
 
 		private void OnPreviousButtonClick(object sender, EventArgs e)
 		{
-			StepToNextView();
+			StepToPreviousView();
 		}
 
 		private void StepToPreviousView()
