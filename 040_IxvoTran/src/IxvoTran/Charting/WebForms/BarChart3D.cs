@@ -139,9 +139,9 @@ namespace IxvoTran.Charting.WebForms
                     Plot.SeriesRenderers.Remove(barRenderer);
 
                 barRenderer = CreateRenderer(series, barLayout);
-                // Add puts the new renderer at the end of the list. FromJson reads index 0, which
-                // holds this renderer only when no other renderer comes before it.
-                Plot.SeriesRenderers.Add(barRenderer);
+                // Index 0 keeps the bar renderer first, which FromJson relies on when it reads
+                // index 0.
+                Plot.SeriesRenderers.Insert(0, barRenderer);
 
                 // The panel is invalidated so the swapped renderer is drawn.
                 PlotPanel.Invalidate();
