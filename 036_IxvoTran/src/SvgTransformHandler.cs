@@ -120,21 +120,18 @@ class SvgTransformHandler
         {
             StringBuilder sb = new StringBuilder(transformStr);
 
-            // Translate and matrix names are removed before marking, so those commands get no
-            // separator or name and can't be matched later.
-            sb.Replace(Svg.SvgHelper.TRANSFORM_TRANSLATE, "");
-            sb.Replace(Svg.SvgHelper.TRANSFORM_MATRIX, "");
+            sb.Replace("\n", "");
+            sb.Replace("\r", "");
 
             // mark the transform commands
             string[] markToms = new string[] { Svg.SvgHelper.TRANSFORM_MATRIX, Svg.SvgHelper.TRANSFORM_ROTATE, Svg.SvgHelper.TRANSFORM_SCALE, Svg.SvgHelper.TRANSFORM_TRANSLATE, Svg.SvgHelper.TRANSFORM_SKEWX, Svg.SvgHelper.TRANSFORM_SKEWY };
             foreach (string str in markToms)
             {
-                // Each command name is prefixed with a marker so every command begins a fresh
+                // Each command name is prefixed with a ':' so every command begins a fresh
                 // piece after splitting.
-                sb.Replace(str, "[*^*]" + str);
+                sb.Replace(str, ":" + str);
             }
 
-            // The text is split only on ':', which the marker doesn't contain.
             string[] splittedCommands = sb.ToString().Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             if ((this.activeElm.Container != null) && (this.activeElm.Container.TransformCommands != null))
             {                   
@@ -178,14 +175,14 @@ class SvgTransformHandler
         {
             StringBuilder sb = new StringBuilder(styleStr);
 
-            sb.Replace(Svg.SvgHelper.STYLE_TRANSLATE, "");
-            sb.Replace(Svg.SvgHelper.STYLE_MATRIX, "");
+            sb.Replace("\n", "");
+            sb.Replace("\r", "");
 
             // mark the transform commands
             string[] markToms = new string[] { Svg.SvgHelper.STYLE_MATRIX, Svg.SvgHelper.STYLE_ROTATE, Svg.SvgHelper.STYLE_SCALE, Svg.SvgHelper.STYLE_TRANSLATE, Svg.SvgHelper.STYLE_SKEWX, Svg.SvgHelper.STYLE_SKEWY };
             foreach (string str in markToms)
             {
-                sb.Replace(str, "[*^*]" + str);
+                sb.Replace(str, ":" + str);
             }
 
             string[] splittedCommands = sb.ToString().Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
@@ -234,15 +231,15 @@ class SvgTransformHandler
         return new Matrix(Conversions.ParseSingle(values[0]), Conversions.ParseSingle(values[1]), Conversions.ParseSingle(values[2]), Conversions.ParseSingle(values[3]), Conversions.ParseSingle(values[4]), Conversions.ParseSingle(values[5]));
     }
 
-    private float[] GetRotate(string commandStr)
+    private float[] GetTranslate(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         string[] values = PathParser.Normalize(commandStr.Substring(10, commandStr.Length - 11)).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
         float x = Conversions.ParseSingle(values[0]);
         float y = 0f;
-        // A single value is copied into the second slot, so scale(2) becomes 2,2.
+        // A single value moves along x only, so translate(5) becomes 5,0.
         if (values.Length == 1)
-            y = x;
+            y = 0f;
         else
             y = Conversions.ParseSingle(values[1]);
         return new float[] { x, y }; ;
@@ -261,7 +258,7 @@ class SvgTransformHandler
         return new float[] { x, y };
     }
 
-    private float[] GetTranslate(string commandStr)
+    private float[] GetRotate(string commandStr)
     {
         commandStr = commandStr.Trim(new char[] { ' ', ',' });
         // With one value the array has length 1; with more, index 2 is written, which needs three

@@ -60,5 +60,26 @@ namespace IxvoTran.Charting.WebForms.Tests
 			Assert.Equal("Units", bar["title"]);
 			Assert.Equal(new object[] { 2, 4, 1, 6 }, ((ArrayList)bar["data"]).ToArray());
 		}
+
+		[Fact]
+		public void BarChartMadeWithALayoutSerializesItsLayout()
+		{
+			Assert.Contains("\"BarLayout\":1", new BarChart3D(BarLayout.Stack).ToJson());
+			Assert.Contains("\"BarLayout\":1", new BarChart(BarLayout.Stack).ToJson());
+		}
+
+		[Fact]
+		public void ZAxisSharedByTwoPlotsIsWrittenOnceThenByReference()
+		{
+			var dashboard = new Dashboard();
+			var axis = new Axis();
+			dashboard.LayoutPanel.Children.Add(new Plot3D { ZAxis = axis });
+			dashboard.LayoutPanel.Children.Add(new Plot3D { ZAxis = axis });
+
+			var json = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(dashboard.ToJson());
+			List<object> zAxes = Objects(json).Where(o => o.ContainsKey("zAxis")).Select(o => o["zAxis"]).ToList();
+			Assert.Equal(2, zAxes.Count);
+			Assert.Equal(((Dictionary<string, object>)zAxes[0])["hashCode"], zAxes[1]);
+		}
 	}
 }
