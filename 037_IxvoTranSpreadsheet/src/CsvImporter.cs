@@ -206,6 +206,8 @@ namespace IxvoTran.Spreadsheet
 				quoted = true;
 
 				part.Append(line[i]);
+				// The quotes in the field so far; an even count means the last one closed it.
+				int quotes = 1;
 				isEnd = false;
 				while (!isEnd)
 				{
@@ -236,7 +238,7 @@ namespace IxvoTran.Spreadsheet
 						{
 							// Reaching the end of a line closes the field only if the last
 							// character is a closing quote, one not doubled.
-							if (i > 0 && line[i - 1] == Quote && part.ToString().Split(Quote).Length % 2 == 1)
+							if (i > 0 && line[i - 1] == Quote && quotes % 2 == 0)
 							{
 								isEnd = true;
 							}
@@ -246,12 +248,14 @@ namespace IxvoTran.Spreadsheet
 						// A separator ends the field only when a closing quote comes directly
 						// before it, so in "a,b",c the first field is a,b, and in "a"",b",c it is
 						// a",b: the doubled quote before the first comma leaves the field open.
-						if ((line[i] == Separator) && (i > 0) && (line[i - 1] == Quote) && part.ToString().Split(Quote).Length % 2 == 1)
+						if ((line[i] == Separator) && (i > 0) && (line[i - 1] == Quote) && quotes % 2 == 0)
 						{
 							isEnd = true;
 							break;
 						}
 
+						if (line[i] == Quote)
+							quotes++;
 						part.Append(line[i]);
 					}
 				}
