@@ -836,7 +836,12 @@ public abstract class DockElement : ItemsControl {
             this.DoAutoHide();
         }
         if (header == "Close" || header == "Close All") {
-            this.DoClose();
+            // Close All closes the selected tab in turn until no tab is left or one stays open.
+            int count;
+            do {
+                count = this.Items.Count;
+                this.DoClose();
+            } while (header == "Close All" && this.Items.Count > 0 && this.Items.Count < count);
         }
         if (header == "Close Others") {
             var tabbedDocumentActiveTab = this.CurrentInstance.ActiveElement as TabbedDocument;
