@@ -538,14 +538,15 @@ namespace IxvoTran.UI.Wpf
         }
 
         /// <summary>
-        /// The maximize part starts the hide animation rather than changing the window state.
+        /// The maximize part toggles between normal and maximized.
         /// </summary>
         private void maximizeButton_Click(object sender, RoutedEventArgs e)
         {
             if (AnimationInProgress)
                 return;
 
-            CloseWindow();
+            this.WindowState = this.WindowState == WindowState.Normal ?
+                WindowState.Maximized : WindowState.Normal;
         }
 
         internal void CloseWindow()
@@ -554,15 +555,14 @@ namespace IxvoTran.UI.Wpf
         }
 
         /// <summary>
-        /// The close part toggles between normal and maximized instead of closing.
+        /// The close part starts the hide animation.
         /// </summary>
         private void closeButton_Click(object sender, RoutedEventArgs e)
         {
             if (AnimationInProgress)
                 return;
 
-            this.WindowState = this.WindowState == WindowState.Normal ?
-                WindowState.Maximized : WindowState.Normal;
+            CloseWindow();
         }
 
         /// <summary>
