@@ -1033,6 +1033,7 @@ namespace IxvoTran.RealTimeCharting.Wpf
               ActualHeight < XAxis.LabelOffset * 2)
                 return;
 
+            area.Y = 0;
             area.Width = ActualWidth;
             // The height is reduced by the label offset, then by the title and the label text
             // height. For top alignment the same amounts move area.Y down.
