@@ -686,5 +686,15 @@ namespace IxvoTran.Diagramming.Maui.Tests
 			Assert.Equal(1, rules[new Pair()]);
 			Assert.Equal(2, rules[new Pair("Start", null)]);
 		}
+
+		[Fact]
+		public void PairsSortByTheirFirstThenSecondMember()
+		{
+			var pairs = new List<Pair> { new Pair("b", "a"), new Pair("a", "b"), new Pair("a", "a") };
+			pairs.Sort();
+
+			Assert.Equal("a a, a b, b a", string.Join(", ", pairs.ConvertAll(p => p.FirstObject + " " + p.SecondObject)));
+			Assert.Equal(0, new Pair("a", "b").CompareTo(new Pair("a", "b")));
+		}
 	}
 }

@@ -44,8 +44,8 @@ namespace IxvoTran.Layout
 		#region Methods
 
         /// <summary>
-        /// Compares by reference and returns 1 when both members match, 0 otherwise, so it signals
-        /// a match rather than giving an ordering.
+        /// Returns 0 when both members are the same references; otherwise orders by the first
+        /// member, then by the second, with the default comparer.
         /// </summary>
         public int CompareTo(object obj) {
             if (obj is Pair) {
@@ -53,9 +53,10 @@ namespace IxvoTran.Layout
 
                 if (_firstObject == p._firstObject &&
                     _secondObject == p._secondObject)
-                    return 1;
+                    return 0;
 
-                return 0;
+                int result = Comparer<object>.Default.Compare(_firstObject, p._firstObject);
+                return result != 0 ? result : Comparer<object>.Default.Compare(_secondObject, p._secondObject);
             }
             return 0;
         }

@@ -58,8 +58,8 @@ namespace IxvoTran.Layout
         }
 
         /// <summary>
-        /// Returns 1 when both members are the same references and 0 otherwise. It never returns a
-        /// negative value.
+        /// Returns 0 when both members are the same references; otherwise orders by the first
+        /// member, then by the second, with the default comparer.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -68,9 +68,10 @@ namespace IxvoTran.Layout
                 Pair pair = (Pair)obj;
                 if (this.first == pair.first && this.second == pair.second)
                 {
-                    return 1;
+                    return 0;
                 }
-                return 0;
+                int result = Comparer.Default.Compare(this.first, pair.first);
+                return result != 0 ? result : Comparer.Default.Compare(this.second, pair.second);
             }
             return 0;
         }

@@ -32,10 +32,11 @@ public class Pair : IComparable
     {
         if (obj is Pair containPair)
         {
-	        // Returns 1 when both objects are the same references and 0 otherwise, so this does
-	        // not give an ordering.
-	        if (_firstObject == containPair._firstObject && _secondObject == containPair._secondObject) return 1;
-	        return 0;
+	        // Returns 0 when both objects are the same references; otherwise orders by the first
+	        // object, then by the second, with the default comparer.
+	        if (_firstObject == containPair._firstObject && _secondObject == containPair._secondObject) return 0;
+	        int result = Comparer.Default.Compare(_firstObject, containPair._firstObject);
+	        return result != 0 ? result : Comparer.Default.Compare(_secondObject, containPair._secondObject);
         }
         return 0;
     }
