@@ -463,13 +463,13 @@ namespace A
                 if (key == QYZ.U(764))
                 {
                     O c2 = (O)p[0];
-                    int g1 = Shape.PlatformHelper.GetR(c2);
+                    int g1 = Shape.PlatformHelper.GetG(c2);
                     return g1;
                 }
                 if (key == QYZ.U(775))
                 {
                     O c3 = (O)p[0];
-                    int b1 = Shape.PlatformHelper.GetR(c3);
+                    int b1 = Shape.PlatformHelper.GetB(c3);
                     return b1;
                 }
                 if (key == QYZ.U(784))
