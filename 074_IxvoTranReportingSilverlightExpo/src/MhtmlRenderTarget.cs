@@ -90,10 +90,10 @@ namespace IxvoTran.Reporting.Silverlight.Export
 					text.AppendLine();
 
 					string html = this.GetHtml();
-					// encode spaces
-					html = html.Replace("%20", "=20");
 					// encode equals
 					html = html.Replace("=", "=3D");
+					// encode spaces
+					html = html.Replace("%20", "=20");
 
 					text.AppendLine(html);
 
