@@ -402,7 +402,7 @@ class SvgRenderer
 
 			Array.Reverse(oldPositions);
 			Array.Copy(oldPositions, 1, positions, oldPositions.Length,
-				oldPositions.Length - 2);
+				numItems - oldPositions.Length);
 
 			// distances between normalized [0,1] positions, normalize again
 			float[] distances = new float[numItems-1];
@@ -419,7 +419,7 @@ class SvgRenderer
 			Array.Copy(oldColors, 0, newColors, 0, oldColors.Length);
 			Array.Reverse(oldColors);
 			Array.Copy(oldColors, 1, newColors, oldColors.Length,
-				oldColors.Length - 2);
+				numItems - oldColors.Length);
 
 			distance2 *= newPositions[newPositions.Length-1];
 			numRepeats = System.Convert.ToSingle(

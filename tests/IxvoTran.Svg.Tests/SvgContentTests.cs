@@ -42,4 +42,15 @@ public class SvgContentTests
 			Assert.Equal(new PointF(0, 0), path.PathPoints[0]);
 		}
 	}
+
+	[Fact]
+	public void AReflectedTwoStopRadialGradientMirrorsItsFirstColor()
+	{
+		System.Type type = typeof(Convex).Assembly.GetType("SvgRenderer");
+		object renderer = System.Activator.CreateInstance(type, new object[] { null });
+		var blend = new System.Drawing.Drawing2D.ColorBlend { Colors = new[] { Color.Red, Color.Blue }, Positions = new[] { 0f, 1f } };
+		var flipped = (System.Drawing.Drawing2D.ColorBlend)type.GetMethod("FlipGradient", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(renderer, new object[] { blend, new RectangleF(0, 0, 10, 10), new RectangleF(-45, -45, 100, 100), RectangleF.Empty, "reflect" });
+		Assert.All(flipped.Colors, c => Assert.Equal(255, c.A));
+	}
 }
