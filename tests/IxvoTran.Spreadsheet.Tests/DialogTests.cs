@@ -116,6 +116,16 @@ public class DialogTests
 	}
 
 	[Fact]
+	public void FontPickerFormReportsAnUnchangedColourAsGiven()
+	{
+		var workbook = new Workbook();
+		IStyle style = workbook.Worksheets.Add("Data").Cells["A1"].Style;
+		style.TextColor = Color.FromArgb(0, 0, 0);
+		using (var form = new FontPickerForm(workbook, style))
+			Assert.Equal(Color.FromArgb(0, 0, 0), form.TextColor);
+	}
+
+	[Fact]
 	public void NamedRangeCollectionEditorOpensItsForm()
 	{
 		var editor = new IxvoTran.Spreadsheet.Design.NamedRangeCollectionEditor(typeof(NamedRangeCollection));

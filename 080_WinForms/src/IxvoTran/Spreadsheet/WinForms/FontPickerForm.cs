@@ -62,11 +62,11 @@ namespace IxvoTran.Spreadsheet.WinForms
             this.italic = italic;
             this.underline = underline;
             this.strikeout = strikeout;
-            // Snapped before storing, so an unchanged colour is reported as the nearest known
-            // colour rather than the exact input.
+            // Stored before it is snapped for the picker, so an unchanged colour is reported as
+            // the exact input.
+            this.color = color;
             if (color.HasValue)
                 color = FormatHelpers.NearestKnownColor(color.Value);
-            this.color = color;
 
             // Null inputs show defaults in the picker but stay null in the fields, so an untouched
             // setting reports null.
