@@ -42,8 +42,8 @@ class StyleSheet
 		sc.IndexedColors = new ColorPalette();
 
 		Dictionary<NumberFormat, int> numFormats = new Dictionary<NumberFormat, int>();
-		// Number formats start at 0 with no reserved default, so a style without a format and the
-		// first listed format share id 0.
+		// Each distinct number format is kept once, in the order written; cells refer to a format
+		// by its own Id, so id 0 stays General for a style without a format.
 		foreach (NumberFormat nfmt in NumberFormats)
 		{
 			if (!numFormats.ContainsKey(nfmt))
@@ -165,7 +165,7 @@ class StyleSheet
 				if (s.NumberFormat != null)
 				{
 					part.ApplyNumberFormat = true;
-					part.NumberFormatId = numFormats[s.NumberFormat];
+					part.NumberFormatId = s.NumberFormat.Id;
 				}
 				else
 				{

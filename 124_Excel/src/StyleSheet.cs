@@ -82,9 +82,8 @@ internal class StyleSheet
 
 		#region DictionaryInitialization
 
-		// Number formats get ids from 0 in first-seen order, with no reserved defaults, so the
-		// first format registered takes id 0, the same id that unstyled cells and the cell style
-		// format below use.
+		// Number formats are kept once each in first-seen order; cells refer to a format by its own
+		// Id, so id 0, which unstyled cells and the cell style format below use, stays General.
 		var nfIndices = new Dictionary<NumberFormat, int>();
 
 		foreach (var nf in NumberFormats) 
@@ -259,7 +258,7 @@ internal class StyleSheet
 				if (s.NumberFormat != null)
 				{
 					f.ApplyNumberFormat = true;
-					f.NumberFormatId = nfIndices[s.NumberFormat];
+					f.NumberFormatId = s.NumberFormat.Id;
 				}
 				else
 				{
