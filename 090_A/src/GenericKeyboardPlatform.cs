@@ -129,7 +129,7 @@ internal partial class GenericKeyboardPlatform : KeyboardPlatform
     public void EmitText(string str)
     {
         IInputElement target = GetFocusedElement();
-        if (target == null) return;
+        if (target == null || str == null) return;
 
         TextComposition composition = new TextComposition(InputManager.Current, target, str);
         TextCompositionEventArgs args = new TextCompositionEventArgs(Keyboard.PrimaryDevice, composition);
