@@ -103,5 +103,23 @@ public class ReportRunTests
 		Assert.Equal(new[] { "Region North", "P0: 1", "P2: 3", "Subtotal: 4", "Region South", "P1: 2", "P3: 4", "Subtotal: 6" },
 			texts.Where(t => !t.StartsWith("Unlicensed")).ToArray());
 	}
+
+	[Fact]
+	public void Canvas_in_a_data_range_gets_the_bound_value_of_its_record()
+	{
+		var report = new Report { MeasureUnit = GraphicsUnit.Millimeter };
+		var page = new Page();
+		report.Pages.Add(page);
+		var range = new DataRange { DataSource = Sales(2), Location = new Location(0, 0), Size = new Dimension(150, 10) };
+		var canvas = new Canvas { DataField = "Product", Location = new Location(0, 0), Size = new Dimension(40, 8) };
+		var values = new List<object>();
+		canvas.RenderContents += (s, e) => values.Add(e.DataValue);
+		range.Items.Add(canvas);
+		page.Items.Add(range);
+		report.Run();
+
+		new IxvoTran.Reporting.Export.HtmlExporter().Export(report, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "canvas-test.html"));
+		Assert.Equal(new object[] { "P0", "P1" }, values.ToArray());
+	}
 }
 

@@ -69,7 +69,7 @@ namespace IxvoTran.Reporting
 			// An empty field registers nothing with the tracker, so DataValue keeps whatever it
 			// already holds.
 			if (!string.IsNullOrEmpty(dataField))
-				dataSourceTracker.AddProperty(dataField, "Canvas");
+				dataSourceTracker.AddProperty(dataField, "DataValue");
 		}
 
 		internal override void DrawCore(IGraphics g, RectangleF drawingBounds, DrawContext drawingContext)
