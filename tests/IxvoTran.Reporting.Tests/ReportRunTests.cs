@@ -121,5 +121,34 @@ public class ReportRunTests
 		new IxvoTran.Reporting.Export.HtmlExporter().Export(report, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "canvas-test.html"));
 		Assert.Equal(new object[] { "P0", "P1" }, values.ToArray());
 	}
+
+	public class Photo { public byte[] Data { get; set; } }
+
+	[Fact]
+	public void Picture_in_a_data_range_shows_the_bound_image_of_its_record()
+	{
+		var png = new System.IO.MemoryStream();
+		using (var bitmap = new Bitmap(3, 2))
+			bitmap.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+		var report = new Report { MeasureUnit = GraphicsUnit.Millimeter };
+		var page = new Page();
+		report.Pages.Add(page);
+		var range = new DataRange { DataSource = new List<Photo> { new Photo { Data = png.ToArray() } }, Location = new Location(0, 0), Size = new Dimension(150, 10) };
+		range.Items.Add(new Picture { DataField = "Data", Location = new Location(0, 0), Size = new Dimension(40, 8) });
+		page.Items.Add(range);
+		report.Run();
+		ReportLayout layout = report.Layout(new SizeF(210, 297), new Margins(10), PageOrientation.Portrait);
+
+		var images = new List<Image>();
+		object root = typeof(ReportLayout).GetField("m_result", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(layout);
+		((LayoutNode)root).Nodes[0].Visit<object>((n, o) =>
+		{
+			var picture = n.Item as Picture;
+			if (picture != null)
+				images.Add(picture.Image);
+			return true;
+		}, null, true);
+		Assert.Equal(3, Assert.Single(images).Width);
+	}
 }
 

@@ -337,7 +337,7 @@ namespace IxvoTran.Reporting
 		override internal void BindDataSources(Report report, DataSourceTracker tracker)
 		{
 			if (string.IsNullOrEmpty(DataField) == false)
-				tracker.AddProperty(DataField, "Binary");
+				tracker.AddProperty(DataField, "Image");
 		}
 
     /// <summary>
