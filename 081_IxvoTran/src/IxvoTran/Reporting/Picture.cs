@@ -38,7 +38,7 @@ namespace IxvoTran.Reporting
       this.imageAlignField = source.imageAlignField;
       this.dataFieldField = source.dataFieldField;
       this.backgroundField = source.backgroundField;
-      this.borderField = source.borderField;
+      this.borderField = source.borderField != null ? (Border)source.borderField.Clone() : null;
       this.rotationAngleField = source.rotationAngleField;
     }
 
