@@ -98,13 +98,11 @@ namespace IxvoTran.Reporting
 		/// <include file='Documentation/IxvoTran.Reporting.xml' path='Documentation/Members[@name="Dimension_ctor1"]/*'/>
 		public Dimension(Dimension size)
 		{
-			// The values are copied but both units are reset to Document. 50 Percent becomes 50
-			// Document without any conversion.
 			this.width = size.width;
-			this.widthUnit = MeasureUnit.Document;
+			this.widthUnit = size.widthUnit;
 
 			this.height = size.height;
-			this.heightUnit = MeasureUnit.Document;
+			this.heightUnit = size.heightUnit;
 		}
 
 		/// <include file='Documentation/IxvoTran.Reporting.xml' path='Documentation/Members[@name="Dimension_ctor2"]/*'/>
