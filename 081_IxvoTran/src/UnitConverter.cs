@@ -23,10 +23,11 @@ static class UnitConverter
         switch (source)
         {
             case GraphicsUnit.Display:
+            case GraphicsUnit.Document:
                 inch = value / 300;
                 break;
 
-            case GraphicsUnit.Document:
+            case GraphicsUnit.Inch:
                 inch = value;
                 break;
 
@@ -48,9 +49,10 @@ static class UnitConverter
         switch (destination)
         {
             case GraphicsUnit.Display:
+            case GraphicsUnit.Document:
                 return inch * 300;
 
-            case GraphicsUnit.Document:
+            case GraphicsUnit.Inch:
                 return inch;
 
             case GraphicsUnit.Millimeter:
@@ -63,7 +65,7 @@ static class UnitConverter
                 return inch * 96;
         }
 
-        // Units not listed, such as World or Inch, return the input unchanged as a destination,
+        // Units not listed, such as World, return the input unchanged as a destination,
         // and as a source they give zero inches, so the result is then zero.
         return value;
     }
