@@ -1030,7 +1030,7 @@ namespace A
 			s.Setters.Add(new Setter(ResourceViewSettings.EnableSnappingProperty, true));
 			s.Setters.Add(new Setter(ResourceViewSettings.ExpandableRowsProperty, true));
 			s.Setters.Add(new Setter(ResourceViewSettings.ExpandActiveItemOnProperty, ItemAction.None));
-			s.Setters.Add(new Setter(ResourceViewSettings.LeaveGapAtTheEndProperty, LineStyle.Dotted));
+			s.Setters.Add(new Setter(ResourceViewSettings.GridStyleProperty, LineStyle.Dotted));
 			s.Setters.Add(new Setter(ResourceViewSettings.GroupRowHeaderProperty, true));
 			s.Setters.Add(new Setter(ResourceViewSettings.SnapUnitCountProperty, 1));
 			s.Setters.Add(new Setter(ResourceViewSettings.SnapUnitProperty, TimeUnit.Day));
