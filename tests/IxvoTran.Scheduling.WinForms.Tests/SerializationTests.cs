@@ -73,6 +73,15 @@ public class SerializationTests
         Assert.Equal("blue", tag.InnerText);
     }
 
+    // A plain string tag is written by WriteObject as a JSON string, not an object.
+    [Fact]
+    public void JsonReadTagReadsAStringTag()
+    {
+        JsonSerializationContext context = new JsonSerializationContext(new Schedule(), Schedule.CurrentVersion);
+        TestItem item = new TestItem();
+        Assert.Equal("blue", context.ReadTag(item, context.WriteTag(item, "blue", "Tag"), "Tag"));
+    }
+
     [Fact]
     public void StreamToBase64EncodesAStreamReadInChunks()
     {

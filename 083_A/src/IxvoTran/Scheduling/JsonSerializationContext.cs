@@ -221,13 +221,13 @@ namespace IxvoTran.Scheduling
 
 		public object ReadTag(object item, JsonValue tagValue, string propertyName) 
 		{
-			// Only a null reference returns early; a JSON null value still goes on to the handler
-			// or ReadObject.
+			// Only a null reference returns early; a value other than a JSON object (JSON null, or a
+			// string or number written by WriteObject) goes on to ReadObject without the handler.
 			if (tagValue == null)
 				return null;
 			object userTag = null;
 			bool handled = false;
-			if (schedule != null)
+			if (schedule != null && tagValue is JsonObject)
 				handled = schedule.DeserializeTag(item, ref userTag, (JsonObject)tagValue, this);
 			if (!handled)
 				return ReadObject(tagValue);

@@ -386,14 +386,14 @@ namespace IxvoTran.Scheduling
         /// <include file='Doc/Common.xml' path='Common/docs/JsonSerializationContext/ReadTag/*'/>
         public object ReadTag(object item, JsonValue tagValue, string propertyName)
         {
-            // Only a C# null returns null here; any other non-object value fails the JsonObject
-            // cast below when a schedule is present.
+            // Only a C# null returns null here; a value other than a JSON object (a string or
+            // number written by WriteObject) goes to ReadObject without the schedule's handler.
             if (tagValue == null)
                 return null;
 
             object tag = null;
             bool serialized = false;
-            if (schedule != null)
+            if (schedule != null && tagValue is JsonObject)
                 serialized = schedule.DeserializeTag(item, ref tag, (JsonObject)tagValue, this);
             // If the schedule does not report the tag as handled, the generic object reader is
             // used.
