@@ -45,7 +45,7 @@ namespace BellaLin
         }
 
         /// <summary>
-        /// Only None and Far are listed here, so every other column value throws
+        /// Left and Right are listed here, and any other column value throws
         /// ArgumentOutOfRangeException.
         /// </summary>
         public static FieldColumnTotalsLocation ToFieldColumnTotalsLocation(PivotTableColumnTotalsLocation location)
