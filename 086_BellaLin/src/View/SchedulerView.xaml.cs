@@ -105,6 +105,8 @@ namespace BellaLin.View
 
     private static void OnSchedulerRepresentationModePropertyChanged(SchedulerView sv, DependencyPropertyChangedEventArgs e)
     {
+      // The cached end date alias follows the mode, so the same table is loaded again.
+      sv.LoadedDataTable = null;
       sv.Actualizar();
     }
 
@@ -306,8 +308,8 @@ namespace BellaLin.View
 
     public void Actualizar()
     {
-      // Reloading happens only when a different DataTable instance is bound; changes inside the
-      // same table are not picked up until another table is set.
+      // Reloading happens only when a different DataTable instance is bound or the representation
+      // mode changes; changes inside the same table are not picked up until another table is set.
       if (LoadedDataTable != ItemsSource)
       {
         LoadedDataTable = ItemsSource;
