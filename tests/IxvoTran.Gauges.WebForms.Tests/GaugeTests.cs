@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Drawing;
 using System.IO;
 using System.Net;
 using System.Reflection;
@@ -100,6 +101,19 @@ namespace IxvoTran.Gauges.WebForms.Tests
 			NameValueCollection form = new NameValueCollection { { "oval_postdata", "{\"Scales\":[{}]}" } };
 			((IPostBackDataHandler)gauge).LoadPostData("oval", form);
 			Assert.Single(gauge.Scales);
+		}
+	}
+
+	public class CustomIntervalConverterTests
+	{
+		[Fact]
+		public void ForegroundIsWrittenAsTheColourStringItIsReadFrom()
+		{
+			JavaScriptSerializer serializer = new JavaScriptSerializer();
+			serializer.RegisterConverters(new[] { new GaugeSerialization.CustomIntervalConverter() });
+			string json = serializer.Serialize(new CustomInterval { MinValue = 0, MaxValue = 40, Foreground = Color.Red });
+			Dictionary<string, object> values = new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(json);
+			Assert.Equal(GaugeSerialization.ColorStrings.FormatColor(Color.Red), values["Foreground"]);
 		}
 	}
 }

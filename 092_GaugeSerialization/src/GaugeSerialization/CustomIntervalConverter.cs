@@ -91,7 +91,7 @@ namespace GaugeSerialization
             }
             dictionary.Add("Fill", interval.Fill);
             dictionary.Add("Stroke", interval.Stroke);
-            dictionary.Add("Foreground", interval.Foreground);
+            dictionary.Add("Foreground", ColorStrings.FormatColor(interval.Foreground));
             return dictionary;
         }
     }
