@@ -238,9 +238,7 @@ class SvgTransformHandler
         float x = Conversions.ParseSingle(values[0]);
         float y = 0f;
         // A single value moves along x only, so translate(5) becomes 5,0.
-        if (values.Length == 1)
-            y = 0f;
-        else
+        if (values.Length > 1)
             y = Conversions.ParseSingle(values[1]);
         return new float[] { x, y }; ;
     }
