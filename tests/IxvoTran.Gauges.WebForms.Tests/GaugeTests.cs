@@ -94,6 +94,17 @@ namespace IxvoTran.Gauges.WebForms.Tests
 		}
 
 		[Fact]
+		public void PreRenderReachesItsSubscribers()
+		{
+			OvalGauge gauge = new OvalGauge { ID = "oval" };
+			new Page().Controls.Add(gauge);
+			bool raised = false;
+			gauge.PreRender += (sender, e) => raised = true;
+			typeof(Control).GetMethod("OnPreRender", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gauge, new object[] { EventArgs.Empty });
+			Assert.True(raised);
+		}
+
+		[Fact]
 		public void PostedScalesReplaceTheScalesFromMarkup()
 		{
 			OvalGauge gauge = new OvalGauge { ID = "oval" };

@@ -47,6 +47,7 @@ namespace IxvoTran.Gauges.WebForms
         /// </summary>
         protected override void OnPreRender(EventArgs e)
         {
+            base.OnPreRender(e);
             // AddScriptsToPage runs whether or not AddScriptReferences is set. Only the tag for
             // the gauge library depends on that flag.
             ClientManager cm = new ClientManager();
