@@ -430,7 +430,7 @@ internal class RecurrenceParser
 		"yyyyMMdd\\THHmmss\\Z", "yyyyMMdd\\THHmmss", "yyyyMMdd\\THHmmss\\Z", "yyyyMMdd\\THHmmss\\Z",
 		"yyyyMMdd\\THHmm\\Z", "yyyyMMdd\\THHmm", "yyyyMMdd\\THHmm\\Z", "yyyyMMdd\\THHmm\\Z",
 		"yyyy-MM-dd", "yyyy-MM-dd\\THH:mm:ss.000\\Z", "yyyy-MM-dd\\THH:mm:ss", "yyyy-MM-dd\\THH:mm",
-		"yyyy-MM-dd\\THH:mm\\Z", "MM/dd/yyyy" };
+		"yyyy-MM-dd\\THH:mm\\Z", "MM/dd/yyyy", "yyyyMMdd" };
 
 	// converts an rfc date/time string into a C# DateTime object
 	static DateTime ConvertFromIcalDate(string icalDate)

@@ -15,4 +15,12 @@ public class ImportTests
         Assert.Equal(new DateTime(2026, 3, 1), rule["until"]);
         Assert.False(rule.ContainsKey("count"));
     }
+
+    // An all-day event's rule ends on a date with no time.
+    [Fact]
+    public void DateOnlyUntilOfAnAllDayRuleIsParsed()
+    {
+        Dictionary<string, object> rule = new RecurrenceParser().ParseRule("RRULE:FREQ=DAILY;UNTIL=20260301");
+        Assert.Equal(new DateTime(2026, 3, 1), rule["until"]);
+    }
 }
