@@ -135,7 +135,10 @@ namespace IxvoTran.SvgViewer
                     this.sizeMode = value;
                     // Each mode change resets zoom to 100 percent before sizeModeChanged is
                     // raised. Handlers therefore see the new mode and the reset zoom together.
+                    // The zoom setter returns early when the zoom already is 100, so the
+                    // scrollbars are rebuilt here for the new mode.
                     this.ZoomFactor = 100;
+                    this.ResetScrollbars();
                     this.Invalidate();
 
                     if (this.sizeModeChanged != null)
@@ -566,9 +569,10 @@ namespace IxvoTran.SvgViewer
                 this.Content.Parse(this.FileName);
             }
 
-            // Loading a file resets the zoom, which also rebuilds the scrollbars for the new
-            // bounds.
+            // Loading a file resets the zoom. The setter returns early when the zoom already is
+            // 100, so the scrollbars are rebuilt here for the new bounds.
             this.ZoomFactor = 100;
+            this.ResetScrollbars();
             this.Invalidate();
         }
 
@@ -631,7 +635,7 @@ namespace IxvoTran.SvgViewer
         public void ScrollTo(float x, float y)
         {
             // An axis with no scrollbar is left unchanged. This keeps the view from drifting along
-            // an axis that fits or that is at 100 percent zoom.
+            // an axis that fits.
             if (this.hScrollBar != null)
             {
                 this.ScrollX = x;
@@ -814,9 +818,8 @@ namespace IxvoTran.SvgViewer
         private void ResetScrollbars()
         {
             Rectangle bounds = this.GetBounds();
-            // At exactly 100 percent the scrollbars are always removed, even when the drawing is
-            // larger than the client area. Scrolling then happens only by dragging.
-            if (this.ClientRectangle.Contains(bounds) || this.ZoomFactor == 100)
+            // The scrollbars are removed when the drawing fits in the client area.
+            if (this.ClientRectangle.Contains(bounds))
             {
                 this.RemoveHScrollbar();
                 this.RemoveVScrollbar();

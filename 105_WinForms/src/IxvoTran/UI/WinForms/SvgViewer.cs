@@ -119,8 +119,9 @@ namespace IxvoTran.UI.WinForms
 				{
 					sizeMode = value;
 					// Zoom goes back to 100 on a mode change. If it was already 100, the setter
-					// returns early and the scroll bars are not rebuilt.
+					// returns early, so the scroll bars are rebuilt here for the new mode.
 					ZoomFactor = 1 * 100;
+					ResetScrollbars();
 					Invalidate();
 
 					if (sizeModeChanged != null)
@@ -378,6 +379,9 @@ namespace IxvoTran.UI.WinForms
 				Content.Parse(FileName);
 
 			ZoomFactor = 100;
+			// The setter returns early when the zoom already is 100, so the bars are rebuilt here
+			// for the new drawing.
+			ResetScrollbars();
 
 			Invalidate();
 		}
@@ -427,8 +431,8 @@ namespace IxvoTran.UI.WinForms
 		/// <param name="y">Y coordinate.</param>
 		public void ScrollTo(float x, float y)
 		{
-			// An axis without a scroll bar cannot be scrolled, so dragging does nothing at 100
-			// percent or when the content fits.
+			// An axis without a scroll bar cannot be scrolled, so dragging does nothing when the
+			// content fits.
 			if (hScrollBar != null) ScrollX = x;
 			if (vScrollBar != null) ScrollY = y;
 		}
@@ -600,9 +604,9 @@ namespace IxvoTran.UI.WinForms
 		{
 			Rectangle rectangle = GetTransformedBounds();
 
-			// At exactly 100 percent the bars are removed even if the content overflows. Removing
-			// a bar also resets that axis's scroll to 0.
-			if (ClientRectangle.Contains(rectangle) || ZoomFactor == 100)
+			// The bars are removed when the content fits. Removing a bar also resets that axis's
+			// scroll to 0.
+			if (ClientRectangle.Contains(rectangle))
 			{
 				RemoveHScrollBar();
 				RemoveVScrollBar();
