@@ -123,9 +123,9 @@ namespace IxvoTran.Diagramming.Manipulators
 
                     if (!String.IsNullOrEmpty(text))
                     {
-                        // Text is drawn only when the diagram render scale is above 1. At smaller
-                        // scales the 4-unit default font would be too small to read.
-                        if (Item.Parent.RenderOptions.Scale > 1)
+                        // Text is drawn only when the diagram render scale is above 0.01 (1 percent).
+                        // At smaller scales the 4-unit default font would be too small to read.
+                        if (Item.Parent.RenderOptions.Scale > 0.01f)
                         {
                             using (GdiBrush textBrush = new GdiSolidBrush(text_color))
                                 graphics.DrawString(text, font, textBrush, inner, text_format);
