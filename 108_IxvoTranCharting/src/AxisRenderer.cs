@@ -44,7 +44,7 @@ namespace IxvoTran.Charting
 		/// <summary>
 		/// Without PinLabels the given value is formatted. With PinLabels the value is ignored and
 		/// rebuilt from the index as min + interval * index, for example 0 + 25 * 3 = 75.
-		/// CustomFormat gets "" as argument 0, so the number is argument {1}.
+		/// CustomFormat writes the number through the composite format "{0}".
 		/// </summary>
 		internal string FormatLabel(int index, double value, RenderContext context)
 		{
@@ -54,7 +54,7 @@ namespace IxvoTran.Charting
 			{
 				return axis.CustomFormat == null
 					? value.ToString(axis.NumberFormat)
-					: String.Format(axis.CustomFormat, "", value);
+					: String.Format(axis.CustomFormat, Strings.DefaultIFormatProvider, value);
 			}
 
 			double min = axis.EffectiveMinValue;
@@ -63,7 +63,7 @@ namespace IxvoTran.Charting
 			double curValue = min + interval * index;
 			return axis.CustomFormat == null
 				? curValue.ToString(axis.NumberFormat)
-				: String.Format(axis.CustomFormat, "", curValue);
+				: String.Format(axis.CustomFormat, Strings.DefaultIFormatProvider, curValue);
 		}
 
 		/// <summary>

@@ -139,5 +139,13 @@ namespace IxvoTran.Charting.WinForms.Tests
 			List<Point> hull = new Convex(new List<Point> { new Point(0, 0), new Point(5, 0), new Point(10, 0) }).GenerateConvexHull();
 			Assert.Equal(new[] { new Point(0, 0), new Point(10, 0) }, hull);
 		}
+
+		[Fact]
+		public void AxisLabelIsWrittenThroughTheCustomFormatProvider()
+		{
+			Axis axis = new Axis { CustomFormat = new System.Globalization.NumberFormatInfo { NumberDecimalSeparator = "," } };
+			XAxisRenderer renderer = new XAxisRenderer(axis);
+			Assert.Equal("2,5", renderer.FormatLabel(0, 2.5, new RenderContext(new RectD(0, 0, 400, 300), new Theme())));
+		}
 	}
 }
