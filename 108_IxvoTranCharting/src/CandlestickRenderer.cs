@@ -157,9 +157,9 @@ namespace IxvoTran.Charting
 				// Only axes without an explicit MinValue or MaxValue are measured. The Y axis gets
 				// no padding.
 				if (!xAxis.MinValue.HasValue)
-					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, RangeCalculator.GetMinX(s)) - rangeTolerance;
+					xAxis.MeasuredMinValue = Math.Min(xAxis.MeasuredMinValue, RangeCalculator.GetMinX(s) - rangeTolerance);
 				if (!xAxis.MaxValue.HasValue)
-					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, RangeCalculator.GetMaxX(s)) + rangeTolerance;
+					xAxis.MeasuredMaxValue = Math.Max(xAxis.MeasuredMaxValue, RangeCalculator.GetMaxX(s) + rangeTolerance);
 				if (!yAxis.MinValue.HasValue)
 					yAxis.MeasuredMinValue = Math.Min(yAxis.MeasuredMinValue, findMinValue(s));
 				if (!yAxis.MaxValue.HasValue)

@@ -147,5 +147,25 @@ namespace IxvoTran.Charting.WinForms.Tests
 			XAxisRenderer renderer = new XAxisRenderer(axis);
 			Assert.Equal("2,5", renderer.FormatLabel(0, 2.5, new RenderContext(new RectD(0, 0, 400, 300), new Theme())));
 		}
+
+		[Fact]
+		public void CandlestickRangeIsPaddedOnceWhateverTheNumberOfSeries()
+		{
+			Axis one = MeasureCandlestickXAxis(1), two = MeasureCandlestickXAxis(2);
+			Assert.Equal(one.MeasuredMinValue, two.MeasuredMinValue);
+			Assert.Equal(one.MeasuredMaxValue, two.MeasuredMaxValue);
+		}
+
+		static Axis MeasureCandlestickXAxis(int seriesCount)
+		{
+			ObservableCollection<Series> series = new ObservableCollection<Series>();
+			for (int i = 0; i < seriesCount; i++)
+				series.Add(new StockPriceSeries(new[] { new StockPrice(3, 5, 2, 6), new StockPrice(5, 4, 3, 7) }));
+			CandlestickRenderer renderer = new CandlestickRenderer(series) { XAxis = new Axis() };
+			RenderContext context = new RenderContext(new RectD(0, 0, 400, 300), new Theme());
+			renderer.StartMeasureData(context);
+			renderer.MeasureDataRange(context);
+			return renderer.XAxis;
+		}
 	}
 }
