@@ -302,11 +302,11 @@ namespace A
 		/// </summary>
 		/// <param name="functionName">The function name to check.</param>
 		/// <returns>
-		/// <b>true</b> when the value is not the name of a built-in function, <b>false</b> otherwise.
+		/// <b>true</b> when the value is the name of a built-in function, <b>false</b> otherwise.
 		/// </returns>
 		public static bool IsFunction(string functionName)
 		{
-			return !m_BuiltInFunctions.ContainsKey(functionName.ToUpper());
+			return m_BuiltInFunctions.ContainsKey(functionName.ToUpper());
 		}
 
 		/// <summary>
