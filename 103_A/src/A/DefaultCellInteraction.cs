@@ -154,12 +154,12 @@ namespace A
 
         protected override int[] GetSelectedColumns()
         {
-            return View.Selection.GetSelectedRows();
+            return View.Selection.GetSelectedColumns();
         }
 
         protected override int[] GetSelectedRows()
         {
-            return View.Selection.GetSelectedColumns();
+            return View.Selection.GetSelectedRows();
         }
 
         protected override Cell OriginCell
