@@ -32,7 +32,7 @@ namespace A
 		public bool IsAutoIncrement(Term expr1, Term expr2)
 		{
 			// A null offset means no cell reference pair has been compared yet, so the first
-			// intersecting pair fixes the expected shift.
+			// differing pair fixes the expected shift.
 			Offset<int> offset = null;
 			return IsAutoIncrement(expr1, expr2, ref offset);
 		}
@@ -47,7 +47,7 @@ namespace A
 
 		/// <summary>
 		/// Walks both trees in step. The offset is shared across the whole walk, so every
-		/// intersecting pair of free references must move by the same dx and dy. Any mismatch
+		/// differing pair of free references must move by the same dx and dy. Any mismatch
 		/// resets the offset to null and returns false.
 		/// </summary>
 		private bool IsAutoIncrement(Term expr1, Term expr2, ref Offset<int> offset)
@@ -65,9 +65,9 @@ namespace A
 				var ref1 = ((FreeRef)expr1).CellRef;
 				var ref2 = ((FreeRef)expr2).CellRef;
 
-				// Pairs that do not intersect are not compared and add no offset. Only overlapping
-				// pairs must agree on sheet, size and shift.
-				if (CellRef.Intersect(ref1, ref2))
+				// Identical pairs are not compared and add no offset. Only differing pairs must
+				// agree on sheet, size and shift.
+				if (ref1 != ref2)
 				{
 					if (!ArchAssist.StringEquals(ref1.SheetRef, ref2.SheetRef) ||
 						ref1.Width != ref2.Width || ref1.Height != ref2.Height)
@@ -76,7 +76,7 @@ namespace A
 						return false;
 					}
 
-					// For example, A1 followed by A2 gives dx 0 and dy 1. Every later intersecting
+					// For example, A1 followed by A2 gives dx 0 and dy 1. Every later differing
 					// pair must then also shift by (0, 1).
 					int dx = ref2.Left - ref1.Left;
 					int dy = ref2.Top - ref1.Top;
