@@ -10,34 +10,9 @@ namespace A
     {
         public ResolvedCellStyle()
         {
-            // Every new instance starts with this fixed concatenated string as its format code, so
-            // two fresh instances compare equal on it until one is reassigned.
-            this.FormatCode = 
-                "GeneralGeneral" +
-                "0.00" +
-                "#,##0" +
-                "#,##0.00" +
-                "0%" +
-                "0.00%" +
-                "0.00E+00" +
-                "#,##0 ;(#,##0)" +
-                "#,##0 ;[Red](#,##0)" +
-                "#,##0.00;(#,##0.00)" +
-                "#,##0.00;[Red](#,##0.00)" +
-                "0%" +
-                "0.00%" +
-                "0.00E+00" +
-                "yyyy\\-mm\\-dd" +
-                "d-mmm-yy" +
-                "d-mmm" +
-                "mmm-yy" +
-                "h:mm AM/PM" +
-                "h:mm:ss AM/PM" +
-                "h:mm" +
-                "h:mm:ss" +
-                "m/d/yy h:mm" +
-                "mmmmm" +
-                "mmmmm\\.";
+            // Every new instance starts with the "General" format code, so two fresh instances
+            // compare equal on it until one is reassigned.
+            this.FormatCode = "General";
         }
 
         IHV font;
