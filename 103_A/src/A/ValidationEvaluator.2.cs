@@ -243,10 +243,10 @@ namespace A
                     .Where(n => n.Name.Equals(txt.ToString()))
                     .First();
 
-                if (nmd != null)
+                if (nmd != null && workbook.Worksheets[nmd.WorksheetName] != null)
                 {
-                    // enumerate cells in the range and select those with contents
-                    foreach (var crd in cell.Worksheet.CellStorage.W(
+                    // enumerate cells in the range on the name's own worksheet and select those with contents
+                    foreach (var crd in workbook.Worksheets[nmd.WorksheetName].CellStorage.W(
                         nmd.CellRef.Left, nmd.CellRef.Top, 
                         nmd.CellRef.Right, nmd.CellRef.Bottom))
                     {
