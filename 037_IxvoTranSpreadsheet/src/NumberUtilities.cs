@@ -17,12 +17,12 @@ namespace IxvoTran.Spreadsheet
         {
             if (double.TryParse(s, style, provider, out result))
             {
-                // With AllowThousands the number group separator and sizes are checked. Otherwise
-                // the currency group separator and sizes are checked.
-                if ((style & NumberStyles.AllowThousands) > 0)
-                    return ValidateThousandsSeparator(s, provider);
-                else
+                // With AllowCurrencySymbol the currency group separator and sizes are checked.
+                // Otherwise the number group separator and sizes are checked.
+                if ((style & NumberStyles.AllowCurrencySymbol) > 0)
                     return ValidateCurrencySeparator(s, provider);
+                else
+                    return ValidateThousandsSeparator(s, provider);
             }
             else
                 return false;

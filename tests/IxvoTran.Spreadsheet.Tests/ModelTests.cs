@@ -284,4 +284,14 @@ public class ModelTests
 		sheet.Cells["A1"].Data = "20000000:0:0:0";
 		Assert.Equal("20000000:0:0:0", sheet.Cells["A1"].Value);
 	}
+
+	[Fact]
+	public void CurrencyTextIsCheckedAgainstTheCurrencyGrouping()
+	{
+		var format = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+		format.CurrencyGroupSizes = new[] { 3, 2 };
+		double value;
+		Assert.True(NumberUtilities.TryParseDouble("\u00a412,34,567", System.Globalization.NumberStyles.Currency, format, out value));
+		Assert.Equal(1234567.0, value);
+	}
 }
