@@ -33,7 +33,7 @@ namespace IxvoTran.Spreadsheet
                     {
                         int start = range.Top;
                         int end = range.Bottom;
-                        if (direction == FillDirection.Across)
+                        if (direction != FillDirection.Across)
                         {
                             start = range.Left;
                             end = range.Right;
@@ -43,7 +43,7 @@ namespace IxvoTran.Spreadsheet
                         {
                             int rangeStart = range.Left;
                             int roweEnd = range.Right;
-                            if (direction == FillDirection.Across)
+                            if (direction != FillDirection.Across)
                             {
                                 rangeStart = range.Top;
                                 roweEnd = range.Bottom;
@@ -96,7 +96,7 @@ namespace IxvoTran.Spreadsheet
                     {
                         int start = range.Top;
                         int end = range.Bottom;
-                        if (direction == FillDirection.Across)
+                        if (direction != FillDirection.Across)
                         {
                             start = range.Left;
                             end = range.Right;
@@ -106,7 +106,7 @@ namespace IxvoTran.Spreadsheet
                         {
                             int rangeStart = range.Left;
                             int roweEnd = range.Right;
-                            if (direction == FillDirection.Across)
+                            if (direction != FillDirection.Across)
                             {
                                 rangeStart = range.Top;
                                 roweEnd = range.Bottom;
@@ -193,7 +193,7 @@ namespace IxvoTran.Spreadsheet
                     {
                         int start = range.Top;
                         int end = range.Bottom;
-                        if (direction == FillDirection.Across)
+                        if (direction != FillDirection.Across)
                         {
                             start = range.Left;
                             end = range.Right;
@@ -203,7 +203,7 @@ namespace IxvoTran.Spreadsheet
                         {
                             int rangeStart = range.Left;
                             int roweEnd = range.Right;
-                            if (direction == FillDirection.Across)
+                            if (direction != FillDirection.Across)
                             {
                                 rangeStart = range.Top;
                                 roweEnd = range.Bottom;

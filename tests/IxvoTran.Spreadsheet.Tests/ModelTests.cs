@@ -286,6 +286,16 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void LinearFillAcrossStepsAlongTheRow()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = 1.0;
+		sheet.CellRanges["A1:D1"].FillData(FillType.Linear, FillDirection.Across, FillDate.Day, 2, null, false);
+		Assert.Equal(new object[] { 1.0, 3.0, 5.0, 7.0 }, Enumerable.Range(0, 4).Select(c => sheet.Cells[c, 0].Value).ToArray());
+	}
+
+	[Fact]
 	public void CurrencyTextIsCheckedAgainstTheCurrencyGrouping()
 	{
 		var format = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();

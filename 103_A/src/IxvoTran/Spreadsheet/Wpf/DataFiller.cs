@@ -31,7 +31,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						int startRange = range.Top;
 						int endRange = range.Bottom;
-						if (direction == FillDirection.Across)
+						if (direction != FillDirection.Across)
 						{
 							startRange = range.Left;
 							endRange = range.Right;
@@ -41,7 +41,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						{
 							int start = range.Left;
 							int end = range.Right;
-							if (direction == FillDirection.Across)
+							if (direction != FillDirection.Across)
 							{
 								start = range.Top;
 								end = range.Bottom;
@@ -88,7 +88,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						int startRange = range.Top;
 						int endRange = range.Bottom;
-						if (direction == FillDirection.Across)
+						if (direction != FillDirection.Across)
 						{
 							startRange = range.Left;
 							endRange = range.Right;
@@ -98,7 +98,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						{
 							int start = range.Left;
 							int end = range.Right;
-							if (direction == FillDirection.Across)
+							if (direction != FillDirection.Across)
 							{
 								start = range.Top;
 								end = range.Bottom;
@@ -189,7 +189,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 					{
 						int startRange = range.Top;
 						int endRange = range.Bottom;
-						if (direction == FillDirection.Across)
+						if (direction != FillDirection.Across)
 						{
 							startRange = range.Left;
 							endRange = range.Right;
@@ -199,7 +199,7 @@ namespace IxvoTran.Spreadsheet.Wpf
 						{
 							int start = range.Left;
 							int end = range.Right;
-							if (direction == FillDirection.Across)
+							if (direction != FillDirection.Across)
 							{
 								start = range.Top;
 								end = range.Bottom;
