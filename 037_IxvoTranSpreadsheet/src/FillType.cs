@@ -5,7 +5,7 @@ namespace IxvoTran.Spreadsheet
 	/// </summary>
 	public enum FillType
 	{
-		/// <summary>The source values are repeated.</summary>
+		/// <summary>Each line's first block of values is auto-filled to the line's end (a series is continued).</summary>
 		Copy,
 		/// <summary>Values are continued as a linear series (step added).</summary>
 		Linear,
@@ -13,7 +13,7 @@ namespace IxvoTran.Spreadsheet
 		Growth,
 		/// <summary>Dates are continued by the <see cref="FillDate"/> unit.</summary>
 		Date,
-		/// <summary>The series is inferred from the source values.</summary>
-		Autofill
+		/// <summary>Name used by the fill series dialog (080): the same auto-fill as Copy.</summary>
+		Autofill = Copy
 	}
 }

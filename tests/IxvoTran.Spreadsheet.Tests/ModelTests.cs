@@ -296,6 +296,17 @@ public class ModelTests
 	}
 
 	[Fact]
+	public void AutofillContinuesTheSeriesOfTheSourceValues()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = 1.0;
+		sheet.Cells["B1"].Data = 2.0;
+		sheet.CellRanges["A1:D1"].FillData(FillType.Autofill, FillDirection.Across, FillDate.Day, 1, null, false);
+		Assert.Equal(new object[] { 1.0, 2.0, 3.0, 4.0 }, Enumerable.Range(0, 4).Select(c => sheet.Cells[c, 0].Value).ToArray());
+	}
+
+	[Fact]
 	public void CurrencyTextIsCheckedAgainstTheCurrencyGrouping()
 	{
 		var format = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
