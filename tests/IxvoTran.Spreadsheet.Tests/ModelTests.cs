@@ -284,4 +284,35 @@ public class ModelTests
 		sheet.Cells["A1"].Data = "20000000:0:0:0";
 		Assert.Equal("20000000:0:0:0", sheet.Cells["A1"].Value);
 	}
+
+	[Fact]
+	public void LinearFillAcrossStepsAlongTheRow()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = 1.0;
+		sheet.CellRanges["A1:D1"].FillData(FillType.Linear, FillDirection.Across, FillDate.Day, 2, null, false);
+		Assert.Equal(new object[] { 1.0, 3.0, 5.0, 7.0 }, Enumerable.Range(0, 4).Select(c => sheet.Cells[c, 0].Value).ToArray());
+	}
+
+	[Fact]
+	public void AutofillContinuesTheSeriesOfTheSourceValues()
+	{
+		var workbook = new Workbook();
+		Worksheet sheet = workbook.Worksheets.Add("Data");
+		sheet.Cells["A1"].Data = 1.0;
+		sheet.Cells["B1"].Data = 2.0;
+		sheet.CellRanges["A1:D1"].FillData(FillType.Autofill, FillDirection.Across, FillDate.Day, 1, null, false);
+		Assert.Equal(new object[] { 1.0, 2.0, 3.0, 4.0 }, Enumerable.Range(0, 4).Select(c => sheet.Cells[c, 0].Value).ToArray());
+	}
+
+	[Fact]
+	public void CurrencyTextIsCheckedAgainstTheCurrencyGrouping()
+	{
+		var format = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+		format.CurrencyGroupSizes = new[] { 3, 2 };
+		double value;
+		Assert.True(NumberUtilities.TryParseDouble("\u00a412,34,567", System.Globalization.NumberStyles.Currency, format, out value));
+		Assert.Equal(1234567.0, value);
+	}
 }
