@@ -243,10 +243,11 @@ namespace A
                     .Where(n => n.Name.Equals(txt.ToString()))
                     .First();
 
-                if (nmd != null && workbook.Worksheets[nmd.WorksheetName] != null)
+                var rangeSheet = workbook.Worksheets[nmd.WorksheetName];
+                if (rangeSheet != null)
                 {
                     // enumerate cells in the range on the name's own worksheet and select those with contents
-                    foreach (var crd in workbook.Worksheets[nmd.WorksheetName].CellStorage.W(
+                    foreach (var crd in rangeSheet.CellStorage.W(
                         nmd.CellRef.Left, nmd.CellRef.Top, 
                         nmd.CellRef.Right, nmd.CellRef.Bottom))
                     {
